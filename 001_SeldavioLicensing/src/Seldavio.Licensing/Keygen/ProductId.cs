@@ -1,0 +1,3 @@
+namespace Seldavio.Licensing.Keygen;
+
+public sealed record ProductId(string Value);

@@ -1,0 +1,3 @@
+namespace Seldavio.Licensing.Keygen;
+
+public record AccountId(string Value);

@@ -1,0 +1,8 @@
+using System;
+
+namespace Seldavio.Data.DeltaFile.Migrations
+{
+    public sealed record MigrationBinaryDataValue(
+        Guid Id,
+        BinaryDataValue Value);
+}

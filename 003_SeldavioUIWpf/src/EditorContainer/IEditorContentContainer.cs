@@ -1,0 +1,15 @@
+using Seldavio.Document.Model.SeldavioDocument;
+
+namespace Seldavio.UI.Wpf.EditorContainer
+{
+    /// <summary>
+    /// Represents a container for editor content.
+    /// </summary>
+    public interface IEditorContentContainer
+    {
+        /// <summary>
+        /// Gets the editor content of the container.
+        /// </summary>
+        IEditorContent EditorContent { get; }
+    }
+}

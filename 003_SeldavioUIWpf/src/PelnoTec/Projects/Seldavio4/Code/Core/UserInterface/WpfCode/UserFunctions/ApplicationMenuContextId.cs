@@ -1,0 +1,3 @@
+namespace Seldavio.UI.Wpf.UserFunctions;
+
+public sealed record ApplicationMenuContextId(string ContextId);

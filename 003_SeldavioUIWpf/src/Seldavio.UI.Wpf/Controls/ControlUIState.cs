@@ -1,0 +1,3 @@
+namespace Seldavio.UI.Wpf.Controls;
+
+public sealed record ControlUIState(string Key, byte[] StateData);

@@ -1,0 +1,3 @@
+namespace Seldavio.UI.Wpf.StartPage;
+
+public sealed record ApplicationExitParameters(bool ForceShutdown) : IApplicationExitParameters;

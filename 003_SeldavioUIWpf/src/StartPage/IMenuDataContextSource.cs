@@ -1,0 +1,7 @@
+namespace Seldavio.UI.Wpf.StartPage
+{
+    public interface IMenuDataContextSource<out TDataContext>
+    {
+        TDataContext GetCurrentDataContext();
+    }
+}

@@ -1,0 +1,27 @@
+using Seldavio.Services;
+using Seldavio.Toolbox;
+using Seldavio.Toolbox.Threads;
+using Seldavio.UI.Wpf.QuestionResolvers;
+using Seldavio.Toolbox.IOC;
+
+namespace Seldavio.UI.Wpf {
+	[AutoRegister]
+	public sealed class WpfMessageViewer : IMessageViewer {
+		private readonly IC<IUITranslator> translator;
+		private readonly IC<IDispatcher> dipatcher;
+
+		public WpfMessageViewer(IC<IUITranslator> translator, IC<IDispatcher> dipatcher) {
+			this.translator = translator;
+			this.dipatcher = dipatcher;
+		}
+
+		IDeferred<SolderaEmpty> IMessageViewer.ShowMessage(TString message) {
+			Deferred<SolderaEmpty> def = new Deferred<SolderaEmpty>();
+			dipatcher.Instance.Invoke(()  => {
+				CeMessageBox.Show(message?.Translate(translator.Instance));
+				def.Complete(SolderaEmpty.Empty);
+			});
+			return def;
+		}
+	}
+}

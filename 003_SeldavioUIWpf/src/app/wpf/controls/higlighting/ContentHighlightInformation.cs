@@ -1,0 +1,7 @@
+namespace Seldavio.UI.Wpf.Bindings;
+
+public sealed record ContentHighlightInformation(
+    string Caption,
+    string Description,
+    HighlightTypeEnum HighlightType
+    ) : IContentHighlightInformation;

@@ -1,0 +1,6 @@
+namespace Seldavio.Printing.DevExpressPdf;
+
+public static class DevExpressUtils
+{
+    public static void UseLegacyDefaultTheme() => DevExpress.Xpf.Core.ApplicationThemeHelper.UseLegacyDefaultTheme = true;
+}

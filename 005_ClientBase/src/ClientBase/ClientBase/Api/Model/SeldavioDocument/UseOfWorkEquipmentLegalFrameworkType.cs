@@ -1,0 +1,13 @@
+namespace Seldavio.Document.Model.SeldavioDocument
+{
+	public enum UseOfWorkEquipmentLegalFrameworkType
+	{
+		/// <summary>
+		/// Unspecified
+		/// </summary>
+		Undefined,
+		AFS,
+		Directive,
+		AFS2023
+	}
+}

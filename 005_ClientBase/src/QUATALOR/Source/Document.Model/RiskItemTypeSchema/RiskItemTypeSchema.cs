@@ -1,0 +1,14 @@
+using Seldavio.Toolbox;
+
+namespace Seldavio.Document.Model.Schema;
+
+
+public sealed record RiskItemTypeSchema(
+            RiskItemTypeId TypeId,
+            IReadOnlyList<ISchemaRiskItem> RiskItems,
+            IReadOnlyList<ISchemaHeader> Headers
+                ) : IRiskItemTypeSchema
+{
+    public static IRiskItemTypeSchema GetEmpty( RiskItemTypeId typeId ) => 
+                    new RiskItemTypeSchema( typeId, Collections.EmptyList<ISchemaRiskItem>.Value, Collections.EmptyList<ISchemaHeader>.Value );
+}

@@ -1,0 +1,4 @@
+namespace Seldavio.Document.Model.SeldavioDocument
+{
+    public record struct SILValues(int S, int K);
+}

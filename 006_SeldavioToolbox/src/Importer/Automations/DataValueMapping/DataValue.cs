@@ -1,0 +1,6 @@
+using System;
+
+namespace Seldavio.Toolbox
+{
+    public sealed record DataValue(DataId Id, Type Type, object Value);
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Seldavio.Toolbox.Excel;
+
+public sealed record SimpleExcelRow(
+  IReadOnlyList<SimpleExcelCell> Cells
+)
+{
+}

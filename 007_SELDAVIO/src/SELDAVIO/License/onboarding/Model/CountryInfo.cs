@@ -1,0 +1,5 @@
+namespace Seldavio
+{
+
+    public sealed record CountryInfo(string CountryCode, string Name);
+}

@@ -1,0 +1,6 @@
+namespace Seldavio;
+
+public sealed record ListRow(
+   string Text,
+   object? icon
+);

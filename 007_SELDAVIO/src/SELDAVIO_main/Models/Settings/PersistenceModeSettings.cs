@@ -1,0 +1,33 @@
+using Seldavio.Data.Contract;
+using Seldavio.Data.Contract.Domain;
+using Seldavio.Services.Settings;
+
+using Seldavio.Toolbox;
+using Seldavio.Toolbox.IOC;
+
+
+namespace Seldavio.Settings
+{
+    [AutoRegister]
+    public sealed class PersistenceModeSettings : IPersistenceModeSettings
+    {
+        private const string KEY = "PersistenceModeSettings";
+
+        private IC<ISettingsDataService> settingsService;
+
+        public PersistenceModeSettings(IC<ISettingsDataService> settingsDataService)
+        {
+            settingsService = settingsDataService;
+        }
+
+        PersistenceModeEnum IPersistenceModeSettings.GetSettings()
+        {
+            return settingsService.Instance.GetObject<PersistenceModeEnum>(KEY).GetValueOrDefault(PersistenceModeEnum.Xml); 
+        }
+
+        void IPersistenceModeSettings.SaveSettings(PersistenceModeEnum value)
+        {
+            settingsService.Instance.SetObject(KEY, value);
+        }
+    }
+}

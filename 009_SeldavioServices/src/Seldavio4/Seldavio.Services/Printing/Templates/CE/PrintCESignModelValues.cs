@@ -1,0 +1,7 @@
+namespace Seldavio.Services.Printing.Templates.CE
+{
+    public sealed record PrintCESignModelValues(
+        string Caption,
+        string Value
+        );
+}
