@@ -14,6 +14,9 @@ using Color = System.Drawing.Color;
 
 namespace Seldavio.Toolbox.Excel
 {
+    using Font = DocumentFormat.OpenXml.Spreadsheet.Font;
+    using Text = DocumentFormat.OpenXml.Spreadsheet.Text;
+
     public static class ExcelUtil
     {
         // ReSharper disable once InconsistentNaming

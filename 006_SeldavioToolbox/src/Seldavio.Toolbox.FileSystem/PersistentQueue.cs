@@ -156,6 +156,7 @@ namespace Seldavio.Toolbox.FileSystem
                     {
                         readPos = newpos;
                         count--;
+                        WriteHeader(stream, VERSION, count, writePos, readPos);
                         CheckTruncateFile();
                     };
 

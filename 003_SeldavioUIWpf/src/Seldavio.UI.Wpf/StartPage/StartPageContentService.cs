@@ -161,9 +161,9 @@ public sealed class StartPageContentService : IStartPageContentService, IApplica
         e.Cancel = !this.TryExitApplication(new ApplicationExitParameters(false));
     }
 
-    IDeferred<SolderaEmpty> IStartPageContentService.AddToStack(IStartPageStackableContent content)
+    IDeferred<ZenonEmpty> IStartPageContentService.AddToStack(IStartPageStackableContent content)
     {
-        var def = new Deferred<SolderaEmpty>();
+        var def = new Deferred<ZenonEmpty>();
 
         this.dispatcher.Instance.Invoke(() =>
         {
@@ -178,7 +178,7 @@ public sealed class StartPageContentService : IStartPageContentService, IApplica
 
             this.contentStack[lastLevel] = content;
             this.Refresh(this.state?.Content);
-            def.Complete(SolderaEmpty.Empty);
+            def.Complete(ZenonEmpty.Empty);
         });
 
         return def;
@@ -384,14 +384,14 @@ public sealed class StartPageContentService : IStartPageContentService, IApplica
         return this.window;
     }
 
-    IDeferred<SolderaEmpty> IStartPageContentService.Refresh()
+    IDeferred<ZenonEmpty> IStartPageContentService.Refresh()
     {
-        var def = new Deferred<SolderaEmpty>();
+        var def = new Deferred<ZenonEmpty>();
 
         this.dispatcher.Instance.Invoke(() =>
         {
             this.Refresh(this.state?.Content);
-            def.Complete(SolderaEmpty.Empty);
+            def.Complete(ZenonEmpty.Empty);
         });
 
         return def;

@@ -13,7 +13,7 @@ namespace Seldavio.UI.Wpf.Themes
     {
         IC<IUserHostVariableService> userHostVariableService;
 
-        StartupThreadingType IStartup.ThreadingType => StartupThreadingType.Default;
+        StartupThreadingType IStartup.ThreadingType => StartupThreadingType.Sequential;
         int IStartup.StartupOrder => int.MinValue;
 
         readonly Lazy<IReadOnlyDictionary<string, IVisualThemeProvider>> providersById;

@@ -26,11 +26,8 @@ namespace Seldavio.Toolbox
                                      IEqualityComparer< T > comparer ,
                                      IReadOnlyList< T > initialState )
     {
-      if ( null == this.comparer )
-      {
-        this.comparer = EqualityComparer< T >.Default;
-      }
-      elements = new Dictionary< T , ElementContainer >( comparer );
+      this.comparer = comparer ?? EqualityComparer< T >.Default;
+      elements = new Dictionary< T , ElementContainer >( this.comparer );
       {
         var c = 0;
         foreach ( var i in initialState )
@@ -217,6 +214,16 @@ namespace Seldavio.Toolbox
       lock ( lockObject )
       {
         Remove( this[ index ] );
+      }
+    }
+    public void MoveToIndex( T item , int index )
+    {
+      lock ( lockObject )
+      {
+        if ( Remove( item ) )
+        {
+          Insert( index , item );
+        }
       }
     }
     IEnumerator IEnumerable.GetEnumerator( )

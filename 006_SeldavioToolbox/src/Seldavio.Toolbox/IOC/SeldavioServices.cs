@@ -37,7 +37,7 @@ namespace Seldavio.Toolbox.IOC
                 instance.GetAllServices();
                 foreach (var startObj in instance.GetAll<IStartup>().OrderBy(x => x.StartupOrder).EnsureList())
                 {
-                    if(startObj.ThreadingType == StartupThreading.Sequential)
+                    if(startObj.ThreadingType == StartupThreadingType.Sequential)
                     {
                         startObj.Start();
                     } else

@@ -2,7 +2,6 @@ namespace Seldavio.Toolbox.Threads;
 
 using System;
 using System.Collections.Generic;
-using Seldavio.Toolbox.Lang;
 using Seldavio.Toolbox.Logging;
 
 /// <summary>

@@ -30,12 +30,12 @@ namespace Seldavio.Toolbox.Serialization
 			return JsonSerializer.Serialize(value, type, indent == JsonIndent.None ? DEFAULT_OPTIONS : INDENT_OPTIONS);
 		}
 
-		public static string ToJson<T>(T value, JsonIndent indent = JsonIndent.None)
+		public static string ToJson<T>(this T value, JsonIndent indent = JsonIndent.None)
 		{
 			return ToJson(value, typeof(T), indent);
 		}
 
-		public static T FromJson<T>(string json)
+		public static T FromJson<T>(this string json)
 		{
 			return JsonSerializer.Deserialize<T>(json);
 		}

@@ -46,7 +46,7 @@ namespace Seldavio.Services.Settings
         /// <returns></returns>
 		public static SettingsDataItem GetDataItem<T>(string key, T value)
 		{
-			return new SettingsDataItem(key, Toolbox.Serialization.JSon.ToJson<T>(value, Toolbox.Serialization.JsonIndent.Indented));
+			return new SettingsDataItem(key, Toolbox.Serialization.JSon.ToJson<T>(value, Toolbox.Serialization.JsonIndent.Indent));
 		}
 		
         /// <summary>

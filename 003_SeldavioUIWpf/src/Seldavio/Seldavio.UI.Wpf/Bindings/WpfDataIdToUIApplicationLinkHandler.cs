@@ -28,7 +28,7 @@ public sealed class WpfDataIdToUIApplicationLinkHandler : IWpfApplicationLinkHan
     string IProvider.ProviderId => DataIdToUIApplicationLinkHelper.ID;
 
     /// <inheritdoc />
-    IDeferred<SolderaEmpty> IWpfApplicationLinkHandler.HandleLink(ApplicationLink applicationLink)
+    IDeferred<ZenonEmpty> IWpfApplicationLinkHandler.HandleLink(ApplicationLink applicationLink)
     {
         var helperModel = DataIdToUIApplicationLinkHelper.Resolve(applicationLink);
 
@@ -43,6 +43,6 @@ public sealed class WpfDataIdToUIApplicationLinkHandler : IWpfApplicationLinkHan
                 break;
         }
 
-        return new Deferred<SolderaEmpty>(SolderaEmpty.Empty);
+        return new Deferred<ZenonEmpty>(ZenonEmpty.Empty);
     }
 }

@@ -15,11 +15,11 @@ namespace Seldavio.UI.Wpf {
 			this.dipatcher = dipatcher;
 		}
 
-		IDeferred<SolderaEmpty> IMessageViewer.ShowMessage(TString message) {
-			Deferred<SolderaEmpty> def = new Deferred<SolderaEmpty>();
+		IDeferred<ZenonEmpty> IMessageViewer.ShowMessage(TString message) {
+			Deferred<ZenonEmpty> def = new Deferred<ZenonEmpty>();
 			dipatcher.Instance.Invoke(()  => {
 				CeMessageBox.Show(message?.Translate(translator.Instance));
-				def.Complete(SolderaEmpty.Empty);
+				def.Complete(ZenonEmpty.Empty);
 			});
 			return def;
 		}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
-using Seldavio.Toolbox.Translations;
 
 // @#!ACT:Update translations TransAdder -runOptions updateTranslations
 

@@ -1,4 +1,3 @@
-using Seldavio.Toolbox.Translations;
 
 // @#!ACT:Update translations TransTxtLoader -runOptions prepare&generateCsv
 

@@ -42,7 +42,7 @@ namespace Seldavio.Document.Model.SeldavioDocument
 		/// <summary>
 		/// Copy the document to a new file
 		/// </summary>
-		IDeferred<SolderaEmpty> Copy(DocumentHandle handle);
+		IDeferred<ZenonEmpty> Copy(DocumentHandle handle);
 
 		/// <summary>
 		/// Get history of recent files
@@ -57,7 +57,7 @@ namespace Seldavio.Document.Model.SeldavioDocument
 		/// <summary>
 		/// Change the file the content is saved to
 		/// </summary>
-		IDeferred<SolderaEmpty> ChangeFile(DocumentHandle handle);
+		IDeferred<ZenonEmpty> ChangeFile(DocumentHandle handle);
 
 		/// <summary>
 		/// Add callback

@@ -15,5 +15,5 @@ public interface IImageService
 	/// <param name="image">the image</param>
 	/// <param name="images">the collection the image should be removed from</param>
 	/// <returns>success handle</returns>
-	OperationResult<SolderaEmpty> RemoveImage(IImageView image, IObservableCollection<IImageView> images);
+	OperationResult<ZenonEmpty> RemoveImage(IImageView image, IObservableCollection<IImageView> images);
 }

@@ -1,0 +1,8 @@
+namespace Seldavio.Toolbox.Serialization
+{
+	public enum JsonIndent
+	{
+		None,
+		Indent,
+	}
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Seldavio.Toolbox;
+using Seldavio.Toolbox.Collections;
+using Seldavio.Toolbox.Excel;
+using Seldavio.Toolbox.FileSystem;
+using Seldavio.Toolbox.Logging;
+using Seldavio.Toolbox.Serialization;
+using Seldavio.Toolbox.Threads;
+using Xunit;
+
+namespace Seldavio.Tests.Toolbox
+{
+    public sealed record Sample(string Name, int Count, DateTime When);
+
+    public class ToolboxTests
+    {
+        internal static string TempFolder()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "seldavio-tests", Guid.NewGuid().ToString("n"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        [Fact]
+        public void BinarySerializerRoundTrip()
+        {
+            var value = new[] { new Sample("Lyft", 2, new DateTime(2023, 1, 2)), null, new Sample(null, -1, DateTime.MinValue) };
+            var back = BinarySerializer.FromBytes<Sample[]>(BinarySerializer.ToBytes(value));
+            Assert.Equal(value, back);
+            Assert.Equal(new[] { "a", "b" }, BinarySerializer.FromBytes<IReadOnlyList<string>>(BinarySerializer.ToBytes<IReadOnlyList<string>>(new[] { "a", "b" })));
+        }
+
+        [Fact]
+        public void JsonRoundTripAndIndent()
+        {
+            var sample = new Sample("Maskin", 3, new DateTime(2024, 5, 1));
+            var json = sample.ToJson(JsonIndent.Indent);
+            Assert.Contains(Environment.NewLine, json);
+            Assert.Equal(sample, json.FromJson<Sample>());
+            Assert.DoesNotContain("\n", sample.ToJson());
+        }
+
+        [Fact]
+        public void PersistentQueueSurvivesReopen()
+        {
+            var file = Path.Combine(TempFolder(), "queue");
+            var queue = new PersistentQueue<string>(file);
+            ((IQueue<string>)queue).Enqueue("first");
+            ((IQueue<string>)queue).Enqueue("second");
+            Assert.Equal("first", ((IQueue<string>)queue).Dequeue());
+            ((IDisposable)queue).Dispose();
+
+            var reopened = new PersistentQueue<string>(file);
+            Assert.Equal(new[] { "second" }, ((IQueue<string>)reopened).DequeueAll());
+            ((IDisposable)reopened).Dispose();
+        }
+
+        [Fact]
+        public void ExcelWriteThenLoad()
+        {
+            var file = Path.Combine(TempFolder(), "sheet.xlsx");
+            var sheet = new SimpleExcelSheet(
+                new[] { new SimpleExcelColumn(20), new SimpleExcelColumn(30) },
+                new[] { new SimpleExcelRow(new[] { new SimpleExcelCell("Risk", false), new SimpleExcelCell("Åtgärd", true) }) });
+            ExcelUtil.WriteDocument(file, sheet);
+            var loaded = ExcelUtil.LoadDocument(file);
+            Assert.Equal(new[] { "Risk", "Åtgärd" }, loaded.Rows[0].Cells.Select(x => x.Text));
+        }
+
+        [Fact]
+        public void FileLoggerWritesErrorsAndSkipsLevelsBelowItsMinimum()
+        {
+            var folder = TempFolder();
+            var target = new FileLogTarget("TEST", folder, LogLevel.Info, 100000, 5);
+            Logger.Attach(target);
+            try
+            {
+                Logger.GetLogger("LoggerTest").Error("felet syns");
+                Logger.GetLogger("LoggerTest").Debug("syns inte");
+            }
+            finally
+            {
+                Logger.Detach(target);
+            }
+            var text = string.Concat(Directory.GetFiles(folder, "TEST_*.log").Select(File.ReadAllText));
+            Assert.Contains("felet syns", text);
+            Assert.DoesNotContain("syns inte", text);
+        }
+
+        [Fact]
+        public void DeferredRunsWorkAndReportsValueOrError()
+        {
+            var done = new ManualResetEventSlim();
+            int result = 0;
+            new Deferred<int>(() => 6 * 7).AddCallback(x => { result = x; done.Set(); });
+            Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(42, result);
+
+            var failed = new ManualResetEventSlim();
+            Exception error = null;
+            new Deferred<int>(() => throw new InvalidOperationException("nej")).AddErrback(ex => { error = ex; failed.Set(); });
+            Assert.True(failed.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal("nej", error.GetBaseException().Message);
+        }
+
+        [Fact]
+        public void OperationResultCarriesValueOrFailure()
+        {
+            OperationResult<int> ok = 5.AsSuccess();
+            Assert.True(ok);
+            Assert.Equal(5, ok.GetOrThrow());
+            Assert.Equal(5, ((OperationResult)ok).As<int>().Value);
+
+            var fail = "Gick inte¤".ToTranslatable().AsFail<int>();
+            Assert.False(fail);
+            Assert.Equal(-1, fail.GetValueOrDefault(-1));
+            Assert.Equal("Gick inte", fail.Message.ToString());
+            Assert.Throws<Exception>(() => fail.GetOrThrow());
+        }
+    }
+}
