@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Seldavio.Toolbox;
+using Seldavio.Toolbox.Configuration;
+using Seldavio.Toolbox.RuntimeCompiling;
+using Seldavio.Toolbox.Threads;
+using Xunit;
+
+namespace Seldavio.Tests.Toolbox
+{
+    public interface IMachineData
+    {
+        string Name { get; set; }
+        int Weight { get; set; }
+    }
+
+    public class TypeFactoryTests
+    {
+        private sealed class DictionaryMapper : DataValueMapperBase
+        {
+            public readonly Dictionary<string, object> Values = new();
+            protected override bool TryGetValue(DataId dataId, Type type, out object value) => Values.TryGetValue(dataId.GetPath(), out value);
+            protected override void SetValue(IReadOnlyList<DataValue> values) { foreach (var v in values) Values[v.Id.GetPath()] = v.Value; }
+            public override DataId GetFullDataPath(DataId dataId) => DataId.Join(DataId.Create("root"), dataId);
+        }
+
+        private sealed class SameThread : IDispatcher
+        {
+            public void Invoke(Action action) => action();
+        }
+
+        [Fact]
+        public void GeneratedTypeReadsAndWritesThroughMapperAndNotifies()
+        {
+            var mapper = new DictionaryMapper();
+            var machine = TypeFactory.GetPropertyAccessInstance<IMachineData>(mapper, new SameThread(), null);
+            var changed = new List<string>();
+            ((INotifyPropertyChanged)machine).PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            machine.Name = "Press";
+            machine.Weight = 1200;
+
+            Assert.Equal("Press", mapper.Values["Name"]);
+            Assert.Equal(1200, machine.Weight);
+            Assert.Equal(new[] { "Name", "Weight" }, changed);
+            Assert.Equal(DataId.Create("root", "Name"), ((IPropertyToDataIdMapper)machine).GetDataId("Name"));
+        }
+
+        [Fact]
+        public void RuntimeConfigurationIsReadFromConfigFileBesideTheProgram()
+        {
+            var config = new RuntimeConfigurationManager(new[] { FileRuntimeConfigurationProvider.Instance });
+            Assert.True(config.TryGetValue("TEST_KEY", out var value) && value == "a=b");
+            Assert.False(config.TryGet("Inställningar som testerna läser").Success);
+            Assert.False(config.ExistsAndIsTrue("TEST_KEY"));
+        }
+    }
+}
