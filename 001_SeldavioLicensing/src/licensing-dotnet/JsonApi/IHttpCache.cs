@@ -1,0 +1,10 @@
+using Seldavio.Toolbox;
+
+namespace Seldavio.Licensing.JsonApi;
+
+public interface IHttpCache
+{
+    void Set(HttpRequest key, CompletedHttpResponse value);
+
+    OperationResult<CompletedHttpResponse> TryGet(HttpRequest key);
+}
