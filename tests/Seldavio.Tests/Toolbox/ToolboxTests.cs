@@ -9,6 +9,7 @@ using Seldavio.Toolbox.Excel;
 using Seldavio.Toolbox.FileSystem;
 using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.Serialization;
+using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
 using Xunit;
 
@@ -105,6 +106,32 @@ namespace Seldavio.Tests.Toolbox
             new Deferred<int>(() => throw new InvalidOperationException("nej")).AddErrback(ex => { error = ex; failed.Set(); });
             Assert.True(failed.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal("nej", error.GetBaseException().Message);
+        }
+
+        private sealed class CountingService : IBackgroundService
+        {
+            public int Inits, Runs;
+            public readonly ManualResetEventSlim Ran = new();
+            public WorkThreadHandling ThreadHandling => WorkThreadHandling.SingleThread;
+            public TimeSpan Interval => TimeSpan.FromMilliseconds(10);
+            public void InitBackgroundService() => Inits++;
+            public void ExecuteBackgroundService() { if (++Runs >= 2) Ran.Set(); }
+        }
+
+        [Fact]
+        public void BackgroundServicesAreInitialisedOnceAndRunRepeatedlyAtStart()
+        {
+            var service = new CountingService();
+            IStartup manager = new BackgroundServiceManager(new[] { service }, new Late<IWorkManager>(new WorkManager()), null);
+            manager.Start();
+            Assert.True(service.Ran.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(1, service.Inits);
+        }
+
+        private sealed class Late<T> : IC<T>
+        {
+            public Late(T instance) { Instance = instance; }
+            public T Instance { get; }
         }
 
         [Fact]
