@@ -199,15 +199,15 @@ namespace Seldavio
 
             this.changeLangMenus = new Dictionary<LanguageEnum, MenuItem>
             {
-                { LanguageEnum.SV, this.mniLangSV },
-                { LanguageEnum.EN, this.mniLangEN },
-                { LanguageEnum.NO, this.mniLangNO },
-                { LanguageEnum.FI, this.mniLangFI },
-                { LanguageEnum.DE, this.mniLangDE },
-                { LanguageEnum.DA, this.mniLangDA },
-                { LanguageEnum.FR, this.mniLangFR },
-                { LanguageEnum.ES, this.mniLangES },
-                { LanguageEnum.PL, this.mniLangPL }
+                { LanguageEnum.sv, this.mniLangSV },
+                { LanguageEnum.en, this.mniLangEN },
+                { LanguageEnum.no, this.mniLangNO },
+                { LanguageEnum.fi, this.mniLangFI },
+                { LanguageEnum.de, this.mniLangDE },
+                { LanguageEnum.da, this.mniLangDA },
+                { LanguageEnum.fr, this.mniLangFR },
+                { LanguageEnum.es, this.mniLangES },
+                { LanguageEnum.pl, this.mniLangPL }
             };
             foreach (KeyValuePair<LanguageEnum, MenuItem> item in this.changeLangMenus)
             {

@@ -290,7 +290,7 @@ namespace Seldavio
 				{
 					Async.DoWithDelay(1, () => dispatcher.Invoke(() =>
 					{
-						var dialog = new LanguageChangeInfoWindow(translatorManager.GetTranslator(LanguageEnum.German), "Var uppmärksam på att språket du valt nyligen är översatt och kan innehålla felaktigheter¤".ToTranslatable());
+						var dialog = new LanguageChangeInfoWindow(translatorManager.GetTranslator(LanguageEnum.de), "Var uppmärksam på att språket du valt nyligen är översatt och kan innehålla felaktigheter¤".ToTranslatable());
 						suspendableInformationService.ShowInformation(null, dialog, "LanguageCheckGerman", TimeSpan.FromDays(1000));
 					}));
 				}
@@ -298,7 +298,7 @@ namespace Seldavio
 				{
 					Async.DoWithDelay(1, () => dispatcher.Invoke(() =>
 					{
-						var dialog = new LanguageChangeInfoWindow(translatorManager.GetTranslator(LanguageEnum.French), "Var uppmärksam på att språket du valt nyligen är översatt och kan innehålla felaktigheter¤".ToTranslatable());
+						var dialog = new LanguageChangeInfoWindow(translatorManager.GetTranslator(LanguageEnum.fr), "Var uppmärksam på att språket du valt nyligen är översatt och kan innehålla felaktigheter¤".ToTranslatable());
 						suspendableInformationService.ShowInformation(null, dialog, "LanguageCheckFrench", TimeSpan.FromDays(1000));
 					}));
 				}
@@ -306,7 +306,7 @@ namespace Seldavio
 				{
 					Async.DoWithDelay(1, () => dispatcher.Invoke(() =>
 					{
-						var dialog = new LanguageChangeInfoWindow(translatorManager.GetTranslator(LanguageEnum.Danish), "Var uppmärksam på att språket du valt nyligen är översatt och kan innehålla felaktigheter¤".ToTranslatable());
+						var dialog = new LanguageChangeInfoWindow(translatorManager.GetTranslator(LanguageEnum.da), "Var uppmärksam på att språket du valt nyligen är översatt och kan innehålla felaktigheter¤".ToTranslatable());
 						suspendableInformationService.ShowInformation(null, dialog, "LanguageCheckDanish", TimeSpan.FromDays(1000));
 					}));
 				}

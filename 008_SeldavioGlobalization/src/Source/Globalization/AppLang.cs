@@ -528,7 +528,7 @@ public static class AppLang
     public const string Chosen_Additional_requirements_for_specific_machinery_cat = ("Valda ytterligare krav för vissa maskinkategorier:¤");
 
     public static readonly TString
-        SELECT_WITH_MINUS_AROUND = TString.Join(string.Empty, DontTranslate("--- "), "Välj¤".ToTranslatable(), DontTranslate(" ---"));
+        SELECT_WITH_MINUS_AROUND = TString.Join(string.Empty, "--- ".DontTranslate(), "Välj¤".ToTranslatable(), " ---".DontTranslate());
 
     public const string Templates = ("Mallar¤");
     public const string FullHeader = ("Detaljerat¤");

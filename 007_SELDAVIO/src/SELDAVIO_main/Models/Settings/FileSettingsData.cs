@@ -366,7 +366,7 @@ namespace Seldavio.Settings
                 {
                     get
                     {
-                        return Enum.TryParse<Globalization.LanguageEnum>(language, out var value) ? value : Globalization.LanguageEnum.English;
+                        return Enum.TryParse<Globalization.LanguageEnum>(language, out var value) ? value : Globalization.LanguageEnum.en;
                     }
                 }
 
@@ -374,7 +374,7 @@ namespace Seldavio.Settings
                 {
                     get
                     {
-                        return Enum.TryParse<Globalization.LanguageEnum>(previousLanguage, out var value) ? value : Globalization.LanguageEnum.English;
+                        return Enum.TryParse<Globalization.LanguageEnum>(previousLanguage, out var value) ? value : Globalization.LanguageEnum.en;
                     }
                 }
 

@@ -73,8 +73,8 @@ public partial class UserAidWindow : Window
         Title = uiTranslator.Translate("Användarstöd¤");
         runCEMarking.Text = uiTranslator.Translate("CE-märkning¤");
         LanguageEnum lang = SeldavioServices.Get<IUITranslator>().Language;
-        if (lang == LanguageEnum.OtherNotInUse)
-            lang = LanguageEnum.English;
+        if (lang == LanguageEnum.it)
+            lang = LanguageEnum.en;
         string legacyCode = LanguageHelper.GetLegacyLanguageCode(lang).ToLower();
         linkCEMarking.NavigateUri = new Uri("https://ec.europa.eu/growth/single-market/ce-marking/manufacturers_" + legacyCode + "/");
 
@@ -116,8 +116,8 @@ public partial class UserAidWindow : Window
         if (IsLoaded)
         {
             LanguageEnum lang = FixLater.Get(SeldavioServices.Get<IUITranslator>().Language);
-            linkArbetsmiljoverket.Visibility = lang == LanguageEnum.Swedish ? Visibility.Visible : Visibility.Collapsed;
-            panelSISLinks.Visibility = lang == LanguageEnum.Swedish && mainTabControl.SelectedItem != tabLinks ? Visibility.Visible : Visibility.Collapsed;
+            linkArbetsmiljoverket.Visibility = lang == LanguageEnum.sv ? Visibility.Visible : Visibility.Collapsed;
+            panelSISLinks.Visibility = lang == LanguageEnum.sv && mainTabControl.SelectedItem != tabLinks ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 

@@ -1,0 +1,9 @@
+using Seldavio.Toolbox;
+
+namespace Seldavio.Globalization
+{
+    public interface ITranslator : ITStringPhraseLookup
+    {
+        LanguageEnum Language { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Seldavio.Globalization
+{
+    public interface ITranslatorManager
+    {
+        IReadOnlyList<LanguageEnum> GetSupportedLanguages();
+
+        ITranslator GetTranslator(LanguageEnum language);
+    }
+}
