@@ -1,6 +1,7 @@
 using Seldavio.Keygen.API.Data;
 using Seldavio.Licensing.JsonApi;
 using Seldavio.Toolbox;
+using Seldavio.Toolbox.Configuration;
 using System.Net;
 
 namespace Seldavio.Licensing.Keygen;
@@ -12,9 +13,14 @@ public class KeygenClient : JsonApiBase
 {
     private readonly Uri _baseAddress;
 
+    /// <summary>
+    /// The Keygen API server; KEYGEN_API_URL in config.txt (e.g. http://127.0.0.1:5000, no trailing slash) points the client at another one.
+    /// </summary>
+    internal static string ApiAddress => RuntimeConfigurationManager.Instance.TryGetValue("KEYGEN_API_URL", out var address) ? address : "https://api.keygen.sh";
+
     public KeygenClient(AccountId accountId, IHttpClient httpClient) : base(httpClient)
     {
-        _baseAddress = new Uri("https://api.keygen.sh/v1/accounts/" + accountId.Value + "/");
+        _baseAddress = new Uri(ApiAddress + "/v1/accounts/" + accountId.Value + "/");
     }
 
     public Uri BaseAddress => _baseAddress;
@@ -131,7 +137,7 @@ public class KeygenClient : JsonApiBase
     {
         try
         {
-            var response = client.Send(new HttpRequest(HttpMethod.Get, new Uri("https://api.keygen.sh/v1/ping"), new Dictionary<string, string>(), null), false, false, cancellationToken);
+            var response = client.Send(new HttpRequest(HttpMethod.Get, new Uri(ApiAddress + "/v1/ping"), new Dictionary<string, string>(), null), false, false, cancellationToken);
 
             return response.StatusCode == HttpStatusCode.OK;
         }

@@ -1,6 +1,7 @@
 using Seldavio.Licensing.JsonApi;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Logging;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -17,7 +18,7 @@ public class KeygenHttpClient : IHttpClient
     {
         client = new HttpClient
         {
-            BaseAddress = new Uri($"https://api.keygen.sh/v1/accounts/{accountId.Value}/"),
+            BaseAddress = new Uri($"{KeygenClient.ApiAddress}/v1/accounts/{accountId.Value}/"),
         };
         this.cache = cache;
     }
@@ -48,7 +49,7 @@ public class KeygenHttpClient : IHttpClient
         var message = new HttpRequestMessage(request.Method, uri);
         if (request.Content is not null)
         {
-            message.Content = new StringContent(request.Content);
+            message.Content = new StringContent(request.Content, Encoding.UTF8, request.Headers[HttpRequestHeader.ContentType.ToString()]);
         }
 
         // Add keygen headers

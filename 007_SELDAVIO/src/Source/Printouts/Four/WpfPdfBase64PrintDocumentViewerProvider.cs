@@ -10,7 +10,7 @@ public sealed class WpfPdfBinaryPrintDocumentViewerProvider(
 )
     : IWpfBinaryPrintDocumentViewerProvider
 {
-    BinaryPrintDocumentType IWpfBinaryPrintDocumentViewerProvider.HandledType => BinaryPrintDocumentType.IsPdfBase64;
+    BinaryPrintDocumentType IWpfBinaryPrintDocumentViewerProvider.HandledType => BinaryPrintDocumentType.Pdf;
 
     IDeferred<ZenonEmpty> IWpfBinaryPrintDocumentViewerProvider.ViewDocument
     (
