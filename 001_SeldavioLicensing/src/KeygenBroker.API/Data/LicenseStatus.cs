@@ -8,6 +8,8 @@ namespace Seldavio.Keygen.API.Data
         ACTIVE,
         EXPIRING,
         EXPIRED,
-        SUSPENDED
+        SUSPENDED,
+        INACTIVE,
+        BANNED
     }
 }

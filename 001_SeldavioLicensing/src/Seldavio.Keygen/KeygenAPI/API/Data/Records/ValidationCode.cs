@@ -5,6 +5,10 @@ namespace Seldavio.Keygen.API.Data;
 /// </summary>
 public enum ValidationCode
 {
+    // what the server answers for a valid, an expired and a suspended licence: it must be readable
+    VALID,
+    EXPIRED,
+    SUSPENDED,
     NOT_FOUND,
     NO_MACHINE,
     NO_MACHINES,
