@@ -208,7 +208,7 @@ namespace DevExpress.XtraReports.UI
             }
         }
 
-        /// <summary>Places the controls at their locations; a control that grows pushes down those below it.</summary>
+        /// <summary>Places the controls at their locations; a control that grows past its designed size pushes down those below it.</summary>
         private static float PlaceChildren(XRControl parent, float x, float y, List<Brick> bricks)
         {
             var placed = new List<(float Bottom, float Growth)>();
@@ -217,8 +217,9 @@ namespace DevExpress.XtraReports.UI
             {
                 var shift = placed.Where(p => p.Bottom <= child.TopF + 0.01F).Select(p => p.Growth).DefaultIfEmpty(0).Max();
                 shift = Math.Max(0, shift);
+                var designBottom = child.TopF + child.HeightF;
                 var h = Place(child, x + child.LeftF, y + child.TopF + shift, bricks);
-                placed.Add((child.TopF + child.HeightF, child.TopF + shift + h - (child.TopF + child.HeightF)));
+                placed.Add((designBottom, child.TopF + shift + h - designBottom));
                 height = Math.Max(height, child.TopF + shift + h);
             }
 

@@ -30,6 +30,18 @@ namespace DevExpress.XtraReports.UI
         public int RowCount { get; } = rowCount;
     }
 
+    /// <summary>Watermarks are kept, not drawn.</summary>
+    public sealed class WatermarkCollection : Collection<Watermark>
+    {
+        public void AddRange(Watermark[] items)
+        {
+            foreach (var item in items)
+            {
+                Add(item);
+            }
+        }
+    }
+
     public abstract class Band : XRControl
     {
         protected Band()
@@ -72,7 +84,7 @@ namespace DevExpress.XtraReports.UI
         }
 
         public XRCollection<Band> Bands { get; }
-        public Collection<Watermark> Watermarks { get; } = new();
+        public WatermarkCollection Watermarks { get; } = new();
         public string Version { get; set; } = "";
         public object? DataSource { get; set; }
         public ReportUnit ReportUnit { get; set; }
