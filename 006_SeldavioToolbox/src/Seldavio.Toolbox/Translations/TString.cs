@@ -40,6 +40,9 @@ namespace Seldavio.Toolbox
 
 		public bool IsEmpty => phrase.Length == 0 && args.Length == 0;
 
+		/// <summary>The phrase as written (the key its translation is looked up by).</summary>
+		public string Value => phrase;
+
 		/// <summary>The text before ¤: what is shown when no translation exists.</summary>
 		private string OriginalText
 		{

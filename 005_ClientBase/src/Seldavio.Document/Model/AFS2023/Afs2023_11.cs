@@ -148,16 +148,16 @@ namespace Seldavio.Document.Model.AFS2023
             private TString description;
             private IDirectiveInformation versionInformation;
 
-            SchemaRiskItemId ISchemaRiskItem.Id { get; }
+            SchemaRiskItemId ISchemaRiskItem.Id => id;
 
             string ISchemaRiskItem.Number => schema.Id;
-            TString ISchemaRiskItem.Name { get; }
+            TString ISchemaRiskItem.Name => name;
             TString ISchemaRiskItem.Description => description;
             bool ISchemaRiskItem.DisplayNumber => displayNumber;
-            RiskItemTypeId ISchemaRiskItem.RiskItemType => DefaultRiskItemTypes.USE_OF_WE_AFS_2023_11;
+            RiskItemTypeId ISchemaRiskItem.RiskItemType => itemTypeId;
 
-            SchemaHeaderId ISchemaRiskItem.HeaderId { get; }
-            IReadOnlyList<ISchemaQuestion> ISchemaRiskItem.Questions { get; }
+            SchemaHeaderId ISchemaRiskItem.HeaderId => headerId;
+            IReadOnlyList<ISchemaQuestion> ISchemaRiskItem.Questions => questions;
 
             ITryResult<IDirectiveInformation> ISchemaRiskItem.GetDirectiveInformation(
                 string languageCode

@@ -10,5 +10,5 @@ public sealed record RiskItemTypeSchema(
                 ) : IRiskItemTypeSchema
 {
     public static IRiskItemTypeSchema GetEmpty( RiskItemTypeId typeId ) => 
-                    new RiskItemTypeSchema( typeId, Collections.EmptyList<ISchemaRiskItem>.Value, Collections.EmptyList<ISchemaHeader>.Value );
+                    new RiskItemTypeSchema( typeId, Toolbox.Collections.EmptyList<ISchemaRiskItem>.Value, Toolbox.Collections.EmptyList<ISchemaHeader>.Value );
 }
