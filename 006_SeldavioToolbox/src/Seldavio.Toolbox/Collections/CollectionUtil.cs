@@ -17,6 +17,8 @@ namespace Seldavio.Toolbox.Collections
 
         public static bool IsNullOrEmpty<T>(this IEnumerable<T>? items) => items == null || !items.Any();
 
+        public static IEnumerable<(int Index, T Item)> WithIndex<T>(this IEnumerable<T> items) => items.Select((item, index) => (index, item));
+
         public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> factory)
         {
             if (!dictionary.TryGetValue(key, out var value))
@@ -91,6 +93,8 @@ namespace Seldavio.Toolbox.Collections
         public static IReadOnlyList<T> GetValues<T>() where T : struct, Enum => Enum.GetValues(typeof(T)).Cast<T>().ToArray();
 
         public static T Parse<T>(string text) where T : struct, Enum => (T)Enum.Parse(typeof(T), text, true);
+
+        public static bool IsFlagSet<T>(this T value, T flag) where T : struct, Enum => value.HasFlag(flag);
     }
 
     /// <summary>A list whose items are made when first read.</summary>

@@ -6,7 +6,7 @@ namespace Seldavio.Toolbox.Images
 {
 	public static class ImageUtil
 	{
-		public static byte[] MakeGrayScale(byte[] imageData)
+		public static byte[] MakeGrayScale(this byte[] imageData)
 		{
 			FixLater.Optimze("Check if 'using' is sufficient of if 'Dispose' is required");
 
