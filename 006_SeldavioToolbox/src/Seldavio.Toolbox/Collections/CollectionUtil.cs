@@ -41,7 +41,12 @@ namespace Seldavio.Toolbox.Collections
 
         public static bool TryRemove<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) => dictionary.Remove(key);
 
-        public static int GetIndexOf<T>(this IEnumerable<T> items, T item)
+        public static void Remove<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IEnumerable<TKey> keys)
+        {
+            foreach (var key in keys) dictionary.Remove(key);
+        }
+
+        public static int? GetIndexOf<T>(this IEnumerable<T> items, T item)
         {
             int index = 0;
             foreach (var i in items)
@@ -49,7 +54,7 @@ namespace Seldavio.Toolbox.Collections
                 if (EqualityComparer<T>.Default.Equals(i, item)) return index;
                 index++;
             }
-            return -1;
+            return null;
         }
 
         /// <summary>Like ToDictionary, but the first of several items with the same key wins.</summary>

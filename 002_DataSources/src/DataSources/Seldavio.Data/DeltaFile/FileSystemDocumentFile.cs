@@ -23,7 +23,7 @@ namespace Seldavio.Data.DeltaFile
 
         IStream IDocumentFile.GetStream(AccessTypeEnum accessType, FileMode fileMode, FileShare fileShare)
         {
-            return new StreamWrapper(FileStreamFactory.Open(this.fullFileName, fileMode, accessType == AccessTypeEnum.Read ? FileAccess.Read : FileAccess.ReadWrite, fileShare));
+            return new StreamWrapper(FileStreamFactory.Open(this.fullFileName, fileMode, accessType == AccessTypeEnum.ReadOnly ? FileAccess.Read : FileAccess.ReadWrite, fileShare));
         }
 
         bool IDocumentFile.Exists => File.Exists(fullFileName);

@@ -19,7 +19,7 @@ namespace Seldavio.Data.Impl
         private readonly IDataTransactionAdapter dataTransactionWriter;
         private bool isDisposed;
 
-        private readonly HashSet<IDataChangedCallback> callbacks = new (Objects.InstanceComparer<IDataChangedCallback>.Instance);
+        private readonly HashSet<IDataChangedCallback> callbacks = new (Toolbox.Objects.InstanceComparer<IDataChangedCallback>.Instance);
         private readonly object lockObject = new ();
 
         public DictionaryDataSource(IReadOnlyDictionary<DataId, DataValue> initialValues, IDataTransactionAdapter dataTransactionWriter)
