@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using System.Collections.Generic;
+using Seldavio.Data.Contract;
 using Seldavio.Data.DeltaFile;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Objects;

@@ -44,7 +44,7 @@ namespace Seldavio
 
                         var res = new Deferred<ZenonEmpty>();
 
-                        uiQueryService.Instance.TryCompleteOperation((a) => documentService.Instance.Open(dataContext, AccessTypeEnum.Read, a)).AddCallback(delegate (ITryResult<IEditorContent> res2)
+                        uiQueryService.Instance.TryCompleteOperation((a) => documentService.Instance.Open(dataContext, AccessTypeEnum.ReadOnly, a)).AddCallback(delegate (ITryResult<IEditorContent> res2)
                         {
 
                             if (res2.Success)

@@ -336,7 +336,7 @@ namespace Seldavio
 				}
 
 				var persistenceModes = new[] {
-					new ComboItem(PersistenceModeEnum.Automatic.ToString(), translator.Translate("Spara automatiskt direkt vid ändring¤")),
+					new ComboItem(PersistenceModeEnum.PersistChangeImmediatly.ToString(), translator.Translate("Spara automatiskt direkt vid ändring¤")),
 					new ComboItem(PersistenceModeEnum.Manual.ToString(), translator.Translate("Spara manuellt (via spara-knapp eller meny)¤"))
 				};
 

@@ -340,7 +340,7 @@ namespace Seldavio.Document.Model.FileFormat
         protected OperationResult<EditorContent> CreateDocContainer(IReadOnlyDictionary<DataId, DataValue> initialState, IDataTransactionAdapter dataTransactionAdapter, IImmutableDataManager immutableDataManager, bool isreadonly, DocumentHandle handle, IDocumentHistory documentHistory, PersistenceModeEnum persistenceMode)
         {
             DictionaryDataSource inner_source = new DictionaryDataSource(initialState, dataTransactionAdapter);
-            IQueueableDataValueSource source = persistenceMode == PersistenceModeEnum.ManualPersistence
+            IQueueableDataValueSource source = persistenceMode == PersistenceModeEnum.Manual
                 ? new ManualPersistenceDataValueSource(inner_source)
                 : new AutomaticPersistenceDataValueSource(inner_source);
             DataSourceWithUndo undoSource = new DataSourceWithUndo(source, dataMetaResolverManager.Instance);

@@ -1,3 +1,4 @@
+using Seldavio.Data.Contract;
 using Seldavio.Data.DeltaFile;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Services;

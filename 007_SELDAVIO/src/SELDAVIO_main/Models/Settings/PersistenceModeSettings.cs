@@ -22,7 +22,7 @@ namespace Seldavio.Settings
 
         PersistenceModeEnum IPersistenceModeSettings.GetSettings()
         {
-            return settingsService.Instance.GetObject<PersistenceModeEnum>(KEY).GetValueOrDefault(PersistenceModeEnum.Xml); 
+            return settingsService.Instance.GetObject<PersistenceModeEnum>(KEY).GetValueOrDefault(PersistenceModeEnum.PersistChangeImmediatly); 
         }
 
         void IPersistenceModeSettings.SaveSettings(PersistenceModeEnum value)

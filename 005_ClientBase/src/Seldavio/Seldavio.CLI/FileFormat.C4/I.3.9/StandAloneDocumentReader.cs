@@ -195,7 +195,7 @@ namespace Seldavio.Document.Model.FileFormat.C4_I397
 
             AdapterStatusInformation IDocumentFile.GetStatus(TimeSpan checkFileExistTimeout)
             {
-                return new AdapterStatusInformation(DataTransactionAdapterStatus.Ok, TString.Empty, true);
+                return new AdapterStatusInformation(DataTransactionAdapterStatus.Online, TString.Empty, true);
             }
 
             IStream IDocumentFile.GetStream(AccessTypeEnum accessType, FileMode fileMode, FileShare fileShare)

@@ -47,7 +47,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
 
     public OperationResult CheckIsPossibleToMigrate(IDocumentFile file)
     {
-      using (IStream stream = file.GetStream(AccessTypeEnum.Read, FileMode.Open, FileShare.Read))
+      using (IStream stream = file.GetStream(AccessTypeEnum.ReadOnly, FileMode.Open, FileShare.Read))
       {
         byte[] buffer = new byte[256];
         stream.Read(buffer, 0, buffer.Length);
@@ -78,7 +78,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
       if (!(bool) (OperationResult) operationResult2)
         return (OperationResult) operationResult2;
       byte[] source;
-      using (IStream stream = sourceFile.GetStream(AccessTypeEnum.Read, FileMode.Open, FileShare.Read))
+      using (IStream stream = sourceFile.GetStream(AccessTypeEnum.ReadOnly, FileMode.Open, FileShare.Read))
         source = stream.ReadAllBytes();
       byte[] bytes = ZipUtil.Compress(source, CompressionLevel.Optimal);
       if (sourceFile.IsRealFile && targetFile == null)
@@ -125,7 +125,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
       xmlDocument.XmlResolver = null;
       try
       {
-        using (IStream stream = file.GetStream(AccessTypeEnum.Read, FileMode.Open, FileShare.Read))
+        using (IStream stream = file.GetStream(AccessTypeEnum.ReadOnly, FileMode.Open, FileShare.Read))
         {
           using (MemoryStream memoryStream = new MemoryStream(stream.ReadAllBytes()))
           {
