@@ -9,7 +9,7 @@ namespace Seldavio.UI.Wpf.Controls
         /// Updates the state of the control.
         /// </summary>
         /// <param name="pressed">Indicates whether the control is pressed.</param>
-        void UpdateState(bool pressed);
+        void UpdateState(bool pressed = false);
 
         /// <summary>
         /// Gets or sets a value indicating whether the control is selected.

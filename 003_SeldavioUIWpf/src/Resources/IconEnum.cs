@@ -66,6 +66,7 @@ namespace Seldavio.UI.Wpf.Resources
         TrendingFlat = 59,
         TrendingUp = 60,
         Attachment = 61,
+        Images = 62,
 
     }
 }

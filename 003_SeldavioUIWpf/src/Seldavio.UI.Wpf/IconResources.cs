@@ -80,6 +80,7 @@ public static class IconResources
         { IconEnum.TrendingFlat, "Icons.baseline_trending_flat_black_48dp.png" },
         { IconEnum.TrendingUp, "Icons.baseline_trending_up_black_48dp.png" },
         { IconEnum.Attachment, "Icons.baseline_attachment_black_48dp.png" },
+        { IconEnum.Images, "Icons.baseline_collections_black_48dp.png" },
     };
 
     private static readonly ConcurrentDictionary<string, byte[]> loadedData = new();
@@ -93,7 +94,7 @@ public static class IconResources
 
     private static byte[] GetIconData(IconEnum icon)
     {
-        if (icon == IconEnum.NoIcon)
+        if (icon == IconEnum.None)
         {
             return Array.Empty<byte>();
         }

@@ -31,7 +31,7 @@ namespace Seldavio.UI.Wpf.Resources
 
         private static byte[] GetImageData(ImageEnum image)
         {
-            if (image == ImageEnum.NoImage)
+            if (image == ImageEnum.None)
             {
                 return Array.Empty<byte>();
             }

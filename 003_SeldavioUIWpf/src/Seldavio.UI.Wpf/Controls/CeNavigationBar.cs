@@ -123,7 +123,7 @@ public sealed class CeNavigationBar : ContentControl
 			foreach (var item in items)
 			{
 				CeNavigationBarButton button = new(item);
-				(item.Alignment == NavbarAlignmentEnum.TOP ? upperStackPanel : lowerStackPanel).Children.Add(button);
+				(item.Alignment == NavbarAlignmentEnum.Top ? upperStackPanel : lowerStackPanel).Children.Add(button);
 				ItemContainer container = new(item, button);
 				buttonsByText[item.Text] = container;
 			}

@@ -150,7 +150,7 @@ namespace Seldavio.UI.Wpf.Controls
     {
         private IReadOnlyList<IWpfStateHandler> handlers;
 
-        public WpfProxyStateHandler(IReadOnlyList<IWpfStateHandler> handlers)
+        public WpfProxyStateHandler(params IWpfStateHandler[] handlers)
         {
             this.handlers = handlers;
         }
@@ -175,7 +175,7 @@ namespace Seldavio.UI.Wpf.Controls
 
         public bool IsPressed => handlers.Any(x => x.IsPressed);
         
-        public void UpdateState(bool pressed)
+        public void UpdateState(bool pressed = false)
         {
             foreach (var handler in handlers) handler.UpdateState(pressed);
         }
@@ -222,7 +222,7 @@ namespace Seldavio.UI.Wpf.Controls
         public bool IsPressed => lastKnownPressedState;
 
 
-        public void UpdateState(bool pressed)
+        public void UpdateState(bool pressed = false)
         {
             lastKnownPressedState = pressed;
 

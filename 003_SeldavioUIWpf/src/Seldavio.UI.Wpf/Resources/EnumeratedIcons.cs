@@ -17,7 +17,7 @@ namespace Seldavio.UI.Wpf.Resources
 
         public static IconId GetIconId(IconEnum icon)
         {
-            if (icon != IconEnum.Unknown)
+            if (icon != IconEnum.None)
             {
                 return new IconId(ID, icon.ToString());
             }
@@ -26,7 +26,7 @@ namespace Seldavio.UI.Wpf.Resources
 
         ITryResult<IIcon> IIconProvider.GetIcon(IconId id)
         {
-            if (Enum.TryParse<IconEnum>(id.ItemId, out var icon) && icon != IconEnum.Unknown)
+            if (Enum.TryParse<IconEnum>(id.ItemId, out var icon) && icon != IconEnum.None)
             {
                 return TryResult<IIcon>.GetSuccess(IconResources.GetIcon(icon));
             }

@@ -31,6 +31,12 @@ namespace Seldavio.UI.Wpf.Controls
         private Toolbox.TString source; //This is the un-translated source
         private IUITranslator translator;
 
+        public CeTextBlockTranslatable(Themes.CeVisualElement visualElement, Toolbox.TString source, IUITranslator translator) : base(visualElement, source.Translate(translator))
+        {
+            this.source = source;
+            this.translator = translator;
+        }
+
         void ITranslatableContent.UpdateLanguage()
         {
             Text = source.Translate(translator);

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Seldavio.UI.Wpf
+{
+    /// <summary>
+    /// Små hjälpmetoder för att bygga WPF-element i kod.
+    /// </summary>
+    public static class WpfElementExtensions
+    {
+        public static T AddElement<T>(this Grid grid, T element, int column = 0, int row = 0, int columnSpan = 1, int rowSpan = 1) where T : UIElement
+        {
+            while (grid.ColumnDefinitions.Count <= column && grid.ColumnDefinitions.Count > 0)
+            {
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            }
+
+            while (grid.RowDefinitions.Count <= row && grid.RowDefinitions.Count > 0)
+            {
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            }
+
+            Grid.SetColumn(element, column);
+            Grid.SetRow(element, row);
+            Grid.SetColumnSpan(element, columnSpan);
+            Grid.SetRowSpan(element, rowSpan);
+            grid.Children.Add(element);
+            return element;
+        }
+
+        public static T Add<T>(this Panel panel, T element) where T : UIElement
+        {
+            panel.Children.Add(element);
+            return element;
+        }
+
+        public static IEnumerable<FrameworkElement> GetChildren(this FrameworkElement element)
+        {
+            return LogicalTreeHelper.GetChildren(element).OfType<FrameworkElement>();
+        }
+
+        public static T SetToolTip<T>(this T element, string? toolTip) where T : FrameworkElement
+        {
+            element.ToolTip = string.IsNullOrEmpty(toolTip) ? null : toolTip;
+            return element;
+        }
+
+        public static T SetVisibility<T>(this T element, bool visible) where T : UIElement
+        {
+            element.Visibility = visible ? Visibility.Visible : Visibility.Collapsed;
+            return element;
+        }
+
+        public static T SetExactSize<T>(this T element, double width, double height) where T : FrameworkElement
+        {
+            element.Width = element.MinWidth = element.MaxWidth = width;
+            element.Height = element.MinHeight = element.MaxHeight = height;
+            return element;
+        }
+
+        public static T SetTextBlockStyledText<T>(this T textBlock, string? text) where T : TextBlock
+        {
+            textBlock.Text = text ?? string.Empty;
+            return textBlock;
+        }
+
+        public static void CommitChangesToSoure(this TextBox textBox)
+        {
+            textBox.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
+        }
+
+        public static IEnumerable<MouseButton> GetButtonsByState(this MouseEventArgs e, MouseButtonState state)
+        {
+            if (e.LeftButton == state) yield return MouseButton.Left;
+            if (e.MiddleButton == state) yield return MouseButton.Middle;
+            if (e.RightButton == state) yield return MouseButton.Right;
+            if (e.XButton1 == state) yield return MouseButton.XButton1;
+            if (e.XButton2 == state) yield return MouseButton.XButton2;
+        }
+    }
+}
