@@ -49,7 +49,8 @@ namespace Seldavio.Document.Model.Schema
 
         OperationResult<IRiskItemsSchemaId> IRiskItemsSchemaManager.GetCurrent(string schemaProviderId)
         {
-            return providersById.Value[schemaProviderId].GetCurrent();
+            var provider = GetProvider(schemaProviderId);
+            return provider ? provider.Value.GetCurrent() : provider.As<IRiskItemsSchemaId>();
         }
 
         OperationResult<QuestionHierarchy> IRiskItemsSchemaManager.GetQuestionHierarchy(IRiskItemsSchemaId schemaId, string questionId)
@@ -59,7 +60,7 @@ namespace Seldavio.Document.Model.Schema
             {
                 if (!this.questionHierarchy.TryGetValue(key, out QuestionHierarchy hierarchy))
                 {
-                    OperationResult<IRiskItemsSchema> opSchema = this.providersById.Value[schemaId.ProviderId].GetSchema(schemaId);
+                    OperationResult<IRiskItemsSchema> opSchema = ((IRiskItemsSchemaManager)this).GetSchema(schemaId);
                     if (opSchema)
                     {
                         foreach (var riskItem in opSchema.Value.RiskItemTypes.SelectMany(x => opSchema.Value.GetRiskSchemaOfType(x.Id).RiskItems))
@@ -88,14 +89,15 @@ namespace Seldavio.Document.Model.Schema
 
         OperationResult<IRiskItemsSchema> IRiskItemsSchemaManager.GetSchema(IRiskItemsSchemaId id)
         {
-            return this.providersById.Value[id.ProviderId].GetSchema(id);
+            var provider = GetProvider(id.ProviderId);
+            return provider ? provider.Value.GetSchema(id) : provider.As<IRiskItemsSchema>();
         }
 
         OperationResult<ISchemaRiskItem> IRiskItemsSchemaManager.GetSchemaRiskItem(IRiskItemsSchemaId schemaId, SchemaRiskItemId itemId)
         {
             IReadOnlyDictionary<SchemaRiskItemId, ISchemaRiskItem> itemsById = this.itemsBySchemaById.GetOrAdd(schemaId, s =>
             {
-                OperationResult<IRiskItemsSchema> opSchema = this.providersById.Value[schemaId.ProviderId].GetSchema(schemaId);
+                OperationResult<IRiskItemsSchema> opSchema = ((IRiskItemsSchemaManager)this).GetSchema(schemaId);
                 if (opSchema)
                 {
                     return opSchema.Value.RiskItemTypes.SelectMany(x => opSchema.Value.GetRiskSchemaOfType(x.Id).RiskItems)
@@ -114,7 +116,15 @@ namespace Seldavio.Document.Model.Schema
 
         OperationResult<IRiskItemsSchemaId> IRiskItemsSchemaManager.QueryUpdateVersion(IRiskItemsSchemaId currentSchemaId, IReadOnlyList<string> ignoredQuestionIds, IAnswerCollection answers)
         {
-            return this.providersById.Value[currentSchemaId.ProviderId].QueryUpdateVersion(currentSchemaId, ignoredQuestionIds, answers);
+            var provider = GetProvider(currentSchemaId.ProviderId);
+            return provider ? provider.Value.QueryUpdateVersion(currentSchemaId, ignoredQuestionIds, answers) : provider.As<IRiskItemsSchemaId>();
+        }
+
+        private OperationResult<IRiskItemsSchemaProvider> GetProvider(string providerId)
+        {
+            return this.providersById.Value.TryGetValue(providerId, out var provider)
+                ? provider.AsSuccess()
+                : ("Unknown risk items schema provider " + providerId).DontTranslate().AsFail<IRiskItemsSchemaProvider>();
         }
     }
 }

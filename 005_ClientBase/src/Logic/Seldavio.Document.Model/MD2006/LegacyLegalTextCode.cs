@@ -15,6 +15,11 @@ namespace Seldavio.Document.Model.MD2006
 																   {
 																   };
 
+		/// <summary>
+		/// Alla koder ("MD 1.1.2.1 : 1.0") med sina texter, i registrets ordning.
+		/// </summary>
+		internal static IEnumerable<KeyValuePair<string, string>> Codes => LEGACY_CODES;
+
 		private static readonly Dictionary<string, string> LEGACY_CODES =
 		new Dictionary<string, string>
 		{
