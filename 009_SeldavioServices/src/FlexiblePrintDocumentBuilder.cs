@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
+using Collections = Seldavio.Toolbox.Collections;
+using Objects = Seldavio.Toolbox.Objects;
 
 namespace Seldavio.Services.Printing.Templates.FlexibleDocument;
 
@@ -140,7 +142,7 @@ public class FlexiblePrintDocumentBuilder
 
         IPrintDocumentBuilderSection IPrintDocumentBuilderSection.Append(PrintImageBlock block)
         {
-            builder.Append(this, new PrintBlockContent(PrintContentType.Images, paragraph: null, table: null, images: block, space: null));
+            builder.Append(this, new PrintBlockContent(PrintContentType.ImageContainer, paragraph: null, table: null, images: block, space: null));
             return this;
         }
 

@@ -55,7 +55,7 @@ public static class BinarySerializer
     /// <typeparam name="T">The type of the value</typeparam>
     /// <param name="value">The value</param>
     /// <returns>The bytes</returns>
-    public static byte[] ToBytes<T>(T value) => ToBytes(typeof(T), value);
+    public static byte[] ToBytes<T>(this T value) => ToBytes(typeof(T), value);
     /// <summary>
     /// Converts into bytes
     /// </summary>

@@ -1,4 +1,5 @@
 using Seldavio.Data.Contract;
+using Seldavio.Data.Contract;
 using Seldavio.Data.DeltaFile;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Binary;

@@ -61,12 +61,28 @@ namespace Seldavio.Services.Printing.Templates.FlexibleDocument
 
     public sealed record PrintGroupLevel6(PrintHeader Header, IReadOnlyList<PrintBlockContent> Content);
 
-    public sealed record PrintBlockContent(
-        PrintContentType ContentType,
-        PrintParagraph? Paragraph = null,
-        PrintTable? Table = null,
-        PrintImageBlock? Images = null,
-        PrintEmptySpace? EmptySpace = null);
+    public sealed record PrintBlockContent
+    {
+        public PrintBlockContent(
+            PrintContentType contentType,
+            PrintParagraph? paragraph = null,
+            PrintTable? table = null,
+            PrintImageBlock? images = null,
+            PrintEmptySpace? space = null)
+        {
+            ContentType = contentType;
+            Paragraph = paragraph;
+            Table = table;
+            Images = images;
+            EmptySpace = space;
+        }
+
+        public PrintContentType ContentType { get; init; }
+        public PrintParagraph? Paragraph { get; init; }
+        public PrintTable? Table { get; init; }
+        public PrintImageBlock? Images { get; init; }
+        public PrintEmptySpace? EmptySpace { get; init; }
+    }
 
     public sealed record PrintEmptySpace(float HeightMillimeters)
     {

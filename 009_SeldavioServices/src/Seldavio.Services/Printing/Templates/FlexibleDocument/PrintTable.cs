@@ -8,11 +8,22 @@ namespace Seldavio.Services.Printing.Templates.FlexibleDocument;
 /// <param name="Columns">Columns of the table.</param>
 /// <param name="TableContents">Table cell contents.</param>
 /// <param name="Borders">Shared border attributes for all cells.</param>
-public sealed record PrintTable(
-    IReadOnlyList<PrintColumn> Columns,
-    IReadOnlyList<PrintTableCell> TableContents,
-    PrintBorderSide Borders
-);
+public sealed record PrintTable
+{
+    public PrintTable(
+        IReadOnlyList<PrintColumn> columnPrintLayout,
+        IReadOnlyList<PrintTableCell> cells,
+        PrintBorderSide border = PrintBorderSide.None)
+    {
+        Columns = columnPrintLayout;
+        TableContents = cells;
+        Borders = border;
+    }
+
+    public IReadOnlyList<PrintColumn> Columns { get; init; }
+    public IReadOnlyList<PrintTableCell> TableContents { get; init; }
+    public PrintBorderSide Borders { get; init; }
+}
 
 /// <summary>
 /// Column in a print table.

@@ -1,19 +1,41 @@
 namespace Seldavio.Services.Printing.Templates.FlexibleDocument;
 
-public sealed record PrintTableCell(
-	int Column,
-	int Row,
-	PrintParagraph? Paragraph = null,
-	PrintTableCellType CellType = PrintTableCellType.Text,
-	int ColumnSpan = MIN_COLSPAN,
-	int RowSpan = MIN_ROWSPAN,
-	PrintImageBlock? ImageBlock = null,
-	PrintColor? CellBackgound = null,
-	PrintBorderSide Border = PrintBorderSide.None
-) : IPrintTableCoordinate
+public sealed record PrintTableCell : IPrintTableCoordinate
 {
 	public const int MIN_ROWSPAN = 1;
 	public const int MIN_COLSPAN = 1;
+
+	public PrintTableCell(
+		int column,
+		int row,
+		PrintParagraph? paragraph = null,
+		PrintTableCellType cellType = PrintTableCellType.Text,
+		int columnSpan = MIN_COLSPAN,
+		int rowSpan = MIN_ROWSPAN,
+		PrintImageBlock? contentBlock = null,
+		PrintColor? color = null,
+		PrintBorderSide border = PrintBorderSide.None)
+	{
+		Column = column;
+		Row = row;
+		Paragraph = paragraph;
+		CellType = cellType;
+		ColumnSpan = columnSpan;
+		RowSpan = rowSpan;
+		ImageBlock = contentBlock;
+		CellBackgound = color;
+		Border = border;
+	}
+
+	public int Column { get; init; }
+	public int Row { get; init; }
+	public PrintParagraph? Paragraph { get; init; }
+	public PrintTableCellType CellType { get; init; }
+	public int ColumnSpan { get; init; }
+	public int RowSpan { get; init; }
+	public PrintImageBlock? ImageBlock { get; init; }
+	public PrintColor? CellBackgound { get; init; }
+	public PrintBorderSide Border { get; init; }
 }
 
 /// <summary>

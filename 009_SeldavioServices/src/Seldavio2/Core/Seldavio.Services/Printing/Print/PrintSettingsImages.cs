@@ -33,7 +33,7 @@ public static class PrintImageColorTypeExtensions
 
     private static readonly IReadOnlyDictionary<PrintImageColorType, TString> NAMES = new Dictionary<PrintImageColorType, TString>
     {
-        [PrintImageColorType.Grayscale] = "Svartvitt/gråskala¤".ToTranslatable(),
+        [PrintImageColorType.BlackAndWhite] = "Svartvitt/gråskala¤".ToTranslatable(),
         [PrintImageColorType.Color] = "Färgbilder¤".ToTranslatable()
     };
 }
