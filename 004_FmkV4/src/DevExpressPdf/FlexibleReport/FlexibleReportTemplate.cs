@@ -233,7 +233,7 @@ public partial class FlexibleReportTemplate : XtraReport
 
             label.TextAlignment = DevExpressReportUtils.ToTextAlignment(
                 rowHeaders[i].HorizontalTextAlignmen,
-                PrintTextVerticalAlignment.TopLeft
+                PrintTextVerticalAlignment.Top
             );
 
             var flags = EnumUtil.GetValues<PrintAlertFlag>()

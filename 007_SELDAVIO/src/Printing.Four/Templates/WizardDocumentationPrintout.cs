@@ -64,7 +64,7 @@ public sealed class WizardDocumentationPrintout : IWizardPrintout
                 0, row,
                 new PrintParagraph("Maskin¤".ToTranslatable().Translate(translator)),
                 columnSpan: 2,
-                bgColor: PrintColor.VeryLightGray
+                color: PrintColor.VeryLightGray
             )
         );
         row++;
@@ -92,7 +92,7 @@ public sealed class WizardDocumentationPrintout : IWizardPrintout
                 0, row,
                 new PrintParagraph("Övrigt¤".ToTranslatable().Translate(translator)),
                 columnSpan: 2,
-                bgColor: PrintColor.VeryLightGray
+                color: PrintColor.VeryLightGray
             )
         );
         row++;
@@ -159,11 +159,11 @@ public sealed class WizardDocumentationPrintout : IWizardPrintout
                     Seldavio.Services.Printing.PrintHeader.Empty,
                     [
                         new PrintBlockContent(
-                            contentType: PrintContentType.Text,
+                            contentType: PrintContentType.Paragraph,
                             paragraph: q
                         ),
                             new PrintBlockContent(
-                            contentType: PrintContentType.Text,
+                            contentType: PrintContentType.Paragraph,
                             paragraph: desc
                         ),
                     ]
@@ -244,7 +244,7 @@ public sealed class WizardDocumentationPrintout : IWizardPrintout
                 new PrintTableCell(
                     1, row,
                     null,
-                    PrintTableCellType.Both,
+                    PrintTableCellType.Image,
                     3,
                     1,
                     new PrintImageBlock(list)

@@ -80,7 +80,7 @@ public abstract class PrintSettingsWindowBase<T> : SettingsWindowBase where T : 
 
 	private static PageHeaderType GetInitialHeaderState(IPrintSettingsPage page) {
 		if(page.PageSetup.HeaderType == PageHeaderType.None) {
-			return !page.HideHeader ? PageHeaderType.HeaderOnAllPages : PageHeaderType.HeaderOnFirstPage;
+			return !page.HideHeader ? PageHeaderType.FullHeader : PageHeaderType.OnlyLogo;
 		}
 		return page.PageSetup.HeaderType;
 	}

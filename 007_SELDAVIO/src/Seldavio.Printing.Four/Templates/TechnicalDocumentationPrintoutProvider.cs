@@ -141,8 +141,8 @@ public sealed partial class TechnicalDocumentationPrintoutProvider : IPrintoutPr
 
             foreach (var item in GetOverviewTable(doc, translator).WithIndex())
             {
-                cells.Add(new PrintTableCell(0, item.Index, new PrintParagraph(item.Item.Label.Translate(translator)), PrintTableCellType.FillNormal, 1, 1, null, null, PrintBorderSide.None));
-                cells.Add(new PrintTableCell(1, item.Index, new PrintParagraph(item.Item.Content), PrintTableCellType.FillNormal, 1, 1, null, null, PrintBorderSide.None));
+                cells.Add(new PrintTableCell(0, item.Index, new PrintParagraph(item.Item.Label.Translate(translator)), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
+                cells.Add(new PrintTableCell(1, item.Index, new PrintParagraph(item.Item.Content), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
             }   
 
             var table = new PrintTable([new PrintColumn(10), new PrintColumn(30)], cells, PrintBorderSide.All);
@@ -205,12 +205,12 @@ public sealed partial class TechnicalDocumentationPrintoutProvider : IPrintoutPr
 
             void appendHeader(String text)
             {
-                cells.Add(new PrintTableCell(0, cells.Count, new PrintParagraph(translator.Translate(text)), PrintTableCellType.FillEmphasized, 1, 1, null, null, PrintBorderSide.None));
+                cells.Add(new PrintTableCell(0, cells.Count, new PrintParagraph(translator.Translate(text)), PrintTableCellType.ColumnCaption, 1, 1, null, null, PrintBorderSide.None));
             }
 
             void appendValue(String text)
             {
-                cells.Add(new PrintTableCell(0, cells.Count, new PrintParagraph(String.IsNullOrWhiteSpace(text) ? "-" : text), PrintTableCellType.FillNormal, 1, 1, null, null, PrintBorderSide.None));
+                cells.Add(new PrintTableCell(0, cells.Count, new PrintParagraph(String.IsNullOrWhiteSpace(text) ? "-" : text), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
             }
 
             appendHeader("Verifierade direktiv¤");
@@ -234,14 +234,14 @@ public sealed partial class TechnicalDocumentationPrintoutProvider : IPrintoutPr
 
             void appendHeader(String text)
             {
-                cells.Add(new PrintTableCell(0, rowIndex++, new PrintParagraph(translator.Translate(text)), PrintTableCellType.FillEmphasized, 2, 1, null, null, PrintBorderSide.None));
+                cells.Add(new PrintTableCell(0, rowIndex++, new PrintParagraph(translator.Translate(text)), PrintTableCellType.ColumnCaption, 2, 1, null, null, PrintBorderSide.None));
             }
 
             void appendValueRow(String caption, String text)
             {
                 var currentRow = rowIndex++;
-                cells.Add(new PrintTableCell(0, currentRow, new PrintParagraph(translator.Translate(caption)), PrintTableCellType.FillMedium, 1, 1, null, null, PrintBorderSide.None));
-                cells.Add(new PrintTableCell(1, currentRow, new PrintParagraph(text ?? String.Empty), PrintTableCellType.FillNormal, 1, 1, null, null, PrintBorderSide.None));
+                cells.Add(new PrintTableCell(0, currentRow, new PrintParagraph(translator.Translate(caption)), PrintTableCellType.RowCaption, 1, 1, null, null, PrintBorderSide.None));
+                cells.Add(new PrintTableCell(1, currentRow, new PrintParagraph(text ?? String.Empty), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
             }
 
             appendHeader("Tillverkare¤");
@@ -315,17 +315,17 @@ public sealed partial class TechnicalDocumentationPrintoutProvider : IPrintoutPr
             {
                 List<PrintTableCell> cells =
                 [
-                    new(0, 0, PrintParagraph.Empty, PrintTableCellType.FillEmphasized),
-                    new(1, 0, new(translator.Translate("Bilaga/arkivplats/kommentar¤")), PrintTableCellType.FillEmphasized),
-                    new(2, 0, new(translator.Translate("Beteckning/nr¤")), PrintTableCellType.FillEmphasized),
-                    new(3, 0, new(translator.Translate("Ansvarig¤") + " /" + Environment.NewLine + translator.Translate("Signatur¤")), PrintTableCellType.FillEmphasized),
-                    new(4, 0, new(translator.Translate("Till kund¤")), PrintTableCellType.FillEmphasized),
+                    new(0, 0, PrintParagraph.Empty, PrintTableCellType.ColumnCaption),
+                    new(1, 0, new(translator.Translate("Bilaga/arkivplats/kommentar¤")), PrintTableCellType.ColumnCaption),
+                    new(2, 0, new(translator.Translate("Beteckning/nr¤")), PrintTableCellType.ColumnCaption),
+                    new(3, 0, new(translator.Translate("Ansvarig¤") + " /" + Environment.NewLine + translator.Translate("Signatur¤")), PrintTableCellType.ColumnCaption),
+                    new(4, 0, new(translator.Translate("Till kund¤")), PrintTableCellType.ColumnCaption),
                 ];
 
                 var cellIndex = 1;
                 foreach (var info in group)
                 {
-                    cells.Add(new(0, cellIndex, new(info.Name.Translate(translator)), PrintTableCellType.FillMedium));
+                    cells.Add(new(0, cellIndex, new(info.Name.Translate(translator)), PrintTableCellType.RowCaption));
 
                     var property = docRefProperties[info.PropertyName];
                     var propVal = property.Property.GetValue(doc.DocumentReference) as SeldavioDocument.IDocumentInfo;
@@ -367,7 +367,7 @@ public sealed partial class TechnicalDocumentationPrintoutProvider : IPrintoutPr
             }
 
             return PrintGroupLevel1.GetGroup(new PrintHeader(translator.Translate("Layout-bilder¤")), [
-                new PrintBlockContent(PrintContentType.Image, null, null, new PrintImageBlock(imageRefs), null),
+                new PrintBlockContent(PrintContentType.ImageContainer, null, null, new PrintImageBlock(imageRefs), null),
                 new PrintBlockContent(PrintContentType.PageBreak, null, null, null, null),
             ]);
         }

@@ -36,7 +36,7 @@ namespace Seldavio.Settings
             settingsFileName = new Lazy<string>(() =>
             {
                 // can not use IDirectoryService, this will cause an endless loop!
-                var fn = Path.Combine(FileSystemUtil.BuildFolderPath(pathService.Instance.GetDirectoryName(DirectoryType.appdata), "settings"), "settingsdata.json");
+                var fn = Path.Combine(FileSystemUtil.BuildFolderPath(pathService.Instance.GetDirectoryName(DirectoryType.SeldavioApplicationData), "settings"), "settingsdata.json");
 
                 if (!File.Exists(fn))
                 {

@@ -130,7 +130,7 @@ namespace Seldavio.Printing.Four.Templates
 
                 void AppendRow(List<PrintTableCell> target, ref int rowIndex, string left, string right, IEnumerable<IImageView>? imageViews = null)
                 {
-                    target.Add(new PrintTableCell(0, rowIndex, new PrintParagraph(t.Translate(left)), PrintTableCellType.Header));
+                    target.Add(new PrintTableCell(0, rowIndex, new PrintParagraph(t.Translate(left)), PrintTableCellType.ColumnCaption));
                     target.Add(new PrintTableCell(1, rowIndex, new PrintParagraph(right)));
 
                     rowIndex++;
@@ -150,7 +150,7 @@ namespace Seldavio.Printing.Four.Templates
                         if (imageContent.Count > 0)
                         {
                             var block = new PrintImageBlock(imageContent);
-                            target.Add(new PrintTableCell(0, rowIndex, null, PrintTableCellType.ImageCell, 2, 1, block));
+                            target.Add(new PrintTableCell(0, rowIndex, null, PrintTableCellType.Image, 2, 1, block));
                             rowIndex++;
                         }
                     }
@@ -158,7 +158,7 @@ namespace Seldavio.Printing.Four.Templates
 
                 void AppendHeaderCell(List<PrintTableCell> cells, string title)
                 {
-                    cells.Add(new PrintTableCell(0, 0, new PrintParagraph(t.Translate(title)), PrintTableCellType.Cell, 2));
+                    cells.Add(new PrintTableCell(0, 0, new PrintParagraph(t.Translate(title)), PrintTableCellType.Text, 2));
 
                     singleSection.Append(new PrintTable(colWidths, cells));
                     singleSection.Append(PrintEmptySpace.SmallSpace);

@@ -164,9 +164,9 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
                     row,
                     paragraph: new PrintParagraph(text, options: bold ? ParagraphOptions.Bold : 0),
                     cellType: cellType,
-                    colspan: colspan,
-                    rowspan: rowspan,
-                    backgroundColor: backcolor
+                    columnSpan: colspan,
+                    rowSpan: rowspan,
+                    color: backcolor
                     )
                 );
         }
@@ -182,13 +182,13 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
 
         // Risk Source section
         int rowIndex = 0;
-        addTranslatedCell("Risk¤", 0, rowIndex, false, PrintTableCellType.Header, 6, TABLE_COL_HEADER);
+        addTranslatedCell("Risk¤", 0, rowIndex, false, PrintTableCellType.ColumnCaption, 6, TABLE_COL_HEADER);
         rowIndex++;
-        addPropertyNameCell<IRiskSource>("Zone", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
-        addPropertyNameCell<IRiskSource>("Source", 1, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
-        addPropertyNameCell<IRiskSource>("Cause", 2, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
-        addPropertyNameCell<IRiskSource>("Consequence", 3, rowIndex, true, PrintTableCellType.Label, 2, TABLE_ROW_HEADER);
-        addPropertyNameCell<IRiskSource>("BeforeAssessment", 5, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
+        addPropertyNameCell<IRiskSource>("Zone", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
+        addPropertyNameCell<IRiskSource>("Source", 1, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
+        addPropertyNameCell<IRiskSource>("Cause", 2, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
+        addPropertyNameCell<IRiskSource>("Consequence", 3, rowIndex, true, PrintTableCellType.RowCaption, 2, TABLE_ROW_HEADER);
+        addPropertyNameCell<IRiskSource>("BeforeAssessment", 5, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
 
         rowIndex++;
         addCell(riskSource.Zone, 0, rowIndex, false);
@@ -203,10 +203,10 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
         if (settings.PrintImages && imagesForRiskSource.Count > 0)
         {
             rowIndex++;
-            addTranslatedCell("Bilder¤", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
+            addTranslatedCell("Bilder¤", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
 
             if (imagesForRiskSource.Count > 0)
-                riskTableCells.Add(new(1, rowIndex, cellType: PrintTableCellType.Image, colspan: 5, contentBlock: new PrintImageBlock(imagesForRiskSource)));
+                riskTableCells.Add(new(1, rowIndex, cellType: PrintTableCellType.Image, columnSpan: 5, contentBlock: new PrintImageBlock(imagesForRiskSource)));
             else
                 addCell(string.Empty, 1, rowIndex, false, 5);
         }
@@ -229,11 +229,11 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
         foreach (var measure in measures)
         {
             rowIndex++;
-            addTranslatedCell("Åtgärdsförslag¤", 0, rowIndex, false, PrintTableCellType.Header, colspan: isFirst ? 6 : 5, backcolor: TABLE_COL_HEADER);
+            addTranslatedCell("Åtgärdsförslag¤", 0, rowIndex, false, PrintTableCellType.ColumnCaption, colspan: isFirst ? 6 : 5, backcolor: TABLE_COL_HEADER);
             isFirst = false;
 
             rowIndex++;
-            addPropertyNameCell<IMeasure>("Type", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
+            addPropertyNameCell<IMeasure>("Type", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
 
             if (detailLevel == DetailLevel.MeasureDetails)
             {
@@ -252,7 +252,7 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
             if (string.IsNullOrEmpty(measure.MeasureText) || string.Equals(measure.MeasureText, measure.OriginalMeasure)) // hide original measure if not needed
             {
                 rowIndex++;
-                addTranslatedCell("Åtgärd¤rubrik för föreslagen eller beslutad åtgärd", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
+                addTranslatedCell("Åtgärd¤rubrik för föreslagen eller beslutad åtgärd", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
                 addCell(measure.OriginalMeasure, 1, rowIndex, false, 4);
             }
             else
@@ -260,12 +260,12 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
                 if (includeOriginalMeasure)
                 {
                     rowIndex++;
-                    addTranslatedCell("Ursprunglig formulering¤", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
+                    addTranslatedCell("Ursprunglig formulering¤", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
                     addCell(measure.OriginalMeasure, 1, rowIndex, false, 4);
                 }
 
                 rowIndex++;
-                addTranslatedCell("Åtgärd¤rubrik för föreslagen eller beslutad åtgärd", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
+                addTranslatedCell("Åtgärd¤rubrik för föreslagen eller beslutad åtgärd", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
                 addCell(measure.MeasureText, 1, rowIndex, false, 4);
             }
 
@@ -275,12 +275,12 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
 
                 if (measure.IsDecided)
                 {
-                    addTranslatedCell("Ansvarig¤", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER, rowspan: 2);
+                    addTranslatedCell("Ansvarig¤", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER, rowspan: 2);
 
-                    addPropertyNameCell<IMeasure>("Responsible", 1, rowIndex, true, PrintTableCellType.Label);
-                    addPropertyNameCell<IMeasure>("DecidedDate", 2, rowIndex, true, PrintTableCellType.Label);
-                    addPropertyNameCell<IMeasure>("Signature", 3, rowIndex, true, PrintTableCellType.Label);
-                    addPropertyNameCell<IMeasure>("InspectionDate", 4, rowIndex, true, PrintTableCellType.Label);
+                    addPropertyNameCell<IMeasure>("Responsible", 1, rowIndex, true, PrintTableCellType.RowCaption);
+                    addPropertyNameCell<IMeasure>("DecidedDate", 2, rowIndex, true, PrintTableCellType.RowCaption);
+                    addPropertyNameCell<IMeasure>("Signature", 3, rowIndex, true, PrintTableCellType.RowCaption);
+                    addPropertyNameCell<IMeasure>("InspectionDate", 4, rowIndex, true, PrintTableCellType.RowCaption);
 
                     rowIndex++;
                     addCell(string.IsNullOrWhiteSpace(measure.Responsible) ? " " : measure.Responsible, 1, rowIndex, false);
@@ -291,22 +291,22 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
                     rowIndex++;
                 }
 
-                addPropertyNameCell<IMeasure>("Notes", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
+                addPropertyNameCell<IMeasure>("Notes", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
                 addCell(measure.Notes, 1, rowIndex, false, 4);
 
                 var imagesForMeasure = GetPrintImages(immutableDataManager, images, settings, GetColumnWidths(), measure.Images, column: 1, colspan: 4);
                 if (settings.PrintImages && imagesForMeasure.Count > 0)
                 {
                     rowIndex++;
-                    addPropertyNameCell<IMeasure>("Images", 0, rowIndex, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
-                    riskTableCells.Add(new(1, rowIndex, cellType: PrintTableCellType.Image, colspan: 4, contentBlock: new PrintImageBlock(imagesForMeasure)));
+                    addPropertyNameCell<IMeasure>("Images", 0, rowIndex, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
+                    riskTableCells.Add(new(1, rowIndex, cellType: PrintTableCellType.Image, columnSpan: 4, contentBlock: new PrintImageBlock(imagesForMeasure)));
                 }
             }
         }
 
         if (measures.Count > 0)
         {
-            addPropertyNameCell<IRiskSource>("AfterAssessment", 5, firstMeasureRow + 2, true, PrintTableCellType.Label, 1, TABLE_ROW_HEADER);
+            addPropertyNameCell<IRiskSource>("AfterAssessment", 5, firstMeasureRow + 2, true, PrintTableCellType.RowCaption, 1, TABLE_ROW_HEADER);
             addCell(getAssessmentText(riskSource.AfterAssessment, translator, isAfter: true), 5, firstMeasureRow + 3, false, 1, null, rowIndex - firstMeasureRow - 2/*2 rader för AfterAssessment: rubrik och text*/);
         }
 
@@ -465,13 +465,13 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
                             switch (af)
                             {
                                 case AlertFlagEnum.HealthProtectiveWorker:
-                                    alertFlags |= PrintAlertFlag.HealthProtectiveWorker;
+                                    alertFlags |= PrintAlertFlag.Red;
                                     break;
                                 case AlertFlagEnum.SecurityProtectiveWorker:
-                                    alertFlags |= PrintAlertFlag.SecurityProtectiveWorker;
+                                    alertFlags |= PrintAlertFlag.Yellow;
                                     break;
                                 case AlertFlagEnum.HotAssetOrIP:
-                                    alertFlags |= PrintAlertFlag.HotAssetOrIP;
+                                    alertFlags |= PrintAlertFlag.Green;
                                     break;
                                 case AlertFlagEnum.None:
                                 default:

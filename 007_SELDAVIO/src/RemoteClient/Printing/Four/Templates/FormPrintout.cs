@@ -70,7 +70,7 @@ namespace Seldavio.Printing.Four.Templates
                     switch (val.FieldType)
                     {
                         case FormFieldType.Info:
-                            list.Add(new PrintTableCell(0, num, new PrintParagraph(val.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Normal, 2, 1, null, null, PrintBorderSide.None));
+                            list.Add(new PrintTableCell(0, num, new PrintParagraph(val.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Text, 2, 1, null, null, PrintBorderSide.None));
                             break;
 
                         case FormFieldType.P:
@@ -78,12 +78,12 @@ namespace Seldavio.Printing.Four.Templates
                         case FormFieldType.Bool:
                             if (val.Title.IsNullOrEmpty())
                             {
-                                list.Add(new PrintTableCell(0, num, new PrintParagraph(val.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Normal, 2, 1, null, null, PrintBorderSide.None));
+                                list.Add(new PrintTableCell(0, num, new PrintParagraph(val.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Text, 2, 1, null, null, PrintBorderSide.None));
                             }
                             else
                             {
-                                list.Add(new PrintTableCell(0, num, new PrintParagraph(val.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Title, 1, 1, null, null, PrintBorderSide.None));
-                                list.Add(new PrintTableCell(1, num, new PrintParagraph(val.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Normal, 1, 1, null, null, PrintBorderSide.None));
+                                list.Add(new PrintTableCell(0, num, new PrintParagraph(val.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.RowCaption, 1, 1, null, null, PrintBorderSide.None));
+                                list.Add(new PrintTableCell(1, num, new PrintParagraph(val.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
                             }
                             break;
                     }

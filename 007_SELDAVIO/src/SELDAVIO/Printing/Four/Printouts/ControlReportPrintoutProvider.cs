@@ -103,17 +103,17 @@ namespace Seldavio.Printing.Four.Templates
                     var sectionPart = builder.GetRootSection(new PrintHeader(section.Title.Translate(translator), PrintTextHorizontalAlignment.Left, 2));
 
                     // Table header
-                    cells.Add(new PrintTableCell(0, 0, PrintParagraph.Empty, PrintTableCellType.Header, 1, 1, null, null, PrintBorderSide.None));
-                    cells.Add(new PrintTableCell(1, 0, new PrintParagraph(translator.Translate("Punkten är kontrollerad och godkänd¤")), PrintTableCellType.Header, 1, 1, null, null, PrintBorderSide.None));
-                    cells.Add(new PrintTableCell(2, 0, new PrintParagraph(translator.Translate("Kommentar¤")), PrintTableCellType.Header, 1, 1, null, null, PrintBorderSide.None));
+                    cells.Add(new PrintTableCell(0, 0, PrintParagraph.Empty, PrintTableCellType.ColumnCaption, 1, 1, null, null, PrintBorderSide.None));
+                    cells.Add(new PrintTableCell(1, 0, new PrintParagraph(translator.Translate("Punkten är kontrollerad och godkänd¤")), PrintTableCellType.ColumnCaption, 1, 1, null, null, PrintBorderSide.None));
+                    cells.Add(new PrintTableCell(2, 0, new PrintParagraph(translator.Translate("Kommentar¤")), PrintTableCellType.ColumnCaption, 1, 1, null, null, PrintBorderSide.None));
                     rowIndex++;
 
                     // Table body
                     foreach (var answer in section.Elements)
                     {
-                        cells.Add(new PrintTableCell(0, rowIndex, new PrintParagraph(answer.Question.Translate(translator)), PrintTableCellType.Normal, 1, 1, null, null, PrintBorderSide.None));
-                        cells.Add(new PrintTableCell(1, rowIndex, new PrintParagraph(answerStates.TryGetValue(answer.AnswerState, out var answerStateText) ? answerStateText : string.Empty), PrintTableCellType.Normal, 1, 1, null, null, PrintBorderSide.None));
-                        cells.Add(new PrintTableCell(2, rowIndex, new PrintParagraph(answer.Comment), PrintTableCellType.Normal, 1, 1, null, null, PrintBorderSide.None));
+                        cells.Add(new PrintTableCell(0, rowIndex, new PrintParagraph(answer.Question.Translate(translator)), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
+                        cells.Add(new PrintTableCell(1, rowIndex, new PrintParagraph(answerStates.TryGetValue(answer.AnswerState, out var answerStateText) ? answerStateText : string.Empty), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
+                        cells.Add(new PrintTableCell(2, rowIndex, new PrintParagraph(answer.Comment), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
                         rowIndex++;
                     }
 
@@ -151,13 +151,13 @@ namespace Seldavio.Printing.Four.Templates
 
                     if (!string.IsNullOrEmpty(subTitle))
                     {
-                        cells.Add(new PrintTableCell(0, rowIndex, new PrintParagraph(translator.Translate("Härmed intygas att ovan angivna punkter är kontrollerade¤")), PrintTableCellType.Header, 2, 1, null, null, PrintBorderSide.None));
+                        cells.Add(new PrintTableCell(0, rowIndex, new PrintParagraph(translator.Translate("Härmed intygas att ovan angivna punkter är kontrollerade¤")), PrintTableCellType.ColumnCaption, 2, 1, null, null, PrintBorderSide.None));
                         rowIndex++;
                     }
                     foreach (var element in elements)
                     {
-                        cells.Add(new PrintTableCell(0, rowIndex, new PrintParagraph(element.Title.Translate(translator)), PrintTableCellType.KeyValueTitle, 1, 1, null, null, PrintBorderSide.None));
-                        cells.Add(new PrintTableCell(1, rowIndex, new PrintParagraph(element.Text), PrintTableCellType.Normal, 1, 1, null, null, PrintBorderSide.None));
+                        cells.Add(new PrintTableCell(0, rowIndex, new PrintParagraph(element.Title.Translate(translator)), PrintTableCellType.RowCaption, 1, 1, null, null, PrintBorderSide.None));
+                        cells.Add(new PrintTableCell(1, rowIndex, new PrintParagraph(element.Text), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
                         rowIndex++;
                     }
 

@@ -283,13 +283,13 @@ namespace Seldavio.Printing.Four.Templates
                                         switch (flag)
                                         {
                                             case SeldavioDocument.AlertFlagEnum.Work:
-                                                alertFlags |= PrintAlertFlag.Work;
+                                                alertFlags |= PrintAlertFlag.Red;
                                                 break;
                                             case SeldavioDocument.AlertFlagEnum.Motor:
-                                                alertFlags |= PrintAlertFlag.Motor;
+                                                alertFlags |= PrintAlertFlag.Yellow;
                                                 break;
                                             case SeldavioDocument.AlertFlagEnum.Hand:
-                                                alertFlags |= PrintAlertFlag.Hand;
+                                                alertFlags |= PrintAlertFlag.Green;
                                                 break;
                                             default:
                                                 break;
@@ -301,8 +301,8 @@ namespace Seldavio.Printing.Four.Templates
                                 var riskItemSection = target.GetSection(new PrintHeader(riskItemName, PrintTextHorizontalAlignment.Left, 4, alertFlags));
                                 var table = new List<PrintTableCell>
                                 {
-                                    new PrintTableCell(0, 0, new PrintParagraph(translator.Translate("Frågeställning¤")), type: PrintTableCellType.Header),
-                                    new PrintTableCell(1, 0, new PrintParagraph(translator.Translate("Ställningstagande¤"), PrintTextHorizontalAlignment.Center), type: PrintTableCellType.Header)
+                                    new PrintTableCell(0, 0, new PrintParagraph(translator.Translate("Frågeställning¤")), cellType: PrintTableCellType.ColumnCaption),
+                                    new PrintTableCell(1, 0, new PrintParagraph(translator.Translate("Ställningstagande¤"), PrintTextHorizontalAlignment.Center), cellType: PrintTableCellType.ColumnCaption)
                                 };
                                 foreach (var question in item.Questions.WithIndex())
                                 {
@@ -426,7 +426,7 @@ namespace Seldavio.Printing.Four.Templates
                                 var paragraph = new PrintParagraph(x.Text,
                                     WpfExtensions.ToPrintAlignment(x.TextAlignment),
                                     options: x.Bold ? ParagraphOptions.Bold : ParagraphOptions.None,
-                                    color: PrintTemplateHelper.ToPrintColor(x.Colors.Foreground).IsDarkerThan(70) ? Seldavio.Services.Printing.PrintColor.Black : PrintTemplateHelper.ToPrintColor(x.Colors.Foreground));
+                                    textColor: PrintTemplateHelper.ToPrintColor(x.Colors.Foreground).IsDarkerThan(70) ? Seldavio.Services.Printing.PrintColor.Black : PrintTemplateHelper.ToPrintColor(x.Colors.Foreground));
                                 return new PrintTableCell(x.Coordinate.Col, x.Coordinate.Row, paragraph, columnSpan: x.Coordinate.ColSpan, rowSpan: x.Coordinate.RowSpan, color: PrintTemplateHelper.ToPrintColor(x.Colors.Background), border: x.Border ? PrintBorderSide.Bottom | PrintBorderSide.Top | PrintBorderSide.Left | PrintBorderSide.Right : PrintBorderSide.None);
                             }).ToArray();
                             var columns = items.Max(x => x.Column) + 1;
