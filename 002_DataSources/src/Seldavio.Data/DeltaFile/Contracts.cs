@@ -53,7 +53,7 @@ public enum ContentMigrationMode
     /// <summary>The content is migrated and the migration is written to the file (when opened for writing).</summary>
     MigrateFile,
 
-    /// <summary>As <see cref="MigrateFile"/>, and the current content version is written even when no step ran.</summary>
+    /// <summary>As <see cref="MigrateFile"/>; used for a file just made from a template.</summary>
     MigrateAndTouch,
 }
 

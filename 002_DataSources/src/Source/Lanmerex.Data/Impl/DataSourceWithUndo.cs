@@ -90,7 +90,7 @@ namespace Seldavio.Data.Impl
                 if (this.undoStack.TryPop(out var undoItem))
                 {
                     this.redoStack.Push(new RedoItem(undoItem.StateChange, GetTransition(undoItem.StateChange, undoItem.PreviousState)));
-                    restoredValues = undoItem.PreviousState;
+                    restoredValues = undoItem.PreviousState.AsEnumerable().Reverse().ToArray();
                     writeValue = true;
                 }
                 else
