@@ -158,7 +158,11 @@ public sealed class DeltaFileContainer : IImmutableDataReaderSource, IDisposable
         AppendTo(BlockKind.Meta, MetaParts(then.Meta!));
         AppendTo(BlockKind.ContentVersion, new[] { BitConverter.GetBytes(then.ContentVersion) });
         foreach (var blob in then.Blobs)
-            AppendTo(BlockKind.ImmutableAdd, new[] { Bytes(blob.Key), data.Skip((int)blob.Value.Position).Take(blob.Value.Length).ToArray() });
+        {
+            var bytes = new byte[blob.Value.Length];
+            Buffer.BlockCopy(data, (int)blob.Value.Position, bytes, 0, bytes.Length);
+            AppendTo(BlockKind.ImmutableAdd, new[] { Bytes(blob.Key), bytes });
+        }
         AppendTo(BlockKind.Transaction, TransactionParts(last?.User ?? string.Empty, last?.DateAndTime ?? DateTime.UtcNow, then.Rows.Select(x => new MigrationBinaryDataValue(x.Key, x.Value))));
         return target.ToArray();
     }
@@ -318,7 +322,11 @@ public sealed class DeltaFileContainer : IImmutableDataReaderSource, IDisposable
             Index = index;
             User = user;
             DateAndTime = dateAndTime;
-            this.changes = new(() => changes.Select(x => (IDataValueDelta)new DataValueDelta(x.Next.DataValue.Id, x.Next.DataValue.Type, x.Previous?.DataValue.Value, x.Next.DataValue.Value)).ToArray());
+            this.changes = new(() => changes.Select(x =>
+            {
+                var next = x.Next.DataValue;
+                return (IDataValueDelta)new DataValueDelta(next.Id, next.Type, x.Previous?.DataValue.Value, next.Value);
+            }).ToArray());
         }
 
         public int Index { get; }
