@@ -214,7 +214,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
 				rao.MachineryDirective = bMD2A | bMD2B;
 				rao.UseOfWorkEquipment = bWEAFS;
 
-				rao.UseOfWorkEquipmentLegalFramework = (bWEAFS) ? Seldavio.Document.Model.SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.LegalFramework_IA_A_B : Seldavio.Document.Model.SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.None;
+				rao.UseOfWorkEquipmentLegalFramework = (bWEAFS) ? Seldavio.Document.Model.SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.AFS : Seldavio.Document.Model.SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.Undefined;
 
 				rao.OptionMD2 = (bMD2A | bMD2B) && IsAnyRiskItemFilledOut(doc, "riskItemsMD2");
 				rao.OptionMD3 = bMD3To6 && IsAnyRiskItemFilledOut(doc, "riskItemsMD3");
@@ -234,7 +234,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
 					}
 				}
 				
-				XmlElement newNode = rao.ToXml(doc);
+				XmlElement newNode = (XmlElement)rao.ToXml(doc);
 				doc.SelectSingleNode("seldavioDocument").ReplaceChild(newNode, raoOld);
 			}
 
@@ -317,139 +317,10 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
 		private partial class SeldavioDocument : INotifyPropertyChanged {
 			public static String LATEST_FORMAT_VERSION = "1.1.4";			
 			
-			public string ManufacturerName {
-				get { return manufacturerName; }
-				set {
-					if(manufacturerName != value) {
-						manufacturerName = value;
-						NotifyPropertyChanged("ManufacturerName");
-					}
-				}
-			}
-			public string ManufacturerTitle {
-				get { return manufacturerTitle; }
-				set {
-					if(manufacturerTitle != value) {
-						manufacturerTitle = value;
-						NotifyPropertyChanged("ManufacturerTitle");
-					}
-				}
-			}
-			public string ManufacturerCompany {
-				get { return manufacturerCompany; }
-				set {
-					if(manufacturerCompany != value) {
-						manufacturerCompany = value;
-						NotifyPropertyChanged("ManufacturerCompany");
-					}
-				}
-			}
-			public string ManufacturerAddress {
-				get { return manufacturerAddress; }
-				set {
-					if(manufacturerAddress != value) {
-						manufacturerAddress = value;
-						NotifyPropertyChanged("ManufacturerAddress");
-					}
-				}
-			}
-			public String RepresentativeCompany {
-				get { return representativeCompany; }
-				set {
-					if(representativeCompany != value) {
-						representativeCompany = value;
-						NotifyPropertyChanged("RepresentativeCompany");
-					}
-				}
-			}
-			public String RepresentativeAddress {
-				get { return representativeAddress; }
-				set {
-					if(representativeAddress != value) {
-						representativeAddress = value;
-						NotifyPropertyChanged("RepresentativeAddress");
-					}
-				}
-			}
-			public string ManufacturerTelephoneNo {
-				get { return manufacturerTelephoneNo; }
-				set {
-					if(manufacturerTelephoneNo != value) {
-						manufacturerTelephoneNo = value;
-						NotifyPropertyChanged("ManufacturerTelephoneNo");
-					}
-				}
-			}
-			public string TechdocResponsibleName {
-				get { return techdocResponsibleName; }
-				set {
-					if(techdocResponsibleName != value) {
-						techdocResponsibleName = value;
-						NotifyPropertyChanged("TechdocResponsibleName");
-					}
-				}
-			}
-			public string TechdocResponsibleAddress {
-				get { return techdocResponsibleAddress; }
-				set {
-					if(techdocResponsibleAddress != value) {
-						techdocResponsibleAddress = value;
-						NotifyPropertyChanged("TechdocResponsibleAddress");
-					}
-				}
-			}
-			public string VerifiedDirectives {
-				get { return verifiedDirectives; }
-				set {
-					if(verifiedDirectives != value) {
-				    	verifiedDirectives = value;
-				    	NotifyPropertyChanged("VerifiedDirectivesMenu");
-					}
-				}
-			}
-			public string VerifiedHarmonizedStandards {
-				get { return verifiedHarmonizedStandards; }
-				set {
-					if(verifiedHarmonizedStandards != value) {
-						verifiedHarmonizedStandards = value;
-						NotifyPropertyChanged("VerifiedHarmonizedStandardsMenu");
-					}
-				}
-			}
-			public string VerifiedNonharmonizedStandardsAndSpecifications {
-				get { return verifiedNonharmonizedStandardsAndSpecifications; }
-				set {
-					if(verifiedNonharmonizedStandardsAndSpecifications != value) {
-						verifiedNonharmonizedStandardsAndSpecifications = value;
-						NotifyPropertyChanged("VerifiedNonharmonizedStandardsAndSpecificationsMenu");
-					}
-				}
-			}
-			
-			public RiskAssessmentOptions RiskAssessmentOptions {
-			    get {
-			    	return riskAssessmentOptions;
-			    }
-			    set {
-			    	if(riskAssessmentOptions != value) {
-			    		riskAssessmentOptions = value;
-			    		NotifyPropertyChanged("RiskAssessmentOptions");
-			    	}
-			    }
-			}
-
+			// Egenskaperna som också står i SeldavioModel/FileFormat/LegacyXml/XmlMigrationHelper.cs byggs därifrån (den här kopian meddelade ändringar under fel namn).
 			public bool GenerateDeclaration {
 				get { return generateDeclaration2A || generateDeclaration2B; }
 				set {}
-			}
-			public bool GenerateCESign {
-				get { return generateCESign; }
-				set {
-					if(generateCESign != value) {
-						generateCESign = value;
-						NotifyPropertyChanged("GenerateCESign");
-					}
-				}
 			}
 			public bool GenerateControlReport {
 				get { return generateControlReport; }
@@ -469,88 +340,6 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
 					}
 				}
 			}
-			public bool PhaseManufacturing {
-				get { return phaseManufacturing; }
-				set {
-					if(phaseManufacturing != value) {
-						phaseManufacturing = value;
-						NotifyPropertyChanged("PhaseManufacturing");
-					}
-				}
-			}
-			public bool PhaseTransportAssemblyInstallation {
-				get { return phaseTransportAssemblyInstallation; }
-				set {
-					if(phaseTransportAssemblyInstallation != value) {
-						phaseTransportAssemblyInstallation = value;
-						NotifyPropertyChanged("PhaseTransportAssemblyInstallation");
-					}
-				}
-			}
-			public bool PhaseCommissioning {
-				get { return phaseCommissioning; }
-				set {
-					if(phaseCommissioning != value) {
-						phaseCommissioning = value;
-						NotifyPropertyChanged("PhaseCommissioning");
-					}
-				}
-			}
-			public bool PhaseSettingProgrammingTesting {
-				get { return phaseSettingProgrammingTesting; }
-				set {
-					if(phaseSettingProgrammingTesting != value) {
-						phaseSettingProgrammingTesting = value;
-						NotifyPropertyChanged("PhaseSettingProgrammingTesting");
-					}
-				}
-			}
-			public bool PhaseUseAndOperation {
-				get { return phaseUseAndOperation; }
-				set {
-					if(phaseUseAndOperation != value) {
-						phaseUseAndOperation = value;
-						NotifyPropertyChanged("PhaseUseAndOperation");
-					}
-				}
-			}
-			public bool PhaseCleaning {
-				get { return phaseCleaning; }
-				set {
-					if(phaseCleaning != value) {
-						phaseCleaning = value;
-						NotifyPropertyChanged("PhaseCleaning");
-					}
-				}
-			}
-			public bool PhaseFaultFinding {
-				get { return phaseFaultFinding; }
-				set {
-					if(phaseFaultFinding != value) {
-						phaseFaultFinding = value;
-						NotifyPropertyChanged("PhaseFaultFinding");
-					}
-				}
-			}
-			public bool PhaseMaintenance {
-				get { return phaseMaintenance; }
-				set {
-					if(phaseMaintenance != value) {
-						phaseMaintenance = value;
-						NotifyPropertyChanged("PhaseMaintenance");
-					}
-				}
-			}
-			public bool PhaseDecommissioning {
-				get { return phaseDecommissioning; }
-				set {
-					if(phaseDecommissioning != value) {
-						phaseDecommissioning = value;
-						NotifyPropertyChanged("PhaseDecommissioning");
-					}
-				}
-			}
-
 			public bool IsLocked {
 				get { return isLocked; }
 				set {
@@ -589,84 +378,6 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
 	                {
 	                    measuresSortOrder = value;
 	                    NotifyPropertyChanged("MeasuresSortOrder");
-	                }
-	            }
-            }
-			public string Declaration2ACertifyingBody { get { return declaration2ACertifyingBody; }
-	            set {
-	                if (Declaration2ACertifyingBody != value) {
-	                    declaration2ACertifyingBody = value;
-	                    NotifyPropertyChanged("Declaration2ACertifyingBody");
-	                }
-	            }
-            }
-
-            public string Declaration2APlaceDate { get { return declaration2APlaceDate; }
-	            set {
-	                if (Declaration2APlaceDate != value) {
-	                    declaration2APlaceDate = value;
-	                    NotifyPropertyChanged("Declaration2APlaceDate");
-	                }
-	            }
-            }
-
-            public string Declaration2BPlaceDate { get { return declaration2BPlaceDate; }
-	            set {
-	                if (Declaration2BPlaceDate != value) {
-	                    declaration2BPlaceDate = value;
-	                    NotifyPropertyChanged("Declaration2BPlaceDate");
-	                }
-	            }
-            }
-
-            public string Declaration2BAppropriateParts { get { return declaration2BAppropriateParts; }
-	            set {
-	                if (Declaration2BAppropriateParts != value) {
-	                    declaration2BAppropriateParts = value;
-	                    NotifyPropertyChanged("Declaration2BAppropriateParts");
-	                }
-	            }
-            }
-
-            public string CESignManufactureYear { get { return ceSignManufactureYear; }
-	            set {
-	                if (CESignManufactureYear != value) {
-	                    ceSignManufactureYear = value;
-	                    NotifyPropertyChanged("CESignManufactureYear");
-	                }
-	            }
-            }
-
-            public string CESignColumn1 { get { return ceSignColumn1; }
-	            set {
-	                if (CESignColumn1 != value) {
-	                    ceSignColumn1 = value;
-	                    NotifyPropertyChanged("CESignColumn1");
-	                }
-	            }
-            }
-
-            public string CESignColumn2 { get { return ceSignColumn2; }
-	            set {
-	                if (CESignColumn2 != value) {
-	                    ceSignColumn2 = value;
-	                    NotifyPropertyChanged("CESignColumn2");
-	                }
-	            }
-            }
-            public bool DisplayOnCESign { get { return displayOnCESign; }
-	            set {
-	                if (DisplayOnCESign != value) {
-	                    displayOnCESign = value;
-	                    NotifyPropertyChanged("DisplayOnCESign");
-	                }
-	            }
-            }
-            public bool DisplayOnDeclaration2AB { get { return displayOnDeclaration2AB; }
-	            set {
-	                if (DisplayOnDeclaration2AB != value) {
-	                    displayOnDeclaration2AB = value;
-	                    NotifyPropertyChanged("DisplayOnDeclaration2AB");
 	                }
 	            }
             }

@@ -43,7 +43,7 @@ namespace Seldavio.Document.Model.SeldavioDocument
         Hand = 1 << 16,
     }
 
-    public interface IAlertFlagReader : INotifyPropertyChanged
+    public interface IAlertFlagReader
     {
         AlertFlagEnum AlertFlagMask { get; }
     }

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using Seldavio.Document.Model.Schema;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Toolbox;
+using Seldavio.Toolbox.IOC;
 
 namespace Seldavio.Document.Model.SeldavioDocument
 {

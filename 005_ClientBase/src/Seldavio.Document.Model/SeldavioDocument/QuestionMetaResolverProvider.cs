@@ -105,12 +105,12 @@ namespace Seldavio.Document.Model.SeldavioDocument
 		{
 			var meta = GetMetadata(dataid, out var info, out var qid);
 
-			var oldstate = previous is AnswerState ? (AnswerState)previous : AnswerState.NotAnswered;
-			var state = next is AnswerState ? (AnswerState)next : AnswerState.NotAnswered;
+			var oldstate = previous is AnswerState ? (AnswerState)previous : AnswerState.NoAnswerGiven;
+			var state = next is AnswerState ? (AnswerState)next : AnswerState.NoAnswerGiven;
 
 			TString question = info == null ? meta.Name : info.Question.Text;
 
-			if (oldstate == AnswerState.NotAnswered || oldstate == AnswerState.NA)
+			if (oldstate == AnswerState.NoAnswerGiven || oldstate == AnswerState.NA)
 			{
 				return new DataDeltaMetadata(meta,
 					TString.Empty,

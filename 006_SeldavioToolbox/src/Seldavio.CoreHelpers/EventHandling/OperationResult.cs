@@ -40,6 +40,8 @@ namespace Seldavio.Toolbox
 			return new OperationResult(ResultTypeEnum.Fail, Question.Empty, message ?? TString.Empty);
 		}
 
+		public static OperationResult<T> AsFail<T>(TString message) => message.AsFail<T>();
+
 		/// <summary>
 		/// Indicates whether the operation was a success.
 		/// </summary>

@@ -69,7 +69,7 @@ public static class BinarySerializer
     /// <typeparam name="T">Type</typeparam>
     /// <param name="data">Data</param>
     /// <returns>Resulting instance</returns>
-    public static T FromBytes<T>(byte[] data) => (T)FromBytes(typeof(T), data);
+    public static T FromBytes<T>(this byte[] data) => (T)FromBytes(typeof(T), data);
     /// <summary>
     /// Creates an instance from byte representation
     /// </summary>

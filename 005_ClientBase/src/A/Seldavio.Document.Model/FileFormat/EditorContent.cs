@@ -5,7 +5,6 @@ using Seldavio.Data.Contract;
 using Seldavio.Data.DeltaFile;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.Schema;
-using Seldavio.Document.Model.Utils;
 using Seldavio.Globalization;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
@@ -19,7 +18,7 @@ namespace Seldavio.Document.Model.FileFormat
     // Interface för data-innehållet i ett dokument. Varje dokument-editor instans
     // ska ha en instans som stöder denna. Denna instans kapslar data-layern som
     // innehåller dokument-datan som sparas i dokument-formatet.
-    public sealed class EditorContent : IEditorContent
+    public sealed class EditorContent : IEditorContent, IDataChangedCallback, IWork
     {
         private static readonly ILogger logger = Logger.GetLogger<EditorContent>();
 

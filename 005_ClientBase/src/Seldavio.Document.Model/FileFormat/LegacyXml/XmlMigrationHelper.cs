@@ -629,8 +629,8 @@ public sealed partial class XmlMigrationHelper
             }
 
             subsets.Add(new CollectionTypeConverterMapperSubset<TTarget>(source,
-                itemFactory: new FallbackCollectionItemFactory(source, itemFactories),
-                handledMemberNames: subsets.SelectMany(x => x.HandledData.Select(a => a.Leaf)).ToArray()
+                collectionItemFactory: new FallbackCollectionItemFactory(source, itemFactories),
+                ignoredProperties: subsets.SelectMany(x => x.HandledData.Select(a => a.Leaf)).ToArray()
             ));
 
             subsets.Add(new OneOnOnePropertyMapperSubset<TTarget>(source, subsets.ToArray(), this));

@@ -8,7 +8,7 @@ namespace Seldavio.Document.Model.SeldavioDocument
         public static bool IsNullOrEmpty(this ISignatureInfo signatureInfo)
         {
             return signatureInfo == null || (string.IsNullOrWhiteSpace(signatureInfo.BlockLetter)
-                                             && string.IsNullOrWhiteSpace(signatureInfo.BlockLetter));
+                                             && string.IsNullOrWhiteSpace(signatureInfo.Signature));
         }
     }
 }

@@ -1,14 +1,12 @@
 using Seldavio.Data.Contract;
-using Seldavio.Data.ContractV1;
 using Seldavio.Data.DeltaFile;
 using Seldavio.Data.DeltaFile.Migrations;
 using Seldavio.Document.Model.SeldavioDocument;
-using Seldavio.Document.Model.DeltaFileAdapter;
-using Seldavio.Document.Model.DocumentV1;
-using Seldavio.Document.Model.ElementIdIndex;
 using Seldavio.Document.Model.Schema;
 using Seldavio.Globalization;
+using Seldavio.Data.Meta;
 using Seldavio.Toolbox;
+using Seldavio.Toolbox.Binary;
 using Seldavio.Toolbox.FileSystem;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Logging;
@@ -28,6 +26,22 @@ namespace Seldavio.Document.Model.FileFormat {
         private IC<IDispatcher> dispatcher;
         private IC<IRiskItemsSchemaManager> schemaManager;
         private IC<IRiskItemsSchemaVisibleSupportManager> visibleSupportManager;
+
+        protected DeltaDocumentProviderBase(
+            IC<IFileDataTransctionAdapterFactory> fileDataTransactionAdapterFactory,
+            IC<IWorkManager> workManager,
+            IC<IDispatcher> dispatcher,
+            IC<IBinaryCache> binaryCache,
+            IC<IRiskItemsSchemaManager> schemaManager,
+            IC<IRiskItemCollectionFactory> riskItemCollectionFactory,
+            IC<IDataMetaResolverManager> dataMetaResolverManager,
+            IC<IRiskItemsSchemaVisibleSupportManager> visibleSupportManager)
+            : base(fileDataTransactionAdapterFactory, workManager, dispatcher, binaryCache, schemaManager, riskItemCollectionFactory, dataMetaResolverManager) {
+            this.fileDataTransactionAdapterFactory = fileDataTransactionAdapterFactory;
+            this.dispatcher = dispatcher;
+            this.schemaManager = schemaManager;
+            this.visibleSupportManager = visibleSupportManager;
+        }
 
 
         #region IDocumentService Members
@@ -68,8 +82,8 @@ namespace Seldavio.Document.Model.FileFormat {
 
             if (!maybeFilename) return maybeFilename.As<IEditorContent>();
 
-            WorkInProgress.FixLater.Question("is there any metadata we would like to put in the file?");
-            return CreateNew(maybeFilename.Value, schemaId, answers, initialSchemaState, Collections.EmptyList<FileMetaItem>.Value).As<IEditorContent>(); ;
+            Toolbox.WorkInProgress.FixLater.Question("is there any metadata we would like to put in the file?");
+            return CreateNew(maybeFilename.Value, schemaId, answers, initialSchemaState, Toolbox.Collections.EmptyList<FileMetaItem>.Value).As<IEditorContent>(); ;
         }
 
         OperationResult<IEditorContent> IDocumentService.NewFromTemplate(string templateFilename, IAnswerCollection answers) {
@@ -224,7 +238,7 @@ namespace Seldavio.Document.Model.FileFormat {
                 bool collectionsIsEqual = newCollect.SequenceEqual(this.ToArray(), comparer);
 
                 if (!collectionsIsEqual) {
-                    WorkInProgress.FixLater.Optimze(null);
+                    Toolbox.WorkInProgress.FixLater.Optimze(null);
                     Clear();
                     foreach (var riskSource in newCollect) { Add(riskSource); }
                 }
@@ -280,7 +294,7 @@ namespace Seldavio.Document.Model.FileFormat {
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        [WorkInProgress.RefactorNote(@"
+        [Toolbox.WorkInProgress.RefactorNote(@"
     Eventhantaget till riskSource.PropertyChanged skickar vidare PropertyChangedEventArgs, som innehåller e.PropertyName. 
     Den kommer inte att stämma hos mottagaren. Antingen spelar den ingen roll, eller så vet mottagaren att ändringen kommer från just
     RiskSource. Det är så fall bättre att den som referera till IMeasurePlanItem själv sätter eventhandler på RiskSource.PropertyChanged")]
@@ -305,7 +319,7 @@ namespace Seldavio.Document.Model.FileFormat {
     }
 
 
-    [WorkInProgress.RefactorNote(@"Detta är Wokring By Accident, och dålig blackboxing
+    [Toolbox.WorkInProgress.RefactorNote(@"Detta är Wokring By Accident, och dålig blackboxing
         Den är klassen kräver att det är samma instanser av RiskSource, ParentRiskItem och SchemaItem som återkommer.
         Ifall implementationen ändras på annat ställe, som fortfarande uppfyller vad som syns i interfacet för IMeasurePlanItem, kommer denna sluta att fungera.
         Dessutom finns en basklass i EqualityComparerBase<T> som löser null-jämförelser, och tar bort lite onödig kod.")]

@@ -1,5 +1,4 @@
 using System;
-using Seldavio.Document.Model.SeldavioDocument.Activity;
 using Seldavio.Globalization;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.WorkInProgress;
@@ -174,7 +173,7 @@ namespace Seldavio.Document.Model.SeldavioDocument
                 riskAssessment.Exposure.HasValue && riskAssessment.Avoidance.HasValue)
             {
                 FixLater.Do("This isn't really how this should work...");
-                int p = 0;
+                int p = 1;
                 // 40000:165    Skydd ej möjligt → Oförändrad
                 if (riskAssessment.Avoidance.Value == 5) p = 2;
                 else if (riskAssessment.Avoidance.Value == 3) p = 2;

@@ -17,13 +17,11 @@ namespace Seldavio.Document.Model.FileFormat.C4_I397
     using Seldavio.Globalization.Translations;
     using Seldavio.Services;
     using Seldavio.Services.FileSystem;
-    using Seldavio.Services.Messaging;
     using Seldavio.Services.Meta;
     using Seldavio.Toolbox;
     using Seldavio.Toolbox.Binary;
     using Seldavio.Toolbox.Collections;
     using Seldavio.Toolbox.Configuration;
-    using Seldavio.Toolbox.Globalization;
     using Seldavio.Toolbox.IOC;
     using Seldavio.Toolbox.Threads;
 

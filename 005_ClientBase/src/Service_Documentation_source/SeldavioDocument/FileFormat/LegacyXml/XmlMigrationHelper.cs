@@ -311,7 +311,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
           }
           foreach (IQuestion question in riskItem.Questions.Where<IQuestion>((Func<IQuestion, bool>) (x => !x.IsHeader)))
           {
-            if (question.AnswerState != AnswerState.Undefined)
+            if (question.AnswerState != AnswerState.NoAnswerGiven)
             {
               DataId path = DataId.Create(new string[3]
               {

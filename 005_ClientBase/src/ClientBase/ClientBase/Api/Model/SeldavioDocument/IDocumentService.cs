@@ -3,7 +3,6 @@ using Seldavio.Data.Contract;
 using Seldavio.Document.Model.Schema;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;
-using Seldavio.Toolbox.ReactiveExtensions;
 using Seldavio.Toolbox.Threads;
 
 namespace Seldavio.Document.Model.SeldavioDocument

@@ -35,7 +35,7 @@ public interface ILiftingEquipmentTestReport:
 	[PropertyName("Ansvarig för test")]
 	string? PersonResponsible { get; set; }
 	
-	[PropertyName("Testföretag", Description = "företag som utför testet")]
+	[PropertyName("Testföretag"), PropertyDescription("företag som utför testet")]
 	string? ResponsibleTestCompany { get; set; }
 	
 	[PropertyName("Testutrustning")]

@@ -10,7 +10,7 @@ namespace Seldavio.Document.Model.SeldavioDocument;
 public interface IMeasure:
 	INotifyPropertyChanged
 {
-	[PropertyName("Åtgärds-ID", Description = "åtgärdens index")]
+	[PropertyName("Åtgärds-ID"), PropertyDescription("åtgärdens index")]
 	int Index { get; set; }
 
 	[ExportProperty(50)]
@@ -26,7 +26,7 @@ public interface IMeasure:
 	MeasureType Type { get; set; }
 
 	[ExportProperty(53, 10)]
-	[PropertyName("Beslutad", Description = "field-name - whether to move forward with this measure or not")]
+	[PropertyName("Beslutad"), PropertyDescription("field-name - whether to move forward with this measure or not")]
 	bool IsDecided { get; set; }
 
 	[ExportProperty(54)]

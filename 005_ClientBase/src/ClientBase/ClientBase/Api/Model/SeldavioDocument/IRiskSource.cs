@@ -47,14 +47,14 @@ namespace Seldavio.Document.Model.SeldavioDocument
 		/// <summary>
 		/// Index of risk source in the context of the risk in which the risk is identified
 		/// </summary>
-		[PropertyName("Risk-ID", Description = "riskkällans index")]
+		[PropertyName("Risk-ID"), PropertyDescription("riskkällans index")]
 		int Index { get; set; }
 
 		/// <summary>
 		/// Zone where risk has been identified, such as "maintenance workplace", "column 2C"
 		/// </summary>
 		[ExportProperty(10)]
-		[PropertyName("Område", Description = "plats där risk har identifierats")]
+		[PropertyName("Område"), PropertyDescription("plats där risk har identifierats")]
 		string? Zone { get; set; }
 
 		/// <summary>
@@ -73,7 +73,7 @@ namespace Seldavio.Document.Model.SeldavioDocument
 		/// <summary>
 		/// The red/orange/green markers for the risk source
 		/// </summary>
-		[PropertyName("Färgmarkering för riskkälla", Description = "the red/orange/green markers for the risk source")]
+		[PropertyName("Färgmarkering för riskkälla"), PropertyDescription("the red/orange/green markers for the risk source")]
 		AlertFlagEnum AlertFlagMask { get; set; }
 	}
 }

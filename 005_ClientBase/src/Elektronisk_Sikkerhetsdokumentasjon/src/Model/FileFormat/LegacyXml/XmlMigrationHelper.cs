@@ -8,17 +8,11 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using Seldavio.Data.Contract;
-using Seldavio.DataAccess.ModelTypeInformation.Services;
-using Seldavio.DataAccess.PublicApi;
-using Seldavio.DataAccess.Services;
 using Seldavio.Document.Model.SeldavioDocument;
-using Seldavio.Document.Model.FacilityData;
-using Seldavio.Document.Model.FacilityData.Impl;
 using Seldavio.Document.Model.Schema;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.Objects;
-using Seldavio.Toolbox.Strings;
 
 namespace Seldavio.Document.Model.FileFormat.LegacyXml;
 
@@ -69,6 +63,12 @@ public sealed partial class XmlMigrationHelper
             private sealed class RiskSourcesCollectionWrapper : ObservableCollectionWrapperBase<IRiskSource, RiskSource>
             {
                 private XmlDocInstanceResolver xmlDocInstanceResolver;
+
+                public RiskSourcesCollectionWrapper(RiskItem item, XmlDocInstanceResolver xmlDocInstanceResolver)
+                    : base(item.RiskSources)
+                {
+                    this.xmlDocInstanceResolver = xmlDocInstanceResolver;
+                }
 
                 public override IRiskSource New()
                 {
@@ -145,7 +145,7 @@ public sealed partial class XmlMigrationHelper
         IReadOnlyList<string> ICollectionItemFactorySubset.HandledProperties => subsetByProperty.Keys.EnsureList();
 
 
-        [WorkInProgress.FixLater("Handle if property name is missing")]
+        [Toolbox.WorkInProgress.FixLater("Handle if property name is missing")]
         TItem ICollectionItemFactory.CreateElement<TItem>(object parent, string collectionPropertyName) => subsetByProperty[collectionPropertyName]
             .CreateElement<TItem>(parent, collectionPropertyName);
     }

@@ -53,6 +53,8 @@ public sealed partial class XmlMigrationHelper
             public override void Set(DataId dataId, Type type, object? value)
             {
             }
+
+            public override DataId GetFullPropertyPath(DataId notUsed) => throw new NotImplementedException();
         }
     }
 
@@ -135,6 +137,11 @@ public sealed partial class XmlMigrationHelper
             return ob.IndexOf(CastOrThrow(item));
         }
 
+        public void MoveToIndex(TResult item, int index)
+        {
+            ob.Move(ob.IndexOf(CastOrThrow(item)), index);
+        }
+
         public void Insert(int index, TResult item)
         {
             ob.Insert(index, CastOrThrow(item));
@@ -195,7 +202,7 @@ public sealed partial class XmlMigrationHelper
         public RiskItemCollectionMapper(SeldavioDocument document, XmlDocInstanceResolver xmlDocInstanceResolver, IRiskItemsSchemaManager riskItemsSchemaManager)
         {
             theCollection = GetCollection(document, document.questionsVersion, xmlDocInstanceResolver, riskItemsSchemaManager);
-            HandledData = CollectionUtil.ToSingleElementArray(DataId.Create(nameof(SeldavioDocument.RiskItemCollections)));
+            HandledData = CollectionUtil.ToSingleElementArray(DataId.Create(nameof(ISeldavioDocument.RiskItemCollections)));
         }
 
         public override IReadOnlyList<DataId> HandledData { get; }
@@ -209,6 +216,8 @@ public sealed partial class XmlMigrationHelper
         {
             throw new Exception("Cannot set this property");
         }
+
+        public override DataId GetFullPropertyPath(DataId notUsed) => throw new NotImplementedException();
 
         private readonly IReadOnlyList<IRiskItemCollection> theCollection;
 
