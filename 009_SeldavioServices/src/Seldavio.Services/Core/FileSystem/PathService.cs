@@ -10,7 +10,11 @@ public sealed class PathService : IPathService
 {
     private readonly IReadOnlyDictionary<DirectoryType, string> directories;
 
-    public PathService()
+    public PathService() : this(Environment.GetFolderPath)
+    {
+    }
+
+    internal PathService(Func<Environment.SpecialFolder, string> getFolderPath)
     {
         string pathVersion = "version " + ApplicationConstants.APPLICATION_VERSION_FAMILY;
         directories = new Dictionary<DirectoryType, string>
@@ -19,7 +23,7 @@ public sealed class PathService : IPathService
                 DirectoryType.LocalAppData,
                 FileSystemUtil.BuildFolderPath(new[]
                 {
-                        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                        getFolderPath(Environment.SpecialFolder.LocalApplicationData),
                         ApplicationConstants.APPLICATION_NAME,
                         pathVersion
                 })
@@ -28,7 +32,7 @@ public sealed class PathService : IPathService
                 DirectoryType.RoamingAppData,
                 FileSystemUtil.BuildFolderPath(new[]
                 {
-                    Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                    getFolderPath(Environment.SpecialFolder.ApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion
                 })
@@ -37,7 +41,7 @@ public sealed class PathService : IPathService
                 DirectoryType.Temp,
                 FileSystemUtil.BuildFolderPath(new[]
                 {
-                    Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                    getFolderPath(Environment.SpecialFolder.CommonApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion,
                     Environment.UserName,
@@ -48,7 +52,7 @@ public sealed class PathService : IPathService
                 DirectoryType.UserCache,
                 FileSystemUtil.BuildFolderPath(new []
                 {
-                    Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                    getFolderPath(Environment.SpecialFolder.CommonApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion,
                     Environment.UserName,
@@ -59,10 +63,28 @@ public sealed class PathService : IPathService
                 DirectoryType.CommonCache,
                 FileSystemUtil.BuildFolderPath(new []
                 {
-                    Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                    getFolderPath(Environment.SpecialFolder.CommonApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion,
                     "common cache"
+                })
+            },
+            {
+                DirectoryType.AppResources,
+                FileSystemUtil.BuildFolderPath(new[]
+                {
+                    getFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    ApplicationConstants.APPLICATION_NAME,
+                    pathVersion,
+                    "resources"
+                })
+            },
+            {
+                DirectoryType.SeldavioApplicationData,
+                FileSystemUtil.BuildFolderPath(new[]
+                {
+                    getFolderPath(Environment.SpecialFolder.ApplicationData),
+                    ApplicationConstants.APPLICATION_NAME
                 })
             }
         };

@@ -78,11 +78,12 @@ public static class PrintPageHeaderFooterContentExtensions
         
         // Horizontal compacting 
         var cols = source.Select(x => x.Col).ToHashSet();
-        var interimPositions = source.Select(x => x.Col + (x.Col - 1)).ToHashSet();
+        var interimPositions = source.SelectMany(x => Enumerable.Range(x.Col, x.ColSpan)).ToHashSet();
+        var maxCol = source.Max(x => x.Col + x.ColSpan);
         
         // Search for possible skipped columns
-        var missingCols = new List<int>(maxRow);
-        for(var i = 0; i < maxRow; i++) {
+        var missingCols = new List<int>(maxCol);
+        for(var i = 0; i < maxCol; i++) {
             if(!cols.Contains(i) && !interimPositions.Contains(i))
                 missingCols.Add(i);
         }
