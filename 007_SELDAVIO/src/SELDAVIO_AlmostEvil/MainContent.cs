@@ -519,7 +519,7 @@ namespace Seldavio
                         {
                             foreach (var question in riskItem.Questions)
                             {
-                                question.AnswerState = AnswerState.Answered;
+                                question.AnswerState = AnswerState.Yes;
                             }
                         }
                     }

@@ -34,7 +34,7 @@ public sealed class MeasuresFilterService  : IMeasuresFilterService
     public int HighRiskFigureBreakpoint { get; set; } = 3; // This parameter should be set from ServiceProvider. (For the lack of a better way).
 
     public MeasureTypeFilter MeasureType { get; set; } = new(Seldavio.Document.Model.SeldavioDocument.MeasureType.PREVENTIVE, false);
-    public AlertFlagFilter AlertFlagFilter { get; set; } = new(AlertFlagEnum.NONE, false);
+    public AlertFlagFilter AlertFlagFilter { get; set; } = new(AlertFlagEnum.None, false);
 
     public StringFilter NotesFilter { get; set; } = new(StringFilterType.Contains, "", false);
 }

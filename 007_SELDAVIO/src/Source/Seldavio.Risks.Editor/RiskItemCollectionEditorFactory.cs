@@ -94,7 +94,7 @@ namespace Seldavio.Risks.Editor
                     {
                         var questions = riskItem.Questions.Where(x => x.IsHeader == false).EnsureList();
                         var totalCount = questions.Count;
-                        var answeredCount = questions.Count(x => x.AnswerState is AnswerState.Answered);
+                        var answeredCount = questions.Count(x => x.AnswerState is AnswerState.Yes);
 
                         return parent.Enabled && answeredCount < totalCount;
                     }

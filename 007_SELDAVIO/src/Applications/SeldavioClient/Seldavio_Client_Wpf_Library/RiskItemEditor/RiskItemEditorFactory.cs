@@ -211,7 +211,7 @@ namespace Seldavio.Risks.Editor
                     questionProgressText.Text = string.Empty;
                     return;
                 }
-                if (questions.Count(x => x.AnswerState == AnswerState.NotYetReady) >= totalCount)
+                if (questions.Count(x => x.AnswerState == AnswerState.NA) >= totalCount)
                 {
                     questionProgressText.Text = "Ej aktuell¤".ToTranslatable().Translate(translator);
                     UpdateHeaderColorState(true);
@@ -604,7 +604,7 @@ namespace Seldavio.Risks.Editor
                                 controller.ExpandState = ExpandStateEnum.Collapsed;
                         };
                     int currentRow = 1;
-                    var states = new[] { AnswerState.Yes, AnswerState.No, AnswerState.NotYetReady, };
+                    var states = new[] { AnswerState.Yes, AnswerState.No, AnswerState.NA, };
                     var iDataToQuestion = new List<QuestionDataAndOptions>();
                     foreach (var item in controller.RiskItem.Questions)
                     {
@@ -780,7 +780,7 @@ namespace Seldavio.Risks.Editor
 
                     yesLabel.MouseDown += (_, e) => LabelMouseDown(AnswerState.Yes, e);
                     noLabel.MouseDown += (_, e) => LabelMouseDown(AnswerState.No, e);
-                    notApplicableLabel.MouseDown += (_, e) => LabelMouseDown(AnswerState.NotYetReady, e);
+                    notApplicableLabel.MouseDown += (_, e) => LabelMouseDown(AnswerState.NA, e);
                     answerLabels = [yesLabel, noLabel, notApplicableLabel];
                     foreach (var label in answerLabels)
                     {

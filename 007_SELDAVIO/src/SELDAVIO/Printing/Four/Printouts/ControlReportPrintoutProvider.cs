@@ -94,7 +94,7 @@ namespace Seldavio.Printing.Four.Templates
                     PrintTextElements(string.Empty, string.Empty, controlReport.HeaderElements);
 
                 // Control report matrix
-                var answerStates = new[] { AnswerState.Ok, AnswerState.Fail, AnswerState.NotApplicable }.ToDictionary(x => x, x => x.GetName().Translate(translator));
+                var answerStates = new[] { AnswerState.Yes, AnswerState.No, AnswerState.NA }.ToDictionary(x => x, x => x.GetName().Translate(translator));
 
                 foreach (var section in controlReport.Sections)
                 {

@@ -205,10 +205,10 @@ namespace Seldavio.Printing.Four.Templates
                     var index = 0;
                     var assessmentNotationDictionary = new Dictionary<AnswerState, string>
                     {
-                        { AnswerState.Unanswered, translator.Translate("Ej akt¤") },
+                        { AnswerState.NA, translator.Translate("Ej akt¤") },
                         { AnswerState.Yes, translator.Translate("Ja¤") },
                         { AnswerState.No, translator.Translate("Nej¤") },
-                        { AnswerState.Neutral, string.Empty },
+                        { AnswerState.NoAnswerGiven, string.Empty },
                     };
                     var usedRiskSourceReferences = new HashSet<RiskAssessmentMethod>();
                     foreach (var schemaType in schemaResult.Value.RiskItemTypes.Where(x => riskItemTypeids.Contains(x.Id)))
