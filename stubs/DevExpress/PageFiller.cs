@@ -108,6 +108,12 @@ namespace DevExpress.XtraReports.UI
         private void NewPage()
         {
             pages.Add(new Page());
+            if (HasPageHeader(pages.Count - 1))
+            {
+                // Measured anew for each page, as it prints anew on each page (its BeforePrint may size it).
+                headerHeight = Render(pageHeader!, new List<Brick>());
+            }
+
             pageTop = y = report.Margins.Top + (HasPageHeader(pages.Count - 1) ? headerHeight : 0);
         }
 
@@ -137,7 +143,8 @@ namespace DevExpress.XtraReports.UI
                 height += h;
             }
 
-            if (y + height > contentBottom && y > pageTop)
+            // Kept together on a new page when they fit on one, else begun here.
+            if (y + height > contentBottom && y > pageTop && height <= contentBottom - report.Margins.Top - headerHeight)
             {
                 NewPage();
             }
@@ -270,6 +277,23 @@ namespace DevExpress.XtraReports.UI
             }
 
             box.H = label.CanGrow ? Math.Max(height, PlaceChildren(label, x, y, bricks)) : height;
+            if (label is not XRTableCell && box.Lines.Length > 1)
+            {
+                // A label's lines stand one by one, so that a long text goes on over the next page.
+                var lineHeight = (float)font.GetHeight() / PointsPerUnit;
+                bricks.AddRange(box.Lines.Select((line, i) => new Brick
+                {
+                    X = x, Y = y + box.Padding.Top + i * lineHeight, W = width, H = lineHeight, Lines = [line],
+                    Font = box.Font, Fore = box.Fore, Alignment = box.Alignment,
+                    Padding = new RectangleF(box.Padding.Left, 0, box.Padding.Width, 0),
+                }));
+                box.Lines = [];
+                if (box.Back.A == 0 && box.Borders == BorderSide.None)
+                {
+                    bricks.Remove(box);
+                }
+            }
+
             return box;
         }
 
