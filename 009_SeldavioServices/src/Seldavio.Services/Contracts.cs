@@ -19,3 +19,12 @@ public interface IUserHostVariableService
 
     void Set(string key, string value);
 }
+
+/// <summary>
+/// Runs an operation until it no longer asks a question: each question it returns is put to the user and the
+/// operation is run again with the answers given so far.
+/// </summary>
+public interface IQueryService
+{
+    Toolbox.Threads.IDeferred<OperationResult<T>> TryCompleteOperation<T>(Func<IAnswerCollection, OperationResult<T>> operation);
+}
