@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 
 namespace Seldavio.UI.Wpf
@@ -67,6 +68,25 @@ namespace Seldavio.UI.Wpf
             return textBlock;
         }
 
+        /// <summary>
+        /// The bound properties of the element: the source object and the property on it.
+        /// </summary>
+        public static IReadOnlyList<BindingProperty> GetBindingProperties(this FrameworkElement element)
+        {
+            var result = new List<BindingProperty>();
+            var properties = element.GetLocalValueEnumerator();
+            while (properties.MoveNext())
+            {
+                var expression = BindingOperations.GetBindingExpression(element, properties.Current.Property);
+                if (expression != null)
+                {
+                    result.Add(new BindingProperty(expression.ResolvedSource, expression.ResolvedSourcePropertyName ?? expression.ParentBinding.Path?.Path ?? string.Empty));
+                }
+            }
+
+            return result;
+        }
+
         public static void CommitChangesToSoure(this TextBox textBox)
         {
             textBox.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
@@ -81,4 +101,6 @@ namespace Seldavio.UI.Wpf
             if (e.XButton2 == state) yield return MouseButton.XButton2;
         }
     }
+
+    public sealed record BindingProperty(object? ResolvedSource, string PropertyName);
 }

@@ -4,13 +4,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Seldavio.Data.Contract;
 using Seldavio.Globalization;
 using Seldavio.Globalization.Tools;
-using Seldavio.Services.Globalization;
 using Seldavio.Services.Printing.Templates.FlexibleDocument;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
-using Seldavio.Toolbox.Debugging;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.WorkInProgress;
@@ -166,7 +165,7 @@ namespace Seldavio.UI.Wpf
 
                 void UpdateVisibility()
                 {
-                    bool isEnabled = this.controller.AccessType == AccessTypeEnum.Write;
+                    bool isEnabled = this.controller.AccessType == AccessTypeEnum.ReadWrite;
                     if (IsDiposed)
                     {
                         return;
@@ -254,7 +253,7 @@ namespace Seldavio.UI.Wpf
 
                                 fieldLabel();
 
-                                if (field.AccessType == AccessTypeEnum.Approve)
+                                if (field.AccessType == AccessTypeEnum.ReadOnly)
                                 {
                                     fieldValue();
                                 }
@@ -293,13 +292,13 @@ namespace Seldavio.UI.Wpf
 
                                 fieldLabel();
 
-                                if (field.AccessType == AccessTypeEnum.Approve)
+                                if (field.AccessType == AccessTypeEnum.ReadOnly)
                                 {
                                     fieldValue();
                                 }
                                 else
                                 {
-                                    var cmb = grid.AddElement(new CeComboBox(field.ValueList, @default: field.Value, onSelectionChanged: s => field.Value = s), 1, grid.RowDefinitions.Count - 1, 1);
+                                    var cmb = grid.AddElement(new CeComboBox(field.ValueList, false, field.Value, s => field.Value = s), 1, grid.RowDefinitions.Count - 1, 1);
 
                                     cmb.SetFontAndForegroundToControl(style);
                                     elements.Add(new FieldAndElement(field, cmb, () =>
@@ -329,7 +328,7 @@ namespace Seldavio.UI.Wpf
                                 {
                                     Content = field.Checkbox?.Text.Translate(controller.Translator),
                                     IsChecked = field.Value == field.Checkbox!.CheckedValue,
-                                    IsEnabled = field.AccessType == AccessTypeEnum.Write,
+                                    IsEnabled = field.AccessType == AccessTypeEnum.ReadWrite,
                                     VerticalAlignment = VerticalAlignment.Center
                                 }, 1, grid.RowDefinitions.Count - 1, 1);
 

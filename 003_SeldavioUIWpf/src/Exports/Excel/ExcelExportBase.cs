@@ -1,4 +1,3 @@
-using Seldavio.Data.ControlData;
 using Seldavio.Globalization;
 using Seldavio.Globalization.Tools;
 using Seldavio.Services;

@@ -1,3 +1,4 @@
+using Seldavio.Data.Contract;
 using Seldavio.Toolbox;
 using Seldavio.UI.Wpf.GenericForms;
 

@@ -41,7 +41,7 @@ namespace Seldavio.Toolbox.WorkInProgress
 
     public static class FixLater
     {
-        public static void Do(string note) { }
+        public static void Do(string note = "") { }
 
         public static void Question(string note) { }
 

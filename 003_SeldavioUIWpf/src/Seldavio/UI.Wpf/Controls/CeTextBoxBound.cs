@@ -1,4 +1,3 @@
-using Seldavio.Data.Model;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;

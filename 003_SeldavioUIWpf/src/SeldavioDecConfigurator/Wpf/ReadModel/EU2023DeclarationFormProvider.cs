@@ -51,7 +51,7 @@ namespace Seldavio.UI.Wpf.ReadModel
                     .AddStaticSection("Föremål för försäkran (maskin eller produkt)¤".ToTranslatable())
                     .AppendCheckbox(
                         "Väsentlig modifikation¤".ToTranslatable(),
-                        accessType: AccessTypeEnum.Enabled,
+                        accessType: AccessTypeEnum.ReadWrite,
                         readFunc: () => document.SubstantialEU2023Modification,
                         writeAction: b => document.SubstantialEU2023Modification = b, 
                         visibleFunc: isDeclaration)
@@ -60,7 +60,7 @@ namespace Seldavio.UI.Wpf.ReadModel
                     .AppendCheckbox(readFunc: () => document.LiftingMachineEU2023, 
                                     writeAction: b => document.LiftingMachineEU2023 = b, 
                                     label: TString.Join(string.Empty, "Lyftande maskin¤".ToTranslatable(), "*".DontTranslate()), 
-                                    accessType: AccessTypeEnum.Enabled, 
+                                    accessType: AccessTypeEnum.ReadWrite, 
                                     visibleFunc: isDeclaration)
                     .AppendParagraph(TString.Join(string.Empty, "*".DontTranslate(), "För lyftande maskiner som är avsedda att installeras permanent i en byggnad eller en anordning och som inte kan monteras ihop i tillverkarens lokaler men som endast kan monteras ihop på användningsstället, adressen till denna plats¤".ToTranslatable()), visibleFunc: isDeclaration)
                     .AppendTextbox("Adress för installation¤".ToTranslatable(), 
@@ -105,7 +105,7 @@ namespace Seldavio.UI.Wpf.ReadModel
                     .AppendDropdown(
                         label: "Överensstämmelse enligt¤".ToTranslatable(), 
                         entries: CollectionUtil.ToSingleElementArray(new ComboItem(string.Empty, string.Empty)).Concat(TYPE_CERTIFICATES.Select(x => new ComboItem(x.Id, x.Text.Translate(t)))).ToList(),  
-                        accessType: AccessTypeEnum.Enabled,
+                        accessType: AccessTypeEnum.ReadWrite,
                         readFunc: () => document.ComplianceAccordingToEU2023,
                         writeFunc: s => document.ComplianceAccordingToEU2023 = s,
                         visibleFunc: isDeclaration);

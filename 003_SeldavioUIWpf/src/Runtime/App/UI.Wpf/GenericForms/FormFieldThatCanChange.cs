@@ -1,3 +1,4 @@
+using Seldavio.Data.Contract;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
