@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Threading;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Configuration;
 using Seldavio.Toolbox.RuntimeCompiling;
@@ -50,10 +52,22 @@ namespace Seldavio.Tests.Toolbox
         [Fact]
         public void RuntimeConfigurationIsReadFromConfigFileBesideTheProgram()
         {
-            var config = new RuntimeConfigurationManager(new[] { FileRuntimeConfigurationProvider.Instance });
-            Assert.True(config.TryGetValue("TEST_KEY", out var value) && value == "a=b");
-            Assert.False(config.TryGet("Inställningar som testerna läser").Success);
-            Assert.False(config.ExistsAndIsTrue("TEST_KEY"));
+            // config.txt beside the program (here the test host), re-read when it changes
+            var file = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "config.txt");
+            File.WriteAllText(file, "\\ kommentar=ignoreras\nTEST_KEY = a=b\n");
+            try
+            {
+                IRuntimeConfigurationProvider provider = FileRuntimeConfigurationProvider.Instance;
+                for (int i = 0; i < 50 && !provider.TryGet("TEST_KEY", out _); ++i) Thread.Sleep(200);
+                var config = new RuntimeConfigurationManager(new[] { provider });
+                Assert.True(config.TryGetValue("TEST_KEY", out var value) && value == "a=b");
+                Assert.False(config.TryGet("kommentar").Success);
+                Assert.False(config.ExistsAndIsTrue("TEST_KEY"));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
