@@ -1,6 +1,6 @@
 using Seldavio.Document.Model.SeldavioDocument;
 
-namespace Seldavio.UI.Wpf.EditorContainer
+namespace Seldavio.UI.Wpf.ClientStatus
 {
     /// <summary>
     /// Represents a container for editor content.

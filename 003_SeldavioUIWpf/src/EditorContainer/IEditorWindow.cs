@@ -1,4 +1,4 @@
-namespace Seldavio.UI.Wpf.EditorContainer
+namespace Seldavio.UI.Wpf.ClientStatus
 {
     /// <summary>
     /// Represents an editor window.

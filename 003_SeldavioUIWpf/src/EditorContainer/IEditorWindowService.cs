@@ -4,7 +4,7 @@ using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
 using System.Collections.Generic;
 
-namespace Seldavio.UI.Wpf.EditorContainer
+namespace Seldavio.UI.Wpf.ClientStatus
 {
     /// <summary>
     /// Represents a service that provides access to the editor window.

@@ -1,4 +1,3 @@
-using Seldavio.Data.DataSource;
 using Seldavio.Document.Model;
 using Seldavio.Globalization;
 using Seldavio.Services.Searching;
@@ -10,10 +9,8 @@ using Seldavio.UI.Wpf.ApplicationLinking;
 using Seldavio.UI.Wpf.Layout;
 using Seldavio.UI.Wpf.Resources;
 using Seldavio.UI.Wpf.Themes;
-using Seldavio.UI.Wpf.Threads;
 using System;
 using System.Collections.Generic;
-using System.Collections.Generic.Extending;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

@@ -26,7 +26,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using Controls = System.Windows.Controls;
 using Media = System.Windows.Media;
 
 #pragma warning disable CE0021
@@ -34,6 +33,7 @@ using Media = System.Windows.Media;
 
 namespace Seldavio.UI.Wpf.Wizards.UI
 {
+	using Controls = System.Windows.Controls;
 	[AutoRegister]
 	public sealed class WizardUIFactory : IWizardUIFactory, IUserLanguageChangeListner
 	{

@@ -3,7 +3,6 @@ using System.Linq;
 using Seldavio.Data.Contract;
 using System.Windows.Media.Imaging;
 using Seldavio.UI.Wpf.Controls;
-using Seldavio.Toolbox.Streams;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf.Imaging;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using System.Windows.Forms;
+using Seldavio.Data.Contract;
 using Seldavio.Data.DeltaFile;
 
 using Seldavio.Document.Model.SeldavioDocument;

@@ -1,5 +1,4 @@
 #nullable disable
-using Seldavio.Definitions.Primary;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf.Imaging;

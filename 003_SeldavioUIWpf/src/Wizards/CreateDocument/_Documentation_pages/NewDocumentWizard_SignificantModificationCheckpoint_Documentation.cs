@@ -1,7 +1,6 @@
 #nullable disable
 using System.Windows;
 using System.Windows.Controls;
-using Seldavio.Definitions.Primary;
 using Seldavio.Document.Model.Wizard;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Seldavio.Document.Model;
 using Seldavio.Document.Model.Wizard;
-using Seldavio.Services.Authentication;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Exceptions;
 using Seldavio.Toolbox.IOC;

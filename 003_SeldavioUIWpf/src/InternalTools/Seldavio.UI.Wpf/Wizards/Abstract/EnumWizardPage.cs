@@ -1,5 +1,4 @@
 using Seldavio.Document.Model.Wizard;
-using Seldavio.Language;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
 using Seldavio.UI.Wpf.Imaging;
@@ -98,23 +97,26 @@ public class WizardEnumDefaultAttribute
 public class WizardEnumValueAttribute : Attribute
 {
     public WizardEnumValueAttribute(
-        string text,
-        string description,
+        string title,
+        string description = "",
         bool isDefault = false,
-        bool isVisible = true,
-        string? groupKey = null
+        bool visible = true,
+        string? groupHeader = null,
+        bool disabled = false
     )
     {
-        Text = text.ToTranslatable();
+        Text = title.ToTranslatable();
         Description = description.ToTranslatable();
         IsDefault = isDefault;
-        IsVisible = isVisible;
-        GroupKey = groupKey;
+        IsVisible = visible;
+        GroupKey = groupHeader;
+        IsDisabled = disabled;
     }
 
     public TString Text { get; }
     public TString Description { get; }
     public bool IsDefault { get; }
     public bool IsVisible { get; }
+    public bool IsDisabled { get; }
     public string? GroupKey { get; }
 }

@@ -12,7 +12,7 @@ using Seldavio.Toolbox.Objects;
 using Seldavio.Toolbox.Threads;
 
 [AutoRegister]
-public sealed class ClientStatusService : UI.IClientStatusService
+public sealed class ClientStatusService : IClientStatusService
 {
   public ClientStatusService(
     IC<IWorkManager> workManager,
@@ -45,17 +45,17 @@ public sealed class ClientStatusService : UI.IClientStatusService
     }
   }
 
-  void UI.IClientStatusService.RegisterCallback(UI.IClientStatusCallback callback)
+  void IClientStatusService.RegisterCallback(IClientStatusCallback callback)
   {
     GetHandler(callback.Handle).RegisterCallback(callback);
   }
 
-  void UI.IClientStatusService.SetProgress(UI.IClientProgress progress)
+  void IClientStatusService.SetProgress(IClientProgress progress)
   {
     GetHandler(progress.Handle).SetProgress(progress);
   }
 
-  void UI.IClientStatusService.SetStatus(IClientStatus status)
+  void IClientStatusService.SetStatus(IClientStatus status)
   {
     GetHandler(status.Handle).SetStatus(status);
   }
@@ -75,7 +75,7 @@ public sealed class ClientStatusService : UI.IClientStatusService
     toDispose?.Dispose();
   }
 
-  void UI.IClientStatusService.UnregisterCallback(UI.IClientStatusCallback callback)
+  void IClientStatusService.UnregisterCallback(IClientStatusCallback callback)
   {
     var handler = GetHandler(callback.Handle);
     handler.UnregisterCallback(callback, disposeIfLast: true);
@@ -88,7 +88,7 @@ public sealed class ClientStatusService : UI.IClientStatusService
   private sealed class ClientStatusByHandle : IWork
   {
     private readonly object lockObject;
-    private readonly HashSet<UI.IClientStatusCallback> callbacks;
+    private readonly HashSet<IClientStatusCallback> callbacks;
     private readonly Stack<IClientProgress> progressStack;
     private readonly Stack<IClientStatus> statusStack;
     private readonly IDispatcher dispatcher;
@@ -96,14 +96,14 @@ public sealed class ClientStatusService : UI.IClientStatusService
     public ClientStatusByHandle(IDispatcher dispatcher)
     {
       this.lockObject = new();
-      this.callbacks = new(InstanceComparer<UI.IClientStatusCallback>.Instance);
+      this.callbacks = new(InstanceComparer<IClientStatusCallback>.Instance);
       this.progressStack = new();
       this.statusStack = new();
       this.dispatcher = dispatcher;
-      this.lastSentStatusByCallback = new(InstanceComparer<UI.IClientStatusCallback>.Instance);
+      this.lastSentStatusByCallback = new(InstanceComparer<IClientStatusCallback>.Instance);
     }
 
-    private readonly Dictionary<UI.IClientStatusCallback, StatusInfo> lastSentStatusByCallback;
+    private readonly Dictionary<IClientStatusCallback, StatusInfo> lastSentStatusByCallback;
     private bool isDisposed;
 
     WorkThreadHandling IWork.WorkThreadHandling => WorkThreadHandling.STATUS;
@@ -127,7 +127,7 @@ public sealed class ClientStatusService : UI.IClientStatusService
     private const int CLOCK_DIVIDER = 5;
     private int counter;
 
-    public void RegisterCallback(UI.IClientStatusCallback callback)
+    public void RegisterCallback(IClientStatusCallback callback)
     {
       lock (this.lockObject)
       {
@@ -158,7 +158,7 @@ public sealed class ClientStatusService : UI.IClientStatusService
       }
     }
 
-    public void UnregisterCallback(UI.IClientStatusCallback callback, bool disposeIfLast)
+    public void UnregisterCallback(IClientStatusCallback callback, bool disposeIfLast)
     {
       lock (this.lockObject)
       {
@@ -179,7 +179,7 @@ public sealed class ClientStatusService : UI.IClientStatusService
         return;
       }
 
-      var targetsToupdate = new List<UI.IClientStatusCallback>();
+      var targetsToupdate = new List<IClientStatusCallback>();
       StatusInfo? newStatus = null;
       lock (this.lockObject)
       {

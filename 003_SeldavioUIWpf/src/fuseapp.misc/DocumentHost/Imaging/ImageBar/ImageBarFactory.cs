@@ -6,7 +6,6 @@ using Seldavio.Globalization.Tools;
 using Seldavio.Services.FileSystem;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
-using Seldavio.Toolbox.Distributing;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.Objects;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.Wizard;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.ArgumentChecking;
 using Seldavio.UI.Wpf.Imaging;
 
 namespace Seldavio.UI.Wpf.Wizards.Abstract;
