@@ -24,6 +24,37 @@ public class EnumWizardPage<T>
     Action<T>? setValue;
     Action? resetValue;
     Func<T, NextWizardStep>? DetermineNextStep;
+    IReadOnlyList<WizardOption> availableOptions;
+
+    protected EnumWizardPage(
+        TString title,
+        TString description,
+        IIcon icon,
+        IReadOnlyList<WizardOption> availableOptions,
+        IReadOnlyList<T> parseableValues,
+        PropertyInfo? mappedProperty,
+        Func<T> getValue,
+        Action<T> setValue,
+        Action resetValue,
+        bool includeMachineryDirective,
+        bool allowNotes,
+        bool resetWizardData,
+        Func<T, NextWizardStep>? determineNextStep)
+    {
+        Title = title;
+        Description = description;
+        Icon = icon;
+        this.availableOptions = availableOptions;
+        ParseableValues = parseableValues;
+        this.mappedProperty = mappedProperty;
+        this.getValue = getValue;
+        this.setValue = setValue;
+        this.resetValue = resetValue;
+        IncludeMachineryDirective = includeMachineryDirective;
+        AllowNotes = allowNotes;
+        this.resetWizardData = resetWizardData;
+        DetermineNextStep = determineNextStep;
+    }
 
     public TString Title { get; }
     public TString Description { get; }
@@ -36,7 +67,7 @@ public class EnumWizardPage<T>
     public virtual IWizardData? WizardData => null;
     WizardPageTypeEnum IWizardPageContent.PageType =>
         WizardPageTypeEnum.SingleOption;
-    IReadOnlyList<WizardOption> IWizardPageContent.AvailableOptions { get; }
+    IReadOnlyList<WizardOption> IWizardPageContent.AvailableOptions => availableOptions;
     bool IWizardPageContent.IncludeNotes => AllowNotes;
     bool IWizardPageContent.IncludeRisk => IncludeMachineryDirective;
     IWizardPage IWizardProviderPage.Page => this;

@@ -69,10 +69,10 @@ public abstract partial class MultiOptionBooleanWizardPageFromAttributes<T> : IW
         TString title,
         TString description,
         IconEnum icon,
-        bool includeNotes,
-        bool includeRisk,
-        IReadOnlyList<string> boolPropertyNames,
-        Func<T, OperationResult>? allowNext = null
+        IReadOnlyList<string> targetProperties,
+        Func<T, OperationResult>? allowNext = null,
+        bool includeNotes = false,
+        bool includeRisk = false
     )
     {
         this.ordinal = ordinal;
@@ -84,7 +84,7 @@ public abstract partial class MultiOptionBooleanWizardPageFromAttributes<T> : IW
         this.includeRisk = includeRisk;
         this.allowNext = allowNext;
 
-        properties = boolPropertyNames
+        properties = targetProperties
             .Select(x => propertyByName[x])
             .ToArray();
     }
@@ -283,28 +283,30 @@ public abstract class WizardSingleEnumFromAttributesProviderBase<TData> : IWizar
 
     protected WizardSingleEnumFromAttributesProviderBase(
         IC<IIconManager> iconManager,
-        int ordinal,
-        string propertyName,
+        int order,
+        string name,
         string title,
         string description,
-        IconEnum icon,
-        bool includeRisk,
-        bool includeNotes,
-        bool shouldResetWizardData = false,
-        Func<Enum, NextWizardStep>? nextStepCondition = null
+        IconEnum imageUri,
+        bool includeRisk = false,
+        bool includeNotes = false,
+        bool resetButtonEnabled = false,
+        Func<Enum, NextWizardStep>? next = null,
+        bool nextButtonEnabled = true,
+        bool cancelButtonEnabled = true
     )
     {
         this.iconManager = iconManager;
-        this.ordinal = ordinal;
+        this.ordinal = order;
         this.title = title;
         this.description = description;
         this.includeNotes = includeNotes;
         this.includeRisk = includeRisk;
-        this.shouldResetWizardData = shouldResetWizardData;
-        this.icon = icon;
-        this.nextStepCondition = nextStepCondition;
+        this.shouldResetWizardData = resetButtonEnabled;
+        this.icon = imageUri;
+        this.nextStepCondition = next;
 
-        dataProperty = typeof(TData).GetProperty(propertyName)!;
+        dataProperty = typeof(TData).GetProperty(name)!;
         pageFactory = (IPageFactory)typeof(PageFactory<>)
             .MakeGenericType(typeof(TData), dataProperty.PropertyType)
             .Create(this);

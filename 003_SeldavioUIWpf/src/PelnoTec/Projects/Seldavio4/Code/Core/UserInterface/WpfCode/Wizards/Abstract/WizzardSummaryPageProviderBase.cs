@@ -77,8 +77,8 @@ public abstract class WizzardSummaryPageProviderBase<TData> : IWizardPageProvide
 		bool IWizardPageContent.IncludeRisk => false;
 		WizardPageTypeEnum IWizardPageContent.PageType => WizardPageTypeEnum.Summary;
 
-		IReadOnlyList<WizardOption> IWizardPageContent.AvailableOptions => Collections.EmptyList<WizardOption>.Value;
-		IReadOnlyList<string> IWizardPageState.SelectedOptions => Collections.EmptyList<string>.Value;
+		IReadOnlyList<WizardOption> IWizardPageContent.AvailableOptions => Toolbox.Collections.EmptyList<WizardOption>.Value;
+		IReadOnlyList<string> IWizardPageState.SelectedOptions => Toolbox.Collections.EmptyList<string>.Value;
 		TString IWizardPageContent.SummaryText => summary;
 		void IWizardPageState.SetOptions(IReadOnlyList<string> options) { }
 	}
