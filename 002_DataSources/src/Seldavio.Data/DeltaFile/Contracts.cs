@@ -44,7 +44,7 @@ public enum ContentMigrationMode
     /// <summary>Neither content nor immutable data is migrated: the file is read as stored.</summary>
     MigrateNeither,
 
-    /// <summary>Only immutable data is migrated; it is stored by hash and needs no step, so the content is read as stored.</summary>
+    /// <summary>The file is left as it is (a file opened for reading): the content is migrated in memory.</summary>
     MigrateImmutableData,
 
     /// <summary>The content is migrated in memory; the file is not changed.</summary>

@@ -94,7 +94,7 @@ public sealed class FileDataTransactionAdapterFactory : IFileDataTransctionAdapt
     private OperationResult Migrate(DeltaFileContainer container, bool writable, ContentMigrationMode migrationMode, IAnswerCollection answers)
     {
         var manager = migrationManager.Instance;
-        if (migrationMode is ContentMigrationMode.MigrateNeither or ContentMigrationMode.MigrateImmutableData
+        if (migrationMode is ContentMigrationMode.MigrateNeither
             || container.ContentVersion >= manager.GetCurrentVersion(container.FileType))
             return OperationResult.Success;
 

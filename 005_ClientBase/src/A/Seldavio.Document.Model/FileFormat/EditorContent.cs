@@ -48,6 +48,7 @@ namespace Seldavio.Document.Model.FileFormat
             this.IsReadonly = isReadonly;
             this.Handle = handle;
             this.ImmutableDataManager = immutableDataManager;
+            this.ImageService = new ImageService(GetAllPersistedValues, immutableDataManager);
             this.undoHandler = undoHandler;
             this.documentHistory = documentHistory;
             this.dataroot = dataroot;

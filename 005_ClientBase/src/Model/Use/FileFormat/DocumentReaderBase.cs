@@ -99,7 +99,7 @@ namespace Seldavio.Document.Model.FileFormat
 
         public OperationResult<IEditorContent> Open(DocumentHandle handle, AccessTypeEnum accessType, IAnswerCollection answers)
         {
-            OperationResult<IEditorContent> open_result = OpenFile(handle, accessType, accessType == AccessTypeEnum.ReadWrite, ContentMigrationMode.MigrateNeither, answers);
+            OperationResult<IEditorContent> open_result = OpenFile(handle, accessType, accessType == AccessTypeEnum.ReadWrite, ContentMigrationMode.MigrateFile, answers);
             if (open_result && accessType == AccessTypeEnum.ReadWrite)
             {
                 LazyList<string> answer_ids = new LazyList<string>(() => GetQuestionIds(open_result.Value.Document));
@@ -153,7 +153,7 @@ namespace Seldavio.Document.Model.FileFormat
                 initial_state[element.Id] = element;
             }
             PersistenceModeEnum persistence_mode = GetPersistenceMode();
-            OperationResult<EditorContent> create_container = CreateDocContainer(initial_state, openFile.Value.DataTransactionAdapter, new ImmutableDataManagerWrapperForFiles(openFile.Value.ImmutableDataProvider), false, handle, openFile.Value, persistence_mode);
+            OperationResult<EditorContent> create_container = CreateDocContainer(initial_state, openFile.Value.DataTransactionAdapter, new ImmutableDataManagerWrapperForFiles(openFile.Value.ImmutableDataProvider), accessType == AccessTypeEnum.ReadOnly, handle, openFile.Value, persistence_mode);
             if (create_container && addToRecentFiles)
             {
                 AddToRecentFiles(handle.FileHandle);

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Seldavio.Data.Contract;
+using Seldavio.Data.DeltaFile;
+using Seldavio.Data.DeltaFile.Migrations;
+using Seldavio.Data.Impl;
+using Seldavio.Data.Meta;
+using Seldavio.Document.Model.EU2023;
+using Seldavio.Document.Model.FileFormat;
+using Seldavio.Document.Model.FileFormat.C4_I397;
+using Seldavio.Document.Model.MD2006;
+using Seldavio.Document.Model.Schema;
+using Seldavio.Document.Model.SeldavioDocument;
+using Seldavio.Services.Meta;
+using Seldavio.Toolbox;
+using Seldavio.Toolbox.Binary;
+using Seldavio.Toolbox.Collections;
+using Seldavio.Toolbox.IOC;
+using Seldavio.Toolbox.Threads;
+using Xunit;
+
+namespace Seldavio.Tests.Documents
+{
+    /// <summary>
+    /// The WPF-free paths of 007's DeltaDocumentProvider (the new file's name from the answer "qid_pathForNewFile",
+    /// the import target from "qid_targetFileForImport", changes persisted at once); the tests can later use that class.
+    /// </summary>
+    public sealed class TestDocumentProvider : DeltaDocumentProviderBase
+    {
+        public TestDocumentProvider(IC<IFileDataTransctionAdapterFactory> fileDataTransactionAdapterFactory, IC<IWorkManager> workManager, IC<IDispatcher> dispatcher,
+            IC<IBinaryCache> binaryCache, IC<IRiskItemsSchemaManager> schemaManager, IC<IRiskItemCollectionFactory> riskItemCollectionFactory,
+            IC<IDataMetaResolverManager> dataMetaResolverManager, IC<IRiskItemsSchemaVisibleSupportManager> visibleSupportManager)
+            : base(fileDataTransactionAdapterFactory, workManager, dispatcher, binaryCache, schemaManager, riskItemCollectionFactory, dataMetaResolverManager, visibleSupportManager) { }
+
+        protected override OperationResult<string> QueryFilename(IAnswerCollection answers) => answers.TryGetAnswer("qid_pathForNewFile").Value.AnswerData.AsSuccess();
+
+        protected override OperationResult<IDocumentFile> GetImportTargetFile(IDocumentFile sourceFile, IAnswerCollection answers)
+            => new FileSystemDocumentFile(answers.TryGetAnswer("qid_targetFileForImport").Value.AnswerData).AsSuccess<IDocumentFile>();
+
+        protected override PersistenceModeEnum GetPersistenceMode() => PersistenceModeEnum.PersistChangeImmediatly;
+
+        protected override void AddToRecentFiles(IDocumentFile documentFile) { }
+
+        public override OperationResult<IEditorContent> ImportFile(IAnswerCollection answers) => throw new NotSupportedException();
+        public override OperationResult<IEditorContent> SelectAndOpenFile(IAnswerCollection answers) => throw new NotSupportedException();
+        public override OperationResult<DocumentHandle> SelectAndGetDocumenthandle(IAnswerCollection answers) => throw new NotSupportedException();
+        public override IReadOnlyList<DocumentHandle> GetRecent() => throw new NotSupportedException();
+        public override void RemoveFromRecent(IReadOnlyList<DocumentHandle> handles) => throw new NotSupportedException();
+        public override IDocumentPreviewDetails GetPreviewDetails(DocumentHandle handle) => throw new NotSupportedException();
+        public override OperationResult<IEditorContent> SaveAs(IEditorContent editorContent, IAnswerCollection answers, bool addToRecentFiles = true) => throw new NotSupportedException();
+        public override OperationResult<EditorContent> SaveAs(EditorContent editorContent, IAnswerCollection answers, string fileName, bool addToRecentFiles = true) => throw new NotSupportedException();
+        public override IDeferred<ZenonEmpty> Copy(DocumentHandle handle) => throw new NotSupportedException();
+        public override IDeferred<ZenonEmpty> ChangeFile(DocumentHandle handle) => throw new NotSupportedException();
+        public override void AddRecentFilesChangeCallback(IRecentFilesChangedCallback callback) { }
+        public override void RemoveRecentFilesChangeCallback(IRecentFilesChangedCallback callback) { }
+    }
+
+    public sealed class DocumentsContainer : ObjectContainerBase
+    {
+        private sealed class SameThread : IDispatcher { public void Invoke(Action action) => action(); }
+        private sealed class NoWork : IWorkManager { public void Add(IWork work) { } }
+        private sealed class NoCache : IBinaryCache
+        {
+            public ITryResult<byte[]> Get(string key) => TryResult<byte[]>.Fail;
+            public void Set(string key, byte[] value) { }
+            public void Delete(string key) { }
+        }
+
+        public DocumentsContainer() : base(true, new[] { typeof(RiskItemsSchemaManager).Assembly, typeof(FileDataTransactionAdapterFactory).Assembly, typeof(DataMetaResolverManager).Assembly })
+        {
+            Register<TestDocumentProvider>();
+            Register<ContentDataMigrationManager>();
+            Register<SameThread>();
+            Register<NoWork>();
+            Register<NoCache>();
+        }
+    }
+
+    public sealed class DocumentTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("n"));
+        private readonly DocumentsContainer container = new();
+
+        public DocumentTests() => Directory.CreateDirectory(dir);
+
+        public void Dispose()
+        {
+            container.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        private static IAnswerCollection Answers(params (string Id, string Data)[] answers)
+            => new AnswerCollection(answers.Select(x => new Answer(x.Id, x.Data, false)).ToArray(), true);
+
+        private TestDocumentProvider Provider => (TestDocumentProvider)container.Get<IDocumentService>();
+
+        private IEditorContent New(string name, IRiskItemsSchemaId schema)
+            => ((IDocumentService)Provider).New(schema, Answers(("qid_pathForNewFile", Path.Combine(dir, name))), null).GetOrThrow();
+
+        private IEditorContent Open(string name, AccessTypeEnum access)
+            => Provider.Open(DeltaDocumentConstants.GetHandle(Path.Combine(dir, name)), access, Answers()).GetOrThrow();
+
+        private static OperationResult Flush(IEditorContent content)
+        {
+            OperationResult result = null;
+            using var done = new System.Threading.ManualResetEventSlim();
+            content.Flush().AddCallback(x => { result = x; done.Set(); });
+            Assert.True(done.Wait(10000));
+            return result;
+        }
+
+        [Fact]
+        public void ANewDocumentIsCreatedOnEachSchema()
+        {
+            foreach (var schema in container.Get<IRiskItemsSchemaManager>().GetCreatable())
+            {
+                using var content = New(schema.Id.ProviderId + ".seldavio", schema.Id);
+                Assert.Equal(schema.Id.ProviderId, content.Document.RiskItemsSchema.ProviderId);
+                Assert.NotEmpty(content.Document.RiskItemCollections.SelectMany(x => x.Items));
+                Assert.False(content.IsReadonly);
+                Assert.NotNull(content.ImageService);
+            }
+        }
+
+        private static readonly byte[] IMAGE = { 137, 80, 78, 71, 7, 7, 7 };
+
+        /// <summary>A document on the EU 2023 schema with values, an answer, a risk source with a measure and an image, saved to disk.</summary>
+        private string SaveMachine()
+        {
+            using var content = New("machine.seldavio", EU2023SchemaProvider.GetRiskItemsSchemaId());
+            var doc = content.Document;
+            doc.MachineType = "Press";
+            doc.GenerateCESign = true;
+            var item = doc.RiskItemCollections.First().Items.First();
+            item.Questions.First(x => !x.IsHeader).AnswerState = AnswerState.Yes;
+            // As the editor does: an item is added to its collection first, then filled in
+            var source = item.RiskSources.New();
+            item.RiskSources.Add(source);
+            source.Source = "Hydraulic ram";
+            var measure = source.Measures.New();
+            source.Measures.Add(measure);
+            measure.MeasureText = "Two-hand control";
+            measure.IsDecided = true;
+            var imageId = ImmutableDataId.GetId(IMAGE);
+            content.ImmutableDataManager.Add(imageId, new ByteArrayImmutableDataReader(IMAGE));
+            var view = source.Images.New();
+            source.Images.Add(view);
+            view.DataId = imageId;
+            Assert.True(Flush(content));
+            return Path.Combine(dir, "machine.seldavio");
+        }
+
+        private static void AssertMachine(ISeldavioDocument doc, IImmutableDataReaderSource images)
+        {
+            Assert.Equal("Press", doc.MachineType);
+            Assert.True(doc.GenerateCESign);
+            var item = doc.RiskItemCollections.First().Items.First();
+            Assert.Equal(AnswerState.Yes, item.Questions.First(x => !x.IsHeader).AnswerState);
+            var source = item.RiskSources.Single();
+            Assert.Equal("Hydraulic ram", source.Source);
+            Assert.Equal("Two-hand control", source.Measures.Single().MeasureText);
+            Assert.True(source.Measures.Single().IsDecided);
+            Assert.Equal(IMAGE, images.TryGetReader(source.Images.Single().DataId).Value.ToByteArray());
+        }
+
+        [Fact]
+        public void ValuesRiskSourcesMeasuresAndImagesAreSavedAndReadBackReadOnly()
+        {
+            SaveMachine();
+            using var reopened = Open("machine.seldavio", AccessTypeEnum.ReadOnly);
+            Assert.True(reopened.IsReadonly);
+            AssertMachine(reopened.Document, reopened.ImmutableDataManager);
+        }
+
+        [Fact]
+        public void TheStandAloneReaderReadsASavedFileFromItsBytes()
+        {
+            var bytes = File.ReadAllBytes(SaveMachine());
+            var result = new StandAloneDocumentReader().ReadDocument(bytes, "machine.seldavio").GetOrThrow();
+            AssertMachine(result.Document, result.ImmutableDataReader);
+            Assert.False(new StandAloneDocumentReader().ReadDocument(new byte[] { 1, 2, 3 }, "broken.seldavio"));
+        }
+    }
+}
