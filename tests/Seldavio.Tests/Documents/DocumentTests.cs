@@ -182,5 +182,51 @@ namespace Seldavio.Tests.Documents
             AssertMachine(result.Document, result.ImmutableDataReader);
             Assert.False(new StandAloneDocumentReader().ReadDocument(new byte[] { 1, 2, 3 }, "broken.seldavio"));
         }
+
+        private sealed record C<T>(T Instance) : IC<T>;
+
+        [Fact]
+        public void AnOlderFileIsMigratedInMemoryWhenReadAndInTheFileWhenOpenedForEditing()
+        {
+            // Written at content version 0 (no migration steps known): the declarations 2A/2B and the measure's old property names
+            var path = Path.Combine(dir, "old.seldavio");
+            var file = new FileSystemDocumentFile(path);
+            var old = new FileDataTransactionAdapterFactory(new C<IContentDataMigrationManager>(new ContentDataMigrationManager(EmptyList<IContentDataMigrationStep>.Value)));
+            var adapter = ((IFileDataTransctionAdapterFactory)old).Create(file, DeltaDocumentConstants.FILE_TYPE_ID, EmptyList<FileMetaItem>.Value, AccessTypeEnum.ReadWrite).GetOrThrow();
+            DataValue Value(object value, params string[] path) => new(DataId.Create(path), value.GetType(), value);
+            var header = CollectionItemHeaderProperty.ToStringValue(new CollectionItemHeaderProperty(0));
+            var measure = new[] { "risk", "EU2023", "EU2023", "1.1.2", "r1", "Measures", "m1" };
+            adapter.DataTransactionAdapter.Append(new[]
+            {
+                Value("EU2023", "RiskItemsSchema", "ProviderId"), Value("1.0", "RiskItemsSchema", "Version"),
+                Value(false, "GenerateDeclaration2A"), Value(true, "GenerateDeclaration2B"),
+                Value(header, "risk", "EU2023", "EU2023", "1.1.2", "r1#"), Value(header, measure.Take(6).Append("m1#").ToArray()),
+                Value("Guard", measure.Append("DecidedMeasure").ToArray()), Value("Fence", measure.Append("CommentMeasure").ToArray()),
+            });
+            adapter.Close();
+            IEnumerable<string> Stored()
+            {
+                var stored = ((IFileDataTransctionAdapterFactory)old).Open(file, AccessTypeEnum.ReadOnly, ContentMigrationMode.MigrateNeither, Answers()).GetOrThrow();
+                stored.Close();
+                return stored.InitialContent.Select(x => x.Id.Leaf);
+            }
+
+            void AssertMigrated(IEditorContent content)
+            {
+                Assert.True(content.Document.GenerateDeclaration);
+                var read = content.Document.RiskItemCollections.SelectMany(x => x.Items).Single(x => x.RiskSources.Count > 0).RiskSources.Single().Measures.Single();
+                Assert.Equal("Guard", read.MeasureText);
+                Assert.Equal("Fence", read.OriginalMeasure);
+            }
+
+            using (var readOnly = Open("old.seldavio", AccessTypeEnum.ReadOnly))
+                AssertMigrated(readOnly);
+            Assert.Contains("DecidedMeasure", Stored());
+
+            using (var edited = Open("old.seldavio", AccessTypeEnum.ReadWrite))
+                AssertMigrated(edited);
+            Assert.Contains("MeasureText", Stored());
+            Assert.DoesNotContain("GenerateDeclaration2B", Stored());
+        }
     }
 }
