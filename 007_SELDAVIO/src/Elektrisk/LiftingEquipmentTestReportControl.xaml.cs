@@ -12,7 +12,6 @@ using System.Windows.Input;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Bindings;
 using Seldavio.UI.Wpf.Controls;
-using Seldavio.UI.Wpf.Threads;
 using Seldavio.UI.Wpf.ReadModel;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.WorkInProgress;

@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio
 {

@@ -5,7 +5,6 @@ using Seldavio.Globalization;
 using Seldavio.Globalization.Tools;
 using Seldavio.Settings;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Assumptions;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.WorkInProgress;

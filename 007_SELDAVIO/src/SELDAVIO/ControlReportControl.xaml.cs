@@ -14,7 +14,6 @@ using System.Windows.Input;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Bindings;
-using Seldavio.UI.Wpf.Threads;
 
 namespace Seldavio
 {

@@ -1,5 +1,4 @@
 using Seldavio.Data.Contract;
-using Seldavio.Document.Contract;
 using Seldavio.Document.Model;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.Schema;

@@ -1,24 +1,15 @@
 #nullable enable
 namespace Seldavio
 {
-    using Seldavio.Configuration;
     using Seldavio.Data.Contract;
     using Seldavio.Document.Model.SeldavioDocument;
     using Seldavio.Document.Model.FileFormat;
     using Seldavio.Document.Model.Schema;
-    using Seldavio.Documents.Risks.Editor.Exports;
     using Seldavio.Globalization;
-    using Seldavio.Globalization.Model;
     using Seldavio.Globalization.Tools;
     using Seldavio.Licenses;
-    using Seldavio.Listings.DirectiveBoundVariables;
-    using Seldavio.Machines.PLr;
     using Seldavio.Printing.Four;
-    using Seldavio.Printing.Four.Exports;
     using Seldavio.Risks.Editor;
-    using Seldavio.Risks.Editor.Model;
-    using Seldavio.Risks.Editor.RiskItemSource;
-    using Seldavio.Risks.Editor.Test;
     using Seldavio.Services;
     using Seldavio.Services.License;
     using Seldavio.Services.Meta;
@@ -30,12 +21,10 @@ namespace Seldavio
     using Seldavio.Toolbox.IOC;
     using Seldavio.Toolbox.Logging;
     using Seldavio.Toolbox.Objects;
-    using Seldavio.Toolbox.Registration;
     using Seldavio.Toolbox.Threads;
     using Seldavio.Toolbox.WorkInProgress;
     using Seldavio.UI.Wpf;
     using Seldavio.UI.Wpf.Bindings;
-    using Seldavio.UI.Wpf.BoundVariables;
     using Seldavio.UI.Wpf.ClientStatus;
     using Seldavio.UI.Wpf.Controls;
     using Seldavio.UI.Wpf.Eventing;
@@ -391,7 +380,7 @@ namespace Seldavio
             {
                 this.tabDeclaration.SetVisibility(declarationForm.Value.Visible);
                 this.tabDeclaration.Content = SeldavioServices.Get<IFormEditorControlFactory>()
-                                                           .GetFormEditorControl(new FormEditorController(declarationForm.Value, uiTranslator, AccessTypeEnum.Write))
+                                                           .GetFormEditorControl(new FormEditorController(declarationForm.Value, uiTranslator, AccessTypeEnum.ReadWrite))
                                                            .Element;
                 declarationForm.Value.PropertyChanged += (s, e) =>
                 {

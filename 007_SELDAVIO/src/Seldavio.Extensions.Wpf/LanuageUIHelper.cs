@@ -11,7 +11,7 @@ namespace Seldavio
     {
         public static Uri GetFlagUri(LanguageEnum lang)
         {
-            return new Uri($"pack://application:,,,/Seldavio;component/Resources/images/flag_{lang.GetLegacyLanguageCode().ToUpper()}.png", UriKind.RelativeOrAbsolute);
+            return new Uri($"pack://application:,,,/Seldavio;component/Resources/images/flag_{LanguageHelper.GetLegacyLanguageCode(lang).ToUpper()}.png", UriKind.RelativeOrAbsolute);
         }
         public static BitmapSource GetFlag(LanguageEnum lang)
         {

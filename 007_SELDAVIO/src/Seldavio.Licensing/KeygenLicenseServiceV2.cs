@@ -1,7 +1,6 @@
 using Seldavio.Keygen.API.Data;
 using Seldavio.Licensing.JsonApi;
 using Seldavio.Licensing.Keygen;
-using Seldavio.Licenses.CounterTools;
 using Seldavio.Services;
 using Seldavio.Settings;
 using Seldavio.Toolbox;
@@ -10,7 +9,6 @@ using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.Objects;
 using Seldavio.Toolbox.Threads;
-using Seldavio.Toolbox.TypeReflection;
 using Seldavio.Services.Settings;
 using Seldavio.UI.Wpf;
 using System;
@@ -21,6 +19,7 @@ using System.Text;
 using System.Threading;
 
 namespace Seldavio.Licenses;
+using License = Seldavio.Keygen.API.Data.License; // Seldavio.License (den gamla HMAC-klassen) skymmer annars Keygens License
 
 [AutoRegister]
 public sealed class KeygenLicenseServiceV2 : ILicenseService, IDisposable, IBackgroundService

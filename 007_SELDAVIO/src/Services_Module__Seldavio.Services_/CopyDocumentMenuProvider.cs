@@ -1,5 +1,4 @@
 using Seldavio.Document.Model.SeldavioDocument;
-using Seldavio.Services.Reports;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;

@@ -13,8 +13,7 @@ using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Documents;
-using static Seldavio.Document.Model.SeldavioDocument;
+using Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio.Measures;
 

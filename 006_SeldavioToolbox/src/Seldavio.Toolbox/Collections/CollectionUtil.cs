@@ -93,6 +93,11 @@ namespace Seldavio.Toolbox.Collections
         public static readonly IReadOnlyList<T> Value = new T[0];
     }
 
+    public static class EmptyArray<T>
+    {
+        public static readonly T[] Value = new T[0];
+    }
+
     public static class EnumUtil
     {
         public static IReadOnlyList<T> GetValues<T>() where T : struct, Enum => Enum.GetValues(typeof(T)).Cast<T>().ToArray();

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Interop;
-using Seldavio.Data.Expressions;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.Schema;
 using Seldavio.Toolbox;
@@ -10,20 +9,13 @@ using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;
-using Seldavio.UI.Wpf.Commands;
 using Seldavio.UI.Wpf.Controls;
-using Seldavio.UI.Wpf.DragDrop;
 using Seldavio.UI.Wpf.Globalization;
-using Seldavio.UI.Wpf.Tools;
-using Seldavio.UI.Wpf.TreeList;
 using Seldavio;
-using Seldavio.Toolbox.Notification;
 using Seldavio.Measures.Editor;
 using Seldavio.Data;
 using Seldavio.Data.Contract;
 using Seldavio.Services.Meta;
-using Seldavio.Risk.Editor.Tools;
-using Seldavio.Documents;
 
 namespace Seldavio
 {

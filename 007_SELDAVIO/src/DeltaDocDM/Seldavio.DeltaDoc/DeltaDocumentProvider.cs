@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Seldavio.Data.Contract;
 using Seldavio.Data.DeltaFile;
-using Seldavio.Data.DeltaFile.Extension;
 using Seldavio.Data.DeltaFile.Migrations;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.FileFormat;
@@ -45,6 +44,35 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
 
     private readonly HashSet<IRecentFilesChangedCallback> recentFilesChangedCallbacks;
     private readonly ConcurrentDictionary<string, PreviewDetailsContainer> previewByFileName;
+
+    public DeltaDocumentProvider(
+        IC<IFileDataTransctionAdapterFactory> fileDataTransactionAdapterFactoryService,
+        IC<IDispatcher> dispatcherService,
+        IC<IMessageViewer> messageViewer,
+        IC<IUserHostVariableService> userHostVariableService,
+        IC<IRiskItemsSchemaManager> riskItemsSchemaManagerService,
+        IC<IUserPathService> userPathService,
+        IC<IRiskItemsSchemaVisibleSupportManager> riskItemsSchemaVisibleSupportManagerService,
+        IC<IPersistenceModeSettings> persistenceModeSettingsService,
+        IC<IQueryService> queryService,
+        IC<IWorkManager> workManager,
+        IC<Seldavio.Toolbox.Binary.IBinaryCache> binaryCache,
+        IC<IRiskItemCollectionFactory> riskItemCollectionFactory,
+        IC<Seldavio.Data.Meta.IDataMetaResolverManager> dataMetaResolverManager)
+        : base(fileDataTransactionAdapterFactoryService, workManager, dispatcherService, binaryCache, riskItemsSchemaManagerService, riskItemCollectionFactory, dataMetaResolverManager, riskItemsSchemaVisibleSupportManagerService)
+    {
+        this.fileDataTransactionAdapterFactoryService = fileDataTransactionAdapterFactoryService;
+        this.dispatcherService = dispatcherService;
+        this.messageViewer = messageViewer;
+        this.userHostVariableService = userHostVariableService;
+        this.riskItemsSchemaManagerService = riskItemsSchemaManagerService;
+        this.userPathService = userPathService;
+        this.riskItemsSchemaVisibleSupportManagerService = riskItemsSchemaVisibleSupportManagerService;
+        this.persistenceModeSettingsService = persistenceModeSettingsService;
+        this.queryService = queryService;
+        this.recentFilesChangedCallbacks = new HashSet<IRecentFilesChangedCallback>();
+        this.previewByFileName = new ConcurrentDictionary<string, PreviewDetailsContainer>(StringComparer.OrdinalIgnoreCase);
+    }
 
     public override OperationResult<IEditorContent> ImportFile(IAnswerCollection answers)
     {
@@ -100,7 +128,7 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         }
         var docHandle = DeltaDocumentConstants.GetHandle(fileToOpenResult.Value.AnswerData);
         return base.OpenFile(docHandle, accessType: AccessTypeEnum.ReadWrite, addToRecentFiles: true,
-            migrationMode: ContentMigrationMode.MigrateFile, answerCollection: answers);
+            migrationMode: ContentMigrationMode.MigrateFile, answers: answers);
     }
 
     public override OperationResult<DocumentHandle> SelectAndGetDocumenthandle(IAnswerCollection answers)
@@ -332,6 +360,22 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         ("Unexpected type of " + typeof(IEditorContent).FullName + " (" + foundType + ", while " + typeof(EditorContent).FullName + " was expected)").DontTranslate());
     }
 
+    public override OperationResult<EditorContent> SaveAs(EditorContent editorContent, IAnswerCollection answers, string fileName, bool addToRecentFiles = true)
+    {
+        try
+        {
+            File.Copy(editorContent.Handle.FileHandle.FullFileName, fileName, true);
+        }
+        catch (Exception e)
+        {
+            return OperationResult<EditorContent>.AsFail("Det gick inte att spara som [ARG0]: [ARG1]¤".ToTranslatable(fileName, e.Message));
+        }
+
+        var opened = base.OpenFile(DeltaDocumentConstants.GetHandle(fileName), accessType: AccessTypeEnum.ReadWrite, addToRecentFiles: addToRecentFiles,
+            migrationMode: ContentMigrationMode.MigrateFile, answers: answers);
+        return opened ? ((EditorContent)opened.Value).AsSuccess() : opened.As<EditorContent>();
+    }
+
     internal static OperationResult<string> AnswerPathForNewFile(IAnswerCollection answers, string defaultFileName)
     {
         var answerId = "qid_pathForNewFile";
@@ -469,10 +513,10 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         // Can open and extract down to date
         var docCheck = base.OpenValidatedFile(
             handle,
-            shouldHandOver: false,
+            addToRecentFiles: false,
             accessType: AccessTypeEnum.ReadOnly,
             migrationMode: ContentMigrationMode.MigrateInMemory,
-            answerCollection: AnswerCollection.Empty); // Attemt to migrate
+            answers: AnswerCollection.Empty); // Attemt to migrate
 
         if (!docCheck)
         {

@@ -15,6 +15,7 @@ using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Imaging;
+using Seldavio.UI.Wpf.Wizards;
 using Seldavio.UI.Wpf.Wizards.Abstract;
 using System;
 using System.Collections.Generic;
@@ -474,7 +475,7 @@ public sealed class WizardDocumentationPrintout : IWizardPrintout
                                                          IPrintSettingsPage printSettings)
     {
         var images = new List<PrintImageData>();
-        var logo = SeldavioLogo.GetLogoImage();
+        var logo = PrintTemplateHelper.GetLogoImage();
         var footer = PrintPageHeaderFooter.GetDefaultFooter(
             translator,
             logo,

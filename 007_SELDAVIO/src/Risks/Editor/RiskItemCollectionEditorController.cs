@@ -2,7 +2,7 @@ using System.ComponentModel;
 using Seldavio.Document.Model;
 using Seldavio.Services.Searching;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Extensions;
+using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio.Risks.Editor;
 

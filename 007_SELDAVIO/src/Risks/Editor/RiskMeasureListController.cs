@@ -1,10 +1,7 @@
 using Seldavio.Document.Model;
 using Seldavio.Globalization.Translations;
-using Seldavio.Services.Validation;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Extensions;
 using Seldavio.UI.Wpf;
-using Seldavio.UI.Wpf.Documents;
 
 namespace Seldavio.Risks.Editor;
 

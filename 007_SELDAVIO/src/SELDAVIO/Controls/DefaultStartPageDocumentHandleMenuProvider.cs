@@ -8,7 +8,6 @@ using Seldavio.Toolbox.Objects;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.ClientStatus;
-using Seldavio.UI.Wpf.Schema;
 using Seldavio.UI.Wpf.UserFunctions;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf.Globalization;
 using Seldavio.UI.Wpf.Resources;
-using SELDAVIO.Common_controls;
 using System.Windows;
 
 namespace Seldavio
@@ -17,6 +16,21 @@ namespace Seldavio
         private IC<IUserLanguagePreferences> userLanguagePreferences;
         private IC<Document.Model.Schema.IRiskItemTypeManager> riskItemTypeManager;
         private IC<Services.IUserHostVariableService> userHostVariableService;
+
+        public DirectiveViewerService(
+            IC<UI.Wpf.IUITranslator> uiTranslator,
+            IC<IUserLanguagePreferences> userLanguagePreferences,
+            IC<Document.Model.Schema.IRiskItemTypeManager> riskItemTypeManager,
+            IC<Services.IUserHostVariableService> userHostVariableService,
+            IC<IDispatcher> dispatcher,
+            IWpfApplicationActivationService wpfApplicationActivationService)
+            : base(userHostVariableService, dispatcher, wpfApplicationActivationService)
+        {
+            this.uiTranslator = uiTranslator;
+            this.userLanguagePreferences = userLanguagePreferences;
+            this.riskItemTypeManager = riskItemTypeManager;
+            this.userHostVariableService = userHostVariableService;
+        }
 
         protected override DirectiveTextWindow CreateWindow(Document.Model.Schema.ISchemaRiskItem data)
         {

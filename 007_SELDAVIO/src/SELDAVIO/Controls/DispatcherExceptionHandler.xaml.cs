@@ -1,16 +1,12 @@
 using System;
 using System.Windows;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Debug;
 using Seldavio.Toolbox.Logging;
-using Seldavio.Toolbox.Types;
 using Seldavio.UI.Wpf;
-using SELDAVIO.Resources;
 using static Seldavio.UI.Wpf.QuestionResolvers.CeMessageBox;
 using Seldavio.UI.Wpf.Resources;
 using Seldavio.Services;
 using Seldavio.Services.Email;
-using Seldavio.Toolbox.Net;
 using Seldavio.Licensing;
 using Seldavio.Licenses;
 using Seldavio.Toolbox.IOC;
@@ -39,7 +35,7 @@ namespace Seldavio
                     "Skicka felrapport¤".ToTranslatable(),
                     "Fortsätt¤".ToTranslatable(),
                     uiTranslator,
-                    IconEnum.questionMark);
+                    IconEnum.Question);
 
                 switch (result)
                 {

@@ -1,17 +1,13 @@
 using Seldavio.Document.Model.Schema;
-using Seldavio.Document.Model.SchemaCommon;
 using Seldavio.Globalization;
 using Seldavio.Services;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Diagnostics;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.Threads;
-using Seldavio.Toolbox.Types;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Globalization;
 using Seldavio.UI.Wpf.Resources;
-using SELDAVIO.Common_controls;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,9 +1,6 @@
 using Seldavio.UI.Wpf.Layout;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf.Imaging;
-using Seldavio.Toolbox.Types;
-using Seldavio.Toolbox.Debug;
-using Seldavio.Toolbox.Globalization;
 using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.Threads;
 using System;

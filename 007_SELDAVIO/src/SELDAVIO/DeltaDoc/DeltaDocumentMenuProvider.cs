@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.Schema;
-using Seldavio.Globalization.Strings;
 using Seldavio.Licenses;
 using Seldavio.Licensing;
 using Seldavio.Services;
@@ -23,6 +22,7 @@ using Seldavio.UI.Wpf.UserFunctions;
 using Seldavio.UI.Wpf.Wizards;
 using Seldavio.UI.Wpf.Wizards.CreateDocument;
 using Seldavio.UI.Wpf.Wizards.UI;
+using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 
 #pragma warning disable IDE1006
 #pragma warning disable IDE0130

@@ -9,7 +9,6 @@ using MdXaml;
 using Seldavio.Data;
 using Seldavio.Globalization;
 using Seldavio.Licensing;
-using Seldavio.Licensing.Policy;
 using Seldavio.Services.Settings;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
@@ -19,7 +18,6 @@ using Seldavio.UI.Wpf.Controls;
 using Seldavio.UI.Wpf.Globalization;
 using Seldavio.UI.Wpf.Imaging;
 using Seldavio.UI.Wpf.Themes;
-using MessageBox = Seldavio.UI.Wpf.Controls.MessageBox;
 
 namespace Seldavio.Home;
 

@@ -3,17 +3,12 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
-using Seldavio.DocumentIO;
 using Seldavio.Globalization.Tools;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Bindings;
-using Seldavio.UI.Wpf.Extensions;
-using Seldavio.Document.Model.Sections.Interfaces;
-using Seldavio.Document.Model.Types;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Services.Settings;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.HomeDirTool;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf.Themes;
 

@@ -8,7 +8,6 @@ using Seldavio.Globalization.Tools;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Controls;
-using Seldavio.UI.Wpf.Extensions;
 using Seldavio.UI.Wpf.Themes;
 
 namespace Seldavio;

@@ -6,7 +6,6 @@ using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Globalization;
 using Seldavio.UI.Wpf.Resources;
-using Seldavio.UI.Wpf.Windows;
 using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 using System.Windows;
 using System.Windows.Controls;

@@ -4,7 +4,6 @@ using Seldavio.Globalization;
 using Seldavio.Globalization.Tools;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;
-using Seldavio.Toolbox.Localization;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Controls;
 using Seldavio.UI.Wpf.Layout;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;
-using Seldavio.Toolbox.Localization;
 using Seldavio.Toolbox.Threads;
 
 namespace Seldavio.Risks;

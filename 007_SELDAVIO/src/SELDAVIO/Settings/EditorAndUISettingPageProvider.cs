@@ -5,12 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Seldavio.Data.Contract;
-using Seldavio.Document.Model.Images;
 using Seldavio.Globalization;
 using Seldavio.Globalization.Tools;
-using Seldavio.Licensing.ModuleSpecific;
-using Seldavio.Licensing.ModuleSpecific.Risks;
-using Seldavio.Properties;
 using Seldavio.Risks;
 using Seldavio.Services;
 using Seldavio.Services.Settings;
@@ -23,12 +19,10 @@ using Seldavio.Toolbox.Threads;
 using Seldavio.Toolbox.WorkInProgress;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Controls;
-using Seldavio.UI.Wpf.Controls.General;
 using Seldavio.UI.Wpf.Globalization;
 using Seldavio.UI.Wpf.Layout;
 using Seldavio.UI.Wpf.StartPage;
 using Seldavio.UI.Wpf.Themes;
-using Seldavio.UI.Wpf.Wizard.Common;
 
 namespace Seldavio
 {

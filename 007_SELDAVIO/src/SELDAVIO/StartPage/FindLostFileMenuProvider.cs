@@ -4,6 +4,7 @@ using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf.UserFunctions;
+using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio.StartPage;
 

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
 using Seldavio.Globalization;
-using Seldavio.Services.Elastic;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;
-using Seldavio.Toolbox.Mail;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Controls;

@@ -8,6 +8,7 @@ using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf.ClientStatus;
 using Seldavio.UI.Wpf.Controls;
 using Seldavio.UI.Wpf.UserFunctions;
+using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio.StartPage;
 

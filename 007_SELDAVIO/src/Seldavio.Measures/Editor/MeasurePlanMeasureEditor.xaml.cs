@@ -2,7 +2,6 @@ using Seldavio.Data.Contract;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.FileFormat;
 using Seldavio.Globalization;
-using Seldavio.Services.Generated.Translations;
 using Seldavio.Services.Meta;
 using Seldavio.Services.Settings;
 using Seldavio.Toolbox;

@@ -1,4 +1,3 @@
-using Seldavio.Document.Model.Dto.Base;
 using Seldavio.Globalization;
 using Seldavio.Globalization.Tools;
 using Seldavio.Licenses;
@@ -9,9 +8,7 @@ using Seldavio.Services.Meta;
 using Seldavio.Services.Meta.Attributes;
 using Seldavio.Services.Printing;
 using Seldavio.Services.Printing.Common;
-using Seldavio.Services.Printing.Printout;
 using Seldavio.Services.Printing.Templates.FlexibleDocument;
-using Seldavio.Services.Printing.Templates.FlexibleDocument.Builder;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Seldavio.Document.Model.SeldavioDocument;
-using Seldavio.Risks.SchemaLookup;
 using Seldavio.Services;
 using Seldavio.Services.ApplicationLinking;
 using Seldavio.Services.Searching;

@@ -14,7 +14,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.FileFormat;
-using Seldavio.Measures.Editor.Details;
 using Seldavio.Risks.Editor;
 using Seldavio.Services.Meta;
 using Seldavio.Toolbox;

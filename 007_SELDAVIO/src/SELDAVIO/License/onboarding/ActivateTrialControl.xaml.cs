@@ -1,8 +1,6 @@
-using Seldavio.Environment;
 using Seldavio.Globalization;
 using Seldavio.Licenses;
 using Seldavio.Onboarding;
-using Seldavio.Settings.Web;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Serialization;
 using Seldavio.UI.Wpf;

@@ -48,6 +48,14 @@ public sealed class AboutStartPageContent : PageElementContentControlBase, IStar
     private sealed record AboutParagraph(IReadOnlyList<AboutLine> lines);
     private sealed record AboutLine(TString Text, CeVisualElement Type, string? Url = null);
 
+    public AboutStartPageContent(IUITranslator translator, IDispatcher dispatcher, IClickOnceUpdater clickOnceUpdater)
+    {
+        this.translator = translator;
+        this.dispatcher = dispatcher;
+        this.clickOnceUpdater = clickOnceUpdater;
+        UpdateLanguage();
+    }
+
     private void CheckForUpdate()
     {
         
@@ -194,6 +202,10 @@ public sealed class AboutStartPageContent : PageElementContentControlBase, IStar
             };
             spUpdateState.Add(image);
         }
+        spUpdateState.Add(tbUpdateState);
+        sp.Children.Add(spUpdateState);
+        btUpdateSearch = new CeButton("Sök efter uppdateringar¤".ToTranslatable(), translator, (b, a) => OnUpdateSearchClick()) { HorizontalAlignment = HorizontalAlignment.Left };
+        sp.Children.Add(btUpdateSearch);
 
         foreach (AboutParagraph paragraph in paragraphs)
         {

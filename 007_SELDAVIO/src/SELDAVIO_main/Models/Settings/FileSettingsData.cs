@@ -1,5 +1,4 @@
 using Seldavio.Services.FileSystem;
-using Seldavio.Services.FileSystem.Native;
 using Seldavio.Services.Settings;
 
 using Seldavio.Toolbox;
@@ -9,7 +8,6 @@ using Seldavio.Toolbox.FileSystem;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.Serialization;
-using Seldavio.Toolbox.Types;
 using Seldavio.Toolbox.WorkInProgress;
 
 using System;

@@ -1,5 +1,4 @@
 using Seldavio.Data.Contract;
-using Seldavio.Data.Contract.Domain;
 using Seldavio.Services.Settings;
 
 using Seldavio.Toolbox;

@@ -3,7 +3,6 @@ using Seldavio.Services.Settings;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Configuration;
 using Seldavio.Toolbox.IOC;
-using Seldavio.Toolbox.Types;
 
 using System.Collections.Generic;
 

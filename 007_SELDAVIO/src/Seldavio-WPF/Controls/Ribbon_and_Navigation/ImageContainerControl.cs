@@ -4,20 +4,11 @@ using System.Windows;
 using System.Windows.Controls;
 using Seldavio.Document;
 using Seldavio.Globalization;
-using Seldavio.Monads;
 using Seldavio.UI.Wpf.Controls;
-using Seldavio.UI.Wpf.Drag;
-using Seldavio.UI.Wpf.Events;
-using Seldavio.UI.Wpf.ImageEditing;
 using Seldavio.UI.Wpf.Imaging.ImageBar;
-using Seldavio.UI.Wpf.Tools;
 using Seldavio.UI.Wpf.Themes;
 using Seldavio.Toolbox;
-using Seldavio.UI.Wpf.IoC;
-using Seldavio.UI.Wpf.Menus;
-using Seldavio.UI.Wpf.PreferenceStore;
-using Seldavio.UI.Wpf.PreferenceStore.Ui;
-using Seldavio.UI.Wpf.Threads;
+using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio
 {

@@ -8,7 +8,6 @@ using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Controls;
-using Seldavio.UI.Wpf.Threads;
 using System.Windows.Controls;
 using Seldavio.Licensing.Keygen;
 using Seldavio.Globalization.Tools;

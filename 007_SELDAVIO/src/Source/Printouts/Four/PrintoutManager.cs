@@ -1,3 +1,4 @@
+using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 namespace Seldavio.Printing.Four;
 
 [AutoRegister]

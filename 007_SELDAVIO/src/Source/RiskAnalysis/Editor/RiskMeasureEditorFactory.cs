@@ -1,16 +1,11 @@
-using Seldavio.Data.Extensions;
 using Seldavio.Globalization;
-using Seldavio.Icons;
-using Seldavio.Icons.Contract.Resolvers;
 using Seldavio.Measures.Editor;
 using Seldavio.Services.FileSystem;
 using Seldavio.Settings;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Extensions;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Objects;
-using Seldavio.Toolbox.Tasks;
 using Seldavio.Toolbox.WorkInProgress;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Bindings;
@@ -66,7 +61,7 @@ namespace Seldavio.Risks.Editor
 
     IRiskMeasureEditor IRiskMeasureEditorFactory.Create(IRiskMeasureEditorController controller)
     {
-      if (controller.ViewType == RiskAnalysisViewType.Default)
+      if (controller.ViewType == MeasureViewType.Default)
         return new DefaultViewRiskMeasureEditor(
           controller,
           translator.Instance,

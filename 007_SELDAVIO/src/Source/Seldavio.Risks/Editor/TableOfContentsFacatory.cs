@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
-using Seldavio.Toolbox.Graphics;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.ApplicationLinking;

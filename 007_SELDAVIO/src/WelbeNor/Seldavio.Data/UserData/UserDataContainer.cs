@@ -1,11 +1,9 @@
-using Seldavio.Data.Legacy;
 using Seldavio.Globalization.Tools;
 using Seldavio.Services.FileSystem;
 using Seldavio.Settings;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;
-using Seldavio.Toolbox.Translations;
 using Seldavio.Toolbox.WorkInProgress;
 using Seldavio.UI.Wpf;
 using Seldavio.Toolbox.Threads;

@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using Seldavio.Document.Model;
+using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Globalization.Translations;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;

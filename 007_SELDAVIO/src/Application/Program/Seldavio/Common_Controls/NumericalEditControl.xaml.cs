@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-namespace Seldavio
+namespace Seldavio.UserAid
 {
     /// <summary>
     /// NumericalEditControl is a TextBox with a simple number control built in. 

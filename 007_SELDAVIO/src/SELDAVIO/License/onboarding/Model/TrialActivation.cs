@@ -7,7 +7,6 @@ namespace Seldavio
     using System;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
-    using Seldavio.Environment;
     using Seldavio.Toolbox.WorkInProgress;
     using Seldavio.UI.Wpf;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Seldavio.Document.Model.SeldavioDocument;
-using Seldavio.Printing.Four.Builtin.FlexiblePrintout;
 using Seldavio.Printing.Four.Settings;
 using Seldavio.Printing.Four.Templates;
 using Seldavio.Services;

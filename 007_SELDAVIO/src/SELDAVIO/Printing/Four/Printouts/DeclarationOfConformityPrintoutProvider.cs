@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Globalization;
-using Seldavio.Printing.Four.Builtin.FlexiblePrintout;
 using Seldavio.Printing.Four.Settings;
 using Seldavio.Printing.Four.Templates;
-using Seldavio.Printing.Four.Templates.Common;
 using Seldavio.Services;
 using Seldavio.Services.Printing;
 using Seldavio.Services.Printing.Common;
@@ -70,7 +68,7 @@ namespace Seldavio.Printing.Four.Templates
             var result = this.declarationFormManager.Instance.GetDeclarationForm(editorContent.Document);
 
             if (!result.IsSuccess() || !result.Value.Visible)
-                return EmptyArray<IPrintout>.Instance;
+                return EmptyArray<IPrintout>.Value;
 
             return new FormPrintout(
                 result.Value,

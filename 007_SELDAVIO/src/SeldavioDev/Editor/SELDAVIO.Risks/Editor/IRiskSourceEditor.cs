@@ -8,7 +8,6 @@ using Seldavio.Services;
 using Seldavio.Services.FileSystem;
 using Seldavio.Services.Settings;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Globalization;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Bindings;

@@ -4,7 +4,6 @@ using System.Linq;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
-using Seldavio.Toolbox.Globalization;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;

@@ -17,7 +17,6 @@ using Seldavio.Risks.Editor;
 using Seldavio.Services;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
-using Seldavio.Toolbox.Drawing;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;

@@ -9,7 +9,6 @@ using Seldavio.Toolbox.WorkInProgress;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Globalization;
 using Seldavio.UI.Wpf.Layout;
-using Seldavio.UI.Wpf.Threads;
 using Seldavio.UI.Wpf.Themes;
 using System;
 using System.Collections.Generic;

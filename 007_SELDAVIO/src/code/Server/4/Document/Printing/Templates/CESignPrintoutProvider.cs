@@ -4,28 +4,19 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Seldavio.Document.Model.Code;
 using Seldavio.Document.Model.SeldavioDocument;
-using Seldavio.Document.Model.SeldavioDocument.Style;
-using Seldavio.Document.Model.DataModel;
-using Seldavio.Document.Model.Model;
 using Seldavio.Globalization;
 using Seldavio.Globalization.Tools;
-using Seldavio.License.Checker;
 using Seldavio.Licensing;
 using Seldavio.Printing.Four.Settings;
 using Seldavio.Services;
-using Seldavio.Services.IoC;
-using Seldavio.Services.Licensing;
 using Seldavio.Services.Printing;
 using Seldavio.Services.Printing.Common;
 using Seldavio.Services.Printing.Templates.CE;
 using Seldavio.Services.Printing.Templates.FlexibleDocument;
 using Seldavio.Services.Settings;
-using Seldavio.Tool;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
-using Seldavio.Toolbox.Extensions;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Text;
 using Seldavio.Toolbox.Threads;
@@ -44,7 +35,7 @@ namespace Seldavio.Printing.Four.Templates
 
 		private IC<IUITranslator> translator;
 		private IC<IPdfFactory> pdfFactory;
-		private IC<Seldavio.Services.IMessageViewer> messageViewer;
+		private IC<IMessageViewer> messageViewer;
 		private IC<IWpfBinaryPrintDocumentViewerManager> printDocumentViewer;
 		private IC<IDispatcher> dispatcher;
 		private IC<IClientStatusService> clientStatusService;
@@ -55,7 +46,7 @@ namespace Seldavio.Printing.Four.Templates
 
 		#region Constructor
 
-		public CESignPrintoutProvider(IC<IUITranslator> translator, IC<IPdfFactory> pdfFactory, IC<Seldavio.Services.IMessageViewer> messageViewer, IC<IWpfBinaryPrintDocumentViewerManager> printDocumentViewer, IC<IDispatcher> dispatcher, IC<IClientStatusService> clientStatusService, IC<Seldavio.Services.IUserHostVariableService> userHostVariableService, IC<Seldavio.Globalization.ITranslatorManager> translatorManager)
+		public CESignPrintoutProvider(IC<IUITranslator> translator, IC<IPdfFactory> pdfFactory, IC<IMessageViewer> messageViewer, IC<IWpfBinaryPrintDocumentViewerManager> printDocumentViewer, IC<IDispatcher> dispatcher, IC<IClientStatusService> clientStatusService, IC<Seldavio.Services.IUserHostVariableService> userHostVariableService, IC<Seldavio.Globalization.ITranslatorManager> translatorManager)
 		{
 			this.translator = translator;
 			this.pdfFactory = pdfFactory;

@@ -7,6 +7,7 @@ using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf.UserFunctions;
 using System;
 using System.Collections.Generic;
+using SeldavioDocument = Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio
 {

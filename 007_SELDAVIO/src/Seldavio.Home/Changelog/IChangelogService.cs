@@ -1,0 +1,5 @@
+namespace Seldavio.Home;
+
+public interface IChangelogService {
+  string LoadChangelogMarkdown(string languageCode);
+}
