@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Seldavio.Data.Contract;
 using Seldavio.Data.DeltaFile;
+using Seldavio.Data.DeltaFile.Container;
 using Seldavio.Data.DeltaFile.Migrations;
 using Seldavio.Data.Impl;
 using Seldavio.Data.Meta;
@@ -17,6 +19,7 @@ using Seldavio.Services.Meta;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Binary;
 using Seldavio.Toolbox.Collections;
+using Seldavio.Toolbox.Compression;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
 using Xunit;
@@ -227,6 +230,70 @@ namespace Seldavio.Tests.Documents
                 AssertMigrated(edited);
             Assert.Contains("MeasureText", Stored());
             Assert.DoesNotContain("GenerateDeclaration2B", Stored());
+        }
+
+        private static XElement E(string name, params object[] content) => new(name, content);
+
+        private static IEnumerable<XElement> Empty(params string[] names) => names.Select(x => new XElement(x, ""));
+
+        /// <summary>A small SELDAVIO 3.4 document: the first MD1 item answered, with a risk source (a measure and an image), and a control report.</summary>
+        private string WriteLegacyXml()
+        {
+            var schema = container.Get<IRiskItemsSchemaManager>().GetSchema(MD2006RiskItemsSchema.GetRiskItemsSchemaId("2021-02-04")).GetOrThrow();
+            var first = schema.GetRiskSchemaOfType(DefaultRiskItemTypes.MD1).RiskItems[0];
+            var riskItem = E("riskItem", new XAttribute("number", first.Number),
+                E("questionAnswers", first.GetRealQuestions().Select((x, i) => E("questionAnswer", new XAttribute("questionId", x.Id), new XAttribute("answer", i == 0 ? "yes" : "")))),
+                E("riskSources", E("riskSource", E("source", "Hydraulic ram"), E("cause", "Hand in the press"), E("damage", "Crushing"),
+                    E("images", E("image", new XCData(Convert.ToBase64String(IMAGE)))),
+                    E("measures", E("measure", E("type", "KS"), E("commentMeasure", "Fence"), E("decidedMeasure", "Two-hand control"), Empty("responsible", "decidedDate", "inspectionDate", "signature"))),
+                    E("beforeA", "4"), E("beforeSe", "2"), E("beforeSu", "2"), E("beforeSf", "2"), E("afterA", "-1"), E("afterSe", "-1"), E("afterSu", "-1"), E("afterSf", "-1"))));
+            var controlChecks = new[] { "testFunction", "selectionOfOperatingMode", "emergencyStop", "interlockingMovableGuards", "sensitiveProtectiveDevices", "programmedSafety", "protectiveGuards", "disconnectionOfEnergySources", "documentation", "operatorTraining" };
+            var references = new[] { "completeDrawing", "circuitDiagramElectrical", "circuitDiagramPneumatic", "circuitDiagramHydraulic", "technicalTestOrCalculation", "thirdPartyReport", "riskAnalysis", "standards", "directionsForUse", "noiseTest", "productSheet", "manufacturingSpecifications", "billOfMaterial", "processInstructions", "processReports", "mountingInstructions", "testingInstructions", "testReports", "controllingInstructions", "controlReports", "emcConstrBasicMaterial", "lvdConstrBasicMaterial", "pedConstrBasicMaterial", "atexConstrBasicMaterial", "extra", "riskAssessment", "responsible" };
+            var xml = E("seldavioDocument", new XAttribute("formatVersion", "1.1.4"),
+                E("machineType", "Press"),
+                Empty("machineNo", "delimitations", "documentId", "issuer", "participants", "date", "revision", "history", "otherInformation", "manufacturerName", "manufacturerTitle",
+                    "manufacturerCompany", "manufacturerAddress1", "manufacturerTelephoneNo", "techdocResponsibleName", "techdocResponsibleAddress"),
+                E("meta", E("isLocked", "false"), E("isProtected", "false"), E("questionsVersion", "2021-02-04")),
+                E("consideredLifePhases", Empty("manufacturing", "transportAssemblyInstallation", "commissioning", "settingProgrammingTesting", "useAndOperation", "cleaning", "faultFinding", "maintenance", "decommissioning")),
+                E("riskAssessmentOptions", E("machineryDirective", "true"), E("optionMD2", "true"), E("useOfWorkEquipmentLegalFramework", "Undefined"), E("useOfWorkEquipmentType", "Undefined"), E("machineryDirectiveOption", "NewMachinery"),
+                    new[] { "optionMD3", "optionMD4", "optionMD5", "optionMD6", "optionWorkEquipmentAFS_IA", "optionWorkEquipmentAFS_A", "optionWorkEquipmentAFS_B", "optionWorkEquipmentDIR_Articles", "optionWorkEquipmentDIR_1", "optionWorkEquipmentDIR_2", "useOfWorkEquipment" }.Select(x => E(x, "false"))),
+                E("declarationsAndReports", E("generateDeclaration2A", "true"), E("generateDeclaration2B", "false"), E("generateCESign", "true"), E("generateControlReport", "true")),
+                E("partRequirements"), E("signatures"),
+                E("documentReference", references.Select(x => E(x, Empty("type", "personInCharge", "signature", "enclosureOrFilingPlace", "designation", "toCustomer")))),
+                E("riskAssessments", E("riskItemsMD1", riskItem), Empty("riskItemsMD2", "riskItemsMD3", "riskItemsMD4", "riskItemsMD5", "riskItemsMD6", "riskItemsWE_AFS_IA", "riskItemsWE_AFS_A", "riskItemsWE_AFS_B")),
+                E("controlReport", controlChecks.Select(x => E(x, x == "emergencyStop" ? "no" : "yes")), controlChecks.Select(x => E(x + "Comment", "")),
+                    E("controlledBy", "Inspector"), Empty("comments", "placeDate", "name")));
+            var path = Path.Combine(dir, "machine.ced");
+            xml.Save(path);
+            return path;
+        }
+
+        [Fact]
+        public void ASeldavio34XmlDocumentIsImportedIntoANewFileKeepingTheOriginal()
+        {
+            var source = WriteLegacyXml();
+            var target = Path.Combine(dir, "imported.seldavio");
+            using var content = Provider.Import(new FileSystemDocumentFile(source), false, Answers(("qid_targetFileForImport", target))).GetOrThrow();
+
+            var doc = content.Document;
+            Assert.Equal("Press", doc.MachineType);
+            Assert.Equal("2021-02-04", doc.RiskItemsSchema.Version);
+            Assert.True(doc.GenerateDeclaration);
+            Assert.Equal(MachineryDirectiveType.NewMachinery, doc.MachineryDirectiveOption);
+            var item = doc.RiskItemCollections.Single(x => x.Type.ItemId == DefaultRiskItemTypes.MD1.ItemId).Items[0];
+            Assert.Equal(AnswerState.Yes, item.Questions.First(x => !x.IsHeader).AnswerState);
+            var riskSource = item.RiskSources.Single();
+            Assert.Equal(("Hydraulic ram", "Crushing", 4), (riskSource.Source, riskSource.Consequence, riskSource.BeforeAssessment.Severity));
+            var measure = riskSource.Measures.Single();
+            Assert.Equal(("Two-hand control", "Fence", MeasureType.ConstructionSafeguard, true), (measure.MeasureText, measure.OriginalMeasure, measure.Type, measure.IsDecided));
+            Assert.Equal(IMAGE, content.ImmutableDataManager.TryGetReader(riskSource.Images.Single().DataId).Value.ToByteArray());
+            Assert.Equal((AnswerState.Yes, AnswerState.No, "Inspector"), (doc.ControlReport.TestFunction, doc.ControlReport.EmergencyStop, doc.ControlReport.ControlledBy));
+
+            // The zipped original stays in the new file under the id its meta names
+            using var stream = ((IDocumentFile)new FileSystemDocumentFile(target)).GetStream(AccessTypeEnum.ReadOnly, FileMode.Open, FileShare.ReadWrite);
+            using var file = DeltaFileContainer.Open(stream, false).GetOrThrow();
+            var original = new ImmutableDataId(file.Meta.CustomMetaData.Single(x => x.Key == "MigrationSourceDataId").Value);
+            Assert.Equal(File.ReadAllBytes(source), ZipUtil.Decompress(content.ImmutableDataManager.TryGetReader(original).Value.ToByteArray()));
         }
     }
 }
