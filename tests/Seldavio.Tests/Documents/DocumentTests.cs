@@ -237,21 +237,29 @@ namespace Seldavio.Tests.Documents
         private static IEnumerable<XElement> Empty(params string[] names) => names.Select(x => new XElement(x, ""));
 
         /// <summary>A small SELDAVIO 3.4 document: the first MD1 item answered, with a risk source (a measure and an image), and a control report.</summary>
-        private string WriteLegacyXml()
+        private string WriteLegacyXml(string formatVersion)
         {
             var schema = container.Get<IRiskItemsSchemaManager>().GetSchema(MD2006RiskItemsSchema.GetRiskItemsSchemaId("2021-02-04")).GetOrThrow();
             var first = schema.GetRiskSchemaOfType(DefaultRiskItemTypes.MD1).RiskItems[0];
-            var riskItem = E("riskItem", new XAttribute("number", first.Number),
-                E("questionAnswers", first.GetRealQuestions().Select((x, i) => E("questionAnswer", new XAttribute("questionId", x.Id), new XAttribute("answer", i == 0 ? "yes" : "")))),
-                E("riskSources", E("riskSource", E("source", "Hydraulic ram"), E("cause", "Hand in the press"), E("damage", "Crushing"),
+            // The single AFS 2006:4 annex IA item has no number in the legal texts; the file needs one
+            XElement Item(ISchemaRiskItem item, params object[] riskSources) => E("riskItem", new XAttribute("number", item.Number == "" ? "IA" : item.Number),
+                E("questionAnswers", item.GetRealQuestions().Select((x, i) => E("questionAnswer", new XAttribute("questionId", x.Id), new XAttribute("answer", i == 0 ? "yes" : "")))),
+                E("riskSources", riskSources));
+            var riskItem = Item(first,
+                E("riskSource", E("source", "Hydraulic ram"), E("cause", "Hand in the press"), E("damage", "Crushing"),
                     E("images", E("image", new XCData(Convert.ToBase64String(IMAGE)))),
                     E("measures", E("measure", E("type", "KS"), E("commentMeasure", "Fence"), E("decidedMeasure", "Two-hand control"), Empty("responsible", "decidedDate", "inspectionDate", "signature"))),
-                    E("beforeA", "4"), E("beforeSe", "2"), E("beforeSu", "2"), E("beforeSf", "2"), E("afterA", "-1"), E("afterSe", "-1"), E("afterSu", "-1"), E("afterSf", "-1"))));
+                    E("beforeA", "4"), E("beforeSe", "2"), E("beforeSu", "2"), E("beforeSf", "2"), E("afterA", "-1"), E("afterSe", "-1"), E("afterSu", "-1"), E("afterSf", "-1")));
             var controlChecks = new[] { "testFunction", "selectionOfOperatingMode", "emergencyStop", "interlockingMovableGuards", "sensitiveProtectiveDevices", "programmedSafety", "protectiveGuards", "disconnectionOfEnergySources", "documentation", "operatorTraining" };
             var references = new[] { "completeDrawing", "circuitDiagramElectrical", "circuitDiagramPneumatic", "circuitDiagramHydraulic", "technicalTestOrCalculation", "thirdPartyReport", "riskAnalysis", "standards", "directionsForUse", "noiseTest", "productSheet", "manufacturingSpecifications", "billOfMaterial", "processInstructions", "processReports", "mountingInstructions", "testingInstructions", "testReports", "controllingInstructions", "controlReports", "emcConstrBasicMaterial", "lvdConstrBasicMaterial", "pedConstrBasicMaterial", "atexConstrBasicMaterial", "extra", "riskAssessment", "responsible" };
-            var xml = E("seldavioDocument", new XAttribute("formatVersion", "1.1.4"),
+            // Before 1.1.3 the work equipment items stood in one list; before 1.0.7 participants and history had other names
+            var upgraded = formatVersion != "1.1.4";
+            var workEquipment = new[] { ("riskItemsWE_AFS_IA", DefaultRiskItemTypes.USE_OF_WE_AFS_IA), ("riskItemsWE_AFS_A", DefaultRiskItemTypes.USE_OF_WE_AFS_A), ("riskItemsWE_AFS_B", DefaultRiskItemTypes.USE_OF_WE_AFS_B) }
+                .Select(x => (Name: x.Item1, Items: schema.GetRiskSchemaOfType(x.Item2).RiskItems.Select(y => Item(y)).ToArray())).ToArray();
+            var xml = E("seldavioDocument", new XAttribute("formatVersion", formatVersion),
                 E("machineType", "Press"),
-                Empty("machineNo", "delimitations", "documentId", "issuer", "participants", "date", "revision", "history", "otherInformation", "manufacturerName", "manufacturerTitle",
+                upgraded ? E("analyzedBy", "Anna") : E("participants", "Anna"), E(upgraded ? "dateRevision" : "history", "Rev A"),
+                Empty("machineNo", "delimitations", "documentId", "issuer", "date", "revision", "otherInformation", "manufacturerName", "manufacturerTitle",
                     "manufacturerCompany", "manufacturerAddress1", "manufacturerTelephoneNo", "techdocResponsibleName", "techdocResponsibleAddress"),
                 E("meta", E("isLocked", "false"), E("isProtected", "false"), E("questionsVersion", "2021-02-04")),
                 E("consideredLifePhases", Empty("manufacturing", "transportAssemblyInstallation", "commissioning", "settingProgrammingTesting", "useAndOperation", "cleaning", "faultFinding", "maintenance", "decommissioning")),
@@ -260,7 +268,8 @@ namespace Seldavio.Tests.Documents
                 E("declarationsAndReports", E("generateDeclaration2A", "true"), E("generateDeclaration2B", "false"), E("generateCESign", "true"), E("generateControlReport", "true")),
                 E("partRequirements"), E("signatures"),
                 E("documentReference", references.Select(x => E(x, Empty("type", "personInCharge", "signature", "enclosureOrFilingPlace", "designation", "toCustomer")))),
-                E("riskAssessments", E("riskItemsMD1", riskItem), Empty("riskItemsMD2", "riskItemsMD3", "riskItemsMD4", "riskItemsMD5", "riskItemsMD6", "riskItemsWE_AFS_IA", "riskItemsWE_AFS_A", "riskItemsWE_AFS_B")),
+                E("riskAssessments", E("riskItemsMD1", riskItem), Empty("riskItemsMD2", "riskItemsMD3", "riskItemsMD4", "riskItemsMD5", "riskItemsMD6"),
+                    upgraded ? E("riskItemsMinimalRequirements", workEquipment.SelectMany(x => x.Items)) : workEquipment.Select(x => E(x.Name, x.Items))),
                 E("controlReport", controlChecks.Select(x => E(x, x == "emergencyStop" ? "no" : "yes")), controlChecks.Select(x => E(x + "Comment", "")),
                     E("controlledBy", "Inspector"), Empty("comments", "placeDate", "name")));
             var path = Path.Combine(dir, "machine.ced");
@@ -268,16 +277,19 @@ namespace Seldavio.Tests.Documents
             return path;
         }
 
-        [Fact]
-        public void ASeldavio34XmlDocumentIsImportedIntoANewFileKeepingTheOriginal()
+        [Theory]
+        [InlineData("1.1.4")]
+        [InlineData("1.0.6")]
+        public void ASeldavio34XmlDocumentIsImportedIntoANewFileKeepingTheOriginal(string formatVersion)
         {
-            var source = WriteLegacyXml();
+            var source = WriteLegacyXml(formatVersion);
             var target = Path.Combine(dir, "imported.seldavio");
             using var content = Provider.Import(new FileSystemDocumentFile(source), false, Answers(("qid_targetFileForImport", target))).GetOrThrow();
 
             var doc = content.Document;
-            Assert.Equal("Press", doc.MachineType);
+            Assert.Equal(("Press", "Anna", "Rev A"), (doc.MachineType, doc.Participants, doc.History));
             Assert.Equal("2021-02-04", doc.RiskItemsSchema.Version);
+            Assert.Equal(AnswerState.Yes, doc.RiskItemCollections.Single(x => x.Type.ItemId == DefaultRiskItemTypes.USE_OF_WE_AFS_B.ItemId).Items[0].Questions.First(x => !x.IsHeader).AnswerState);
             Assert.True(doc.GenerateDeclaration);
             Assert.Equal(MachineryDirectiveType.NewMachinery, doc.MachineryDirectiveOption);
             var item = doc.RiskItemCollections.Single(x => x.Type.ItemId == DefaultRiskItemTypes.MD1.ItemId).Items[0];
