@@ -11,35 +11,35 @@ namespace Seldavio.UI.Wpf.GenericForms
     public interface IFormBuilderSection
     {
         IFormBuilderSection AppendParagraph(
-            TString? title,
-            Func<bool> getIsVisible, 
-            ParagraphOptions paragraphOptions = ParagraphOptions.None);
+            TString? label,
+            Func<bool> visibleFunc, 
+            ParagraphOptions options = ParagraphOptions.None);
         IFormBuilderSection AppendReadonlyField(
-            TString? title,
-            Func<string> getValue,
+            TString? label,
+            Func<string> readFunc,
             bool hideWhenEmpty = false);
         IFormBuilderSection AppendReadonlyField(
-            TString? title,
-            Func<string> getValue,
-            Func<bool> getIsVisible);
+            TString? label,
+            Func<string> readFunc,
+            Func<bool> visibleFunc);
         IFormBuilderSection AppendTextbox(
-            TString? title,
-            Func<string> getValue,
-            Action<string> setValue,
-            Func<bool> getIsVisible);
+            TString? label,
+            Func<string> readFunc,
+            Action<string> writeAction,
+            Func<bool> visibleFunc);
         IFormBuilderSection AppendCheckbox(
-            TString? title,
-            TString? text,
+            TString? label,
             AccessTypeEnum accessType,
-            Func<bool> getValue,
-            Action<bool> setValue,
-            Func<bool> getIsVisible);
+            Func<bool> readFunc,
+            Action<bool> writeAction,
+            Func<bool> visibleFunc,
+            TString? text = null);
         IFormBuilderSection AppendDropdown(
-            TString? title,
-            IReadOnlyList<IComboItem> comboItems,
+            TString? label,
+            IReadOnlyList<IComboItem> entries,
             AccessTypeEnum accessType,
-            Func<string> getValue,
-            Action<string> setValue,
-            Func<bool> getIsVisible);
+            Func<string> readFunc,
+            Action<string> writeFunc,
+            Func<bool> visibleFunc);
     }
 }

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio.UI.Wpf.Imaging
 {
@@ -37,6 +38,28 @@ namespace Seldavio.UI.Wpf.Imaging
             target.Freeze();
             return target;
         }
+    }
+
+    /// <summary>
+    /// Vridning av bilder: Left90 är ett kvarts varv moturs.
+    /// </summary>
+    public static class ImageRotationExtensions
+    {
+        public static BitmapSource Rotate(this BitmapSource source, ImageRotationEnum rotation)
+        {
+            if (rotation == ImageRotationEnum.None)
+            {
+                return source;
+            }
+
+            var rotated = new TransformedBitmap(source, new RotateTransform(360 - (int)rotation));
+            rotated.Freeze();
+            return rotated;
+        }
+
+        public static ImageRotationEnum NextCounterClockwise(this ImageRotationEnum rotation) => (ImageRotationEnum)(((int)rotation + 90) % 360);
+
+        public static ImageRotationEnum NextClockwise(this ImageRotationEnum rotation) => (ImageRotationEnum)(((int)rotation + 270) % 360);
     }
 
     /// <summary>

@@ -9,4 +9,4 @@ namespace Seldavio.UI.Wpf.Controls;
 /// <param name="Text">Obsahuje text zobrazený v seznamu.</param>
 /// <param name="Icon">Obsahuje ikonu zobrazený v seznamu.</param>
 /// <param name="IsDisabled">Indikuje, jestli je položka zakázána.</param>
-public sealed record ComboItem(string Key, string Text, BitmapSource? Icon, bool IsDisabled = false) : IComboItem;
+public sealed record ComboItem(string Key, string Text, BitmapSource? Icon = null, bool IsDisabled = false) : IComboItem;

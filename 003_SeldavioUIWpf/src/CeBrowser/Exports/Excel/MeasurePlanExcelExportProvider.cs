@@ -53,6 +53,15 @@ namespace Seldavio.UI.Wpf.Exports.Excel
             private IPropertyMetadataResolverManager metadataResolverManager;
             private IUITranslator translator;
 
+            public MeasurePlanExport(IDocumentService documentService, IEditorContent editorContent, IPropertyMetadataResolverManager metadataResolverManager, IDispatcher dispatcher, IUITranslator translator, IUserHostVariableService userVariableService)
+                : base(100, "Åtgärdsplan¤".ToTranslatable(), dispatcher, translator, userVariableService)
+            {
+                this.documentService = documentService;
+                this.editorContent = editorContent;
+                this.metadataResolverManager = metadataResolverManager;
+                this.translator = translator;
+            }
+
             protected override IReadOnlyList<MeasureExportData> GetData(string subsetKey)
             {
                 return documentService.GetMeasurePlanRiskSources(editorContent).SelectMany(x => x.RiskSource.Measures.Select(m => new MeasureExportData(x, m))).EnsureList();

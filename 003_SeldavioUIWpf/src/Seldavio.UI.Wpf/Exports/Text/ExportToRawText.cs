@@ -44,7 +44,7 @@ namespace Seldavio.UI.Wpf.Exports.Text
 
             int IExport.SortOrder => int.MaxValue;
 
-            TString IExport.Title { get; }
+            TString IExport.Title { get; } = "Text¤".ToTranslatable();
 
             IDeferred<ZenonEmpty> IExport.Export()
             {

@@ -44,7 +44,7 @@ namespace Seldavio.UI.Wpf.ReadModel
                 {
                     var data = result.Value.ToByteArray();
 
-                    if(imageView.Rotation != ImageRotationEnum.Normal) 
+                    if(imageView.Rotation != ImageRotationEnum.None) 
                     {
                         data = ImageEncoderService.ImageToPngBytes(ImageEncoderService.BitmapSourceFromBytes(data).Rotate(imageView.Rotation));
                     }

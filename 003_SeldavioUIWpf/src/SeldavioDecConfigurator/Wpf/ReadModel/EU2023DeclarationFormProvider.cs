@@ -17,6 +17,14 @@ namespace Seldavio.UI.Wpf.ReadModel
     [AutoRegister]
     public sealed class EU2023DeclarationFormProvider : IDeclarationFormProvider
     {
+        // Förfarandena för bedömning av överensstämmelse med ett anmält organ, (EU) 2023/1230 artikel 25.2.
+        private static readonly (string Id, TString Text)[] TYPE_CERTIFICATES =
+        [
+            ("ModuleB_C", "EU-typkontroll (modul B) följd av överensstämmelse med typ grundad på intern tillverkningskontroll (modul C)¤".ToTranslatable()),
+            ("ModuleH", "Överensstämmelse grundad på fullständig kvalitetssäkring (modul H)¤".ToTranslatable()),
+            ("ModuleG", "Överensstämmelse grundad på enhetskontroll (modul G)¤".ToTranslatable()),
+        ];
+
         private IC<ITranslator> _translator;
 
         public EU2023DeclarationFormProvider(IC<ITranslator> translator) 
@@ -42,10 +50,10 @@ namespace Seldavio.UI.Wpf.ReadModel
                     .AppendReadonlyField("Adress¤".ToTranslatable(), () => document.RepresentativeAddress, true);
 
                 Func<bool> isDeclaration = () =>
-                    document.MachineryDirectiveOption == MachineryDirectiveType.ProductOrMachine;
+                    document.MachineryDirectiveOption == MachineryDirectiveType.NewMachinery;
 
                 Func<bool> isAnnexIII = () =>
-                    document.MachineryDirectiveOption == MachineryDirectiveType.PartlyCompletedMachine;
+                    document.MachineryDirectiveOption == MachineryDirectiveType.PartOfMachinery;
 
                 builder
                     .AddStaticSection("Föremål för försäkran (maskin eller produkt)¤".ToTranslatable())
@@ -121,7 +129,7 @@ namespace Seldavio.UI.Wpf.ReadModel
 
                 builder
                     .AddDyanmicSection(
-                        labelFunc: () => document.MachineryDirectiveOption != MachineryDirectiveType.PartlyCompletedMachine ?
+                        labelFunc: () => document.MachineryDirectiveOption != MachineryDirectiveType.PartOfMachinery ?
                                          "Behörig att sammanställa teknisk dokumentation:¤vid deklaration".ToTranslatable() :
                                          "Behörig att sammanställa relevant teknisk dokumentation¤".ToTranslatable(),
                         isVisibleFunc: () => true)
@@ -175,10 +183,10 @@ namespace Seldavio.UI.Wpf.ReadModel
             {
                 switch(document.MachineryDirectiveOption)
                 {
-                    case MachineryDirectiveType.ProductOrMachine:
+                    case MachineryDirectiveType.NewMachinery:
                         return "EU FÖRSÄKRAN OM ÖVERENSSTÄMMELSE FÖR MASKINER / RELATERADE PRODUKTER¤".ToTranslatable();
 
-                    case MachineryDirectiveType.PartlyCompletedMachine:
+                    case MachineryDirectiveType.PartOfMachinery:
                         return "EU FÖRSÄKRAN OM INBYGGNAD AV EN DELVIS FULLBORDAD MASKIN¤".ToTranslatable();
                 }
             }
@@ -192,13 +200,13 @@ namespace Seldavio.UI.Wpf.ReadModel
             {
                 switch (document.MachineryDirectiveOption)
                 {
-                    case MachineryDirectiveType.ProductOrMachine:
+                    case MachineryDirectiveType.NewMachinery:
                         return TString.Join(
                             Environment.NewLine,
                             "Förordning (EU) 2023/1230\u200B¤".ToTranslatable(),
                             "Bilaga V - Avsnitt A¤".ToTranslatable());
 
-                    case MachineryDirectiveType.PartlyCompletedMachine:
+                    case MachineryDirectiveType.PartOfMachinery:
                         return TString.Join(
                             Environment.NewLine,
                             "Förordning (EU) 2023/1230\u200B¤".ToTranslatable(),

@@ -27,19 +27,19 @@ public sealed class FormBuilder
             this.getIsVisible = getIsVisible;
             this.formFields = new List<IFormField>();
         }
-        public IFormBuilderSection AppendReadonlyField(TString title, Func<string> getValue, bool hideWhenEmpty = false)
+        public IFormBuilderSection AppendReadonlyField(TString label, Func<string> readFunc, bool hideWhenEmpty = false)
         {
-            return AppendReadonlyField(title, getValue, () => !hideWhenEmpty || !string.IsNullOrEmpty(getValue()));
+            return AppendReadonlyField(label, readFunc, () => !hideWhenEmpty || !string.IsNullOrEmpty(readFunc()));
         }
 
-        public IFormBuilderSection AppendReadonlyField(TString title, Func<string> getValue, Func<bool> getIsVisible)
+        public IFormBuilderSection AppendReadonlyField(TString label, Func<string> readFunc, Func<bool> visibleFunc)
         {
-            return AppendTextbox(title, getValue, s => { }, getIsVisible, AccessTypeEnum.ReadOnly);
+            return AppendTextbox(label, readFunc, s => { }, visibleFunc, AccessTypeEnum.ReadOnly);
         }
 
-        public IFormBuilderSection AppendTextbox(TString title, Func<string> getValue, Action<string> setValue, Func<bool> getIsVisible)
+        public IFormBuilderSection AppendTextbox(TString label, Func<string> readFunc, Action<string> writeAction, Func<bool> visibleFunc)
         {
-            return AppendTextbox(title, getValue, setValue, getIsVisible, AccessTypeEnum.ReadWrite);
+            return AppendTextbox(label, readFunc, writeAction, visibleFunc, AccessTypeEnum.ReadWrite);
         }
 
         private IFormBuilderSection AppendTextbox(TString title, Func<string> getValue, Action<string> setValue, Func<bool> getIsVisible, AccessTypeEnum accessType)
@@ -53,22 +53,22 @@ public sealed class FormBuilder
             return new FormSectionThatCanChange(formFields, getTitle, getIsVisible, changeSource);
         }
 
-        public IFormBuilderSection AppendCheckbox(TString title, TString text, AccessTypeEnum accessType, Func<bool> getValue, Action<bool> setValue, Func<bool> getIsVisible)
+        public IFormBuilderSection AppendCheckbox(TString label, AccessTypeEnum accessType, Func<bool> readFunc, Action<bool> writeAction, Func<bool> visibleFunc, TString text = null)
         {
             var cb = new FormCheckbox(text);
-            formFields.Add(new FormFieldThatCanChange(() => title, getIsVisible, () => getValue() ? cb.CheckedValue : cb.UncheckedValue, s => setValue(s == cb.CheckedValue), changeSource, accessType, FormFieldType.Checkbox, EmptyList<IComboItem>.Value, cb));
+            formFields.Add(new FormFieldThatCanChange(() => label, visibleFunc, () => readFunc() ? cb.CheckedValue : cb.UncheckedValue, s => writeAction(s == cb.CheckedValue), changeSource, accessType, FormFieldType.Checkbox, EmptyList<IComboItem>.Value, cb));
             return this;
         }
 
-        public IFormBuilderSection AppendParagraph(TString title, Func<bool> getIsVisible, ParagraphOptions paragraphOptions = default)
+        public IFormBuilderSection AppendParagraph(TString label, Func<bool> visibleFunc, ParagraphOptions options = default)
         {
-            formFields.Add(new FormFieldThatCanChange(() => title, getIsVisible, () => string.Empty, notused => { }, changeSource, AccessTypeEnum.ReadOnly, FormFieldType.Paragraph, EmptyList<IComboItem>.Value, FormCheckbox.Default, paragraphOptions));
+            formFields.Add(new FormFieldThatCanChange(() => label, visibleFunc, () => string.Empty, notused => { }, changeSource, AccessTypeEnum.ReadOnly, FormFieldType.Paragraph, EmptyList<IComboItem>.Value, FormCheckbox.Default, options));
             return this;
         }
 
-        public IFormBuilderSection AppendDropdown(TString title, IReadOnlyList<IComboItem> comboItems, AccessTypeEnum accessType, Func<string> getValue, Action<string> setValue, Func<bool> getIsVisible)
+        public IFormBuilderSection AppendDropdown(TString label, IReadOnlyList<IComboItem> entries, AccessTypeEnum accessType, Func<string> readFunc, Action<string> writeFunc, Func<bool> visibleFunc)
         {
-            formFields.Add(new FormFieldThatCanChange(() => title, getIsVisible, getValue, setValue, changeSource, accessType, FormFieldType.DropDown, comboItems, FormCheckbox.Default));
+            formFields.Add(new FormFieldThatCanChange(() => label, visibleFunc, readFunc, writeFunc, changeSource, accessType, FormFieldType.DropDown, entries, FormCheckbox.Default));
             return this;
         }
     }
@@ -82,9 +82,9 @@ public sealed class FormBuilder
         this.sections = new List<FormBuilderSection>();
     }
 
-    public IFormBuilderSection AddDyanmicSection(Func<TString> getTitle, Func<bool> getIsVisible)
+    public IFormBuilderSection AddDyanmicSection(Func<TString> labelFunc, Func<bool> isVisibleFunc)
     {
-        var bld = new FormBuilderSection(this.changeSource, getTitle, getIsVisible);
+        var bld = new FormBuilderSection(this.changeSource, labelFunc, isVisibleFunc);
         this.sections.Add(bld);
         return bld;
     }

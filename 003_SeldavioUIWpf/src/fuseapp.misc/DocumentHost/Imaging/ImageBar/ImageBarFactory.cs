@@ -321,7 +321,7 @@ namespace Seldavio.UI.Wpf.Imaging.ImageBar
                 }
 
                 imageView.DataId = imageId;
-                imageView.Rotation = ImageRotationEnum.none;
+                imageView.Rotation = ImageRotationEnum.None;
                 if (controller.SingleImageMode)
                 {
                     controller.Images.Clear();
