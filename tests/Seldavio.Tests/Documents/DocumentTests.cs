@@ -123,7 +123,6 @@ namespace Seldavio.Tests.Documents
                 Assert.Equal(schema.Id.ProviderId, content.Document.RiskItemsSchema.ProviderId);
                 Assert.NotEmpty(content.Document.RiskItemCollections.SelectMany(x => x.Items));
                 Assert.False(content.IsReadonly);
-                Assert.NotNull(content.ImageService);
             }
         }
 
@@ -175,6 +174,29 @@ namespace Seldavio.Tests.Documents
             using var reopened = Open("machine.seldavio", AccessTypeEnum.ReadOnly);
             Assert.True(reopened.IsReadonly);
             AssertMachine(reopened.Document, reopened.ImmutableDataManager);
+        }
+
+        [Fact]
+        public void TheImageServiceRemovesAnImagesDataWithItsLastUse()
+        {
+            using var content = New("images.seldavio", EU2023SchemaProvider.GetRiskItemsSchemaId());
+            var id = ImmutableDataId.GetId(IMAGE);
+            content.ImmutableDataManager.Add(id, new ByteArrayImmutableDataReader(IMAGE));
+            var images = content.Document.RiskItemCollections.First().Items.Take(2).Select(item =>
+            {
+                var source = item.RiskSources.New();
+                item.RiskSources.Add(source);
+                var view = source.Images.New();
+                source.Images.Add(view);
+                view.DataId = id;
+                return (source.Images, view);
+            }).ToArray();
+
+            Assert.True(content.ImageService.RemoveImage(images[0].view, images[0].Images));
+            Assert.Empty(images[0].Images);
+            Assert.True(content.ImmutableDataManager.TryGetReader(id).Success);
+            content.ImageService.RemoveImage(images[1].view, images[1].Images);
+            Assert.False(content.ImmutableDataManager.TryGetReader(id).Success);
         }
 
         [Fact]

@@ -63,17 +63,18 @@ public interface ICollectionDataMapper
 }
 
 /// <summary>
-/// The value stored under "[item id]#" of a collection item: the position of the item in its collection, -1 when removed.
+/// The value stored under "[item id]#" of a collection item: the position of the item in its collection, -1 when removed
+/// ("Index=[3]", "Index=[-1]", as ImageService reads it).
 /// </summary>
 public sealed record CollectionItemHeaderProperty(int Index)
 {
-    private const string PREFIX = "#item:";
+    private const string PREFIX = "Index=[";
 
-    public static string ToStringValue(CollectionItemHeaderProperty header) => PREFIX + header.Index;
+    public static string ToStringValue(CollectionItemHeaderProperty header) => PREFIX + header.Index + "]";
 
     public static bool IsHeader(object? value, out CollectionItemHeaderProperty header)
     {
-        if (value is string text && text.StartsWith(PREFIX) && int.TryParse(text.Substring(PREFIX.Length), out var index))
+        if (value is string text && text.StartsWith(PREFIX) && text.EndsWith("]") && int.TryParse(text.Substring(PREFIX.Length, text.Length - PREFIX.Length - 1), out var index))
         {
             header = new CollectionItemHeaderProperty(index);
             return true;
