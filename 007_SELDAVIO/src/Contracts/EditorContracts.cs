@@ -13,6 +13,7 @@ using Seldavio.Toolbox;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Controls;
+using Seldavio.UI.Wpf.Globalization;
 
 namespace Seldavio
 {
@@ -96,6 +97,8 @@ namespace Seldavio
 
 	public interface IMeasurePlanItemEditorController
 	{
+		IObservableCollection<IMeasurePlanItem> Items { get; }
+		IMeasuresFilterService Filter { get; }
 		IEditorContent EditorContent { get; }
 		IImmutableDataManager ImmutableDataManager { get; }
 		DocumentHandle DocumentHandle { get; }
@@ -104,25 +107,35 @@ namespace Seldavio
 
 	public interface IMeasurePlanMeasureEditorController
 	{
+		IMeasuresFilterService Filter { get; }
+		IImmutableDataManager ImmutableDataManager { get; }
+		DocumentHandle DocumentHandle { get; }
+		IEditorContent EditorContent { get; }
 	}
 
 	public interface IRiskAssessmentEditorController
 	{
+		IRiskAssessment RiskAssessment { get; }
+		IReadOnlyList<RiskAssessmentMethod> SelectableMethods { get; }
+		AssessmentTypeEnum AssessmentType { get; }
 	}
 
 	public interface IRiskItemCollectionEditor : System.IDisposable
 	{
+		bool IsReadOnly { get; set; }
 		FrameworkElement Element { get; }
 		ITableOfContents TableOfContents { get; }
 	}
 
-	public interface IRiskItemCollectionEditorBlock
+	public interface IRiskItemCollectionEditorBlock : System.IDisposable, ITranslatableContent
 	{
+		bool IsReadOnly { get; set; }
 		FrameworkElement Element { get; }
 	}
 
 	public interface IRiskItemEditor
 	{
+		bool IsReadOnly { get; set; }
 		FrameworkElement Element { get; }
 	}
 
@@ -134,19 +147,26 @@ namespace Seldavio
 	public interface IMeasureEditor
 	{
 		FrameworkElement Element { get; }
+		Seldavio.UI.Wpf.Imaging.ImageBar.IImageBar ImageBar { get; }
 	}
 
 	public interface IMeasurePlanItemEditor
 	{
 		FrameworkElement Element { get; }
+		void UpdateFilter(IMeasuresFilterService filter);
+		void UpdateSortOrder(MeasureSortOrder sortOrder, bool sortAscending, SortingDateFormat sortDateFormat);
+		void UpdateLanguage();
 	}
 
 	public interface IMeasurePlanMeasureEditor
 	{
 		FrameworkElement Element { get; }
+		void UpdateFilter(IMeasuresFilterService filter);
+		void UpdateContent();
+		void UpdateLanguage();
 	}
 
-	public interface IRiskAssessmentButton
+	public interface IRiskAssessmentButton : ITranslatableContent
 	{
 		FrameworkElement Element { get; }
 	}
@@ -192,14 +212,20 @@ namespace Seldavio
 		IDeferred<ITryResult<IRiskAssessment>> EditAssessment(IRiskAssessmentEditorController controller);
 	}
 
-	public interface ITableOfContents
+	public interface ITableOfContents : INotifyPropertyChanged
 	{
 		IReadOnlyList<ITableOfContentsItem> Items { get; }
+		ExpandStateEnum ExpandState { get; set; }
+		ISearch? SearchSource { get; }
 	}
 
-	public interface ITableOfContentsItem
+	public interface ITableOfContentsItem : INotifyPropertyChanged
 	{
 		TString Text { get; }
+		bool Selected { get; set; }
+		bool Enabled { get; }
+		IReadOnlyList<ITableOfContentsItem> Children { get; }
+		IAlertFlagReader? AlertFlags { get; }
 		ApplicationLink Target { get; }
 		TString GetTooltip();
 	}
@@ -228,14 +254,16 @@ namespace Seldavio
 
 	public interface IRiskMeasureMenuContext
 	{
+		IMeasure Measure { get; }
+		IObservableCollection<IMeasure> ParentCollection { get; }
 	}
 
-	public interface IRiskItemContextItemService
+	public interface IRiskItemContextItemService : IWpfContextMenuService<IRiskItemContextMenu>
 	{
 		IWpfContextMenuSource<IRiskItemContextMenu> GetContextMenuSource(IRiskItemEditorController controller);
 	}
 
-	public interface IRiskMeasureContextItemService
+	public interface IRiskMeasureContextItemService : IWpfContextMenuService<IRiskMeasureContextMenu>
 	{
 		IWpfContextMenuSource<IRiskMeasureContextMenu> GetContextMenuSource(IRiskMeasureEditorController controller);
 	}

@@ -10,6 +10,7 @@ namespace Seldavio.Licenses
 		LicenseCheckState GetState();
 		void RegisterCallback(ILicenseServiceStateCallback callback);
 		void UnregisterCallback(ILicenseServiceStateCallback callback);
+		Seldavio.Licensing.Keygen.LicenseKey GetLicenseKey();
 	}
 
 	public interface ILicenseServiceStateCallback

@@ -61,7 +61,7 @@ namespace Seldavio
 		IReadOnlyList<ListRow> GetList(ListId listId);
 	}
 
-	public interface IListProvider
+	public interface IListProvider : Seldavio.Toolbox.IOC.IProvider
 	{
 		IReadOnlyList<ListRow> GetList(ListId listId);
 	}

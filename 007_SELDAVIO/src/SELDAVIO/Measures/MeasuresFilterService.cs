@@ -33,7 +33,7 @@ public sealed class MeasuresFilterService  : IMeasuresFilterService
     public OnOffFilter LowRiskFigure { get; set; } = new(false);
     public int HighRiskFigureBreakpoint { get; set; } = 3; // This parameter should be set from ServiceProvider. (For the lack of a better way).
 
-    public MeasureTypeFilter MeasureType { get; set; } = new(Seldavio.Document.Model.SeldavioDocument.MeasureType.PREVENTIVE, false);
+    public MeasureTypeFilter MeasureType { get; set; } = new(Seldavio.Document.Model.SeldavioDocument.MeasureType.Unspecified, false);
     public AlertFlagFilter AlertFlagFilter { get; set; } = new(AlertFlagEnum.None, false);
 
     public StringFilter NotesFilter { get; set; } = new(StringFilterType.Contains, "", false);
