@@ -17,7 +17,7 @@ namespace Seldavio.UI.Wpf.Imaging
     {
         public static readonly IReadOnlyList<string> KnownImageExtensions = new[] { ".png", ".jpg", ".jpeg", ".bmp", ".gif", ".tif", ".tiff" };
 
-        public static bool IsKnownImageFormat(string filename)
+        public static bool IsKnownImageFormat(this string filename)
         {
             return KnownImageExtensions.Contains(Path.GetExtension(filename ?? string.Empty), StringComparer.OrdinalIgnoreCase);
         }

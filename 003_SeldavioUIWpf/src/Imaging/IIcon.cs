@@ -14,6 +14,6 @@ namespace Seldavio.UI.Wpf.Imaging
         "och den som blir kvar är enklare att läsa")]
     public interface IIcon
     {
-        BitmapSource GetBitmap(int size, Color? color);
+        BitmapSource GetBitmap(int size, Color? color = null);
     }
 }

@@ -108,7 +108,7 @@ public static class IconResources
 
     private static readonly Dictionary<IconEnum, IIcon> iconsByEnumn = new();
 
-    public static IIcon GetIcon(IconEnum icon)
+    public static IIcon GetIcon(this IconEnum icon)
     {
         return iconsByEnumn.GetOrAdd(icon, () => new IconContainer(icon));
     }

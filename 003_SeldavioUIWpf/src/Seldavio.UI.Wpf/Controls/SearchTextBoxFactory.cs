@@ -337,7 +337,7 @@ public sealed class SearchTextBoxFactory : ISearchTextBoxFactory {
                             //so we can highlight the search terms
                             List<HitTextBlock> textblock = new List<HitTextBlock>();
                             int idx = 0;
-                            foreach (Range hitrange in res.HitTextHighlights) {
+                            foreach (var hitrange in res.HitTextHighlights) {
                                 if (idx < hitrange.From) {
                                     textblock.Add(new HitTextBlock(new TextBlock() {
                                         Text = res.HitText.Substring(idx, hitrange.From - idx)

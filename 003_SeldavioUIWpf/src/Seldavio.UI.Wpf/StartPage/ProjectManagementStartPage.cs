@@ -8,6 +8,7 @@ using Seldavio.Toolbox;
 using Seldavio.Toolbox.Logging;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf.UserFunctions;
+using System.Windows;
 using System.Windows.Controls;
 
 /// <summary>
@@ -28,6 +29,27 @@ public sealed class ProjectManagementStartPage : PageElementContentControlBase, 
     private static readonly ILogger logger = Logger.GetLogger<ProjectManagementStartPage>();
 
     StartPageContentId IStartPageContent.PageId { get => pageId; }
+
+    /// <summary>
+    /// Knapparna för att skapa och öppna dokument och mallarna till vänster, de senaste dokumenten till höger.
+    /// </summary>
+    public ProjectManagementStartPage(SeldavioDocument.IDocumentService documentService, IDispatcher dispatcher, IEditorWindowService editorWindowService, IWorkManager workManager,
+        IWpfMenuManager menuManager, IUITranslator translator, IWpfMenuToControlBinderFactory menuBinderFactory, IUserHostVariableService userHostVariableService)
+    {
+        this.translator = translator;
+        this.buttons = new OpenAndCreateOnStartPage(translator, menuManager.GetMenues<SeldavioDocument.DocumentHandle>(CommonApplicationContext.START_PAGE));
+        this.templates = new TemplatesOnStartPage(translator, dispatcher, userHostVariableService);
+        this.recentProjectsOnStartPage = new RecentProjectsOnStartPage(documentService, dispatcher, workManager, translator, editorWindowService, menuManager, menuBinderFactory);
+
+        var grid = new Grid();
+        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+        var left = grid.AddElement(new StackPanel { Orientation = Orientation.Vertical }, 0, 0);
+        left.Add(this.buttons);
+        left.Add(this.templates);
+        grid.AddElement(this.recentProjectsOnStartPage, 1, 0);
+        this.Content = grid;
+    }
 
     public void UpdateLanguage()
     {

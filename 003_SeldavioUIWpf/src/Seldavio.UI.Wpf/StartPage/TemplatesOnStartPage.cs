@@ -284,7 +284,7 @@ namespace Seldavio.UI.Wpf.StartPage
                     return documentService.NewFromTemplate(templateFilename, answers);
                 }).AddCallback(res =>
                 {
-                    if (res.Success)
+                    if (res.IsSuccess())
                     {
                         SeldavioServices.Get<IEditorWindowService>().CreateAndShow(res.Value);
                     }

@@ -5,7 +5,7 @@ using Seldavio.Toolbox.WorkInProgress;
 
 namespace Seldavio.Toolbox
 {
-	public sealed class OperationResult<T> : OperationResult, IOperationResultWithValue
+	public sealed class OperationResult<T> : OperationResult, IOperationResultWithValue, ITryResult<T>
 	{
 		private T _value;
 		public OperationResult(ResultTypeEnum result, Question question, TString message, T value) : base(result, question, message)
@@ -22,6 +22,8 @@ namespace Seldavio.Toolbox
 		}
 
 		object IOperationResultWithValue.GetValue() => this._value;
+
+		bool ITryResult<T>.Success => this.IsSuccess();
 	}
 
 	public class OperationResult

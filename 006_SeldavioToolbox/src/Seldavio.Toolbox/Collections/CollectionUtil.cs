@@ -19,6 +19,19 @@ namespace Seldavio.Toolbox.Collections
 
         public static IEnumerable<(int Index, T Item)> WithIndex<T>(this IEnumerable<T> items) => items.Select((item, index) => (index, item));
 
+        /// <summary>Queue.TryDequeue, which .NET Framework lacks.</summary>
+        public static bool TryDequeue<T>(this Queue<T> queue, out T result)
+        {
+            if (queue.Count == 0)
+            {
+                result = default!;
+                return false;
+            }
+
+            result = queue.Dequeue();
+            return true;
+        }
+
         public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> factory)
         {
             if (!dictionary.TryGetValue(key, out var value))

@@ -572,7 +572,7 @@ namespace Seldavio.UI.Wpf.Wizards.UI
 
 						panel.Children.Add(imgRiskTrend);
 
-						pageNote.AssessmentBefore.PropertyChanged += (s, e) =>
+						((System.ComponentModel.INotifyPropertyChanged)pageNote.AssessmentBefore).PropertyChanged += (s, e) =>
 						{
 							if (contentLoaded)
 							{
@@ -580,7 +580,7 @@ namespace Seldavio.UI.Wpf.Wizards.UI
 							}
 						};
 
-						pageNote.AssessmentAfter.PropertyChanged += (s, e) =>
+						((System.ComponentModel.INotifyPropertyChanged)pageNote.AssessmentAfter).PropertyChanged += (s, e) =>
 						{
 							if (contentLoaded)
 							{
@@ -692,7 +692,7 @@ namespace Seldavio.UI.Wpf.Wizards.UI
 						uIQueryService.TryCompleteOperation<IEditorContent>(a => wizard.Finish(a))
 							.AddCallback(res =>
 							{
-								if (res.Success)
+								if (res.IsSuccess())
 								{
 									exitCallback!(res);
 								}

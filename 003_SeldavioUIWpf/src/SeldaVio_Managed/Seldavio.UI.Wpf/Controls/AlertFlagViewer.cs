@@ -61,7 +61,7 @@ public sealed class AlertFlagViewer : Border
                 StrokeThickness = 1.3,
                 Margin = new Thickness(3, 3, 3, 3)
             },
-            Row: 0, Col: 0, RowSpan: 3, ColSpan: 3);
+            row: 0, column: 0, rowSpan: 3, columnSpan: 3);
             return;
         }
 
@@ -77,7 +77,7 @@ public sealed class AlertFlagViewer : Border
                     Stroke = System.Windows.Media.Brushes.White,
                     StrokeThickness = 1.3
                 },
-                Row: n % 2 * 2, Col: n / 2 * 2, RowSpan: 1, ColSpan: 1);
+                row: n % 2 * 2, column: n / 2 * 2, rowSpan: 1, columnSpan: 1);
             }
         }
     }

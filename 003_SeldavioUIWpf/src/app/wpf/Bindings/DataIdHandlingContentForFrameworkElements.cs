@@ -55,12 +55,12 @@ public sealed class DataIdHandlingContentForFrameworkElements : IDataHandlingCon
                 ))
             {
                 return new(
-                    VisibilityChecked: true,
-                    IsTemporarilyInvisible: parentPath.OfType<TabItem>().Any(x => !x.IsSelected)
+                    IsPlacedInWindow: true,
+                    IsInUnselectedTab: parentPath.OfType<TabItem>().Any(x => !x.IsSelected)
                     );
             }
         }
-        return new(VisibilityChecked: false, IsTemporarilyInvisible: false);
+        return new(IsPlacedInWindow: false, IsInUnselectedTab: false);
     }
 
     bool IDataHandlingContent<DataId>.Highlight(

@@ -189,7 +189,7 @@ public sealed class WpfHistoryViewerControl : DockPanel, IDisposable
                     "Ja¤".ToTranslatable(),
                     translator,
                     IconEnum.Question
-                    ) == CeButtonEnum.Yes)
+                    ) == CeMessageBox.MessageBoxResult.Yes)
                 {
 
                     var fi = new FileInfo(editorContent.Handle.FileHandle.FullFileName);

@@ -36,7 +36,7 @@ public sealed class ClientStatusService : IClientStatusService
       return CollectionUtil.GetOrAdd(
         dictionary: this.handlerByHandle,
         key: handle,
-        valueFactory: () =>
+        factory: () =>
         {
           var result = new ClientStatusByHandle(this.dispatcher.Instance);
           this.workManager.Instance.Add(result);

@@ -175,12 +175,12 @@ namespace Seldavio.UI.Wpf.Imaging.ImageBar
                     {
                         string term = string.Join(";", BitmapSourceUtil.KnownImageExtensions.Select(x => "*" + x));
                         var question = OpenFileQuestionResolver.GetQuestion(
-                            questionId: "openImageFile",
+                            id: "openImageFile",
                             title: "Välj bildfil¤".ToTranslatable(),
                             filter: "Bildfiler ([ARG0])|[ARG1]|Alla filer (*.*)|*.*¤".ToTranslatable(term, term),
-                            initialDirectory: string.Empty,
-                            fileName: string.Empty,
-                            initialDirectoryDefault: UserDirectoryType.Documents);
+                            defaultDirectory: string.Empty,
+                            defaultFileName: string.Empty,
+                            directoryType: UserDirectoryType.Documents);
 
                         questionResolver.Resolve(question)
                             .AddCallback(a =>
@@ -607,7 +607,7 @@ namespace Seldavio.UI.Wpf.Imaging.ImageBar
                     initState = InitState.Loading;
                     var images = controller.Images.Select(x => x.DataId).ToArray();
                     Async.Do(
-                        function: () =>
+                        work: () =>
                         {
                             var data = new Dictionary<ImmutableDataId, byte[]>(ImmutableDataIdComparer.Instance);
                             foreach (var dataId in images)
@@ -621,7 +621,7 @@ namespace Seldavio.UI.Wpf.Imaging.ImageBar
 
                             return data;
                         },
-                        uiOperation: data =>
+                        callback: data =>
                         {
                             dispatcher.InvokeAsync(
                                 action: () =>

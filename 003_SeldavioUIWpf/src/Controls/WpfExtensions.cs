@@ -1,16 +1,19 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Threading;
 
 namespace Seldavio.UI.Wpf
 {
     /// <summary>
     /// Små hjälpmetoder för att bygga WPF-element i kod.
     /// </summary>
-    public static class WpfElementExtensions
+    public static class WpfExtensions
     {
         public static T AddElement<T>(this Grid grid, T element, int column = 0, int row = 0, int columnSpan = 1, int rowSpan = 1) where T : UIElement
         {
@@ -85,6 +88,96 @@ namespace Seldavio.UI.Wpf
             }
 
             return result;
+        }
+
+        public static IEnumerable<FrameworkElement> GetAllDescendants(this FrameworkElement element)
+        {
+            foreach (var child in element.GetChildren())
+            {
+                yield return child;
+                foreach (var descendant in child.GetAllDescendants())
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The element's parents, the nearest first.
+        /// </summary>
+        public static IReadOnlyList<DependencyObject> GetParentPath(this FrameworkElement element)
+        {
+            var result = new List<DependencyObject>();
+            DependencyObject? current = element;
+            while (current != null && result.Count < 1000)
+            {
+                current = (current is Visual ? VisualTreeHelper.GetParent(current) : null) ?? LogicalTreeHelper.GetParent(current);
+                if (current != null)
+                {
+                    result.Add(current);
+                }
+            }
+
+            return result;
+        }
+
+        public static bool IsPlacedInWindow(this FrameworkElement element) => element is Window || Window.GetWindow(element) != null;
+
+        /// <summary>
+        /// Selects the tabs the element lies in, scrolls it into view and focuses it.
+        /// </summary>
+        public static void FocusAndMakeVisible(this FrameworkElement element)
+        {
+            foreach (var tab in element.GetParentPath().OfType<TabItem>())
+            {
+                tab.IsSelected = true;
+            }
+
+            element.BringIntoView();
+            element.Focus();
+        }
+
+        /// <summary>
+        /// Shows the highlight's caption and description beside the element for a few seconds.
+        /// </summary>
+        public static void HighlightElement(this FrameworkElement element, Bindings.IContentHighlightInformation highlightInformation)
+        {
+            element.BringIntoView();
+            var toolTip = new ToolTip
+            {
+                Content = highlightInformation.Caption + Environment.NewLine + highlightInformation.Description,
+                PlacementTarget = element,
+                IsOpen = true
+            };
+            var timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(4) };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                toolTip.IsOpen = false;
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Runs the work on a background thread and hands its result (or error) to the element's UI thread.
+        /// </summary>
+        public static void DoAsync<T>(this DispatcherObject element, Func<T> work, Action<T> onResult, Action<Exception>? onError = null)
+        {
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                try
+                {
+                    var result = work();
+                    element.Dispatcher.Invoke(() => onResult(result));
+                }
+                catch (Exception ex)
+                {
+                    if (onError != null)
+                    {
+                        element.Dispatcher.Invoke(() => onError(ex));
+                    }
+                }
+            });
         }
 
         public static void CommitChangesToSoure(this TextBox textBox)
