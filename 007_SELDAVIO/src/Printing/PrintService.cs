@@ -291,21 +291,21 @@ public sealed class PrintService : IPrintService
             languageSettings = AddEdiorLanguageSettings(initialSettings);
 
             chkRiskMatrix = new CeToggleButton(new CeToggleButtonController(TString.Empty,
-                        translator, _ => {}), WpfStylist.VisualTheme.GetStyle(CeVisualElement.CheckBox),
+                        translator, _ => {}), WpfStylist.VisualTheme.GetStyle(CeVisualElement.ToggleButton),
                     initialSettings.IncludeRiskMatrix)
             {
                 HorizontalAlignment = HorizontalAlignment.Left
             };
 
             chkAlertFlags = new CeToggleButton(new CeToggleButtonController(TString.Empty,
-                        translator, _ => {}), WpfStylist.VisualTheme.GetStyle(CeVisualElement.CheckBox),
+                        translator, _ => {}), WpfStylist.VisualTheme.GetStyle(CeVisualElement.ToggleButton),
                     initialSettings.IncludeAlertFlags)
             {
                 HorizontalAlignment = HorizontalAlignment.Left
             };
 
             chkIncludeOriginalMeasure = new CeToggleButton(new CeToggleButtonController(TString.Empty,
-                        translator, _ => {}), WpfStylist.VisualTheme.GetStyle(CeVisualElement.CheckBox),
+                        translator, _ => {}), WpfStylist.VisualTheme.GetStyle(CeVisualElement.ToggleButton),
                      initialSettings.IncludeOriginalMeasure)
             {
                 HorizontalAlignment = HorizontalAlignment.Left

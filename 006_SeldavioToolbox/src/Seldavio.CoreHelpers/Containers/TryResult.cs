@@ -56,5 +56,10 @@ namespace Seldavio.Toolbox
 
 			return result.Value;
 		}
+
+		/// <summary>
+		/// Gets result value if successful or the default of <typeparamref name="T"/>.
+		/// </summary>
+		public static T GetValueOrDefault<T>(this ITryResult<T> result) => result.GetValueOrDefault(default(T)!);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Seldavio.Data.Contract;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Globalization;
 using Seldavio.Licenses;
@@ -10,7 +11,6 @@ using Seldavio.Services.Printing.Templates.FlexibleDocument;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;
-using Seldavio.UI.Wpf.ReadModel;
 
 namespace Seldavio.Printing.Four.Templates;
 
@@ -29,15 +29,29 @@ public static class PrintTemplateHelper
     public static HeaderAndFooter GetHeaderAndFooter(IEditorContent editorContent, ITranslator translator, string title, ILicenseService licenseService, IPrintSettingsPage printSettings)
     {
         var doc = editorContent.Document;
-        var logo = doc.LogoImage.IsNullOrEmpty() ? null : WizardDocumentationPrintout.GetImageDataOrNull(doc.LogoImage, editorContent.ImmutableDataManager);
-        var header = PrintPageHeaderFooter.GetDefaultHeader(translator, logo ?? new byte[0], doc.DocumentId, doc.Revision, doc.Issuer, doc.Date, doc.MachineType, doc.MachineNo, printSettings, out var headerImageData);
+        var images = new List<PrintImageData>();
 
-        var footer = WizardDocumentationPrintout.GetHeaderAndFooter(translator, title, licenseService, printSettings);
-        var images = new List<PrintImageData>(footer.Images);
+        var header = PrintPageHeaderFooter.GetDefaultHeader(translator, GetDocumentLogo(editorContent), doc.DocumentId, doc.Revision, doc.Issuer, doc.Date, doc.MachineType, doc.MachineNo, printSettings, out var headerImageData);
         if (headerImageData is not null)
             images.Add(headerImageData);
 
-        return new HeaderAndFooter(header, footer.PageFooter, images);
+        var footer = PrintPageHeaderFooter.GetDefaultFooter(translator, GetLogoImage(), ApplicationConstants.APPLICATION_VERSION,
+            licenseService.GetState()?.LicenseeInfo?.Company ?? string.Empty, title, printSettings, out var footerImageData);
+        if (footerImageData is not null)
+            images.Add(footerImageData);
+
+        return new HeaderAndFooter(header, footer, images);
+    }
+
+    // Dokumentets egen logga (huvuddatan), som den är lagrad
+    private static byte[] GetDocumentLogo(IEditorContent editorContent)
+    {
+        var id = editorContent.Document.LogoImage?.DataId;
+        if (id is null || string.IsNullOrEmpty(id.Id) || editorContent.ImmutableDataManager is null)
+            return new byte[0];
+
+        var reader = editorContent.ImmutableDataManager.TryGetReader(id);
+        return reader.Success ? reader.Value.ToByteArray() : new byte[0];
     }
 
     /// <summary>

@@ -355,7 +355,7 @@ public sealed class WizardDocumentationPrintout : IWizardPrintout
             if (reader.Success)
             {
                 var data = reader.Value.ToByteArray();
-                if (imageView.Rotation != ImageRotationEnum.NoRotation)
+                if (imageView.Rotation != ImageRotationEnum.None)
                 {
                     data = ImageEncoderService.ImageToPngBytes(ImageEncoderService.BitmapSourceFromBytes(data).Rotate(imageView.Rotation));
                 }

@@ -35,8 +35,8 @@ public abstract class PrintSettingsWindowBase<T> : SettingsWindowBase where T : 
 	protected IEditSettings<IPrintSettingsPage> AddEditorPageSettings(IPrintSettingsPage page) {
 		var cmbSize = new PaperSizeCombo(page.PageSetup.Size);
 		var icons = new Dictionary<PrintOrientation, BitmapSource?> {
-			{ PrintOrientation.Portrait, IconResources.GetIcon(IconEnum.Portrait).GetBitmap(48, comboStyle.ColorMap.Get(WpfControlState.Active).Foreground) },
-			{ PrintOrientation.Landscape, IconResources.GetIcon(IconEnum.Landscape).GetBitmap(48, comboStyle.ColorMap.Get(WpfControlState.Active).Foreground) }
+			{ PrintOrientation.Portrait, IconResources.GetIcon(IconEnum.Portrait).GetBitmap(48, comboStyle.ColorMap.Get(WpfControlState.Default).Foreground) },
+			{ PrintOrientation.Landscape, IconResources.GetIcon(IconEnum.Landscape).GetBitmap(48, comboStyle.ColorMap.Get(WpfControlState.Default).Foreground) }
 		};
 
 		AddControl("Pappersstorlek¤", cmbSize, 8);
@@ -118,7 +118,7 @@ public abstract class PrintSettingsWindowBase<T> : SettingsWindowBase where T : 
 		};
 		items.AddRange(LanguageHelper.SupportedLanguages.Select(x => new ComboItem(
 			x.ToString(),
-			x.GetLanguageName().Translate(translator)
+			LanguageHelper.GetLanguageName(x).Translate(translator)
 		)).OrderBy(x => x.Text));
 		var cmb = new CeComboBox(
 			items,

@@ -127,7 +127,7 @@ public sealed class EditorWindowService(
         dispatcher.Instance.Invoke(() =>
         {
             var window = new EditorWindow(dispatcher.Instance);
-            Seldavio.UI.Wpf.WpfExtensions.InitWindowSizeAndLocation(window, userHostVariableService.Instance, "editorWindow", WindowStartupLocation.CenterScreen, WindowState.Normal, null);
+            WpfExtensions.InitWindowSizeAndLocation(window, userHostVariableService.Instance, "editorWindow", WindowStartupLocation.CenterScreen, WindowState.Normal, null);
             var det = GetMainContent(docContainer, () =>
             {
                 window.Close();

@@ -1,5 +1,6 @@
 #nullable enable
 using Seldavio.Document.Model.SeldavioDocument;
+using Seldavio.Globalization.Tools;
 using Seldavio.Licenses;
 using Seldavio.Printing.Four.Settings;
 using Seldavio.Services;

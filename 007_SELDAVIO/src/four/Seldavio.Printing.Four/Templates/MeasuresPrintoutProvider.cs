@@ -560,7 +560,7 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
 
                 chkAlertFlags = new CeToggleButton(
                         new CeToggleButtonController(TString.Empty, translator, _ => { }),
-                        WpfStylist.VisualTheme.GetStyle(CeVisualElement.FourWindowToggleButton),
+                        WpfStylist.VisualTheme.GetStyle(CeVisualElement.ToggleButton),
                         initialSettings.IncludeAlertFlags
                     )
                 {

@@ -506,11 +506,11 @@ namespace Seldavio.Printing.Four.Templates
                     this.imageSettings = AddEditorImageSettings(initialSettings);
                     this.languageSettings = AddEdiorLanguageSettings(initialSettings);
 
-                    this.chkMatrix = new CeToggleButton(new CeToggleButtonController(TString.Empty, translator, notused => { }), WpfStylist.VisualTheme.GetStyle(CeVisualElement.GeneralButton), initialSettings.IncludeRiskMatrix)
+                    this.chkMatrix = new CeToggleButton(new CeToggleButtonController(TString.Empty, translator, notused => { }), WpfStylist.VisualTheme.GetStyle(CeVisualElement.ToggleButton), initialSettings.IncludeRiskMatrix)
                     {
                         HorizontalAlignment = HorizontalAlignment.Left
                     };
-                    this.chkAlertFlags = new CeToggleButton(new CeToggleButtonController(TString.Empty, translator, notused => { }), WpfStylist.VisualTheme.GetStyle(CeVisualElement.GeneralButton), initialSettings.IncludeAlertFlags)
+                    this.chkAlertFlags = new CeToggleButton(new CeToggleButtonController(TString.Empty, translator, notused => { }), WpfStylist.VisualTheme.GetStyle(CeVisualElement.ToggleButton), initialSettings.IncludeAlertFlags)
                     {
                         HorizontalAlignment = HorizontalAlignment.Left
                     };

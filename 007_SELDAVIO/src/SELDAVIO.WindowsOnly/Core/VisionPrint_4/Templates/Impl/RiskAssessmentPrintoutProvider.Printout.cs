@@ -1,0 +1,36 @@
+using Seldavio.Document.Model.SeldavioDocument;
+using Seldavio.Globalization;
+using Seldavio.Licenses;
+using Seldavio.Measures.Editor;
+using Seldavio.Services;
+using Seldavio.Services.Meta;
+using Seldavio.Services.Printing;
+using Seldavio.Toolbox;
+using Seldavio.Toolbox.Threads;
+using Seldavio.UI.Wpf;
+using Seldavio.UI.Wpf.ClientStatus;
+
+namespace Seldavio.Printing.Four.Templates;
+
+// The constructor that the provider calls: the printout keeps what it reads when it makes its document,
+// and hands its title, sort order and the shared printing services to PrintoutBase.
+
+public sealed partial class RiskAssessmentPrintoutProvider
+{
+    private sealed partial class RiskAssessmentPrintout
+    {
+        public RiskAssessmentPrintout(IEditorContent editorContent, IUITranslator uiTranslator, ITranslatorManager translatorManager, IPdfFactory pdfFactory,
+            IMessageViewer messageViewer, IWpfBinaryPrintDocumentViewerManager viewer, IDispatcher dispatcher, IClientStatusService clientStatusService,
+            IPropertyMetadataResolverManager metaResolverManager, Document.Model.Schema.IRiskItemsSchemaManager schemaManager, IUserHostVariableService userHostVariableService, ILicenseService licenseService)
+            : base("Riskbedömning¤".ToTranslatable(), SORT_ORDER, pdfFactory, messageViewer, viewer, dispatcher, clientStatusService, editorContent.Handle)
+        {
+            this.editorContent = editorContent;
+            this.uiTranslator = uiTranslator;
+            this.translatorManager = translatorManager;
+            this.metaResolverManager = metaResolverManager;
+            this.schemaManager = schemaManager;
+            this.userHostVariableService = userHostVariableService;
+            this.licenseService = licenseService;
+        }
+    }
+}

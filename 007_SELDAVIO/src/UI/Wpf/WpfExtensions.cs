@@ -1,0 +1,51 @@
+using System.Windows;
+using Seldavio.Services;
+using Seldavio.Services.Printing;
+
+namespace Seldavio
+{
+    /// <summary>
+    /// Fönstrens storlek och läge sparas per fönster (användarvariabel) och läses när fönstret öppnas nästa gång.
+    /// </summary>
+    public static class WpfExtensions
+    {
+        public sealed record WindowBounds(double Left, double Top, double Width, double Height, WindowState State);
+
+        public static void InitWindowSizeAndLocation(this Window window, IUserHostVariableService userHostVariableService, string key,
+            WindowStartupLocation startupLocation = WindowStartupLocation.CenterOwner, WindowState windowState = WindowState.Normal, SizeToContent? sizeToContent = null)
+        {
+            var variableKey = "windowBounds_" + key;
+            var bounds = userHostVariableService.GetObjectOrDefault<WindowBounds?>(variableKey, () => null);
+            if (bounds is null)
+            {
+                window.WindowStartupLocation = startupLocation;
+                window.WindowState = windowState;
+                if (sizeToContent.HasValue)
+                    window.SizeToContent = sizeToContent.Value;
+            }
+            else
+            {
+                window.WindowStartupLocation = WindowStartupLocation.Manual;
+                window.Left = bounds.Left;
+                window.Top = bounds.Top;
+                window.Width = bounds.Width;
+                window.Height = bounds.Height;
+                window.WindowState = bounds.State == WindowState.Maximized ? WindowState.Maximized : WindowState.Normal;
+            }
+
+            window.Closing += (s, e) =>
+            {
+                var r = window.RestoreBounds;
+                if (!r.IsEmpty)
+                    userHostVariableService.SetObject(variableKey, new WindowBounds(r.Left, r.Top, r.Width, r.Height, window.WindowState));
+            };
+        }
+
+        public static PrintTextHorizontalAlignment ToPrintAlignment(TextAlignment alignment) => alignment switch
+        {
+            TextAlignment.Center => PrintTextHorizontalAlignment.Center,
+            TextAlignment.Right => PrintTextHorizontalAlignment.Right,
+            _ => PrintTextHorizontalAlignment.Left,
+        };
+    }
+}
