@@ -67,6 +67,23 @@ namespace Seldavio.UI.Wpf.Resources
         TrendingUp = 60,
         Attachment = 61,
         Images = 62,
+        MetaData = 63,
+        TextResizingHoriz = 64,
+        SentimentSmileMo = 65,
+        SentimentAngryMo = 66,
+        Archive = 67,
+        ShieldQuestion = 68,
+        IconLarge_Image = 69,
+        WarningLargeYellow = 70,
+        FilterList = 71,
+        SignIn = 72,
+        RocketsIdentifier = 73,
+        WarningTriangleIdentifier = 74,
+        OkCircleIdentifier = 75,
+        Execute = 76,
+        InlineEditing = 77,
+        HistoryBack = 78,
+        HistoryForward = 79,
 
     }
 }

@@ -81,6 +81,23 @@ public static class IconResources
         { IconEnum.TrendingUp, "Icons.baseline_trending_up_black_48dp.png" },
         { IconEnum.Attachment, "Icons.baseline_attachment_black_48dp.png" },
         { IconEnum.Images, "Icons.baseline_collections_black_48dp.png" },
+        { IconEnum.MetaData, "Icons.baseline_data_object_black_48dp.png" },
+        { IconEnum.TextResizingHoriz, "Icons.baseline_swap_horiz_black_48dp.png" },
+        { IconEnum.SentimentSmileMo, "Icons.baseline_sentiment_satisfied_black_48dp.png" },
+        { IconEnum.SentimentAngryMo, "Icons.baseline_sentiment_very_dissatisfied_black_48dp.png" },
+        { IconEnum.Archive, "Icons.baseline_archive_black_48dp.png" },
+        { IconEnum.ShieldQuestion, "Icons.baseline_gpp_maybe_black_48dp.png" },
+        { IconEnum.IconLarge_Image, "Icons.baseline_image_black_48dp.png" },
+        { IconEnum.WarningLargeYellow, "Icons.baseline_warning_black_48dp.png" },
+        { IconEnum.FilterList, "Icons.baseline_filter_list_black_48dp.png" },
+        { IconEnum.SignIn, "Icons.baseline_login_black_48dp.png" },
+        { IconEnum.RocketsIdentifier, "Icons.baseline_rocket_launch_black_48dp.png" },
+        { IconEnum.WarningTriangleIdentifier, "Icons.baseline_report_problem_black_48dp.png" },
+        { IconEnum.OkCircleIdentifier, "Icons.baseline_check_circle_outline_black_48dp.png" },
+        { IconEnum.Execute, "Icons.baseline_play_arrow_black_48dp.png" },
+        { IconEnum.InlineEditing, "Icons.baseline_edit_black_48dp.png" },
+        { IconEnum.HistoryBack, "Icons.baseline_arrow_back_black_48dp.png" },
+        { IconEnum.HistoryForward, "Icons.baseline_arrow_forward_black_48dp.png" },
     };
 
     private static readonly ConcurrentDictionary<string, byte[]> loadedData = new();
