@@ -43,15 +43,15 @@ public static class PrintTemplateHelper
         return new HeaderAndFooter(header, footer, images);
     }
 
-    // Dokumentets egen logga (huvuddatan), som den är lagrad
-    private static byte[] GetDocumentLogo(IEditorContent editorContent)
+    // Dokumentets egen logga (huvuddatan), som den är lagrad; null när dokumentet saknar logga
+    private static byte[]? GetDocumentLogo(IEditorContent editorContent)
     {
         var id = editorContent.Document.LogoImage?.DataId;
         if (id is null || string.IsNullOrEmpty(id.Id) || editorContent.ImmutableDataManager is null)
-            return new byte[0];
+            return null;
 
         var reader = editorContent.ImmutableDataManager.TryGetReader(id);
-        return reader.Success ? reader.Value.ToByteArray() : new byte[0];
+        return reader.Success ? reader.Value.ToByteArray() : null;
     }
 
     /// <summary>
