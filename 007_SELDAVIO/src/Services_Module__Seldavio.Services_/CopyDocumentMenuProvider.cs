@@ -60,7 +60,7 @@ public sealed class CopyDocumentMenuProvider : IWpfMenuProvider<DocumentHandle>
 
         public override WpfMenuVisibilityEnum GetVisibility(DocumentHandle dataContext)
         {
-            return dataContext != null && dataContext.FileHandle.Exists ? WpfMenuVisibilityEnum.Visible : WpfMenuVisibilityEnum.Disabled;
+            return dataContext != null && dataContext.FileHandle.Exists ? WpfMenuVisibilityEnum.Enabled : WpfMenuVisibilityEnum.Disabled;
         }
     }
 }

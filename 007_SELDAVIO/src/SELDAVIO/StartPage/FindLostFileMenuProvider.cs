@@ -49,7 +49,7 @@ public sealed class FindLostFileMenuProvider : IWpfMenuProvider<SeldavioDocument
         {
             if (dataContext is null || dataContext.FileHandle.Exists) return WpfMenuVisibilityEnum.Hidden;
 
-            return WpfMenuVisibilityEnum.Normal;
+            return WpfMenuVisibilityEnum.Enabled;
         }
     }
 }

@@ -66,7 +66,7 @@ public sealed class RemoveFromRecentProjectsMenuProvider : IWpfMenuProvider<Seld
         {
             if (dataContext is null) return WpfMenuVisibilityEnum.Hidden;
 
-            return WpfMenuVisibilityEnum.Normal;
+            return WpfMenuVisibilityEnum.Enabled;
         }
     }
 }

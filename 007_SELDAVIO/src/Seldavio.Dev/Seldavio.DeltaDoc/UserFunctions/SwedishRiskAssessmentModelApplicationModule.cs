@@ -269,7 +269,7 @@ public sealed class MigrateFromMD2006To2023 : IWpfMenuProvider<SeldavioDocument.
 				PreviewDetails ddetails = documentService.GetPreviewDetails(dataContext);
 				if (ddetails.SchemaId?.ProviderId == "md2006")
 				{
-					return WpfMenuVisibilityEnum.Visible;
+					return WpfMenuVisibilityEnum.Enabled;
 				}
 			}
 			return WpfMenuVisibilityEnum.Hidden;
@@ -788,7 +788,7 @@ public sealed class MigrateFromMD2006To2023 : IWpfMenuProvider<SeldavioDocument.
 					]),
 				CommonMenuGroups.FILE_IMPORT.Id,
 				1,
-				WpfMenuVisibilityEnum.Visible,
+				WpfMenuVisibilityEnum.Enabled,
 				new WpfMenuAction(
 				() =>
 				{

@@ -69,7 +69,7 @@ namespace Seldavio.Risks.Editor
             public override WpfMenuVisibilityEnum GetVisibility(IRiskMeasureMenuContext dataContext)
             {
                 return dataContext == null || typeRequiredToBeVisible == dataContext.Measure.Type
-                           ? WpfMenuVisibilityEnum.Visisble
+                           ? WpfMenuVisibilityEnum.Enabled
                            : WpfMenuVisibilityEnum.Hidden;
             }
         }

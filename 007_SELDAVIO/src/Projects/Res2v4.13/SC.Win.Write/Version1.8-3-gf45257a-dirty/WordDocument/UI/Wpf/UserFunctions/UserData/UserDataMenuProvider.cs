@@ -43,7 +43,7 @@ namespace Seldavio
 						"Listor¤".ToTranslatable(),
 						CommonMenuGroups.SETTINGS.Id,
 						500,
-						WpfMenuVisibilityEnum.Visible,
+						WpfMenuVisibilityEnum.Enabled,
 						new WpfMenuAction(()=>
 			{
 				Deferred<ZenonEmpty> r = new Deferred<ZenonEmpty>();
