@@ -21,6 +21,13 @@ namespace Seldavio.Toolbox
 			return new OperationResult<T>(ResultTypeEnum.Fail, Question.Empty, message ?? TString.Empty, default(T));
 		}
 
+		public static OperationResult<T> AsFail(TString message) => message.AsFail<T>();
+
+		public static OperationResult<T> AsSuccess(T value) => value.AsSuccess();
+
+		/// <summary>True when the operation succeeded (callers read it on the result itself).</summary>
+		public new bool Success => this.IsSuccess();
+
 		object IOperationResultWithValue.GetValue() => this._value;
 
 		bool ITryResult<T>.Success => this.IsSuccess();
