@@ -1,4 +1,5 @@
 using Seldavio.Keygen.API.Data;
+using Seldavio.Licensing;
 using Seldavio.Licensing.JsonApi;
 using Seldavio.Licensing.Keygen;
 using Seldavio.Services;
@@ -372,7 +373,7 @@ public sealed class KeygenLicenseServiceV2 : ILicenseService, IDisposable, IBack
         {
             logger.Debug("Licensekey missing");
             state = state with { LicenseStatus = LicenseValidationStatus.MissingLicenseKey, GraceDaysLeft = default(int?) };
-            return new OperationResult<LicenseCheckState>(ResultTypeEnum.Failed, Question.Empty, TString.Empty, state);
+            return new OperationResult<LicenseCheckState>(ResultTypeEnum.Fail, Question.Empty, TString.Empty, state);
         }
 
         var fingerPrint = new MachineFingerprint(GetMachineFingerprint(key));
@@ -396,7 +397,7 @@ public sealed class KeygenLicenseServiceV2 : ILicenseService, IDisposable, IBack
                 };
                 
                 logger.Info("License considered invalid");
-                return new OperationResult<LicenseCheckState>(ResultTypeEnum.Failed, Question.Empty, TString.Empty, state);
+                return new OperationResult<LicenseCheckState>(ResultTypeEnum.Fail, Question.Empty, TString.Empty, state);
             }
 
             if (validity == LicenseValidity.Valid)
@@ -428,14 +429,14 @@ public sealed class KeygenLicenseServiceV2 : ILicenseService, IDisposable, IBack
             {
                 if (!ActivateMachine(key, fingerPrint, license))
                 {
-                    return new OperationResult<LicenseCheckState>(ResultTypeEnum.Failed, Question.Empty, TString.Empty, state);
+                    return new OperationResult<LicenseCheckState>(ResultTypeEnum.Fail, Question.Empty, TString.Empty, state);
                 }
 
                 (license, validity, onboardedTo) = this.ValidateLicenseKey(key, fingerPrint).Value;
 
                 if (validity != LicenseValidity.Valid)
                 {
-                    return new OperationResult<LicenseCheckState>(ResultTypeEnum.Failed, Question.Empty, TString.Empty, state);
+                    return new OperationResult<LicenseCheckState>(ResultTypeEnum.Fail, Question.Empty, TString.Empty, state);
                 }
                 
                 state = state with 
@@ -456,7 +457,7 @@ public sealed class KeygenLicenseServiceV2 : ILicenseService, IDisposable, IBack
         this.runtimeConfigFromLicenseMetadata.Instance.SetMetadata(null);
 
         state = state with { LicenseStatus = LicenseValidationStatus.Invalid, GraceDaysLeft = default(int?) };
-        return new OperationResult<LicenseCheckState>(ResultTypeEnum.Failed, Question.Empty, TString.Empty, state);
+        return new OperationResult<LicenseCheckState>(ResultTypeEnum.Fail, Question.Empty, TString.Empty, state);
     }
 
     private string? GetTrialHistory()
@@ -536,7 +537,7 @@ public sealed class KeygenLicenseServiceV2 : ILicenseService, IDisposable, IBack
     {
         try
         {
-            var retrieveResult = keygen.RetrieveMachine(new MachineIdOrFingerprint(fingerprint), new KeygenAuth(licenseKey), cached: false); // Should not be cached, since we know we need to retrieve machine to ensure correct heartbeat count
+            var retrieveResult = keygen.RetrieveMachine(new MachineIdOrFingerprint(fingerprint), new KeygenAuth(licenseKey), allowUseCacheFallback: false); // Should not be cached, since we know we need to retrieve machine to ensure correct heartbeat count
             if (retrieveResult.Success)
             {
                 // the machine was found, we are done
@@ -544,7 +545,7 @@ public sealed class KeygenLicenseServiceV2 : ILicenseService, IDisposable, IBack
             }
 
             // If the machine could not be found (404) then either the machine id was bad or the fingerprint was bad, so we try to activate it.
-            if (retrieveResult.HttpCode.HasValue && retrieveResult.HttpCode.Value != 404 && retrieveResult.Error != null)
+            if (retrieveResult.HttpCode.HasValue && retrieveResult.HttpCode.Value != System.Net.HttpStatusCode.NotFound && retrieveResult.Error != null)
             {
                 return retrieveResult.Error.Title.AsFail<Machine>();
             }

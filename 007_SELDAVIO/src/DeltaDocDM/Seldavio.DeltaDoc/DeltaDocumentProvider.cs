@@ -88,8 +88,10 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                 OpenFileQuestionResolver.GetQuestion(
                     id: answerId,
                     title: "Välj fil för import¤".ToTranslatable(),
-                    filter: "SELDAVIO 3.4-fil (*.ced)|*.ced|Alla files (*.*)|*.*¤".ToTranslatable(".seldavio")
-                ).AsQuestion<IEditorContent>();
+                    filter: "SELDAVIO 3.4-fil (*.ced)|*.ced|Alla files (*.*)|*.*¤".ToTranslatable(".seldavio"),
+                    defaultFileName: string.Empty,
+                    defaultDirectory: string.Empty,
+                    directoryType: UserDirectoryType.Standard).AsQuestion<IEditorContent>();
         }
 
         if (string.IsNullOrWhiteSpace(fileToImportResult.Value.AnswerData))
@@ -97,7 +99,7 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
             return OperationResult<IEditorContent>.AsFail("Ingen fil är vald¤".ToTranslatable());
         }
         var src = new FileSystemDocumentFile(fileToImportResult.Value.AnswerData);
-        return base.Import(src, useRaiseInit: false, answers);
+        return base.Import(src, promptMigrateQuestion: false, answers);
     }
 
     public override OperationResult<IEditorContent> SelectAndOpenFile(IAnswerCollection answers)
@@ -118,8 +120,9 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                     filter: (
                         "SELDAVIO-filer (*[ARG0])|*[ARG0]|Alla filer (*.*)|*.*¤".ToTranslatable(".seldavio")
                     ),
-                    initialFileName: string.Empty,
-                    directory: string.Empty).AsQuestion<IEditorContent>();
+                    defaultFileName: string.Empty,
+                    defaultDirectory: string.Empty,
+                    directoryType: UserDirectoryType.Standard).AsQuestion<IEditorContent>();
         }
 
         if (string.IsNullOrWhiteSpace(fileToOpenResult.Value.AnswerData))
@@ -149,8 +152,9 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                     filter: (
                         "SELDAVIO-filer (*[ARG0])|*[ARG0]|Alla filer (*.*)|*.*¤".ToTranslatable(".seldavio")
                     ),
-                    initialFileName: string.Empty,
-                    directory: string.Empty).AsQuestion<DocumentHandle>();
+                    defaultFileName: string.Empty,
+                    defaultDirectory: string.Empty,
+                    directoryType: UserDirectoryType.Standard).AsQuestion<DocumentHandle>();
         }
 
         if (string.IsNullOrWhiteSpace(fileToOpenResult.Value.AnswerData))
@@ -180,9 +184,11 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                     filter: (
                         "SELDAVIO-filer (*[ARG0])|*[ARG0]|Alla filer (*.*)|*.*¤".ToTranslatable(".seldavio")
                     ),
-                    initialFileName: "Nytt SELDAVIO-dokument¤".ToTranslatable(),
-                    overwritePrompt: SaveFileQuestionResolver.OverwritePromptEnum.DontSaveIfExists,
-                    defaultExt: ".seldavio").AsQuestion<string>();
+                    defaultFileName: "Nytt SELDAVIO-dokument¤".ToTranslatable(),
+                    overwritePrompt: SaveFileQuestionResolver.OverwritePromptEnum.Deny,
+                    defaultExtension: ".seldavio",
+                    defaultDirectory: string.Empty,
+                    directoryType: UserDirectoryType.Standard).AsQuestion<string>();
         }
 
         return OperationResult<string>.AsSuccess(fileToOpenResult.Value.AnswerData);
@@ -211,10 +217,11 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                     filter: (
                         "SELDAVIO-filer (*[ARG0])|*[ARG0]|Alla filer (*.*)|*.*¤".ToTranslatable(".seldavio")
                     ),
-                    initialFileName: initialTargetFileName.DontTranslate(),
-                    overwritePrompt: SaveFileQuestionResolver.OverwritePromptEnum.DontSaveIfExists,
-                    defaultExt: ".seldavio",
-                    directory: initialTargetDirectory).AsQuestion<IDocumentFile>();
+                    defaultFileName: initialTargetFileName.DontTranslate(),
+                    overwritePrompt: SaveFileQuestionResolver.OverwritePromptEnum.Deny,
+                    defaultExtension: ".seldavio",
+                    defaultDirectory: initialTargetDirectory,
+                    directoryType: UserDirectoryType.Standard).AsQuestion<IDocumentFile>();
         }
 
         var filename = fileResult.Value.AnswerData;
@@ -336,10 +343,11 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                         filter: (
                             "SELDAVIO-filer (*[ARG0])|*[ARG0]|Alla filer (*.*)|*.*¤".ToTranslatable(".seldavio")
                         ),
-                        initialFileName: initialFileName,
-                        overwritePrompt: SaveFileQuestionResolver.OverwritePromptEnum.DontSaveIfExists,
-                        defaultExt: ".seldavio",
-                        directory: directoryName).AsQuestion<IEditorContent>();
+                        defaultFileName: initialFileName,
+                        overwritePrompt: SaveFileQuestionResolver.OverwritePromptEnum.Deny,
+                        defaultExtension: ".seldavio",
+                        defaultDirectory: directoryName,
+                        directoryType: UserDirectoryType.Standard).AsQuestion<IEditorContent>();
             }
 
             if (string.IsNullOrWhiteSpace(file.Value.AnswerData))
@@ -351,7 +359,7 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
             {
                 return SaveAs(editorHandle, answers, file.Value.AnswerData, addToRecentFiles).As<IEditorContent>();
             }
-            return OperationResult<IEditorContent>.AsFail("Avbryt¤");
+            return OperationResult<IEditorContent>.AsFail("Avbryt¤".ToTranslatable());
         }
 
         var foundType = editorContent == null ? "[null]" : editorContent.GetType().FullName;
@@ -389,9 +397,11 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                     filter: (
                         "SELDAVIO-filer (*[ARG0])|*[ARG0]|Alla filer (*.*)|*.*¤".ToTranslatable(".seldavio")
                     ),
-                    initialFileName: defaultFileName.DontTranslate() ?? "Nytt SELDAVIO-dokument¤".ToTranslatable(),
-                    overwritePrompt: SaveFileQuestionResolver.OverwritePromptEnum.DontSaveIfExists,
-                    defaultExt: ".seldavio").AsQuestion<string>();
+                    defaultFileName: defaultFileName.DontTranslate() ?? "Nytt SELDAVIO-dokument¤".ToTranslatable(),
+                    overwritePrompt: SaveFileQuestionResolver.OverwritePromptEnum.Deny,
+                    defaultExtension: ".seldavio",
+                    defaultDirectory: string.Empty,
+                    directoryType: UserDirectoryType.Standard).AsQuestion<string>();
         }
 
         if (string.IsNullOrWhiteSpace(fileToOpenResult.Value.AnswerData))
@@ -437,12 +447,13 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
 
         return new DocumentPreviewDetails(
             false,
-            error: "Filens sökväg går inte att hitta¤".ToTranslatable(),
-            diff: TString.Empty,
-            riskItemsSchemaId: RiskItemsSchemaId.Empty,
-            timestamp: null,
-            editor: string.Empty,
-            handle.FileHandle.FullFileName
+            UnavailableMessage: "Filens sökväg går inte att hitta¤".ToTranslatable(),
+            ContentSchemaType: TString.Empty,
+            SchemaId: RiskItemsSchemaId.Empty,
+            LastEdit: null,
+            LastEditBy: string.Empty,
+            handle.FileHandle.FullFileName,
+            null
         );
     }
 
@@ -458,12 +469,13 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         {
             return new DocumentPreviewDetails(
                 false,
-                error: "Kunde inte bestämma filtyp¤".ToTranslatable(),
-                diff: TString.Empty,
-                riskItemsSchemaId: RiskItemsSchemaId.Empty,
-                timestamp: null,
-                editor: string.Empty,
-                fileName
+                UnavailableMessage: "Kunde inte bestämma filtyp¤".ToTranslatable(),
+                ContentSchemaType: TString.Empty,
+                SchemaId: RiskItemsSchemaId.Empty,
+                LastEdit: null,
+                LastEditBy: string.Empty,
+                fileName,
+                null
             );
         }
 
@@ -473,12 +485,13 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         {
             return new DocumentPreviewDetails(
                 false,
-                error: ("Unexpected file type " + fileInfo.FileType.ProviderId + "." + fileInfo.FileType.ItemId).DontTranslate(),
-                diff: TString.Empty,
-                riskItemsSchemaId: RiskItemsSchemaId.Empty,
-                timestamp: null,
-                editor: string.Empty,
-                fileName
+                UnavailableMessage: ("Unexpected file type " + fileInfo.FileType.ProviderId + "." + fileInfo.FileType.ItemId).DontTranslate(),
+                ContentSchemaType: TString.Empty,
+                SchemaId: RiskItemsSchemaId.Empty,
+                LastEdit: null,
+                LastEditBy: string.Empty,
+                fileName,
+                null
             );
         }
 
@@ -487,12 +500,13 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         {
             return new DocumentPreviewDetails(
                 true,
-                error: TString.Empty,
-                diff: "Äldre filversion¤".ToTranslatable(),
-                riskItemsSchemaId: RiskItemsSchemaId.Empty,
-                timestamp: null,
-                editor: string.Empty,
-                fileName
+                UnavailableMessage: TString.Empty,
+                ContentSchemaType: "Äldre filversion¤".ToTranslatable(),
+                SchemaId: RiskItemsSchemaId.Empty,
+                LastEdit: null,
+                LastEditBy: string.Empty,
+                fileName,
+                null
             );
         }
 
@@ -501,12 +515,13 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         {
             return new DocumentPreviewDetails(
                 true,
-                error: TString.Empty,
-                diff: "(okänd version)¤".ToTranslatable(),
-                riskItemsSchemaId: RiskItemsSchemaId.Empty,
-                timestamp: null,
-                editor: string.Empty,
-                fileName
+                UnavailableMessage: TString.Empty,
+                ContentSchemaType: "(okänd version)¤".ToTranslatable(),
+                SchemaId: RiskItemsSchemaId.Empty,
+                LastEdit: null,
+                LastEditBy: string.Empty,
+                fileName,
+                null
             );
         }
 
@@ -522,12 +537,13 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         {
             return new DocumentPreviewDetails(
                 false,
-                error: docCheck.Message,
-                diff: TString.Empty,
-                riskItemsSchemaId: RiskItemsSchemaId.Empty,
-                timestamp: null,
-                editor: string.Empty,
-                fileName
+                UnavailableMessage: docCheck.Message,
+                ContentSchemaType: TString.Empty,
+                SchemaId: RiskItemsSchemaId.Empty,
+                LastEdit: null,
+                LastEditBy: string.Empty,
+                fileName,
+                null
             );
         }
 
@@ -577,7 +593,7 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                            .SelectMany(x => x.Questions.Where(a => !a.IsHeader)));
             }
 
-            var answeredQuestionsCount = allApplicableQuestions.Where(x => x.AnswerState != QuestionStateEnum.Unanswered).Count();
+            var answeredQuestionsCount = allApplicableQuestions.Where(x => x.AnswerState != AnswerState.NoAnswerGiven).Count();
             if (allApplicableQuestions.Count > 0)
             {
                 if (answeredQuestionsCount >= allApplicableQuestions.Count)
@@ -597,7 +613,7 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
         var type = schemaResult.Success ? schemaResult.Value.Name : schemaResult.Message;
         if (!docCheck.Value.Document.MachineryDirective
             && docCheck.Value.Document.UseOfWorkEquipment //Ifall arbetsmaskinen används av yrkespersoner
-            && docCheck.Value.Document.UseOfWorkEquipmentLegalFramework != UseOfWorkEquipmentLegalFrameworkType.NotSet)
+            && docCheck.Value.Document.UseOfWorkEquipmentLegalFramework != UseOfWorkEquipmentLegalFrameworkType.Undefined)
         {
             var legaleFramework = docCheck.Value.Document.UseOfWorkEquipmentLegalFramework.GetName();
             if (!legaleFramework.IsNullOrEmpty())
@@ -615,11 +631,11 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
 
         var res = new DocumentPreviewDetails(
             true,
-            error: TString.Empty,
-            diff: type,
-            riskItemsSchemaId: riskItemsSchemaId,
-            timestamp: dataT.Length == 0 ? null : dataT[0].DateAndTime,
-            editor: dataT.Length == 0 ? string.Empty : dataT[0].User,
+            UnavailableMessage: TString.Empty,
+            ContentSchemaType: type,
+            SchemaId: riskItemsSchemaId,
+            LastEdit: dataT.Length == 0 ? null : dataT[0].DateAndTime,
+            LastEditBy: dataT.Length == 0 ? string.Empty : dataT[0].User,
             fileName,
             progress
         );
@@ -683,9 +699,9 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                         filter: (
                             "SELDAVIO-filer (*[ARG0])|*[ARG0]|Alla filer (*.*)|*.*¤".ToTranslatable(".seldavio")
                         ),
-                        initialFileName: handle.FileHandle.FullFileName,
-                        directory: new FileInfo(handle.FileHandle.FullFileName).DirectoryName
-                    ).AsQuestion<string>();
+                        defaultFileName: handle.FileHandle.FullFileName,
+                        defaultDirectory: new FileInfo(handle.FileHandle.FullFileName).DirectoryName,
+                        directoryType: UserDirectoryType.Standard).AsQuestion<string>();
                 }
                 if (string.IsNullOrWhiteSpace(fileToOpenResult.Value.AnswerData))
                 {
