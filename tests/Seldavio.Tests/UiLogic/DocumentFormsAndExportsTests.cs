@@ -9,7 +9,18 @@ using Seldavio.Globalization;
 using Seldavio.Tests.Documents;
 using Seldavio.Tests.Globalization;
 using Seldavio.Toolbox;
+using System.Collections.Generic;
+using System.Reflection;
+using DocumentFormat.OpenXml.Packaging;
+using Seldavio.Services;
+using Seldavio.Services.Meta;
+using Seldavio.Toolbox.Excel;
+using Seldavio.Toolbox.Threads;
+using Seldavio.UI.Wpf;
+using Seldavio.UI.Wpf.Exports;
+using Seldavio.UI.Wpf.Exports.Excel;
 using Seldavio.UI.Wpf.Exports.Text;
+using Seldavio.UI.Wpf.Globalization;
 using Seldavio.UI.Wpf.GenericForms;
 using Seldavio.UI.Wpf.ReadModel;
 using Xunit;
@@ -24,7 +35,9 @@ namespace Seldavio.Tests.UiLogic
         public DocumentFormsAndExportsTests()
         {
             Directory.CreateDirectory(dir);
-            container.RegisterInstance(new GlobalizationContainer().Get<ITranslatorManager>().GetTranslator(LanguageEnum.sv));
+            var translators = new GlobalizationContainer().Get<ITranslatorManager>();
+            container.RegisterInstance(translators);
+            container.RegisterInstance(translators.GetTranslator(LanguageEnum.sv));
         }
 
         public void Dispose()
@@ -63,6 +76,56 @@ namespace Seldavio.Tests.UiLogic
 
             using var eu2023 = New(EU2023SchemaProvider.ID);
             Assert.False(provider.GetDeclarationForm(eu2023.Document).Success);
+        }
+
+        // In the program the editor's visible parts come from 007; here every part of the schema is shown.
+        private sealed class AllTypesVisible : IRiskItemsSchemaVisibleSupportProvider
+        {
+            public IReadOnlyList<RiskItemTypeId> GetVisibleRiskItemTypes(IRiskItemsSchema schema, IEditorContent editorContent) => schema.RiskItemTypes.Select(x => x.Id).ToArray();
+        }
+
+        private sealed class NoHostVariables : IUserHostVariableService
+        {
+            public ITryResult<string> Get(string key) => TryResult<string>.Fail;
+            public void Set(string key, string value) { }
+        }
+
+        // The export window (WPF) takes the chosen columns' cells row by row into ExcelUtil; the test does the same.
+        [Fact]
+        public void MeasurePlanExportWritesEachMeasureAsARowOfTheExcelFile()
+        {
+            using var content = New(EU2023SchemaProvider.ID);
+            var source = content.Document.RiskItemCollections.First().Items.First().RiskSources.New();
+            content.Document.RiskItemCollections.First().Items.First().RiskSources.Add(source);
+            source.Source = "Hydraulcylinder";
+            var measure = source.Measures.New();
+            source.Measures.Add(measure);
+            measure.MeasureText = "Tvåhandsmanöver";
+
+            container.RegisterInstance(new AllTypesVisible());
+            container.RegisterInstance(new UITranslatorTests.Preferences());
+            container.Register(typeof(UITranslator));
+            IExportProvider provider = new MeasurePlanExcelExportProvider(container.GetContainer<IDocumentService>(), container.GetContainer<IPropertyMetadataResolverManager>(),
+                container.Get<IDispatcher>(), container.Get<IUITranslator>(), new NoHostVariables());
+            var export = provider.GetAvailableExports(content).Single();
+
+            object Call(string method, params object[] args) => typeof(ExcelExportBase).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(export, args);
+            string Key(object column) => (string)column.GetType().GetProperty("Key").GetValue(column);
+            var columns = ((System.Collections.IEnumerable)Call("GetAvailableColums")).Cast<object>().ToArray();
+            var set = Call("GetExportSet", string.Empty, columns.Select(Key).ToArray());
+            var rows = (System.Collections.IEnumerable)set.GetType().GetProperty("Rows").GetValue(set);
+            var getCellText = typeof(ExcelExportBase).GetNestedType("IExportRow", BindingFlags.NonPublic).GetMethod("GetCellText");
+            var cells = rows.Cast<object>().Select(row => columns.Select(c => (string)getCellText.Invoke(row, new object[] { Key(c) })).ToArray()).ToArray();
+
+            var file = Path.Combine(dir, "measures.xlsx");
+            ExcelUtil.WriteDocument(file, new SimpleExcelSheet(columns.Select(_ => new SimpleExcelColumn(20)).ToList(),
+                cells.Select(r => new SimpleExcelRow(r.Select(x => new SimpleExcelCell(x, true)).ToArray())).ToList()));
+
+            Assert.Single(cells);
+            using var excel = SpreadsheetDocument.Open(file, false);
+            var strings = excel.WorkbookPart.SharedStringTablePart.SharedStringTable.Elements().Select(x => x.InnerText).ToList();
+            Assert.Contains("Tvåhandsmanöver", strings);
+            Assert.Contains("Hydraulcylinder", strings);
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace Seldavio.Tests.UiLogic
         }
 
         // Språkvalet som användaren har sparat (i programmet en inställning).
-        private sealed class Preferences : IUserLanguagePreferences
+        internal sealed class Preferences : IUserLanguagePreferences
         {
             public LanguageEnum Language = LanguageEnum.de;
             public LanguageEnum GetLanguage() => Language;
