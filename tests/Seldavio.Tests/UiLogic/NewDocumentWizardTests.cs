@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Seldavio.Document.Model.SeldavioDocument;
+using Seldavio.Tests.Documents;
+using Seldavio.UI.Wpf.ReadModel;
 using Seldavio.Document.Model.EU2023;
 using Seldavio.Document.Model.MD2006;
 using Seldavio.Document.Model.Schema;
@@ -16,11 +20,14 @@ namespace Seldavio.Tests.UiLogic
 {
     // The pages themselves are WPF content (not loadable under Mono): WizardManager runs here over the program's page
     // providers, each page standing in as "shown when its provider shows it"; the answers go into the wizard data.
-    public class NewDocumentWizardTests
+    public sealed class NewDocumentWizardTests : IDisposable
     {
-        private sealed class Container : ObjectContainerBase
+        private readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("n"));
+
+        public void Dispose()
         {
-            public Container() : base(true, new[] { typeof(RiskItemsSchemaManager).Assembly }) { }
+            container.Dispose();
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
 
         private sealed class NoIcons : IIconManager
@@ -38,7 +45,7 @@ namespace Seldavio.Tests.UiLogic
 
             public int Ordinal => provider.Ordinal;
             public bool ShouldResetWizardData => provider.ShouldResetWizardData;
-            public OperationResult Finish(NewDocumentWizardData data, Document.Model.SeldavioDocument.ISeldavioDocument target) => OperationResult.Success;
+            public OperationResult Finish(NewDocumentWizardData data, Document.Model.SeldavioDocument.ISeldavioDocument target) => provider.Finish(data, target);
             public IWizardPage Page => null;
             public NextWizardStep NextStepType => NextWizardStep.Next;
             public OperationResult Next() => OperationResult.Success;
@@ -51,7 +58,7 @@ namespace Seldavio.Tests.UiLogic
             }
         }
 
-        private readonly Container container = new();
+        private readonly DocumentsContainer container = new();
         private readonly List<string> pages = new();
         private NewDocumentWizardData data;
 
@@ -79,7 +86,7 @@ namespace Seldavio.Tests.UiLogic
                 WizzardSummaryPageProviderBase<NewDocumentWizardData> x => (Func<NewDocumentWizardData, bool>)x.IsVisible,
                 _ => throw new ArgumentException(p.GetType().Name)
             }, pages)).ToArray();
-            data = new NewDocumentWizardData(null, container.Get<IRiskItemsSchemaManager>(), container.Get<IRiskItemTypeManager>());
+            data = new NewDocumentWizardData(container.Get<Document.Model.SeldavioDocument.IDocumentService>(), container.Get<IRiskItemsSchemaManager>(), container.Get<IRiskItemTypeManager>());
             return ((IWizardManager)new WizardManager(shown)).GetWizard(data);
         }
 
@@ -107,6 +114,15 @@ namespace Seldavio.Tests.UiLogic
             Assert.Equal(EU2023SchemaProvider.EU2023_Name.Translate(null), summary[0]);
             Assert.Equal(new[] { "1", "3", "4" }.Select(x => TypeName(EU2023SchemaProvider.GetRiskItemTypeId(x))), summary.Skip(1).Take(3).Select(x => x.Substring(x.IndexOf(" – ") + 3)));
             Assert.Equal("AFS 2023:11 – " + TypeName(DefaultRiskItemTypes.USE_OF_WE_AFS_2023_11_A2), summary.Last());
+
+            Directory.CreateDirectory(dir);
+            var answers = new AnswerCollection(new[] { new Answer("qid_pathForNewFile", Path.Combine(dir, "machine.seldavio"), false) }, true);
+            using var content = wizard.Finish(answers).GetOrThrow();
+            var document = content.Document;
+            Assert.Equal(EU2023SchemaProvider.ID, document.RiskItemsSchema.ProviderId);
+            Assert.Equal(MachineryDirectiveType.NewMachinery, document.MachineryDirectiveOption);
+            Assert.Equal(UseOfWorkEquipmentLegalFrameworkType.AFS2023, document.UseOfWorkEquipmentLegalFramework);
+            Assert.Equal(new[] { "1", "3", "4", "AFS_2023_11_A2" }, SelectedRiskItemTypeHandler.Get(document).GetAll().Select(x => x.ItemId).OrderBy(x => x, StringComparer.Ordinal));
         }
 
         [Fact]
