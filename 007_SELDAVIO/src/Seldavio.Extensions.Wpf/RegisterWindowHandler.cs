@@ -1,4 +1,5 @@
 using Seldavio.Licenses;
+using Seldavio.Licensing;
 using Seldavio.Settings;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;

@@ -24,7 +24,7 @@ namespace Seldavio.Toolbox.Binary
 
     public static class BinaryUtil
     {
-        public static byte[] ReadAllBytes(Stream stream)
+        public static byte[] ReadAllBytes(this Stream stream)
         {
             using var memory = new MemoryStream();
             stream.CopyTo(memory);

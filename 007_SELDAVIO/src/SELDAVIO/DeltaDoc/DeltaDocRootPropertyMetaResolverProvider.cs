@@ -41,7 +41,7 @@ namespace Seldavio.DeltaDoc
                         new DataDeltaMetadata(dataMetadata,
                             TString.Join(", ", wasSelected.Select(x => rtm.GetName(x).GetValueOrDefault(TString.Empty)).Where(x => !x.IsNullOrEmpty()).ToArray()),
                             TString.Join(", ", areSelected.Select(x => rtm.GetName(x).GetValueOrDefault(TString.Empty)).Where(x => !x.IsNullOrEmpty()).ToArray()),
-                            WorkInProgress.FixLater.Get("Added and removed options".DontTranslate(), "not sure if this is ever a case"))); // This is not an ideal message or solution
+                            Toolbox.WorkInProgress.FixLater.Get("Added and removed options".DontTranslate(), "not sure if this is ever a case"))); // This is not an ideal message or solution
                 }
                 else if (added.Length == 1)
                 {

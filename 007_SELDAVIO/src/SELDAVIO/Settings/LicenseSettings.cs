@@ -28,7 +28,7 @@ public sealed class LicenseSettingsService : ILicenseSettingsService, ILicenseSe
     }
 }
 
-public sealed record LicenseSettings(string SerialNumber, bool HasBeenOnboarded, string OnboardedTo, LicenseValidation LicenseValidation, string LicenseSignature)
+public sealed record LicenseSettings(string SerialNumber, bool HasBeenOnboarded, string OnboardedTo, LicenseValidation LicenseValidation = null, string LicenseSignature = "")
 {
     public static readonly LicenseSettings Empty = new LicenseSettings(string.Empty, false, string.Empty, LicenseValidation.Empty, default);
     public bool IsTrial => string.Equals(OnboardedTo, "trial", StringComparison.OrdinalIgnoreCase);

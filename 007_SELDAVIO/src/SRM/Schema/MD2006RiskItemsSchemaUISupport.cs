@@ -23,7 +23,7 @@ public sealed class MD2006RiskItemsSchemaUISupport
 
             var selectedTypes = Seldavio.UI.Wpf.ReadModel.SelectedRiskItemTypeHandler.GetSelectedTypeIds(doc.SelectedRiskItemTypeIdsJson);
 
-            var isMachineryDirective = doc.MachineryDirective && doc.MachineryDirectiveOption != MachineryDirectiveType.None;
+            var isMachineryDirective = doc.MachineryDirective && doc.MachineryDirectiveOption != MachineryDirectiveType.Undefined;
 
             if (isMachineryDirective)
             {

@@ -25,7 +25,7 @@ public sealed class EU2023RiskItemsSchemaUISupportProvider
             {
                 var selectedTypes = Seldavio.UI.Wpf.ReadModel.SelectedRiskItemTypeHandler.GetSelectedTypeIds(doc.SelectedRiskItemTypeIdsJson);
 
-                if (doc.MachineryDirective && doc.MachineryDirectiveOption != MachineryDirectiveType.None)
+                if (doc.MachineryDirective && doc.MachineryDirectiveOption != MachineryDirectiveType.Undefined)
                 {
                     list.Add(schema.RiskItemTypes.First().Id);
                 }

@@ -1,4 +1,14 @@
 using DevExpress.Xpf.DocumentViewer;
+using Seldavio.UI.Wpf.Layout;
+using Seldavio.UI.Wpf.UserFunctions;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using Seldavio.Globalization.Tools;
+using Seldavio.UI.Wpf.Themes;
+using DialogResult = System.Windows.Forms.DialogResult;
+using PrintDialog = System.Windows.Forms.PrintDialog;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 namespace Seldavio.Printing.Four;
 

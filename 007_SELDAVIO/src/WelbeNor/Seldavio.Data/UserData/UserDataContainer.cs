@@ -104,7 +104,7 @@ namespace Seldavio
 			public UserDataReaderAndWriter(UserData source)
 			{
 				Source = source;
-				ProcessMonitor.AddOnExitAction(() => { source.SaveToXml(); }, priority: 0);
+				ProcessMonitor.AddOnExitAction(() => { source.SaveToXml(); }, order: 0);
 			}
 
 			IReadOnlyList<string> ICommonUserDataReader.RiskSources => Source.CurrentUserLists?.RiskSources.EnsureList();

@@ -23,7 +23,7 @@ public sealed class RiskMeasureContextItemService
 	IWpfContextMenuSource<IRiskMeasureContextMenu> IRiskMeasureContextItemService.GetContextMenuSource(IRiskMeasureEditorController controller)
 	{
 		List<IRiskMeasureContextMenu> result = [ ];
-		foreach (var measureType in EnumUtil.GetValues<MeasureType>().Where(x => x != MeasureType.None))
+		foreach (var measureType in EnumUtil.GetValues<MeasureType>().Where(x => x != MeasureType.Unspecified))
 			result.Add(new Menu(controller, measureType));
 
 		return new FixedWpfContextMenuSource<IRiskMeasureContextMenu>(result);

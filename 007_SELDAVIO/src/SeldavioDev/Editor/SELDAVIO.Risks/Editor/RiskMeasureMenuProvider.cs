@@ -36,7 +36,7 @@ namespace Seldavio.Risks.Editor
 
                 const int baseMeasureTypeOrder = 600;
                 int i = 0;
-                foreach (MeasureType type in EnumUtil.GetValues<MeasureType>().Where(x => x != MeasureType.None))
+                foreach (MeasureType type in EnumUtil.GetValues<MeasureType>().Where(x => x != MeasureType.Unspecified))
                 {
                     returner.Add(new MenuItem(type.GetName(), baseMeasureTypeOrder + (i++ * 100), c => c.Measure.Type = type, type, CHANGE_TYPE_GROUP.Id));
                 }
