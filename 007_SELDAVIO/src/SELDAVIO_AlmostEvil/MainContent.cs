@@ -257,13 +257,13 @@ namespace Seldavio
 
                 var saveMenuIconEnabled = new Image()
                 {
-                    Source = IconResources.GetIcon(IconEnum.FileSave).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.Text)),
+                    Source = IconResources.GetIcon(IconEnum.Save).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.Text)),
                     Margin = new System.Windows.Thickness(-2)
                 };
 
                 var saveMenuIconDisabled = new Image()
                 {
-                    Source = IconResources.GetIcon(IconEnum.FileSave).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GrayDarkText)),
+                    Source = IconResources.GetIcon(IconEnum.Save).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GrayDarkText)),
                     Margin = new System.Windows.Thickness(-2)
                 };
 

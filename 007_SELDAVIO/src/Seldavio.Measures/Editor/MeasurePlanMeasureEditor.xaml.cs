@@ -256,7 +256,7 @@ public sealed partial class MeasurePlanMeasureEditorFactory(
 				spDecided.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 
 				btEditCommit = new SmallImageButton(IconResources.GetIcon(IconEnum.Check), translator, TString.Empty, CeVisualElement.TitleButton) { VerticalAlignment = VerticalAlignment.Top };
-				btEditCancel = new SmallImageButton(IconResources.GetIcon(IconEnum.Cancel), translator, TString.Empty, CeVisualElement.CancelButton) { VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(0, 12, 0, 0) };
+				btEditCancel = new SmallImageButton(IconResources.GetIcon(IconEnum.Close), translator, TString.Empty, CeVisualElement.CancelButton) { VerticalAlignment = VerticalAlignment.Top, Margin = new Thickness(0, 12, 0, 0) };
 				btEdit = new SmallImageButton(IconResources.GetIcon(IconEnum.Execute), translator, TString.Empty, CeVisualElement.TitleButton) { VerticalAlignment = VerticalAlignment.Top };
 
 				btEdit.Click += (s, e) =>

@@ -449,7 +449,7 @@ namespace Seldavio.Risks.Editor
              colSpan: 1);
 
           var overflow = new SmallImageButton(
-              IconResources.GetIcon(IconEnum.OverflowVertical),
+              IconResources.GetIcon(IconEnum.ThreeDotsVertical),
               translator,
               visualElement: CeVisualElement.MainButton)
           {
