@@ -151,15 +151,15 @@ namespace Seldavio.Risks.Editor
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30) });
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 
-                collapsedHeader = grid.AddElement(new CeTextBlock(CeVisualElement.MeasureTableCell, controller.Name.Translate(translator)), ColumnIndex: 0, RowIndex: 0);
-                grid.AddElement(new AlertFlagViewer(controller.RiskItem) { VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center }, ColumnIndex: 2, RowIndex: 0)
+                collapsedHeader = grid.AddElement(new CeTextBlock(CeVisualElement.MeasureTableCell, controller.Name.Translate(translator)), column: 0, row: 0);
+                grid.AddElement(new AlertFlagViewer(controller.RiskItem) { VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center }, column: 2, row: 0)
                     .SetExactSize(24, 24);
                 if (controller.CanChangeExpandedState)
                 {
                     grid.AddElement(new ExpandCollapseButton(translator, TString.Empty, controller, CeVisualElement.MeasureTableCell)
                     {
                         HorizontalAlignment = HorizontalAlignment.Right,
-                    }, ColumnIndex: 3, RowIndex: 0);
+                    }, column: 3, row: 0);
                     controller.PropertyChanged += (s, e) =>
                     {
                         if (e.PropertyName == nameof(IExpandable.ExpandState))
@@ -169,7 +169,7 @@ namespace Seldavio.Risks.Editor
                         }
                     };
                 }
-                questionProgressText = grid.AddElement(new CeTextBlock(CeVisualElement.MeasureTableCell, "6 of 11 questions answered."), ColumnIndex: 1, RowIndex: 0);
+                questionProgressText = grid.AddElement(new CeTextBlock(CeVisualElement.MeasureTableCell, "6 of 11 questions answered."), column: 1, row: 0);
 
                 var rootPanel = new StackPanel
                 {
@@ -354,7 +354,7 @@ namespace Seldavio.Risks.Editor
                     {
                         VerticalAlignment = VerticalAlignment.Stretch,
                         HorizontalAlignment = HorizontalAlignment.Stretch
-                    }, RowIndex: row);
+                    }, row: row);
                     b.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
                     b.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
                     b.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
@@ -366,23 +366,23 @@ namespace Seldavio.Risks.Editor
                         new CeButtonWithContextMenu("Ny risk¤".ToTranslatable(), translator, AddRiskSource, OpenRiskSourceContextMenu)
                         {
                             HorizontalAlignment = HorizontalAlignment.Left
-                        }, ColumnIndex: 0, RowIndex: 0, ColumnSpan: 3);
+                        }, column: 0, row: 0, columnSpan: 3);
                     lockableControls.Add(addFirstRiskSource);
                     riskSourceCaption = b.AddElement(
                         new CeTextBlockTranslatable(CeVisualElement.MeasureTableCaption, "Risker¤".ToTranslatable(), translator)
                         {
                             HorizontalAlignment = HorizontalAlignment.Left
-                        }, ColumnIndex: 1, RowIndex: 0, ColumnSpan: 3);
+                        }, column: 1, row: 0, columnSpan: 3);
                     riskSources = b.AddElement(new StackPanel
                     {
                         VerticalAlignment = VerticalAlignment.Stretch,
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         Orientation = Orientation.Vertical,
-                    }, ColumnIndex: 1, RowIndex: 1);
+                    }, column: 1, row: 1);
                     addAnotherRiskSource = b.AddElement(new CeButtonWithContextMenu("Ny risk¤".ToTranslatable(), translator, AddRiskSource, OpenRiskSourceContextMenu)
                     {
                         HorizontalAlignment = HorizontalAlignment.Left
-                    }, ColumnIndex: 1, RowIndex: 2);
+                    }, column: 1, row: 2);
                     lockableControls.Add(addAnotherRiskSource);
                     controller.RiskItem.RiskSources.CollectionChanged += RiskSources_CollectionChanged;
                     UpdateCollection();
@@ -509,7 +509,7 @@ namespace Seldavio.Risks.Editor
                     {
                         VerticalAlignment = VerticalAlignment.Stretch,
                         HorizontalAlignment = HorizontalAlignment.Stretch
-                    }, RowIndex: row);
+                    }, row: row);
                     b.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(5, GridUnitType.Star), MinWidth = 200 });  // Question
                     b.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto), MinWidth = 40 });   // Ja
                     b.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto), MinWidth = 40 });   // Nej
@@ -526,14 +526,14 @@ namespace Seldavio.Risks.Editor
                     {
                         Background = style.ColorMap.Get(WpfControlState.Default).Background.ToBrush(),
                         CornerRadius = new CornerRadius(style.Layout.CornerRadius, style.Layout.CornerRadius, 0, 0)
-                    }, ColumnIndex: 0, RowIndex: 0, ColumnSpan: 6);
+                    }, column: 0, row: 0, columnSpan: 6);
 
                     var questionHeaderPanel = b.AddElement(new StackPanel
                     {
                         VerticalAlignment = VerticalAlignment.Stretch,
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         Orientation = Orientation.Horizontal
-                    }, ColumnIndex: 0, RowIndex: 0);
+                    }, column: 0, row: 0);
                     var questionHeaderTextBlock = questionHeaderPanel.Add(new CeTextBlockTranslatable(CeVisualElement.MeasureTableCell, controller.Name, translator)
                     {
                         Background = style.ColorMap.Get(WpfControlState.Default).Background.ToBrush(),
@@ -544,27 +544,27 @@ namespace Seldavio.Risks.Editor
                         TextAlignment = TextAlignment.Center,
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         VerticalAlignment = VerticalAlignment.Stretch,
-                    }, ColumnIndex: 1, RowIndex: 0);
+                    }, column: 1, row: 0);
                     var noLabel = b.AddElement(new CeTextBlockTranslatable(CeVisualElement.MeasureTableCell, "Nej¤".ToTranslatable(), translator)
                     {
                         TextAlignment = TextAlignment.Center,
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         VerticalAlignment = VerticalAlignment.Stretch,
-                    }, ColumnIndex: 2, RowIndex: 0);
+                    }, column: 2, row: 0);
                     var notApplicableLabel = b.AddElement(new CeTextBlockTranslatable(CeVisualElement.MeasureTableCell, "Ej akt¤".ToTranslatable(), translator)
                     {
                         TextAlignment = TextAlignment.Center,
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         VerticalAlignment = VerticalAlignment.Stretch,
-                    }, ColumnIndex: 3, RowIndex: 0);
-                    var notesLabel = b.AddElement(new CeTextBlockTranslatable(CeVisualElement.MeasureTableCell, "Noteringar¤".ToTranslatable(), translator), ColumnIndex: 4, RowIndex: 0);
+                    }, column: 3, row: 0);
+                    var notesLabel = b.AddElement(new CeTextBlockTranslatable(CeVisualElement.MeasureTableCell, "Noteringar¤".ToTranslatable(), translator), column: 4, row: 0);
 
                     var alertFlagPanel = b.AddElement(new StackPanel
                     {
                         VerticalAlignment = VerticalAlignment.Stretch,
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         Orientation = Orientation.Horizontal
-                    }, ColumnIndex: 5, RowIndex: 0);
+                    }, column: 5, row: 0);
 
                     const int METADATA_ELEMENT_SIZE = 28;
                     foreach (var f in new[] { AlertFlagEnum.Critical, AlertFlagEnum.StarMark, AlertFlagEnum.RiskMeasure })
@@ -609,7 +609,7 @@ namespace Seldavio.Risks.Editor
                     foreach (var item in controller.RiskItem.Questions)
                     {
                         b.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        var questionPanel = b.AddElement(new StackPanel() { Orientation = Orientation.Vertical, VerticalAlignment = VerticalAlignment.Stretch, HorizontalAlignment = HorizontalAlignment.Stretch }, ColumnIndex: 0, RowIndex: currentRow);
+                        var questionPanel = b.AddElement(new StackPanel() { Orientation = Orientation.Vertical, VerticalAlignment = VerticalAlignment.Stretch, HorizontalAlignment = HorizontalAlignment.Stretch }, column: 0, row: currentRow);
                         lockableControls.Add(questionPanel);
                         var questionText = new CeTextBlock(CeVisualElement.MeasureTableCellContent, string.Empty) { TextWrapping = TextWrapping.Wrap };
                         questionText.SetTextBlockStyledText(item.Text.Translate(translator));
@@ -623,7 +623,7 @@ namespace Seldavio.Risks.Editor
                             foreach (var state in states)
                             {
                                 var answerOption = new AnswerOption(radioButtonGroupPrefix + "_g" + currentRow, item, state);
-                                b.AddElement(answerOption, ColumnIndex: cc, RowIndex: currentRow);
+                                b.AddElement(answerOption, column: cc, row: currentRow);
                                 lockableControls.Add(answerOption);
                                 cc++;
                                 controls.Add(new KeyValuePair<AnswerState, AnswerOption>(state, answerOption));
@@ -645,7 +645,7 @@ namespace Seldavio.Risks.Editor
                                 Height = 1,
                                 HorizontalAlignment = HorizontalAlignment.Stretch,
                                 Margin = new Thickness(8, 0, 0, 0)
-                            }, ColumnIndex: 0, RowIndex: currentRow, ColumnSpan: 1 + states.Length);
+                            }, column: 0, row: currentRow, columnSpan: 1 + states.Length);
                         }
 
                         IReadOnlyList<TString> preAnswerNotes = item.PreAnswerNotes.EnsureList();
@@ -719,7 +719,7 @@ namespace Seldavio.Risks.Editor
                         VerticalAlignment = VerticalAlignment.Stretch,
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         MinHeight = 90
-                    }, ColumnIndex: 4, RowIndex: 1, ColumnSpan: 2, RowSpan: b.RowDefinitions.Count);
+                    }, column: 4, row: 1, columnSpan: 2, rowSpan: b.RowDefinitions.Count);
                     innerPanel.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                     innerPanel.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
                     innerPanel.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
@@ -732,7 +732,7 @@ namespace Seldavio.Risks.Editor
                         VerticalAlignment = VerticalAlignment.Stretch,
                         HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden,
                         VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
-                    }, ColumnIndex: 0, RowIndex: 0, ColumnSpan: 2);
+                    }, column: 0, row: 0, columnSpan: 2);
                     lockableControls.Add(noteBox);
 
 
@@ -745,14 +745,14 @@ namespace Seldavio.Risks.Editor
                         VerticalAlignment = VerticalAlignment.Top,
                         HorizontalAlignment = HorizontalAlignment.Right,
                         Margin = noteBox.Margin,
-                    }, ColumnIndex: 1, RowIndex: 1);
+                    }, column: 1, row: 1);
 
                     var linksHost = innerPanel.AddElement(new WrapPanel
                     {
                         VerticalAlignment = VerticalAlignment.Stretch,
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         Margin = new Thickness(12, 2, 5, 2),
-                    }, ColumnIndex: 0, RowIndex: 1);
+                    }, column: 0, row: 1);
                     InitLinkCollection(linksHost);
 
                     Seldavio.IWpfContextMenuSource<UserDataLink> source = contextMenuLinkSourceFactory.GetAllLinksSource();
