@@ -27,35 +27,35 @@ namespace Seldavio
 					[
 						new
 						(
-							Type: MachineryDirectiveType.NONE,
+							Type: MachineryDirectiveType.Undefined,
 							Text: AppLang.SELECT_WITH_MINUS_AROUND,
 							Description: TString.Empty
 						),
 
 						new
 						(
-							Type: MachineryDirectiveType.NEW_CE_MARKING,
+							Type: MachineryDirectiveType.NewMachinery,
 							Text: "Bilaga V - Avsnitt A - Ny maskin och relaterade produkter¤".ToTranslatable(),
 							Description: "Ny maskin, produkt eller väsentlig ändring¤".ToTranslatable()
 						),
 
 						new
 						(
-							Type: MachineryDirectiveType.PARTIALLY_COMPLETED,
+							Type: MachineryDirectiveType.PartOfMachinery,
 							Text: "Bilaga V - Avsnitt B - Delvis fullbordad maskin¤".ToTranslatable(),
 							Description: "Delvis fullbordad maskin¤".ToTranslatable()
 						),
 
 						new
 						(
-							Type: MachineryDirectiveType.MINOR_MODIFICATION,
+							Type: MachineryDirectiveType.SmallScaleTransformation,
 							Text: "Mindre ombyggnad¤".ToTranslatable(),
 							Description: "Mindre ombyggnad/tillbyggnad av CE-märkt utrustning.¤".ToTranslatable()
 						),
 
 						new
 						(
-							Type: MachineryDirectiveType.EXISTING_PLACED_ON_MARKET,
+							Type: MachineryDirectiveType.ExistingMachinery,
 							Text: "Befintlig maskin¤".ToTranslatable(),
 							Description: "Idrifttagen eller utsläppt på marknaden¤".ToTranslatable()
 						),

@@ -77,7 +77,7 @@ namespace Seldavio.Printing.Four.Templates
 
         IReadOnlyList<IPrintout> IPrintoutProvider.GetAvailablePrintouts(SeldavioDocument.IEditorContent editorContent)
         {
-            if (editorContent.Document.MachineryDirective && editorContent.Document.MachineryDirectiveOption != SeldavioDocument.MachineryDirectiveType.None)
+            if (editorContent.Document.MachineryDirective && editorContent.Document.MachineryDirectiveOption != SeldavioDocument.MachineryDirectiveType.Undefined)
             {
                 return new RiskAssessmentPrintout(editorContent, translator.Instance, translatorManager.Instance, pdfFactory.Instance, messageViewer.Instance, wpfBinaryPrintDocumentViewer.Instance, dispatcher.Instance, clientStatusService.Instance, metaResolverManager.Instance, schemaManager.Instance, userHostVariableService.Instance, licenseService.Instance).ToSingleElementArray();
             }
@@ -159,7 +159,7 @@ namespace Seldavio.Printing.Four.Templates
                     }
                     var riskItemTypeids = new HashSet<RiskItemTypeId>(UseOfWorkEquipmentVisibleHelper.GetVisibleUseOfWorkEquipmentTypes(editorContent), IdComparer<RiskItemTypeId>.Instance);
                     riskItemTypeids.AddRange(SelectedRiskItemTypeHandler.Get(document).GetAll());
-                    if (document.MachineryDirective && document.MachineryDirectiveOption != SeldavioDocument.MachineryDirectiveType.None)
+                    if (document.MachineryDirective && document.MachineryDirectiveOption != SeldavioDocument.MachineryDirectiveType.Undefined)
                     {
                         riskItemTypeids.Add(schemaResult.Value.RiskItemTypes.First().Id);
                     }
