@@ -103,7 +103,7 @@ public sealed class OpenFileQuestionResolver : IQuestionResolverProvider
     /// <param name="defaultDirectory">Förvald mappsökväg.</param>
     /// <param name="directoryType">Typ av mapp - om frågan inte har specificerat vilken mappsökväg som skall användas (<paramref name="defaultDirectory"/>) så används den som tjänsten <c>IUserPathService</c> har för angiven underhållen för <paramref name="directoryType"/>.</param>
     /// <returns>Genererad fråga.</returns>
-    public static Question GetQuestion(string id, TString title, TString filter, string defaultFileName, string defaultDirectory, UserDirectoryType directoryType)
+    public static Question GetQuestion(string id, TString title, TString filter, string defaultFileName = "", string defaultDirectory = "", UserDirectoryType directoryType = UserDirectoryType.Standard)
     {
         return new Question(id, ID, JSon.ToJson(new Model(filter, title, defaultFileName, defaultDirectory, directoryType)));
     }

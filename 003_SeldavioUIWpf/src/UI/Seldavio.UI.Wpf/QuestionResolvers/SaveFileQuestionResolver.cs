@@ -170,7 +170,7 @@ public sealed class SaveFileQuestionResolver : IQuestionResolverProvider
     /// <param name="defaultDirectory">Förvald mappsökväg.</param>
     /// <param name="directoryType">Typ av mapp - om frågan inte har specificerat vilken mappsökväg som skall användas (<paramref name="defaultDirectory"/>) så används den som tjänsten <c>IUserPathService</c> har för angiven underhållen för <paramref name="directoryType"/>.</param>
     /// <returns>Genererad fråga.</returns>
-    public static Question GetQuestion(string id, TString title, TString filter, TString defaultFileName, OverwritePromptEnum overwritePrompt, string defaultExtension, string defaultDirectory, UserDirectoryType directoryType)
+    public static Question GetQuestion(string id, TString title, TString filter, TString defaultFileName, OverwritePromptEnum overwritePrompt, string defaultExtension = "", string defaultDirectory = "", UserDirectoryType directoryType = UserDirectoryType.Standard)
     {
         return new Question(id, ID, JSon.ToJson(new Model(filter, title, defaultFileName, overwritePrompt, defaultExtension, defaultDirectory, directoryType)));
     }
