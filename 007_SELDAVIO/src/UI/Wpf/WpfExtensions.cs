@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Media;
 using Seldavio.Services;
 using Seldavio.Services.Printing;
 
@@ -39,6 +41,19 @@ namespace Seldavio
                 if (!r.IsEmpty)
                     userHostVariableService.SetObject(variableKey, new WindowBounds(r.Left, r.Top, r.Width, r.Height, window.WindowState));
             };
+        }
+
+        /// <summary>Alla element av typen <typeparamref name="T"/> under <paramref name="parent"/> i det visuella trädet.</summary>
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject parent) where T : DependencyObject
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                var child = VisualTreeHelper.GetChild(parent, i);
+                if (child is T match)
+                    yield return match;
+                foreach (var descendant in FindVisualChildren<T>(child))
+                    yield return descendant;
+            }
         }
 
         public static PrintTextHorizontalAlignment ToPrintAlignment(TextAlignment alignment) => alignment switch
