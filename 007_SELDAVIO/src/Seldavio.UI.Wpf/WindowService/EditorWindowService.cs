@@ -142,7 +142,7 @@ public sealed class EditorWindowService(
                 }
                 if (window.EditorContent.ManualPersistenceQueueCount > 0)
                 {
-                    var answer = CeMessageBox.ShowYesNoCancel("Dokumentet innehåller osparade ändringar. Vill du spara innan du stänger?¤".ToTranslatable(), "Ja, spara ändringarna¤".ToTranslatable(), "Nej, spara inte¤".ToTranslatable(), uITranslator.Instance, CeMessageBoxImage.Information);
+                    var answer = CeMessageBox.ShowYesNoCancel("Dokumentet innehåller osparade ändringar. Vill du spara innan du stänger?¤".ToTranslatable(), "Ja, spara ändringarna¤".ToTranslatable(), "Nej, spara inte¤".ToTranslatable(), uITranslator.Instance, Seldavio.UI.Wpf.Resources.IconEnum.Information);
                     switch (answer)
                     {
                         case CeMessageBox.MessageBoxResult.Yes:
@@ -270,7 +270,7 @@ public sealed class EditorWindowService(
             }
             else
             {
-                queryService.Instance.TryCompleteOperation(a => docmanager.Instance.Open(handle, AccessTypeEnum.ReadWrite, a)).AddCallback(res =>
+                queryService.Instance.TryCompleteOperation(a => docmanager.Instance.Open(handle, Seldavio.Data.Contract.AccessTypeEnum.ReadWrite, a)).AddCallback(res =>
                 {
                     if (res.Success)
                     {
@@ -318,7 +318,7 @@ public sealed class EditorWindowService(
 
     void IApplicationStartupService.ApplicationStarted(IApplicationStartupParameters parameters)
     {
-        var dispatcher = this.dispatcher.Instance;
+        var uiDispatcher = dispatcher.Instance;
         var docman = docmanager.Instance;
         if (!parameters.CommandLineFiles.IsNullOrEmpty())
         {
@@ -330,7 +330,7 @@ public sealed class EditorWindowService(
             {
                 if (handles.Count > 0)
                 {
-                    dispatcher.Invoke(() =>
+                    uiDispatcher.Invoke(() =>
                     {
                         EnsureOpenAndFocused(handles);
                     });

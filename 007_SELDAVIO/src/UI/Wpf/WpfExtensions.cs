@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Data;
 using System.Windows.Media;
 using Seldavio.Services;
 using Seldavio.Services.Printing;
@@ -54,6 +55,14 @@ namespace Seldavio
                 foreach (var descendant in FindVisualChildren<T>(child))
                     yield return descendant;
             }
+        }
+
+        /// <summary>Skriver elementets bundna värden till källan (t.ex. textrutan som har fokus när fönstret stängs).</summary>
+        public static void UpdateSource(this FrameworkElement element)
+        {
+            var values = element.GetLocalValueEnumerator();
+            while (values.MoveNext())
+                BindingOperations.GetBindingExpressionBase(element, values.Current.Property)?.UpdateSource();
         }
 
         public static PrintTextHorizontalAlignment ToPrintAlignment(TextAlignment alignment) => alignment switch
