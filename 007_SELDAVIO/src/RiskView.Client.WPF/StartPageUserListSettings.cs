@@ -59,7 +59,7 @@ namespace Seldavio
             {
                 IUserDataReader reader = legacyUserDataContainer.GetLocalReader();
                 IUserDataWriter writer = legacyUserDataContainer.GetLocalWriter();
-                return new UserDataWindow(true, userUIPreferences, translator, reader, writer, keepDataOnUpdatedUserList: false);
+                return new UserDataWindow(true, userUIPreferences, translator, reader, writer, switchToLinks: false);
             }
 
             Control ISettingsPageContent.Control => content;

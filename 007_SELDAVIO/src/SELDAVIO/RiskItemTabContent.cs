@@ -140,7 +140,7 @@ namespace Seldavio
                  
                     RiskItemCollectionEditorBlockController target = GetBlock(riskItem.SchemaItem.HeaderId);
                     IRiskItemEditorController riskItemEditorController = TypeFactory.GetNotifyPropertyChangedWrapper<IRiskItemEditorController>(new RiskItemEditorController(allowLazy, riskItem, this.editorContent, this.documentBoundVariableWrapper, this.directiveViewerService, this.userDataReader, this.riskItemDescriptionViewerService, this.riskViewUISettings), dispatcher, cache, mergeComparers);
-                    target.Add(new RiskItemCollectionEditorBlockDefinition(RiskItemCollectionEditorBlockDefinitionType.RiskItemEditor, editorBlockController: null, riskItemEditorController: riskItemEditorController));
+                    target.Add(new RiskItemCollectionEditorBlockDefinition(RiskItemCollectionEditorBlockDefinitionType.RiskItemEditor, SubBlockController: null, RiskItemEditorController: riskItemEditorController));
                 }
           
                 IRiskItemType riskItemType = SeldavioServices.Get<IRiskItemTypeManager>().GetRiskItemType(this.riskItems.Type).GetOrThrow();
@@ -228,8 +228,8 @@ namespace Seldavio
 
                             RiskItemCollectionEditorBlockDefinition riskItemCollectionEditorBlockDefinition = new(
                                 RiskItemCollectionEditorBlockDefinitionType.SubBlock,
-                                editorBlockController: block,
-                                riskItemEditorController: null);
+                                SubBlockController: block,
+                                RiskItemEditorController: null);
 
                             GetBlock(riskItemHeader.SchemaHeader.ParentId).Add(riskItemCollectionEditorBlockDefinition);
                         }

@@ -43,7 +43,7 @@ namespace Seldavio
 
                         var res = new Deferred<ZenonEmpty>();
 
-                        uiQueryService.Instance.TryCompleteOperation((a) => documentService.Instance.Open(dataContext, AccessTypeEnum.ReadOnly, a)).AddCallback(delegate (ITryResult<IEditorContent> res2)
+                        uiQueryService.Instance.TryCompleteOperation((a) => documentService.Instance.Open(dataContext, AccessTypeEnum.ReadOnly, a)).AddCallback(delegate (OperationResult<IEditorContent> res2)
                         {
 
                             if (res2.Success)
@@ -71,7 +71,7 @@ namespace Seldavio
 
         IReadOnlyList<IWpfMenuItem<DocumentHandle>> IWpfMenuProvider<DocumentHandle>.GetItems(ApplicationMenuContextId applicationMenuContext)
         {
-            return Collections.EmptyList<IWpfMenuItem<DocumentHandle>>.Value;
+            return Toolbox.Collections.EmptyList<IWpfMenuItem<DocumentHandle>>.Value;
         }
     }
 }
