@@ -30,7 +30,7 @@ namespace Seldavio.Toolbox
     }
     public static IEqualityComparer GetDefaultComparer( Type type )
     {
-      return comparersByType.GetOrAdd( type , ( ) => ( IEqualityComparer )typeof( Container<> ).MakeGenericType( type ).GetConstructor( Type.EmptyTypes ).Invoke( Array.Empty< Object >() ) );
+      lock ( comparersByType ) return comparersByType.GetOrAdd( type , ( ) => ( IEqualityComparer )typeof( Container<> ).MakeGenericType( type ).GetConstructor( Type.EmptyTypes ).Invoke( Array.Empty< Object >() ) );
     }
   }
 }
