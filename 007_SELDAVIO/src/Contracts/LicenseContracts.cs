@@ -11,6 +11,7 @@ namespace Seldavio.Licenses
 		void RegisterCallback(ILicenseServiceStateCallback callback);
 		void UnregisterCallback(ILicenseServiceStateCallback callback);
 		Seldavio.Licensing.Keygen.LicenseKey GetLicenseKey();
+		OperationResult<string> UpdateLicenseKey(Seldavio.Licensing.Keygen.LicenseKey key);
 	}
 
 	public interface ILicenseServiceStateCallback

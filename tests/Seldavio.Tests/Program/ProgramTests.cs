@@ -46,6 +46,7 @@ namespace Seldavio.Tests.Program
             public void RegisterCallback(ILicenseServiceStateCallback callback) { }
             public void UnregisterCallback(ILicenseServiceStateCallback callback) { }
             public LicenseKey GetLicenseKey() => null;
+            public OperationResult<string> UpdateLicenseKey(LicenseKey key) => OperationResult<string>.GetFail();
         }
 
         private readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("n"));

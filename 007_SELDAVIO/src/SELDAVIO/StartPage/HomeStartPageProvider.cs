@@ -48,7 +48,7 @@ public sealed partial class HomeStartPageProvider : IStartPageContentProvider, I
       homeControl = new HomeControl(changelogService, userLanguagePreferences);
 
       var border = new Border() {
-        Background = WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.White).ToBrush(),
+        Background = WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_255).ToBrush(),
         Child = homeControl
       };
 
@@ -91,7 +91,7 @@ public sealed partial class HomeStartPageProvider : IStartPageContentProvider, I
       }
     }
 
-    NavbarAlignmentEnum IStartPageContent.NavbarAlignment => NavbarAlignmentEnum.Left;
+    NavbarAlignmentEnum IStartPageContent.NavbarAlignment => NavbarAlignmentEnum.Top;
 
     IIcon IStartPageContent.NavbarIcon {
       get {

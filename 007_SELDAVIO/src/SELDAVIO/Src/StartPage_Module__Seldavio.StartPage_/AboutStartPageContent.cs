@@ -71,51 +71,51 @@ public sealed class AboutStartPageContent : PageElementContentControlBase, IStar
             [
                 new AboutLine(
                     "Kontinuerlig Release | Version [ARG0]¤".ToTranslatable(ApplicationConstants.APPLICATION_VERSION),
-                    CeVisualElement.cTextBlock_Header)
+                    CeVisualElement.AboutCaption)
             ]),
             new AboutParagraph(
             [
                 new AboutLine(
                     "Copyright 2009-[ARG0] Seldavio AB – Alla rättigheter är reserverade Seldavio AB¤"
                         .ToTranslatable(year),
-                    CeVisualElement.cTextBlock_Normal)
+                    CeVisualElement.AboutText)
             ]),
             new AboutParagraph(
             [
                 new AboutLine(
                     "Programmet SELDAVIO och samtliga immateriella rättigheter som skyddar detta tillhör Seldavio AB. Otillåten användning eller kopiering utgör olovligt immaterialrättsligt intrång och kan resultera i skadeståndsansvar.¤"
                         .ToTranslatable(),
-                    CeVisualElement.cTextBlock_Normal),
+                    CeVisualElement.AboutText),
                 new AboutLine(
                     "Användning av programmet SELDAVIO får endast ske i enlighet med de villkor som gäller för inköpt licens.¤"
                         .ToTranslatable(),
-                    CeVisualElement.cTextBlock_Normal),
+                    CeVisualElement.AboutText),
             ]),
             new AboutParagraph(
             [
                 new AboutLine(
                     "Observera att programmet är ett arbetsverktyg. Seldavio AB tar inget ansvar för riskbedömningar gjorda i programmet. Det vilar helt på kompetens och utbildning hos den som använder programmet. För att erhålla lämplig kompetens kontakta Seldavio AB för utbildning.¤"
                         .ToTranslatable(),
-                    CeVisualElement.cTextBlock_Normal),
+                    CeVisualElement.AboutText),
                 new AboutLine(
                 "SELDAVIO och Seldavio-logotypen är Seldavio ABs varumärken. Användning av varumärkena får endast ske efter Cedocs godkännande och efter sådant godkännande endast i enlighet med Seldavio ABs instruktioner.¤"
                     .ToTranslatable(),
-                CeVisualElement.cTextBlock_Normal)
+                CeVisualElement.AboutText)
             ]),
             new AboutParagraph(
             [
                 new AboutLine(
                     "Kontakta SELDAVIO support:¤"
                         .ToTranslatable(),
-                    CeVisualElement.cTextBlock_Normal),
+                    CeVisualElement.AboutText),
                 new AboutLine(
                     "+00 (0)00 000 00 00"
                         .DontTranslate(),
-                    CeVisualElement.cTextBlock_Normal),
+                    CeVisualElement.AboutText),
                 new AboutLine(
                     "support@vendor.example"
                         .DontTranslate(),
-                    CeVisualElement.cTextBlock_Link,
+                    CeVisualElement.AboutLink,
                     "mailto:support@vendor.example")
             ]),
             new AboutParagraph(
@@ -123,11 +123,11 @@ public sealed class AboutStartPageContent : PageElementContentControlBase, IStar
                 new AboutLine(
                 "Denna programvara använder delvis ikoner som tillhandahålls av Google, licensierade under Apache License 2.0.¤"
                 .ToTranslatable(),
-                CeVisualElement.cTextBlock_Normal),
+                CeVisualElement.AboutText),
             new AboutLine(
                 "https://www.apache.org/licenses/LICENSE-2.0"
                 .DontTranslate(),
-            CeVisualElement.cTextBlock_Link,
+            CeVisualElement.AboutLink,
             "https://www.apache.org/licenses/LICENSE-2.0"
                 )
             ]),
@@ -168,13 +168,13 @@ public sealed class AboutStartPageContent : PageElementContentControlBase, IStar
                               HorizontalAlignment = HorizontalAlignment.Stretch,
                               VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
                               HorizontalScrollBarVisibility = ScrollBarVisibility.Disabled,
-                              Background = WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.ControlBackground).ToBrush(),
+                              Background = WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_255).ToBrush(),
                           };
         Content = sv;
 
         StackPanel sp = new() { Orientation = Orientation.Vertical, Margin = new Thickness(40) };
         sv.Content = sp;
-        var themeMargin = WpfStylist.VisualTheme.GetStyle(CeVisualElement.cTextBlock_Header).Layout.Margin;
+        var themeMargin = WpfStylist.VisualTheme.GetStyle(CeVisualElement.AboutCaption).Layout.Margin;
         sp.Children.Add(new SeldavioLogo
                         {
                             HorizontalAlignment = HorizontalAlignment.Left,
@@ -182,7 +182,7 @@ public sealed class AboutStartPageContent : PageElementContentControlBase, IStar
                         });
 
         spUpdateState = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(12), Visibility = Visibility.Collapsed };
-        tbUpdateState = new CeTextBlock(CeVisualElement.cTextBlock_Normal, "Uppdaterar ... [ARG0]%¤".ToTranslatable("0").Translate(translator)) { TextWrapping = TextWrapping.Wrap, LineHeight = 18, Margin = new Thickness(5) };
+        tbUpdateState = new CeTextBlock(CeVisualElement.AboutText, "Uppdaterar ... [ARG0]%¤".ToTranslatable("0").Translate(translator)) { TextWrapping = TextWrapping.Wrap, LineHeight = 18, Margin = new Thickness(5) };
         tbUpdateState.Text = "Det finns en ny version tillgänglig!¤".ToTranslatable().Translate(translator);
 
         if (HasUpdateAvailable)
@@ -212,12 +212,12 @@ public sealed class AboutStartPageContent : PageElementContentControlBase, IStar
             foreach (AboutLine line in paragraph.lines)
             {
                 string translation = line.Text.Translate(translator);
-                CeTextBlock tbBody = new CeTextBlock(line.Type, line.Type == CeVisualElement.cTextBlock_Link ? string.Empty : translation)
+                CeTextBlock tbBody = new CeTextBlock(line.Type, line.Type == CeVisualElement.AboutLink ? string.Empty : translation)
                                      {
                                          TextWrapping = TextWrapping.Wrap,
                                          LineHeight = 26
                                      };
-                if (line.Type == CeVisualElement.cTextBlock_Link)
+                if (line.Type == CeVisualElement.AboutLink)
                 {
                     Hyperlink hyperlink = new Hyperlink
                                           {

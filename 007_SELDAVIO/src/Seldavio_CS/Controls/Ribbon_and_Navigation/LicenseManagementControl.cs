@@ -77,7 +77,7 @@ namespace Seldavio
                 UpdateLanguage();
             }
             InitUI();
-            ApplyCeStyle(CeVisualElement.Ribbon, tbTitle);
+            ApplyCeStyle(CeVisualElement.SettingsTabTitle, tbTitle);
             tbTitle.Margin = tbTitle.Margin.SetLeft(5);
             licenseService.RegisterCallback(this);
         }

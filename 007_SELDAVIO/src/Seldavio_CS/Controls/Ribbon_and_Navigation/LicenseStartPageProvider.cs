@@ -55,7 +55,7 @@ namespace Seldavio
 
                 var border = new Border
                 {
-                    Background = WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.WindowPaneBackground).ToBrush(),
+                    Background = WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_242).ToBrush(),
                     Child = this.licenseManagementControl
                 };
 
@@ -76,7 +76,7 @@ namespace Seldavio
             bool IStartPageContent.VisibleInNavBar => true;
             int IStartPageContent.NavbarSortOrder => 500;
             string IStartPageContent.NavbarTitle => "Licens¤".ToTranslatable().Translate(this.translator);
-            NavbarAlignmentEnum IStartPageContent.NavbarAlignment => NavbarAlignmentEnum.Left;
+            NavbarAlignmentEnum IStartPageContent.NavbarAlignment => NavbarAlignmentEnum.Top;
             IIcon IStartPageContent.NavbarIcon { get; }
             IDeferred<Control> IStartPageContent.GetControl()
             {
