@@ -186,11 +186,6 @@ namespace Seldavio
 		IRiskItemEditor Create(IRiskItemEditorController controller);
 	}
 
-	public interface IRiskSourceEditorFactory
-	{
-		IRiskSourceEditor Create(IRiskSourceEditorController controller);
-	}
-
 	public interface IRiskMeasureEditorFactory
 	{
 		IRiskMeasureEditor Create(IRiskMeasureEditorController controller);
