@@ -54,7 +54,9 @@ namespace Seldavio.Tests.Toolbox
         {
             // config.txt beside the program (here the test host), re-read when it changes
             var file = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "config.txt");
-            File.WriteAllText(file, "\\ kommentar=ignoreras\nTEST_KEY = a=b\n");
+            var written = file + ".new";
+            File.WriteAllText(written, "\\ kommentar=ignoreras\nTEST_KEY = a=b\n");
+            File.Move(written, file); // whole, so that the program never reads it half written
             try
             {
                 IRuntimeConfigurationProvider provider = FileRuntimeConfigurationProvider.Instance;
