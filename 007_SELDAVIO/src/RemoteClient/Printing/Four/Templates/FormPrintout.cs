@@ -69,13 +69,13 @@ namespace Seldavio.Printing.Four.Templates
                     IFormField val = array[i];
                     switch (val.FieldType)
                     {
-                        case FormFieldType.Info:
+                        case FormFieldType.Paragraph:
                             list.Add(new PrintTableCell(0, num, new PrintParagraph(val.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Text, 2, 1, null, null, PrintBorderSide.None));
                             break;
 
-                        case FormFieldType.P:
-                        case FormFieldType.Edit:
-                        case FormFieldType.Bool:
+                        case FormFieldType.DropDown:
+                        case FormFieldType.Textbox:
+                        case FormFieldType.Checkbox:
                             if (val.Title.IsNullOrEmpty())
                             {
                                 list.Add(new PrintTableCell(0, num, new PrintParagraph(val.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Text, 2, 1, null, null, PrintBorderSide.None));
