@@ -80,5 +80,5 @@ public static class PrintTemplateHelper
         return stream is null ? new byte[0] : Seldavio.Toolbox.Binary.BinaryUtil.ReadAllBytes(stream);
     }
 
-    public static PrintColor ToPrintColor(System.Windows.Media.Color color) => new PrintColor(color.R, color.G, color.B);
+    public static PrintColor ToPrintColor(this System.Windows.Media.Color color) => new PrintColor(color.R, color.G, color.B);
 }

@@ -146,7 +146,7 @@ public sealed class RiskAssessmentButtonFactory : IRiskAssessmentButtonFactory
         {
             this.controller = controller;
             this.translator = translator;
-            ICeElementStyle style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.RiskAssessmentHeader);
+            ICeElementStyle style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.RiskAssessmentButton);
             CornerRadius = new CornerRadius(style.Layout.CornerRadius);
             MinWidth = 70.0;
             MinHeight = 70.0;
@@ -333,7 +333,7 @@ public sealed class RiskAssessmentButtonFactory : IRiskAssessmentButtonFactory
                     }
 
                     break;
-                case RiskAssessmentMethod.KategoriCatDeviations:
+                case RiskAssessmentMethod.Category:
                     var catVal = controller.Source.GetCategoryValues();
                     if (catVal.HasValue)
                     {

@@ -79,11 +79,11 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
     }
 
     private static PrintColor TABLE_COL_HEADER => WpfStylist.VisualTheme.ColorPalette
-        .GetColor(ColorPaletteEnum.TableColumnHeaderBackground)
+        .GetColor(ColorPaletteEnum.GRAY_SCALE_217)
         .ToPrintColor();
 
     private static PrintColor TABLE_ROW_HEADER => WpfStylist.VisualTheme.ColorPalette
-        .GetColor(ColorPaletteEnum.TableRowHeaderBackground)
+        .GetColor(ColorPaletteEnum.GRAY_SCALE_242)
         .ToPrintColor();
 
     IReadOnlyList<IPrintout> IPrintoutProvider.GetAvailablePrintouts(IEditorContent editorContent)
@@ -379,7 +379,7 @@ public sealed partial class MeasuresPrintoutProvider : IPrintoutProvider
                     }
                     break;
 
-                case RiskAssessmentMethod.Standard:
+                case RiskAssessmentMethod.Default:
                 default:
                     break;
             }

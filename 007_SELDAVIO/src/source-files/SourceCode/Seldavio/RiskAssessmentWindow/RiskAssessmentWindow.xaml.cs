@@ -158,7 +158,7 @@ public partial class RiskAssessmentWindow : Window
           Append(v.Method).ToHashSet();
 
       chkRiskFigure.SetVisibility(visibleMethods.Contains(
-          RiskAssessmentMethod.Simple));
+          RiskAssessmentMethod.Default));
       chkPLr.SetVisibility(visibleMethods.Contains(
           RiskAssessmentMethod.PLr));
       chkCategory.SetVisibility(visibleMethods.Contains(
@@ -170,7 +170,7 @@ public partial class RiskAssessmentWindow : Window
         tabMethod.SelectedItem = chkRiskFigure;
       } else {
         switch (v.Method) {
-        case RiskAssessmentMethod.Simple:
+        case RiskAssessmentMethod.Default:
           tabMethod.SelectedItem = chkRiskFigure;
           break;
         case RiskAssessmentMethod.PLr:
@@ -596,7 +596,7 @@ public partial class RiskAssessmentWindow : Window
       ExposurePLr = controller.RiskAssessment.ExposurePLr,
       AvoidancePLr = controller.RiskAssessment.AvoidancePLr,
       PLrReduce = controller.RiskAssessment.PLrReduce,
-      Method = RiskAssessmentMethod.Simple
+      Method = RiskAssessmentMethod.Default
     };
 
     if (chkCategory.IsSelected) {

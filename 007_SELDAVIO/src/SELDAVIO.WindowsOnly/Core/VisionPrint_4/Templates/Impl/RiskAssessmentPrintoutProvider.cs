@@ -342,7 +342,7 @@ namespace Seldavio.Printing.Four.Templates
                         fileService.GetRootSection(PrintHeader.Empty).AppendPageBreak();
                         var riskMatrixSection = fileService.GetRootSection(new PrintHeader(translator.Translate("Referensmaterial¤")));
                         riskMatrixSection.Append(new PrintParagraph(translator.Translate("I enlighet med standarden för riskbedömningar EN ISO 12100:2010. \nÄven följande standarder har beaktats vid utformningen av riskuppskattningen: ISO/TR 14121-2:2012, EN ISO 13849-1:2023, EN 954-1, EN 62061:2021.¤")));
-                        if (usedRiskSourceReferences.Contains(RiskAssessmentMethod.RiskMatrix))
+                        if (usedRiskSourceReferences.Contains(RiskAssessmentMethod.Default))
                         {
                             var darkBackground = Seldavio.Services.Printing.PrintColor.VeryLightGray;
                             var lightBackground = Seldavio.Services.Printing.PrintColor.LightGray;
@@ -411,7 +411,7 @@ namespace Seldavio.Printing.Four.Templates
                             riskNumberSection.Append(new PrintParagraph(translator.Translate("Vid bedömning av risktal (R) ska gråskalorna i matrisen tolkas enligt följande: \n8-5  Risken är hög (*)\n4     Risken är medelhög (*)\n3-1  Risken är låg (*)\n*Trestegsmetoden = 1. Konstruktionsåtgärder, 2. Skyddsåtgärder, 3. Information och varning¤")));
                             riskNumberSection.Append(new PrintTable(new[] { new PrintColumn(8), new PrintColumn(5), new PrintColumn(5), new PrintColumn(5), new PrintColumn(5), new PrintColumn(5), new PrintColumn(5) }, cells));
                         }
-                        if (usedRiskSourceReferences.Contains(RiskAssessmentMethod.UseOfRiskGraph))
+                        if (usedRiskSourceReferences.Contains(RiskAssessmentMethod.PLr))
                         {
                             var plrSection = riskMatrixSection.GetSection(new PrintHeader("PLr"));
                             var imageId = Guid.NewGuid().ToString();
