@@ -85,7 +85,7 @@ namespace Seldavio
 
                 ICeElementStyle titleStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.ReportWindowBackground);
                 textBlock.SetFontAndForeground(titleStyle);
-                bg.Background = titleStyle.ColorMap.Get(WpfControlState.Standard).Background.ToBrush();
+                bg.Background = titleStyle.ColorMap.Get(WpfControlState.Default).Background.ToBrush();
                 MinHeight = 150.0;
                 MinWidth = 400.0;
                 Height = 500;

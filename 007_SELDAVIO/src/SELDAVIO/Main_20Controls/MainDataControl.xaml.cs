@@ -90,7 +90,7 @@ public partial class MainDataControl : UserControl, IEditorContentContainer
         this.TriggerDataBindingUpdate();
         GrayUnGray();
         var headerStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainHeader);
-        var headerColors = headerStyle.ColorMap.Get(WpfControlState.Normal);
+        var headerColors = headerStyle.ColorMap.Get(WpfControlState.Default);
         void setHeaderStyle(Border border, TextBlock textBlock)
         {
             var cr = headerStyle.Layout.CornerRadius;
@@ -103,16 +103,16 @@ public partial class MainDataControl : UserControl, IEditorContentContainer
 
 
         var commandsStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainHeaderCommands);
-        var commandColors = commandsStyle.ColorMap.Get(WpfControlState.Normal);
+        var commandColors = commandsStyle.ColorMap.Get(WpfControlState.Default);
 
         var sectionStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainDataControlSection);
-        var sectionRow = sectionStyle.ColorMap.Get(WpfControlState.Normal);
+        var sectionRow = sectionStyle.ColorMap.Get(WpfControlState.Default);
 
         var captionStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainDataControlCaption);
-        var captionColors = captionStyle.ColorMap.Get(WpfControlState.Normal);
+        var captionColors = captionStyle.ColorMap.Get(WpfControlState.Default);
 
         {
-            var backgroundColors = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainDataControl).ColorMap.Get(WpfControlState.Normal);
+            var backgroundColors = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainDataControl).ColorMap.Get(WpfControlState.Default);
             var brush = backgroundColors.Background.ToBrush();
             this.Background = brush;
             bodyStackPanel.Background = brush;

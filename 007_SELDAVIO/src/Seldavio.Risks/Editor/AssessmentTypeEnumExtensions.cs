@@ -9,7 +9,7 @@ public static class AssessmentTypeEnumExtensions {
 
 	private static readonly IReadOnlyDictionary<AssessmentTypeEnum, TString> names =
 		new Dictionary<AssessmentTypeEnum, TString> {
-			{ AssessmentTypeEnum.Pre, "Risktal före¤".ToTranslatable() },
-			{ AssessmentTypeEnum.Post, "Risktal efter¤".ToTranslatable() }
+			{ AssessmentTypeEnum.Before, "Risktal före¤".ToTranslatable() },
+			{ AssessmentTypeEnum.After, "Risktal efter¤".ToTranslatable() }
 		};
 }

@@ -315,11 +315,11 @@ namespace Seldavio.Risks.Editor
                 {
                     VerticalAlignment = VerticalAlignment.Stretch,
                     HorizontalAlignment = HorizontalAlignment.Stretch,
-                    Background = style.ColorMap.Get(WpfControlState.Enabled).Background.ToBrush(),
+                    Background = style.ColorMap.Get(WpfControlState.Default).Background.ToBrush(),
                     Margin = style.Layout.Margin,
                 };
 
-                this.Background = style.ColorMap.Get(WpfControlState.Enabled).Background.ToBrush();
+                this.Background = style.ColorMap.Get(WpfControlState.Default).Background.ToBrush();
                 this.Child = mainGrid;
 
                 mainGrid.ColumnDefinitions.Add(new() { Width = new(1, GridUnitType.Star) });

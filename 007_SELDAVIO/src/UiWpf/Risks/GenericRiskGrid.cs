@@ -50,7 +50,7 @@ public class GenericRiskGrid
         cellContentByCell.Clear();
         grid.Children.Clear();
 
-        ICeElementStyle style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.TblCellContent);
+        ICeElementStyle style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.GenericRiskGridCell);
 
         if (!content.IsNullOrEmpty())
         {
@@ -68,7 +68,7 @@ public class GenericRiskGrid
             }
 
             var defaultBorder = System.Windows.Media.Colors.Yellow.ToBrush();
-            var highlightBorder = WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.Gray95).ToBrush();
+            var highlightBorder = WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_242).ToBrush();
 
             foreach (var c in content)
             {

@@ -668,11 +668,11 @@ public sealed partial class MeasurePlanItemEditorFactory : IMeasurePlanItemEdito
                 overviewRiskSourceGridSub.AddElement(measureSegmentBorder, column: 0, row: 2, columnSpan: 4);
 
                 // Before assessment
-                this.assessBefore = riskAssessmentButtonFactory.Create(new RiskAssessmentButtonController(AssessmentTypeEnum.RiskBeforeAssessment, Item.RiskSource, false));
+                this.assessBefore = riskAssessmentButtonFactory.Create(new RiskAssessmentButtonController(AssessmentTypeEnum.Before, Item.RiskSource, false));
 
                 // After assessment
                 this.assessAfter = riskAssessmentButtonFactory.Create(
-                    new RiskAssessmentButtonController(AssessmentTypeEnum.RiskAfterAssessment, Item.RiskSource, true));
+                    new RiskAssessmentButtonController(AssessmentTypeEnum.After, Item.RiskSource, true));
                 this.assessBeforeHeader = new CeTextBlockTranslatable(CeVisualElement.MeasurePlanEditor_ItemContentHeader, propertyMetadataResolver.GetNameOrDefault<IRiskSource>(nameof(IRiskSource.BeforeAssessment)), translator) { HorizontalAlignment = HorizontalAlignment.Center };
                 this.assessAfterHeader = new CeTextBlockTranslatable(CeVisualElement.MeasurePlanEditor_ItemContentHeader, propertyMetadataResolver.GetNameOrDefault<IRiskSource>(nameof(IRiskSource.AfterAssessment)), translator) { HorizontalAlignment = HorizontalAlignment.Center, Margin = new Thickness(6,20,6,0) };
 

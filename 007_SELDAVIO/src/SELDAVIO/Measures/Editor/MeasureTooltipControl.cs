@@ -24,7 +24,7 @@ public class MeasureTooltipControl : Border
     public MeasureTooltipControl(CreatePopupElement createPopupContents)
     {
 
-        var btQuestionMark = new SmallInfoButton(WpfStylist.VisualTheme.GetStyle(CeVisualElement.SmallInfoButtonSecondary))
+        var btQuestionMark = new SmallInfoButton(WpfStylist.VisualTheme.GetStyle(CeVisualElement.SmallImageButtonSecondary))
         {
             Margin = new Thickness(6, -2, 6, -2)
         };

@@ -46,8 +46,8 @@ public sealed class TableOfContentsFacatory : ITableOfContentsFacatory {
 
 			Child = content;
 
-			var style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.EditorTableOfContextBox);
-			Background = style.ColorMap.Get(WpfControlState.Idle).Background.ToBrush();
+			var style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.TableOfContents);
+			Background = style.ColorMap.Get(WpfControlState.Default).Background.ToBrush();
 
 			var leftGrid = content.AddElement(
 				new Grid {
@@ -94,7 +94,7 @@ public sealed class TableOfContentsFacatory : ITableOfContentsFacatory {
 						style,
 						"Innehållsförteckning¤".ToTranslatable().Translate(translator),
 						IconResources.GetIcon(IconEnum.HistoryBack),
-						() => tableOfContents.ExpandState = ExpandStateEnum.ExpandedPinned
+						() => tableOfContents.ExpandState = ExpandStateEnum.Expanded
 					) {
 					}
 				) {
@@ -125,7 +125,7 @@ public sealed class TableOfContentsFacatory : ITableOfContentsFacatory {
 			SetState();
 
 			void SetState() {
-				if (tableOfContents.ExpandState == ExpandStateEnum.ExpandedPinned) {
+				if (tableOfContents.ExpandState == ExpandStateEnum.Expanded) {
 					if (stackPanel.Children.Count == 0) {
 						var block = new TOCBlock(tableOfContents.Items, 0, style, translator, () => true,
 							linkManager);

@@ -221,7 +221,7 @@ public partial class RiskAssessmentWindow : Window
 
     {
       var style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.RulerUnits);
-      var colorPair = style.ColorMap.Get(WpfControlState.Normal);
+      var colorPair = style.ColorMap.Get(WpfControlState.Default);
 
       foreach (var li in new[] { lstAvoidance,
                                  lstAvoidancePLr,
