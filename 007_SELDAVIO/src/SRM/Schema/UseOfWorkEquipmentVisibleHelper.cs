@@ -15,9 +15,9 @@ internal static class UseOfWorkEquipmentVisibleHelper
 
         var selectedTypes = Seldavio.UI.Wpf.ReadModel.SelectedRiskItemTypeHandler.GetSelectedTypeIds(doc.SelectedRiskItemTypeIdsJson);
 
-        var isEspAfs = doc.UseOfWorkEquipment && doc.UseOfWorkEquipmentLegalFramework == UseOfWorkEquipmentLegalFrameworkType.EsParteAnexoFrameworkDirective;
-        var isDirAnnex2 = doc.UseOfWorkEquipment && doc.UseOfWorkEquipmentLegalFramework == UseOfWorkEquipmentLegalFrameworkType.DirectiveAnnex2;
-        var isEUAfs2023 = doc.UseOfWorkEquipment && doc.UseOfWorkEquipmentLegalFramework == UseOfWorkEquipmentLegalFrameworkType.EsParteAnexoFrameworkDirective2023;
+        var isEspAfs = doc.UseOfWorkEquipment && doc.UseOfWorkEquipmentLegalFramework == UseOfWorkEquipmentLegalFrameworkType.AFS;
+        var isDirAnnex2 = doc.UseOfWorkEquipment && doc.UseOfWorkEquipmentLegalFramework == UseOfWorkEquipmentLegalFrameworkType.Directive;
+        var isEUAfs2023 = doc.UseOfWorkEquipment && doc.UseOfWorkEquipmentLegalFramework == UseOfWorkEquipmentLegalFrameworkType.AFS2023;
 
         if (isEspAfs && selectedTypes.Contains(DefaultRiskItemTypes.USE_OF_WE_AFS_IA))
         {

@@ -100,18 +100,18 @@ namespace Seldavio
                 languagePack = directiveManager.GetLanguagePack(document.RiskItemsSchema);
                 optionNames = new Dictionary<UseOfWorkEquipmentLegalFrameworkType, TString>
                 {
-                    { UseOfWorkEquipmentLegalFrameworkType.AFS_2023_11, "AFS 2023:11".ToTranslatable() },
-                    { UseOfWorkEquipmentLegalFrameworkType.AFS_2006_4, TString.Join(" ", ["AFS 2006:4".ToTranslatable(), "(upphävd 2025-01-01)¤".ToTranslatable()]) },
-                    { UseOfWorkEquipmentLegalFrameworkType.EU_DIRECTIVE, TString.Join(", ", ["2009/104/EG¤".ToTranslatable(), "EU-direktiv i original¤".ToTranslatable()]) }
+                    { UseOfWorkEquipmentLegalFrameworkType.AFS2023, "AFS 2023:11".ToTranslatable() },
+                    { UseOfWorkEquipmentLegalFrameworkType.AFS, TString.Join(" ", ["AFS 2006:4".ToTranslatable(), "(upphävd 2025-01-01)¤".ToTranslatable()]) },
+                    { UseOfWorkEquipmentLegalFrameworkType.Directive, TString.Join(", ", ["2009/104/EG¤".ToTranslatable(), "EU-direktiv i original¤".ToTranslatable()]) }
                 };
                 visibleTypes = visibleTypesArray.Append(editorContent.Document.UseOfWorkEquipmentLegalFramework).ToHashSet();
                 selectedRiskItemTypeHandler = SelectedRiskItemTypeHandler.Get(document);
 
-                if (!visibleTypes.Contains(UseOfWorkEquipmentLegalFrameworkType.AFS_2006_4))
+                if (!visibleTypes.Contains(UseOfWorkEquipmentLegalFrameworkType.AFS))
                 {
                     if (selectedRiskItemTypeHandler.Contains(DefaultRiskItemTypes.USE_OF_WE_AFS_IA) || selectedRiskItemTypeHandler.Contains(DefaultRiskItemTypes.USE_OF_WE_AFS_A) || selectedRiskItemTypeHandler.Contains(DefaultRiskItemTypes.USE_OF_WE_AFS_B))
                     {
-                        visibleTypes.Add(UseOfWorkEquipmentLegalFrameworkType.AFS_2006_4);
+                        visibleTypes.Add(UseOfWorkEquipmentLegalFrameworkType.AFS);
                     }
                 }
 
@@ -212,10 +212,10 @@ namespace Seldavio
 
                 var rowIndex = 0;
                 chkUseOfWorkEquipment.IsEnabled = true;
-                if (visibleTypes.Contains(UseOfWorkEquipmentLegalFrameworkType.AFS_2023_11))
+                if (visibleTypes.Contains(UseOfWorkEquipmentLegalFrameworkType.AFS2023))
                 {
-                    radiobuttonByType[UseOfWorkEquipmentLegalFrameworkType.AFS_2023_11] = firstCol.AddElement(new RadioButton(), 0, radiobuttonByType.Count);
-                    checkboxesByType[UseOfWorkEquipmentLegalFrameworkType.AFS_2023_11] = new[]
+                    radiobuttonByType[UseOfWorkEquipmentLegalFrameworkType.AFS2023] = firstCol.AddElement(new RadioButton(), 0, radiobuttonByType.Count);
+                    checkboxesByType[UseOfWorkEquipmentLegalFrameworkType.AFS2023] = new[]
                     {
                         new WorkEquipmentCheckboxHandler("§ 1-19¤".ToTranslatable(), "Arbetsgivarens skyldigheter¤".ToTranslatable(), () => true, DefaultRiskItemTypes.USE_OF_WE_AFS_2023_11, selectedRiskItemTypeHandler, fourthRow, ref rowIndex,  translator),
                         new WorkEquipmentCheckboxHandler("Bilaga 1¤".ToTranslatable(), "Tekniska krav (minimikrav)¤".ToTranslatable(), () => !document.MachineryDirective, DefaultRiskItemTypes.USE_OF_WE_AFS_2023_11_A1, selectedRiskItemTypeHandler, fourthRow, ref rowIndex,  translator),
@@ -223,10 +223,10 @@ namespace Seldavio
                     };
                 }
 
-                if (visibleTypes.Contains(UseOfWorkEquipmentLegalFrameworkType.AFS_2006_4))
+                if (visibleTypes.Contains(UseOfWorkEquipmentLegalFrameworkType.AFS))
                 {
-                    radiobuttonByType[UseOfWorkEquipmentLegalFrameworkType.AFS_2006_4] = firstCol.AddElement(new RadioButton(), 0, radiobuttonByType.Count);
-                    checkboxesByType[UseOfWorkEquipmentLegalFrameworkType.AFS_2006_4] = new[]
+                    radiobuttonByType[UseOfWorkEquipmentLegalFrameworkType.AFS] = firstCol.AddElement(new RadioButton(), 0, radiobuttonByType.Count);
+                    checkboxesByType[UseOfWorkEquipmentLegalFrameworkType.AFS] = new[]
                     {
                         new WorkEquipmentCheckboxHandler("§ 1-21¤".ToTranslatable(), "Arbetsgivarens skyldigheter¤".ToTranslatable(), () => true, DefaultRiskItemTypes.USE_OF_WE_AFS_IA, selectedRiskItemTypeHandler, fourthRow, ref rowIndex,  translator),
                         new WorkEquipmentCheckboxHandler("Bilaga A¤".ToTranslatable(), "Tekniska krav (minimikrav)¤".ToTranslatable(), () => !document.MachineryDirective, DefaultRiskItemTypes.USE_OF_WE_AFS_A, selectedRiskItemTypeHandler, fourthRow, ref rowIndex,  translator),
@@ -234,10 +234,10 @@ namespace Seldavio
                     };
                 }
 
-                if (visibleTypes.Contains(UseOfWorkEquipmentLegalFrameworkType.EU_DIRECTIVE))
+                if (visibleTypes.Contains(UseOfWorkEquipmentLegalFrameworkType.Directive))
                 {
-                    radiobuttonByType[UseOfWorkEquipmentLegalFrameworkType.EU_DIRECTIVE] = firstCol.AddElement(new RadioButton(), 0, radiobuttonByType.Count);
-                    checkboxesByType[UseOfWorkEquipmentLegalFrameworkType.EU_DIRECTIVE] = new[]
+                    radiobuttonByType[UseOfWorkEquipmentLegalFrameworkType.Directive] = firstCol.AddElement(new RadioButton(), 0, radiobuttonByType.Count);
+                    checkboxesByType[UseOfWorkEquipmentLegalFrameworkType.Directive] = new[]
                     {
                         new WorkEquipmentCheckboxHandler("Artikel 3-10¤".ToTranslatable(), "Arbetsgivarens skyldigheter¤".ToTranslatable(), () => true, DefaultRiskItemTypes.USE_OF_WE_DIR_ARTICLES, selectedRiskItemTypeHandler, fourthRow, ref rowIndex,  translator),
                         new WorkEquipmentCheckboxHandler("Bilaga I¤".ToTranslatable(), "Minimikrav¤".ToTranslatable(), () => !document.MachineryDirective, DefaultRiskItemTypes.USE_OF_WE_DIR_1, selectedRiskItemTypeHandler, fourthRow, ref rowIndex,  translator),
@@ -287,9 +287,9 @@ namespace Seldavio
                     grid.Children.Remove(cmbType);
                 }
                 cmbType = grid.AddElement(new CeComboBox([
-                    new ComboItem(UseOfWorkEquipmentType.Off.ToString(), AppLang.SELECT_WITH_MINUS_AROUND.Translate(translator)),
+                    new ComboItem(UseOfWorkEquipmentType.Undefined.ToString(), AppLang.SELECT_WITH_MINUS_AROUND.Translate(translator)),
                     new ComboItem(UseOfWorkEquipmentType.Existing.ToString(), translator.Translate("Befintlig utrustning¤")),
-                    new ComboItem(UseOfWorkEquipmentType.Modified.ToString(), translator.Translate("Ombyggnad/tillbyggnad¤"))
+                    new ComboItem(UseOfWorkEquipmentType.Transformation.ToString(), translator.Translate("Ombyggnad/tillbyggnad¤"))
                 ], false, document.UseOfWorkEquipmentType.ToString(), key =>
                 {
                     if (!Enum.TryParse(key, out UseOfWorkEquipmentType result))
@@ -353,7 +353,7 @@ namespace Seldavio
                 chkDirective.IsChecked = document.MachineryDirective;
                 cmbDirective.IsEnabled = document.MachineryDirective;
 
-                if (document.UseOfWorkEquipment && document.UseOfWorkEquipmentLegalFramework == UseOfWorkEquipmentLegalFrameworkType.None)
+                if (document.UseOfWorkEquipment && document.UseOfWorkEquipmentLegalFramework == UseOfWorkEquipmentLegalFrameworkType.Undefined)
                 {
                     document.UseOfWorkEquipmentLegalFramework = defaultType;
                 }
