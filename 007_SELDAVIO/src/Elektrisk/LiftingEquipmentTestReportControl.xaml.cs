@@ -76,7 +76,7 @@ namespace Seldavio {
         public static bool ShowedLiftingEquipmentTestReport(ISeldavioDocument seldavioDocument, SelectedRiskItemTypeHandler selectedRiskItemTypeHandler) {
             return seldavioDocument.GenerateLiftingEquipmentTestReport &&
                    seldavioDocument.MachineryDirective &&
-                   seldavioDocument.MachineryDirectiveOption != MachineryDirectiveType.Other &&
+                   seldavioDocument.MachineryDirectiveOption != MachineryDirectiveType.Undefined &&
                    (selectedRiskItemTypeHandler.Contains(DefaultRiskItemTypes.MD4) || selectedRiskItemTypeHandler.Contains(EU2023SchemaProvider.GetRiskItemTypeId("4")));
         }
 

@@ -95,7 +95,7 @@ namespace Seldavio
 				DataId id = default;
 				foreach (var btn in rba)
 				{
-					if (btn.Yes.TryBindToId(ref id))
+					if (btn.Yes.TryBindToId(out id))
 					{
 						builder[id] = btn;
 					}

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
+using System.Windows.Threading;
 using Seldavio.Services;
 using Seldavio.Services.Printing;
 
@@ -63,6 +64,18 @@ namespace Seldavio
             var values = element.GetLocalValueEnumerator();
             while (values.MoveNext())
                 BindingOperations.GetBindingExpressionBase(element, values.Current.Property)?.UpdateSource();
+        }
+
+        /// <summary>Gör <paramref name="action"/> på elementets tråd efter <paramref name="delayMilliseconds"/> ms (när layouten hunnit bli klar).</summary>
+        public static void DoWithAsyncDelay(this DispatcherObject element, int delayMilliseconds, System.Action action)
+        {
+            var timer = new DispatcherTimer(DispatcherPriority.Normal, element.Dispatcher) { Interval = System.TimeSpan.FromMilliseconds(delayMilliseconds) };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                action();
+            };
+            timer.Start();
         }
 
         public static PrintTextHorizontalAlignment ToPrintAlignment(TextAlignment alignment) => alignment switch
