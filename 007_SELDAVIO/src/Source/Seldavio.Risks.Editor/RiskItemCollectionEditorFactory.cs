@@ -309,7 +309,7 @@ namespace Seldavio.Risks.Editor
 
                 toc = new(controller, userVariableService);
 
-                var style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.RiskItemCollectionEditorBackground);
+                var style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.RiskCollectionEditor);
 
                 var mainGrid = new Grid
                 {
@@ -337,10 +337,10 @@ namespace Seldavio.Risks.Editor
                 innerHeadingGrid.RowDefinitions.Add(new() { Height = new(1, GridUnitType.Auto) });
 
                 title = innerHeadingGrid.AddElement(
-                    new CeTextBlock(CeVisualElement.RiskItemCollectionTitle, controller.Title.Translate(translator)), 0, 0);
+                    new CeTextBlock(CeVisualElement.RiskCollectionEditorTitle, controller.Title.Translate(translator)), 0, 0);
 
                 subTitle = innerHeadingGrid.AddElement(
-                    new CeTextBlock(CeVisualElement.RiskItemCollectionSubTitle, controller.SubTitle.Translate(translator)), 0, 1);
+                    new CeTextBlock(CeVisualElement.RiskCollectionEditorSubTitle, controller.SubTitle.Translate(translator)), 0, 1);
 
                 collectionInfoGrid = innerHeadingGrid.AddElement(new Grid()
                 {
@@ -457,8 +457,8 @@ namespace Seldavio.Risks.Editor
                 foreach (var entry in controller.CollectionInfo)
                 {
                     collectionInfoGrid.RowDefinitions.Add(new() { Height = new(1, GridUnitType.Auto) });
-                    collectionInfoGrid.AddElement(new CeTextBlock(CeVisualElement.RiskItemCollectionInfoName, entry.Name.Translate(translator)), 0, i);
-                    collectionInfoGrid.AddElement(new CeTextBlock(CeVisualElement.RiskItemCollectionInfoValue, entry.Value.Translate(translator)), 1, i);
+                    collectionInfoGrid.AddElement(new CeTextBlock(CeVisualElement.RiskCollectionEditorCollectionInfoName, entry.Name.Translate(translator)), 0, i);
+                    collectionInfoGrid.AddElement(new CeTextBlock(CeVisualElement.RiskCollectionEditorCollectionInfoValue, entry.Value.Translate(translator)), 1, i);
                     entry.PropertyChanged -= Controller_PropertyChanged;
                     entry.PropertyChanged += Controller_PropertyChanged;
                     i += 1;

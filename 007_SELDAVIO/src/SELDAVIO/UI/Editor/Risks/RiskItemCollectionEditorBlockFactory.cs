@@ -162,7 +162,7 @@ public sealed class RiskItemCollectionEditorBlockFactory : IRiskItemCollectionEd
                 expandAll = HeaderGrid.AddElement(
                     new ExpandAllButton(translator,
                         TString.Empty,
-                        CeVisualElement.RiskCollectionHeader,
+                        CeVisualElement.RiskCollectionEditorHeader,
                         expandAllAction),
                     3, 0);
 
@@ -170,7 +170,7 @@ public sealed class RiskItemCollectionEditorBlockFactory : IRiskItemCollectionEd
                 collapseAll = HeaderGrid.AddElement(
                     new CollapseAllButton(translator,
                         TString.Empty,
-                        CeVisualElement.RiskCollectionHeader,
+                        CeVisualElement.RiskCollectionEditorHeader,
                         CollapseAll),
                     4, 0);
 
@@ -178,7 +178,7 @@ public sealed class RiskItemCollectionEditorBlockFactory : IRiskItemCollectionEd
                     new ExpandCollapseButton(translator,
                         TString.Empty,
                         controller,
-                        CeVisualElement.RiskCollectionHeader),
+                        CeVisualElement.RiskCollectionEditorHeader),
                     5, 0);
 
                 if (controller.CanChangeExpandedState)
@@ -208,7 +208,7 @@ public sealed class RiskItemCollectionEditorBlockFactory : IRiskItemCollectionEd
                 string headerText = controller.Name.Translate(translator);
 
 
-                header = HeaderGrid.AddElement(new CeTextBlock(CeVisualElement.RiskCollectionHeader,
+                header = HeaderGrid.AddElement(new CeTextBlock(CeVisualElement.RiskCollectionEditorHeader,
                     headerText),
                     0, 0);
 
@@ -221,7 +221,7 @@ public sealed class RiskItemCollectionEditorBlockFactory : IRiskItemCollectionEd
             notApplicableText = "Ej applicerbart¤".ToTranslatable();
             collapsedText = "([ARG0] dolda poster)¤".ToTranslatable(controller.SubBlocks.Sum(x => x.TotalCount()).ToString());
 
-            collapsedInfo = HeaderGrid.AddElement(new CeTextBlock(CeVisualElement.RiskCollectionHeader, string.Empty)
+            collapsedInfo = HeaderGrid.AddElement(new CeTextBlock(CeVisualElement.RiskCollectionEditorHeader, string.Empty)
             {
                 Opacity = COLLAPSED_OPACITY,
                 HorizontalAlignment = HorizontalAlignment.Right
