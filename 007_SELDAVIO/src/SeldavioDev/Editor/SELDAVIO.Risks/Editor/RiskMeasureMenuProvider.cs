@@ -88,7 +88,7 @@ namespace Seldavio.Risks.Editor
                 "Ändra typ".ToTranslatable(),
                 null,
                 MenuGroupId.Empty,
-                order: 10000);
+                sortOrder: 10000);
 
         private static void Move(IRiskMeasureMenuContext c, MoveType moveType)
         {
