@@ -89,7 +89,7 @@ public partial class MainDataControl : UserControl, IEditorContentContainer
         var translator = SeldavioServices.Get<IUITranslator>();
         this.TriggerDataBindingUpdate();
         GrayUnGray();
-        var headerStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainHeader);
+        var headerStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.TechnicalDocumentationBlockHeader);
         var headerColors = headerStyle.ColorMap.Get(WpfControlState.Default);
         void setHeaderStyle(Border border, TextBlock textBlock)
         {
@@ -102,17 +102,17 @@ public partial class MainDataControl : UserControl, IEditorContentContainer
         }
 
 
-        var commandsStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainHeaderCommands);
+        var commandsStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.TechnicalDocumentationSubHeader);
         var commandColors = commandsStyle.ColorMap.Get(WpfControlState.Default);
 
-        var sectionStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainDataControlSection);
+        var sectionStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.TechnicalDocumentationRowHeader);
         var sectionRow = sectionStyle.ColorMap.Get(WpfControlState.Default);
 
-        var captionStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainDataControlCaption);
+        var captionStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.TechnicalDocumentationHeader);
         var captionColors = captionStyle.ColorMap.Get(WpfControlState.Default);
 
         {
-            var backgroundColors = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MainDataControl).ColorMap.Get(WpfControlState.Default);
+            var backgroundColors = WpfStylist.VisualTheme.GetStyle(CeVisualElement.TechnicalDocumentation).ColorMap.Get(WpfControlState.Default);
             var brush = backgroundColors.Background.ToBrush();
             this.Background = brush;
             bodyStackPanel.Background = brush;
