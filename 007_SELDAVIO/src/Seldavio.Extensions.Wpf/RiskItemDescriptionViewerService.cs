@@ -83,7 +83,7 @@ namespace Seldavio
                     textBlock.Width = scroll.ActualWidth - 28;
                 };
 
-                ICeElementStyle titleStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.ReportWindowBackground);
+                ICeElementStyle titleStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.RiskItemEditor);
                 textBlock.SetFontAndForeground(titleStyle);
                 bg.Background = titleStyle.ColorMap.Get(WpfControlState.Default).Background.ToBrush();
                 MinHeight = 150.0;

@@ -26,12 +26,12 @@ public partial class PLrInfoWindow
         FontFamily = WpfStylist.VisualTheme.DefaultFontFamily;
         if (!DesignerProperties.GetIsInDesignMode(this))
         {
-            var messageStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.SpecialInfoText);
+            var messageStyle = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MessageBox);
             panel.LayoutTransform = SeldavioServices.Get<IScaleTransformService>().GetScaleTransform();
             tbInfoAboutPLr.Text = message.Translate(translator);
             tbInfoAboutPLr.SetFontAndForeground(messageStyle);
             chkDontShowAgain.Content = translator.Translate("Visa inte detta igen.¤");
-            chkDontShowAgain.SetFontAndForegroundToControl(WpfStylist.VisualTheme.GetStyle(CeVisualElement.Caption));
+            chkDontShowAgain.SetFontAndForegroundToControl(WpfStylist.VisualTheme.GetStyle(CeVisualElement.Label));
             chkDontShowAgain.Margin = new Thickness(24, 16, 24, 24);
             tbInfoAboutPLr.Margin = new Thickness(24, 16, 24, 24);
 
