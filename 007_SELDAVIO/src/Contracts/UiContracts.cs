@@ -41,6 +41,7 @@ namespace Seldavio
 	public interface ISuspendableInformationService
 	{
 		IDeferred<ZenonEmpty> ShowInformation(Window parent, string messageKey, TString message, TimeSpan suspendTimeOut);
+		IDeferred<ZenonEmpty> ShowInformation(Window? parent, Window Main, string messageKey, TimeSpan suspendTimeOut);
 	}
 
 	public interface ISuspendableInformationWindow
