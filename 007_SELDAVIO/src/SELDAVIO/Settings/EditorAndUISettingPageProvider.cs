@@ -165,8 +165,8 @@ namespace Seldavio
 				this.suspendableInformationService = suspendableInformationService;
 				this.scaleService = SeldavioServices.Get<IScaleTransformService>();
 				
-				WpfStylist.VisualTheme.GetStyle(CeVisualElement.TextElement);
-				WpfStylist.VisualTheme.GetStyle(CeVisualElement.HeadlineElement);
+				WpfStylist.VisualTheme.GetStyle(CeVisualElement.Label);
+				WpfStylist.VisualTheme.GetStyle(CeVisualElement.StartPageSubHeader);
 
 				contentControl = new ContentControl { VerticalAlignment = VerticalAlignment.Stretch, HorizontalAlignment = HorizontalAlignment.Stretch };
 				this.grid = new Grid();
@@ -188,12 +188,12 @@ namespace Seldavio
 					var name = LanguageHelper.GetLanguageName(x).Translate(translatorManager.GetTranslator(x));
 					return new ComboItem(x.ToString(), name, LanuageUIHelper.GetFlag(x), !LanguageHelper.SupportedLanguages.Contains(x));
 				}).ToArray();
-				languageLabel = grid.AddElement(new CeTextBlock(CeVisualElement.TextElement, "Språk¤".ToTranslatable().Translate(translator)), 1, 1);
+				languageLabel = grid.AddElement(new CeTextBlock(CeVisualElement.Label, "Språk¤".ToTranslatable().Translate(translator)), 1, 1);
 				
 				language = userLanguagePreferences.GetLanguage();
 				
 				languageCombo = grid.AddElement(new CeComboBox(allLanguages,
-					includeFlag: true,
+					showIcons: true,
 					language.ToString(),
 					key =>
 					{
@@ -208,17 +208,17 @@ namespace Seldavio
 					IsEditable = false
 				}, 2, 1);
 				this.languageCombo.SelectionChanged += LanguageCombo_SelectionChanged;
-				persistenceLabel = grid.AddElement(new CeTextBlock(CeVisualElement.TextElement, "Hantering av ändringar¤".ToTranslatable().Translate(translator)), 1, 2);
+				persistenceLabel = grid.AddElement(new CeTextBlock(CeVisualElement.Label, "Hantering av ändringar¤".ToTranslatable().Translate(translator)), 1, 2);
 
 				persistenceMode = persistenceModeSettings.GetSettings();
 				this.LoadPresistanceModeCombo();
 
-				visualThemeLabel = grid.AddElement(new CeTextBlock(CeVisualElement.TextElement, "Färgschema¤".ToTranslatable().Translate(translator)), 1, 3);
+				visualThemeLabel = grid.AddElement(new CeTextBlock(CeVisualElement.Label, "Färgschema¤".ToTranslatable().Translate(translator)), 1, 3);
 
 				visualThemeID = visualThemeManager.GetCurrent();
 				this.LoadVisualThemeCombo();
 
-				zoomLabel = grid.AddElement(new CeTextBlock(CeVisualElement.TextElement, "Zoom¤".ToTranslatable().Translate(translator)), 1, 4);
+				zoomLabel = grid.AddElement(new CeTextBlock(CeVisualElement.Label, "Zoom¤".ToTranslatable().Translate(translator)), 1, 4);
 
 				var zoomGrid = grid.AddElement(new Grid(), 2, 4);
 				zoomGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
@@ -226,7 +226,7 @@ namespace Seldavio
 				zoomGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 				zoomGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-				scaleText = zoomGrid.AddElement(new CeTextBlock(CeVisualElement.TextElement, "")
+				scaleText = zoomGrid.AddElement(new CeTextBlock(CeVisualElement.Label, "")
 				{
 					HorizontalAlignment = HorizontalAlignment.Center,
 					VerticalAlignment = VerticalAlignment.Center,
@@ -242,11 +242,11 @@ namespace Seldavio
 				
 				if (this.showRiskViewMeasureDetailSettings)
 				{
-					detailViewLabel = grid.AddElement(new CeTextBlock(CeVisualElement.TextElement, "Åtgärdsinformation på riskfliken¤".ToTranslatable().Translate(translator)), 1, 5);
+					detailViewLabel = grid.AddElement(new CeTextBlock(CeVisualElement.Label, "Åtgärdsinformation på riskfliken¤".ToTranslatable().Translate(translator)), 1, 5);
 					this.LoadRiskDetailViewCombo();
 				}
 				
-				imageSettingsLabel = grid.AddElement(new CeTextBlock(CeVisualElement.TextElement, "Bildstorlek¤".ToTranslatable().Translate(translator)), 1, 6);
+				imageSettingsLabel = grid.AddElement(new CeTextBlock(CeVisualElement.Label, "Bildstorlek¤".ToTranslatable().Translate(translator)), 1, 6);
 				this.LoadImageSettingsCombo();
 
 				this.contentControl.Content = this.grid;
@@ -334,7 +334,7 @@ namespace Seldavio
 					new ComboItem(PersistenceModeEnum.Manual.ToString(), translator.Translate("Spara manuellt (via spara-knapp eller meny)¤"))
 				};
 
-				this.persistenceCombo = grid.AddElement(new CeComboBox(persistenceModes, includeFlag: true, this.persistenceMode.ToString(), key =>
+				this.persistenceCombo = grid.AddElement(new CeComboBox(persistenceModes, showIcons: true, this.persistenceMode.ToString(), key =>
 				{
 					if (!Enum.TryParse<PersistenceModeEnum>(key, out var mode))
 					{
@@ -474,7 +474,7 @@ namespace Seldavio
 					{
 						visualThemeManager.SetCurrent(visualThemeID);
 						return true;
-					}, () => visualThemeManager.SetCurrent(prevtheme), doApply: () => Async.DoWithDelay(300, () =>
+					}, () => visualThemeManager.SetCurrent(prevtheme), postCommit: () => Async.DoWithDelay(300, () =>
 					{
 						messageViewer.ShowMessage("Du måste starta om SELDAVIO för att de nya inställningarna ska börja gälla¤".ToTranslatable());
 					})));
