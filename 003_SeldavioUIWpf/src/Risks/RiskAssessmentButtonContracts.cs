@@ -10,7 +10,8 @@ namespace Seldavio.Risks.Editor;
 public enum AssessmentTypeEnum
 {
     Before,
-    After
+    After,
+    RiskMatrixNormal
 }
 
 /// <summary>The risk assessment a risk assessment button shows and edits.</summary>

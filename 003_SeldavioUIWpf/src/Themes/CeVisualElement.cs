@@ -37,17 +37,27 @@ namespace Seldavio.UI.Wpf.Themes
         Navigation = 500,
         NavigationButton,
         NavigationButtonText,
+        MenuItems,
+        MainContent,
 
         SettingsTabTitle = 600,
 
         Button = 700,
         ButtonCaption,
+        MainButton,
+        MetadataEdit_OpenButton,
 
         ContextMenu = 800,
 
         MessageBox = 900,
 
         Label = 1000,
+        MainTextBlock,
+        TextHeadline,
+        TextHeadlineBlue,
+        TextCaptionBlue,
+        AlmostInvisibleText,
+        RulerUnits,
 
         ComboBox = 1100,
 
@@ -79,6 +89,17 @@ namespace Seldavio.UI.Wpf.Themes
         MeasurePlanMeasureIndex = 1624,
         MeasurePlanItemIsDecided = 1625,
         MeasurePlanMeasuresListHeader = 1626,
+        MeasurePlanEditor_ItemBorder,
+        MeasurePlanEditor_ItemText,
+        MeasurePlanEditor_ItemContentHeader,
+        MeasurePlanEditor_ItemContentText,
+        MeasurePlanEditor_ItemContentSubtab,
+        MeasureTable = 1640,
+        MeasureTableCaption,
+        MeasureTableCell,
+        MeasureTableCellContent,
+        MeasureTableLink,
+        MeasurePreQuestion,
 
         ImageBar = 1700,
         ImageBarElement = 1701,
@@ -92,6 +113,7 @@ namespace Seldavio.UI.Wpf.Themes
         RiskAssessmentButton = 1900,
 
         ToggleButton = 2000,
+        CeToggleButtonNA,
 
         TableOfContents = 2100,
 
@@ -100,6 +122,7 @@ namespace Seldavio.UI.Wpf.Themes
         SearchResultItems,
 
         SearchTextBox = 2300,
+        SearchPaneTextbox,
 
         ToolTip = 2400,
         ToolTipCaption,
@@ -131,6 +154,7 @@ namespace Seldavio.UI.Wpf.Themes
 
         Tab = 3200,
         TabLine,
+        RiskItemTabControl,
 
         Wizard= 3300,
         WizardPageHeader,

@@ -276,34 +276,34 @@ namespace Seldavio
                     if (Keyboard.IsKeyDown(Key.D2) || Keyboard.IsKeyDown(Key.NumPad2))
                     {
 
-                        AddMeasure(MeasureType.Manufacturer);
+                        AddMeasure(MeasureType.Comment);
                         e.Handled = true;
                     }
 
                     if (Keyboard.IsKeyDown(Key.D3) || Keyboard.IsKeyDown(Key.NumPad3))
                     {
-                        AddMeasure(MeasureType.Site);
+                        AddMeasure(MeasureType.ConstructionSafeguard);
 
                         e.Handled = true;
                     }
 
                     if (Keyboard.IsKeyDown(Key.D4) || Keyboard.IsKeyDown(Key.NumPad4))
                     {
-                        AddMeasure(MeasureType.UserEntered);
+                        AddMeasure(MeasureType.Documentation);
 
                         e.Handled = true;
                     }
 
                     if (Keyboard.IsKeyDown(Key.D5) || Keyboard.IsKeyDown(Key.NumPad5))
                     {
-                        AddMeasure(MeasureType.Preset);
+                        AddMeasure(MeasureType.Marking);
 
                         e.Handled = true;
                     }
 
                     if (Keyboard.IsKeyDown(Key.D6) || Keyboard.IsKeyDown(Key.NumPad6))
                     {
-                        AddMeasure(MeasureType.AdditionalInformation);
+                        AddMeasure(MeasureType.Other);
 
                         e.Handled = true;
                     }

@@ -257,13 +257,13 @@ namespace Seldavio
 
                 var saveMenuIconEnabled = new Image()
                 {
-                    Source = IconResources.GetIcon(IconEnum.Save).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.Text)),
+                    Source = IconResources.GetIcon(IconEnum.Save).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_038)),
                     Margin = new System.Windows.Thickness(-2)
                 };
 
                 var saveMenuIconDisabled = new Image()
                 {
-                    Source = IconResources.GetIcon(IconEnum.Save).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GrayDarkText)),
+                    Source = IconResources.GetIcon(IconEnum.Save).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_064)),
                     Margin = new System.Windows.Thickness(-2)
                 };
 
@@ -297,7 +297,7 @@ namespace Seldavio
                 HorizontalAlignment = System.Windows.HorizontalAlignment.Right,
                 Icon = new Image
                 {
-                    Source = IconResources.GetIcon(IconEnum.Information).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.Text)),
+                    Source = IconResources.GetIcon(IconEnum.Information).GetBitmap(48, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_038)),
                     Margin = new System.Windows.Thickness(-2)
                 },
             };
@@ -327,7 +327,7 @@ namespace Seldavio
 
             InlineUIContainer container = new(new Image()
             {
-                Source = IconResources.GetIcon(IconEnum.Archive).GetBitmap(16, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.Blue)),
+                Source = IconResources.GetIcon(IconEnum.Archive).GetBitmap(16, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.BLUE)),
                 Width = 16,
                 Height = 16,
                 Margin = new System.Windows.Thickness(0, -10, 5, 0),

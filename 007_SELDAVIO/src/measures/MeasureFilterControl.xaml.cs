@@ -60,11 +60,11 @@ public partial class MeasureFilterControl : UserControl, SeldavioDocument.IAlert
 
     private KeyValuePair<SeldavioDocument.MeasureType, TString>[] measureTypes = new KeyValuePair<SeldavioDocument.MeasureType, TString>[]
     {
-        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.NormalMeasure, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.NormalMeasure)),
-        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.SpecialMeasure, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.SpecialMeasure)),
-        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.PersonalMeasure, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.PersonalMeasure)),
-        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.GlobalMeasure, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.GlobalMeasure)),
-        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.Placeholder, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.Placeholder))
+        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.Comment, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.Comment)),
+        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.ConstructionSafeguard, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.ConstructionSafeguard)),
+        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.Documentation, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.Documentation)),
+        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.Marking, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.Marking)),
+        new KeyValuePair<SeldavioDocument.MeasureType, TString>(SeldavioDocument.MeasureType.Other, SeldavioDocument.MeasureExtensions.GetName(SeldavioDocument.MeasureType.Other))
     };
 
     private bool displayFilterType = true;

@@ -117,6 +117,8 @@ namespace Seldavio.Document.Model.Wizard
     {
         PropertyInfo MappedProperty { get; }
 
+        Seldavio.Data.Contract.IImmutableDataManager ImmutableDataManager { get; }
+
         IObservableCollection<IImageView> Images { get; set; }
 
         string NoteText { get; set; }

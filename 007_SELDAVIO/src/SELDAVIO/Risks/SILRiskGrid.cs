@@ -23,8 +23,8 @@ public sealed class SILRiskGrid : Border
     {
         string om = translator.Translate("AÅ¤förkortning av 'annan åtgärd'");
         otherMeasure = om;
-        ColorPalette colorPalette = WpfStylist.VisualTheme.ColorPalette;
-        ColorPair neutralColor = new(colorPalette.GetColor(ColorPaletteEnum.NeutralColorForeground), colorPalette.GetColor(ColorPaletteEnum.NeutralColorBackground));
+        IColorPalette colorPalette = WpfStylist.VisualTheme.ColorPalette;
+        ColorPair neutralColor = new(colorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_038), colorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_255));
         List<GenericRiskGridContent> ret =
         [
             new(new(0, 0, 1, 2), translator.Translate("Konsekvenser¤"), neutralColor, true, Border: true),
@@ -58,7 +58,7 @@ public sealed class SILRiskGrid : Border
         GenericRiskGridCoordinate[] sil3 = [new GenericRiskGridCoordinate(10, 2, 3, 1), new GenericRiskGridCoordinate(13, 2, 2, 1), new GenericRiskGridCoordinate(13, 4, 2, 1)];
         ret.AddRange(from coordinate in sil3 select new GenericRiskGridContent(coordinate, "SIL 3", reverseColors));
 
-        ColorPair grayColor = new(colorPalette.GetColor(ColorPaletteEnum.GrayColorForeground), colorPalette.GetColor(ColorPaletteEnum.GrayColorBackground));
+        ColorPair grayColor = new(colorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_038), colorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_191));
         GenericRiskGridCoordinate[] annan = [new GenericRiskGridCoordinate(4, 4, 3, 1), new GenericRiskGridCoordinate(7, 6, 3, 1), new GenericRiskGridCoordinate(10, 8, 3, 1)];
         ret.AddRange(from coordinate in annan select new GenericRiskGridContent(coordinate, om, grayColor));
 

@@ -7,7 +7,7 @@ namespace Seldavio.UI.Wpf.Controls
 {
     public class CeTextBlock : TextBlock
     {
-        public CeTextBlock(Themes.CeVisualElement visualElement, string text)
+        public CeTextBlock(Themes.CeVisualElement visualElement, string text = "")
         {
             Focusable = false;
             var style = WpfStylist.VisualTheme.GetStyle(visualElement);

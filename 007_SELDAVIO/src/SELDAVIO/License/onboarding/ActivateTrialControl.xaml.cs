@@ -145,7 +145,7 @@ namespace Seldavio
             { Width = 400, MinWidth = 400, Margin = new Thickness(10) };
             var icon = new System.Windows.Controls.Image()
             {
-                Source = IconResources.GetIcon(IconEnum.SignIn).GetBitmap(12, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.UIDark)),
+                Source = IconResources.GetIcon(IconEnum.SignIn).GetBitmap(12, WpfStylist.VisualTheme.ColorPalette.GetColor(ColorPaletteEnum.GRAY_SCALE_038)),
                 Width = 16,
                 Height = 16,
                 Margin = new Thickness(0, 0, 5, 0)

@@ -102,7 +102,7 @@ public sealed class RiskItemCollectionEditorBlockFactory : IRiskItemCollectionEd
             Child = MainGrid;
 
             BorderBrush = new SolidColorBrush(WpfStylist.VisualTheme.ColorPalette
-                .GetColor(ColorPaletteEnum.Cancel)
+                .GetColor(ColorPaletteEnum.RED)
                 .BlendWith(Colors.Transparent, 0.5));
             CornerRadius = new CornerRadius(0);
             if (controller.IsRootLevel)

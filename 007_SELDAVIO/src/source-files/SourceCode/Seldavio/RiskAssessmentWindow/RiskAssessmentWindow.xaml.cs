@@ -232,7 +232,7 @@ public partial class RiskAssessmentWindow : Window
         li.BorderThickness = new Thickness(0.4);
         li.BorderBrush = colorPair.Background.ToBrush();
         li.Background = WpfStylist.VisualTheme.ColorPalette.GetColor(
-            ColorPaletteEnum.Only1Margin).ToBrush();
+            ColorPaletteEnum.GRAY_SCALE_255).ToBrush();
       }
 
       foreach (Border b in new[] { bBackProbability, bBackSeverity }) {

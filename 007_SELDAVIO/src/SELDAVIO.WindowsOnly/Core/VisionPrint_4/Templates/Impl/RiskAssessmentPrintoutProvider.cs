@@ -165,38 +165,38 @@ namespace Seldavio.Printing.Four.Templates
                     }
                     if (!document.MachineryDirective)
                     {
-                        foreach (var type in schemaResult.Value.RiskItemTypes.Where(x => x.DirectiveReferenceType == DirectiveReferenceType.Machine))
+                        foreach (var type in schemaResult.Value.RiskItemTypes.Where(x => x.DirectiveReferenceType == DirectiveReferenceType.MachineryDirective))
                         {
                             riskItemTypeids.Remove(type.Id);
                         }
                     }
                     if (!document.UseOfWorkEquipment)
                     {
-                        foreach (var type in schemaResult.Value.RiskItemTypes.Where(x => x.DirectiveReferenceType is DirectiveReferenceType.WorkEquipment or DirectiveReferenceType.WorkEquipmentOnBoardKEF or DirectiveReferenceType.WorkEquipmentMobile))
+                        foreach (var type in schemaResult.Value.RiskItemTypes.Where(x => x.DirectiveReferenceType is DirectiveReferenceType.UseOfWorkEquipmentAFS or DirectiveReferenceType.UseOfWorkEquipmentAFS2023 or DirectiveReferenceType.UseOfWorkEquipmentDirective))
                         {
                             riskItemTypeids.Remove(type.Id);
                         }
                     }
-                    else if (document.UseOfWorkEquipmentLegalFramework == SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.MDA)
+                    else if (document.UseOfWorkEquipmentLegalFramework == SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.Directive)
                     {
                         foreach (var type in schemaResult.Value.RiskItemTypes.Where(x =>
                          {
-                             return x.DirectiveReferenceType == DirectiveReferenceType.WorkEquipment || x.DirectiveReferenceType == DirectiveReferenceType.WorkEquipmentOnBoardKEF;
+                             return x.DirectiveReferenceType == DirectiveReferenceType.UseOfWorkEquipmentAFS || x.DirectiveReferenceType == DirectiveReferenceType.UseOfWorkEquipmentAFS2023;
                          }))
                         {
                             riskItemTypeids.Remove(type.Id);
                         }
                     }
-                    else if (document.UseOfWorkEquipmentLegalFramework == SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.AML)
+                    else if (document.UseOfWorkEquipmentLegalFramework == SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.AFS)
                     {
-                        foreach (var type in schemaResult.Value.RiskItemTypes.Where(x => x.DirectiveReferenceType == DirectiveReferenceType.WorkEquipmentOnBoardKEF || x.DirectiveReferenceType == DirectiveReferenceType.WorkEquipmentMobile))
+                        foreach (var type in schemaResult.Value.RiskItemTypes.Where(x => x.DirectiveReferenceType == DirectiveReferenceType.UseOfWorkEquipmentAFS2023 || x.DirectiveReferenceType == DirectiveReferenceType.UseOfWorkEquipmentDirective))
                         {
                             riskItemTypeids.Remove(type.Id);
                         }
                     }
-                    else if (document.UseOfWorkEquipmentLegalFramework == SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.KEF_Human)
+                    else if (document.UseOfWorkEquipmentLegalFramework == SeldavioDocument.UseOfWorkEquipmentLegalFrameworkType.AFS2023)
                     {
-                        foreach (var type in schemaResult.Value.RiskItemTypes.Where(x => x.DirectiveReferenceType == DirectiveReferenceType.WorkEquipment || x.DirectiveReferenceType == DirectiveReferenceType.WorkEquipmentMobile))
+                        foreach (var type in schemaResult.Value.RiskItemTypes.Where(x => x.DirectiveReferenceType == DirectiveReferenceType.UseOfWorkEquipmentAFS || x.DirectiveReferenceType == DirectiveReferenceType.UseOfWorkEquipmentDirective))
                         {
                             riskItemTypeids.Remove(type.Id);
                         }
@@ -515,8 +515,8 @@ namespace Seldavio.Printing.Four.Templates
                         HorizontalAlignment = HorizontalAlignment.Left
                     };
 
-                    AddControl("Inkludera riskmatriser¤", chkMatrix, width: 8f);
-                    AddControl("Inkludera färgkoder¤", chkAlertFlags, width: 8f);
+                    AddControl("Inkludera riskmatriser¤", chkMatrix, 8f);
+                    AddControl("Inkludera färgkoder¤", chkAlertFlags, 8f);
 
                     this.Result = TryResult<RiskAssessmentPrintSettings>.Fail;
                     this.InitWindowSizeAndLocation(userHostVariableService, "DefaultPrintSettingsWindow");
