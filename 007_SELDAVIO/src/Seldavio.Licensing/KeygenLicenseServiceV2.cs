@@ -252,7 +252,7 @@ public sealed class KeygenLicenseServiceV2 : ILicenseService, IDisposable, IBack
         var checkStateResult = ValidateLicenseKey(currentLicenseKey);
         State = checkStateResult.Value; // Set to respective result state
 
-        if (State.LicenseStatus != LicenseValidationStatus.Offline && State.LicenseStatus != LicenseValidationStatus.OfflineExpired)
+        if (checkStateResult.Success && State.LicenseStatus != LicenseValidationStatus.Offline && State.LicenseStatus != LicenseValidationStatus.OfflineExpired) // only a successful validation starts a new offline period
         {
             logger.Debug("License validated online");
             

@@ -17,7 +17,7 @@ namespace Seldavio.Tests.Licensing
     public sealed class KeygenClientTests : IDisposable
     {
         // KEYGEN_API_URL as config.txt would hold it, with the stand-in's port.
-        private sealed class ApiUrl(string address) : IRuntimeConfigurationProvider
+        internal sealed class ApiUrl(string address) : IRuntimeConfigurationProvider
         {
             public int SortOrder => 0;
             public int Generation => 1;
