@@ -88,10 +88,14 @@ namespace Seldavio.Tests.Licensing
 
         private Program Start() => new(config, new SettingsFolder(dir), listener);
 
-        private static ILockVerificationService LockAfterStartWindow(Program program)
+        // As the program's background services: the lock verification's first run, then the wait past its start window.
+        private static ILockVerificationService LockAfterStartWindow(Program program, bool init = true)
         {
             var lockVerification = program.Get<ILockVerificationService>();
-            ((IBackgroundService)lockVerification).InitBackgroundService();
+            if (init)
+            {
+                ((IBackgroundService)lockVerification).InitBackgroundService();
+            }
             var startedAt = (DateTime)typeof(LockVerificationService).GetField("STARTUP_TIME", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             var wait = startedAt.AddSeconds(5.1) - DateTime.Now;
             if (wait > TimeSpan.Zero)
@@ -107,15 +111,19 @@ namespace Seldavio.Tests.Licensing
         {
             using var program = Start();
             var licence = program.Get<ILicenseService>();
+            var lockVerification = (IBackgroundService)program.Get<ILockVerificationService>();
+            lockVerification.InitBackgroundService(); // before any validation: the empty state
 
             Assert.Equal("Failed to validate license during initialization", Assert.Throws<Exception>(() => licence.RefreshLicenseInfo(false)).Message);
             Assert.Equal(LicenseValidationStatus.MissingLicenseKey, licence.GetState().LicenseStatus);
 
-            Assert.False(LockAfterStartWindow(program).LockVerified);
-            var (lockVerified, state) = Assert.Single(listener.Calls);
+            lockVerification.ExecuteBackgroundService();
+            Assert.Equal(2, listener.Calls.Count);
+            var (lockVerified, state) = listener.Calls.Last();
             Assert.False(lockVerified);
             Assert.Equal(LicenseValidationStatus.MissingLicenseKey, state.LicenseStatus); // with HasBeenOnboarded false: the registration page
             Assert.False(state.HasBeenOnboarded);
+            Assert.False(LockAfterStartWindow(program, init: false).LockVerified);
         }
 
         [Fact]
