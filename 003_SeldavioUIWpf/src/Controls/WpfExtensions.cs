@@ -103,6 +103,23 @@ namespace Seldavio.UI.Wpf
         }
 
         /// <summary>
+        /// Expands every expandable element under the element.
+        /// </summary>
+        public static void ExpandAllDescendants(this FrameworkElement element) =>
+            element.SetExpandStateOnAllDescendantsOfType<Controls.IExpandable>(Controls.ExpandStateEnum.Expanded);
+
+        /// <summary>
+        /// Sets the expand state of every expandable element of type <typeparamref name="T"/> under the element.
+        /// </summary>
+        public static void SetExpandStateOnAllDescendantsOfType<T>(this FrameworkElement element, Controls.ExpandStateEnum state)
+        {
+            foreach (var expandable in element.GetAllDescendants().OfType<T>().OfType<Controls.IExpandable>().Where(x => x.CanChangeExpandedState).ToList())
+            {
+                expandable.ExpandState = state;
+            }
+        }
+
+        /// <summary>
         /// The element's parents, the nearest first.
         /// </summary>
         public static IReadOnlyList<DependencyObject> GetParentPath(this FrameworkElement element)
@@ -122,6 +139,23 @@ namespace Seldavio.UI.Wpf
         }
 
         public static bool IsPlacedInWindow(this FrameworkElement element) => element is Window || Window.GetWindow(element) != null;
+
+        /// <summary>
+        /// The window the element stands in.
+        /// </summary>
+        public static Window GetParentWindow(this FrameworkElement element) => Window.GetWindow(element)!;
+
+        /// <summary>
+        /// Copies a picture of the element, as it is shown, to the clipboard.
+        /// </summary>
+        public static void MakeScreenshot(this FrameworkElement element, IUITranslator translator)
+        {
+            var dpi = VisualTreeHelper.GetDpi(element);
+            var bitmap = new System.Windows.Media.Imaging.RenderTargetBitmap((int)Math.Ceiling(element.ActualWidth * dpi.DpiScaleX), (int)Math.Ceiling(element.ActualHeight * dpi.DpiScaleY),
+                dpi.PixelsPerInchX, dpi.PixelsPerInchY, PixelFormats.Pbgra32);
+            bitmap.Render(element);
+            Clipboard.SetImage(bitmap);
+        }
 
         /// <summary>
         /// Selects the tabs the element lies in, scrolls it into view and focuses it.
