@@ -111,21 +111,24 @@ namespace Seldavio.Tests.Toolbox
         private sealed class CountingService : IBackgroundService
         {
             public int Inits, Runs;
+            public bool FailInit;
             public readonly ManualResetEventSlim Ran = new();
-            public WorkThreadHandling ThreadHandling => WorkThreadHandling.SingleThread;
+            public WorkThreadHandling ThreadHandling => WorkThreadHandling.DedicatedThread;
             public TimeSpan Interval => TimeSpan.FromMilliseconds(10);
-            public void InitBackgroundService() => Inits++;
+            public void InitBackgroundService() { Inits++; if (FailInit) throw new InvalidOperationException("inget nät"); }
             public void ExecuteBackgroundService() { if (++Runs >= 2) Ran.Set(); }
         }
 
         [Fact]
-        public void BackgroundServicesAreInitialisedOnceAndRunRepeatedlyAtStart()
+        public void BackgroundServicesAreInitialisedOnceAndRunRepeatedlyAtStartEvenWhenInitFails()
         {
             var service = new CountingService();
-            IStartup manager = new BackgroundServiceManager(new[] { service }, new Late<IWorkManager>(new WorkManager()), null);
+            var failing = new CountingService { FailInit = true };
+            IStartup manager = new BackgroundServiceManager(new[] { service, failing }, new Late<IWorkManager>(new WorkManager()), null);
             manager.Start();
-            Assert.True(service.Ran.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(service.Ran.Wait(TimeSpan.FromSeconds(10)) && failing.Ran.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal(1, service.Inits);
+            Assert.Equal(1, failing.Inits);
         }
 
         private sealed class Late<T> : IC<T>

@@ -1,18 +1,16 @@
 using Seldavio.Toolbox.IOC;
-using Seldavio.Toolbox.Logging;
 using System;
 using System.Collections.Generic;
 
 namespace Seldavio.Toolbox.Threads
 {
     /// <summary>
-    /// Startar alla <see cref="IBackgroundService"/> när programmet startar: varje tjänst initieras en gång
-    /// och körs sedan av <see cref="IWorkManager"/> med sitt intervall och sin trådhantering.
+    /// Startar alla <see cref="IBackgroundService"/> när programmet startar: <see cref="IWorkManager"/> initierar varje tjänst
+    /// en gång och kör den sedan med sitt intervall, i UI-tråden för de tjänster som kräver det.
     /// </summary>
     [AutoRegister]
     public sealed class BackgroundServiceManager : IStartup
     {
-        private static readonly ILogger logger = Logger.GetLogger<BackgroundServiceManager>();
         private readonly IReadOnlyList<IBackgroundService> services;
         private readonly IC<IWorkManager> workManager;
         private readonly IC<IDispatcher> dispatcher;
@@ -31,17 +29,7 @@ namespace Seldavio.Toolbox.Threads
         void IStartup.Start()
         {
             foreach (var service in services)
-            {
-                try
-                {
-                    service.InitBackgroundService();
-                    workManager.Instance.Add(new BackgroundWork(service, dispatcher));
-                }
-                catch (Exception ex)
-                {
-                    logger.Error("Background service " + service.GetType().FullName + " could not start", ex);
-                }
-            }
+                workManager.Instance.Add(new BackgroundWork(service, dispatcher));
         }
 
         private sealed class BackgroundWork : IWork
@@ -55,14 +43,23 @@ namespace Seldavio.Toolbox.Threads
                 this.dispatcher = dispatcher;
             }
 
+            private bool initialised;
+
             public bool IsDisposed => false;
 
             public TimeSpan MinInterval => service.Interval;
 
-            public WorkThreadHandling WorkThreadHandling => service.ThreadHandling;
+            // Varje tjänst i en egen uppgift: en långsam tjänst (t.ex. licenskontrollen utan nät) håller inte upp start eller andra tjänster.
+            public WorkThreadHandling WorkThreadHandling => WorkThreadHandling.SingleThread;
 
             public void Execute()
             {
+                if (!initialised)
+                {
+                    initialised = true; // also when it fails: the WorkManager logs it, and the service runs on
+                    service.InitBackgroundService();
+                    return;
+                }
                 if (service.ThreadHandling == WorkThreadHandling.In_UI_thread)
                     dispatcher.Instance.Invoke(service.ExecuteBackgroundService);
                 else
