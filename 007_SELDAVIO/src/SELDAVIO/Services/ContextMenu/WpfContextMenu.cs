@@ -19,7 +19,7 @@ public sealed record ContextMenuCallbackData<T>(
 	T MenuElement)
 	where T : IWpfContextMenuItem;
 
-public sealed class ContextMenuActionCallback<T>(Action<T> action, bool closeOnClick) : IContextMenuActionCallback<T>
+public sealed class ContextMenuActionCallback<T>(Action<T> action, bool closeOnClick = true) : IContextMenuActionCallback<T>
 	where T : IWpfContextMenuItem
 {
 	public bool CloseOnClick => closeOnClick;

@@ -130,18 +130,17 @@ namespace Seldavio.Risks.Editor
           row: 0,
           column: 0,
           rowSpan: 1,
-          colSpan: 2);
+          columnSpan: 2);
 
         var add = grid.AddElement(
           new CeButton(
             "Lägg till¤".ToTranslatable(),
             translator,
-            AddClick,
-            showText: true),
+            AddClick),
           row: 1,
           column: 0,
           rowSpan: 1,
-          colSpan: 1);
+          columnSpan: 1);
 
         add.VerticalAlignment = VerticalAlignment.Bottom;
         add.HorizontalAlignment = HorizontalAlignment.Left;
@@ -155,7 +154,7 @@ namespace Seldavio.Risks.Editor
           row: 1,
           column: 1,
           rowSpan: 1,
-          colSpan: 1);
+          columnSpan: 1);
 
         Child = grid;
 
@@ -389,14 +388,14 @@ namespace Seldavio.Risks.Editor
           var tb = this.AddElement(new CeTextBoxWithLabelBoundWithRightMargin(
             measure.Type.GetName(),
             translator,
-            multiLine: true,
+            multiline: true,
             measure,
             nameof(measure.OriginalMeasure))
           { },
              row: 0,
              column: 0,
              rowSpan: 1,
-             colSpan: 1);
+             columnSpan: 1);
 
           tb.LostFocus += (s, e) =>
           {
@@ -409,12 +408,12 @@ namespace Seldavio.Risks.Editor
                 translator,
                 IconEnum.Warning);
 
-              if (answer == CeMessageBox.MessageBoxResult.Primary)
+              if (answer == CeMessageBox.MessageBoxResult.Yes)
               {
                 measure.OriginalMeasure = tb.Text;
                 measure.ResetFieldsUponOriginalTextChanged();
               }
-              else if (answer == CeMessageBox.MessageBoxResult.Secondary)
+              else if (answer == CeMessageBox.MessageBoxResult.No)
               {
                 measure.OriginalMeasure = tb.Text;
               }
@@ -446,12 +445,12 @@ namespace Seldavio.Risks.Editor
              row: 0,
              column: 2,
              rowSpan: 1,
-             colSpan: 1);
+             columnSpan: 1);
 
           var overflow = new SmallImageButton(
               IconResources.GetIcon(IconEnum.ThreeDotsVertical),
               translator,
-              visualElement: CeVisualElement.MainButton)
+              TString.Empty, CeVisualElement.MainButton)
           {
             Margin = new Thickness(1, 5, 1, 0),
             HorizontalContentAlignment = HorizontalAlignment.Center,
@@ -480,7 +479,7 @@ namespace Seldavio.Risks.Editor
           var edit = new SmallImageButton(
               IconResources.GetIcon(IconEnum.InlineEditing),
               translator,
-              visualElement: CeVisualElement.MainButton)
+              TString.Empty, CeVisualElement.MainButton)
           {
             Margin = new Thickness(1, 5, 1, 0),
             Padding = new Thickness(5),
@@ -501,7 +500,7 @@ namespace Seldavio.Risks.Editor
               row: 1,
               column: 0,
               rowSpan: 1,
-              colSpan: 1);
+              columnSpan: 1);
 
             edit.Click += (s, e) =>
             {
@@ -564,7 +563,7 @@ namespace Seldavio.Risks.Editor
                  row: 0,
                  column: 0,
                  rowSpan: 1,
-                 colSpan: 1);
+                 columnSpan: 1);
               }
             }
 
