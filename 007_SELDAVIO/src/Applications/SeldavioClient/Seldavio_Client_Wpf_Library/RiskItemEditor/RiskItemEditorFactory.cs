@@ -75,7 +75,7 @@ namespace Seldavio.Risks.Editor
             var editor = new RiskItemEditor(controller, translator.Instance, dataLookupService.Instance, imageBarFactory.Instance, riskMeasureEditorFactory.Instance, riskSourceEditorFactory.Instance, wpfContextMenuService.Instance, contextMenuLinkSourceFactory.Instance, contextMenuService.Instance);
 
             var lookupService = contentLookupService.Instance;
-            var riskItemIdHandler = new DataToSingleElementContent<SchemaRiskItemId>(controller.DocumentHandle, editor, controller.RiskItem.SchemaItem.Id);
+            var riskItemIdHandler = new DataToSingleElementContent<SchemaRiskItemId>(controller.DocumentHandle, editor, controller.RiskItem.SchemaItem.Id, IdComparer<SchemaRiskItemId>.Instance);
             lookupService.Register(riskItemIdHandler);
             return editor;
         }
@@ -402,7 +402,7 @@ namespace Seldavio.Risks.Editor
                         {
                             switch (m.Action)
                             {
-                                case RiskItemContextAction.PasteRiskSource:
+                                case RiskItemContextMenuAction.Paste:
                                     {
                                         var iRiskSource = ObjectClipboardHelper.GetObject<CopyPasteData>(typeof(IRiskSource).FullName);
                                         if (iRiskSource is null) return;
@@ -739,8 +739,8 @@ namespace Seldavio.Risks.Editor
                     var addLinkButton = innerPanel.AddElement(new SmallImageButton(
                         IconResources.GetIcon(IconEnum.IconLarge_Image),
                         translator,
-                        title: "Länka dokument eller hemsida¤".ToTranslatable(),
-                        sourceElement: CeVisualElement.SmallImageButton)
+                        "Länka dokument eller hemsida¤".ToTranslatable(),
+                        CeVisualElement.SmallImageButton)
                     {
                         VerticalAlignment = VerticalAlignment.Top,
                         HorizontalAlignment = HorizontalAlignment.Right,

@@ -25,6 +25,7 @@ namespace Seldavio.Risks.Editor
         IRiskSource RiskSource { get; }
         bool IsReadOnly { get; set; }
         FrameworkElement Element { get; }
+        void UpdateLanguage();
     }
 
     [AutoRegister]
