@@ -26,44 +26,28 @@ using Xunit;
 
 namespace Seldavio.Tests.Documents
 {
-    /// <summary>
-    /// The WPF-free paths of 007's DeltaDocumentProvider (the new file's name from the answer "qid_pathForNewFile",
-    /// the import target from "qid_targetFileForImport", changes persisted at once); the tests can later use that class.
-    /// </summary>
-    public sealed class TestDocumentProvider : DeltaDocumentProviderBase
-    {
-        public TestDocumentProvider(IC<IFileDataTransctionAdapterFactory> fileDataTransactionAdapterFactory, IC<IWorkManager> workManager, IC<IDispatcher> dispatcher,
-            IC<IBinaryCache> binaryCache, IC<IRiskItemsSchemaManager> schemaManager, IC<IRiskItemCollectionFactory> riskItemCollectionFactory,
-            IC<IDataMetaResolverManager> dataMetaResolverManager, IC<IRiskItemsSchemaVisibleSupportManager> visibleSupportManager)
-            : base(fileDataTransactionAdapterFactory, workManager, dispatcher, binaryCache, schemaManager, riskItemCollectionFactory, dataMetaResolverManager, visibleSupportManager) { }
-
-        protected override OperationResult<string> QueryFilename(IAnswerCollection answers) => answers.TryGetAnswer("qid_pathForNewFile").Value.AnswerData.AsSuccess();
-
-        protected override OperationResult<IDocumentFile> GetImportTargetFile(IDocumentFile sourceFile, IAnswerCollection answers)
-            => new FileSystemDocumentFile(answers.TryGetAnswer("qid_targetFileForImport").Value.AnswerData).AsSuccess<IDocumentFile>();
-
-        protected override PersistenceModeEnum GetPersistenceMode() => PersistenceModeEnum.PersistChangeImmediatly;
-
-        protected override void AddToRecentFiles(IDocumentFile documentFile) { }
-
-        public override OperationResult<IEditorContent> ImportFile(IAnswerCollection answers) => throw new NotSupportedException();
-        public override OperationResult<IEditorContent> SelectAndOpenFile(IAnswerCollection answers) => throw new NotSupportedException();
-        public override OperationResult<DocumentHandle> SelectAndGetDocumenthandle(IAnswerCollection answers) => throw new NotSupportedException();
-        public override IReadOnlyList<DocumentHandle> GetRecent() => throw new NotSupportedException();
-        public override void RemoveFromRecent(IReadOnlyList<DocumentHandle> handles) => throw new NotSupportedException();
-        public override IDocumentPreviewDetails GetPreviewDetails(DocumentHandle handle) => throw new NotSupportedException();
-        public override OperationResult<IEditorContent> SaveAs(IEditorContent editorContent, IAnswerCollection answers, bool addToRecentFiles = true) => throw new NotSupportedException();
-        public override OperationResult<EditorContent> SaveAs(EditorContent editorContent, IAnswerCollection answers, string fileName, bool addToRecentFiles = true) => throw new NotSupportedException();
-        public override IDeferred<ZenonEmpty> Copy(DocumentHandle handle) => throw new NotSupportedException();
-        public override IDeferred<ZenonEmpty> ChangeFile(DocumentHandle handle) => throw new NotSupportedException();
-        public override void AddRecentFilesChangeCallback(IRecentFilesChangedCallback callback) { }
-        public override void RemoveRecentFilesChangeCallback(IRecentFilesChangedCallback callback) { }
-    }
-
     public sealed class DocumentsContainer : ObjectContainerBase
     {
         private sealed class SameThread : IDispatcher { public void Invoke(Action action) => action(); }
         private sealed class NoWork : IWorkManager { public void Add(IWork work) { } }
+        // In place of the WPF windows and the settings page: nothing is asked of a user, changes are kept at once
+        private sealed class NoQuestions : Seldavio.UI.Wpf.IMessageViewer, Seldavio.Services.IQueryService, Seldavio.UI.Wpf.IUserPathService
+        {
+            public IDeferred<ZenonEmpty> ShowMessage(TString message) => new Deferred<ZenonEmpty>(ZenonEmpty.Empty);
+            public IDeferred<OperationResult<T>> TryCompleteOperation<T>(Func<IAnswerCollection, OperationResult<T>> operation) => new Deferred<OperationResult<T>>(operation(new AnswerCollection(new Answer[0], true)));
+            public string GetCurrentDirectory(Seldavio.UI.Wpf.UserDirectoryType directoryType) => Path.GetTempPath();
+            public void SetDirectory(Seldavio.UI.Wpf.UserDirectoryType directoryType, string directory) { }
+        }
+        private sealed class KeptAtOnce : Seldavio.IPersistenceModeSettings
+        {
+            public PersistenceModeEnum GetSettings() => PersistenceModeEnum.PersistChangeImmediatly;
+            public void SaveSettings(PersistenceModeEnum value) { }
+        }
+        private sealed class NoVariables : Seldavio.Services.IUserHostVariableService
+        {
+            public ITryResult<string> Get(string key) => TryResult<string>.Fail;
+            public void Set(string key, string value) { }
+        }
         private sealed class NoCache : IBinaryCache
         {
             public ITryResult<byte[]> Get(string key) => TryResult<byte[]>.Fail;
@@ -73,7 +57,10 @@ namespace Seldavio.Tests.Documents
 
         public DocumentsContainer() : base(true, new[] { typeof(RiskItemsSchemaManager).Assembly, typeof(FileDataTransactionAdapterFactory).Assembly, typeof(DataMetaResolverManager).Assembly })
         {
-            Register<TestDocumentProvider>();
+            Register<Seldavio.DeltaDoc.DeltaDocumentProvider>();
+            Register<NoQuestions>();
+            Register<KeptAtOnce>();
+            Register<NoVariables>();
             Register<ContentDataMigrationManager>();
             Register<SameThread>();
             Register<NoWork>();
@@ -97,7 +84,7 @@ namespace Seldavio.Tests.Documents
         private static IAnswerCollection Answers(params (string Id, string Data)[] answers)
             => new AnswerCollection(answers.Select(x => new Answer(x.Id, x.Data, false)).ToArray(), true);
 
-        private TestDocumentProvider Provider => (TestDocumentProvider)container.Get<IDocumentService>();
+        private Seldavio.DeltaDoc.DeltaDocumentProvider Provider => (Seldavio.DeltaDoc.DeltaDocumentProvider)container.Get<IDocumentService>();
 
         private IEditorContent New(string name, IRiskItemsSchemaId schema)
             => ((IDocumentService)Provider).New(schema, Answers(("qid_pathForNewFile", Path.Combine(dir, name))), null).GetOrThrow();
