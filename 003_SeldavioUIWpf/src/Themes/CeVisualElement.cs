@@ -46,6 +46,8 @@ namespace Seldavio.UI.Wpf.Themes
         ButtonCaption,
         MainButton,
         MetadataEdit_OpenButton,
+        TitleButton,
+        CancelButton,
 
         ContextMenu = 800,
 
@@ -94,6 +96,12 @@ namespace Seldavio.UI.Wpf.Themes
         MeasurePlanEditor_ItemContentHeader,
         MeasurePlanEditor_ItemContentText,
         MeasurePlanEditor_ItemContentSubtab,
+        MTypeLabel,
+        MttlabelInfo,
+        MttextInfo,
+        MDecidedLabel,
+        MvlabelInfo,
+        MilabelInfo,
         MeasureTable = 1640,
         MeasureTableCaption,
         MeasureTableCell,

@@ -107,6 +107,7 @@ namespace Seldavio
 
 	public interface IMeasurePlanMeasureEditorController
 	{
+		IMeasurePlanItem Item { get; }
 		IMeasuresFilterService Filter { get; }
 		IImmutableDataManager ImmutableDataManager { get; }
 		DocumentHandle DocumentHandle { get; }

@@ -458,7 +458,7 @@ public sealed partial class MeasurePlanMeasureEditorFactory(
 				btEditCommit.SetVisibility(isEditingMeasure);
 				btEditCancel.SetVisibility(isEditingMeasure);
 
-				var b = measure.IsDecided && !(measure.Type == MeasureType.General);
+				var b = measure.IsDecided && !(measure.Type == MeasureType.Comment);
 
 				foreach (var e in new[] { edImplementationResponsible, edImplementationDate, edVerifiationDate, edVerifiationResponsible })
 				{
@@ -466,7 +466,7 @@ public sealed partial class MeasurePlanMeasureEditorFactory(
 				}
 
 				//Beslutad-toggle ska inte visas i mätningen för allmängiltig händelse
-				spDecided.SetVisibility(measure.Type != MeasureType.General);
+				spDecided.SetVisibility(measure.Type != MeasureType.Comment);
 			}
 
 			public void UpdateLanguage()
@@ -493,12 +493,12 @@ public sealed partial class MeasurePlanMeasureEditorFactory(
 			private static IIcon GetIconForMeasureType(MeasureType type) =>
 				type switch
 				{
-					MeasureType.Planned => IconResources.GetIcon(IconEnum.Planned),
-					MeasureType.Normal => IconResources.GetIcon(IconEnum.Normal),
-					MeasureType.General => IconResources.GetIcon(IconEnum.General),
-					MeasureType.Chemical => IconResources.GetIcon(IconEnum.Chemical),
-					MeasureType.Biological => IconResources.GetIcon(IconEnum.Biological),
-					MeasureType.Physical => IconResources.GetIcon(IconEnum.Physical),
+					MeasureType.Unspecified => IconResources.GetIcon(IconEnum.MeasureTypeUnspecified),
+					MeasureType.Comment => IconResources.GetIcon(IconEnum.MeasureTypeComment),
+					MeasureType.ConstructionSafeguard => IconResources.GetIcon(IconEnum.MeasureTypeConstructionSafeguard),
+					MeasureType.Documentation => IconResources.GetIcon(IconEnum.MeasureTypeDocumentation),
+					MeasureType.Marking => IconResources.GetIcon(IconEnum.MeasureTypeMarking),
+					MeasureType.Other => IconResources.GetIcon(IconEnum.MeasureTypeOther),
 					_ => throw new Exception("Unknown measure type:" + type.ToString()),
 				};
 
