@@ -167,11 +167,6 @@ namespace Seldavio
 		void UpdateLanguage();
 	}
 
-	public interface IRiskAssessmentButton : ITranslatableContent
-	{
-		FrameworkElement Element { get; }
-	}
-
 	public interface IRiskItemCollectionEditorFactory
 	{
 		IRiskItemCollectionEditor Create(IRiskItemCollectionEditorController controller);

@@ -472,11 +472,11 @@ public sealed partial class MeasurePlanItemEditorFactory : IMeasurePlanItemEdito
                 var watchedProperties = new[] { 
                     nameof(IRiskSource.AfterAssessment),
                     nameof(IRiskSource.BeforeAssessment),
-                    nameof(IRiskSource.Occurance),
-                    nameof(IRiskSource.Avoidance),
-                    nameof(IRiskSource.Exposure),
-                    nameof(IRiskSource.Severity) ,
-                    nameof(IRiskSource.LessThan10MinExposure) 
+                    nameof(IRiskAssessment.Occurance),
+                    nameof(IRiskAssessment.Avoidance),
+                    nameof(IRiskAssessment.Exposure),
+                    nameof(IRiskAssessment.Severity) ,
+                    nameof(IRiskAssessment.LessThan10MinExposure) 
                 };
 
                 if (this.contentLoaded && watchedProperties.Contains(e.PropertyName))

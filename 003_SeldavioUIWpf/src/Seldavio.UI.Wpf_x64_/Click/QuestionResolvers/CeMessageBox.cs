@@ -81,7 +81,7 @@ namespace Seldavio.UI.Wpf.QuestionResolvers
 			return FromAnswer(answer);
 		}
 
-		public static void Show(TString message, IUITranslator translator, IconEnum icon)
+		public static void Show(TString message, IUITranslator translator, IconEnum icon = IconEnum.Information)
 		{
             var x = DefaultOptionQuestionResolver.Show(
 				DefaultOptionQuestion.GetQuestion(

@@ -37,7 +37,7 @@ namespace Seldavio.UI.Wpf.Controls
             this.translator = translator;
         }
 
-        void ITranslatableContent.UpdateLanguage()
+        public void UpdateLanguage()
         {
             Text = source.Translate(translator);
         }
