@@ -266,7 +266,7 @@ public sealed class MigrateFromMD2006To2023 : IWpfMenuProvider<SeldavioDocument.
 		{
 			if (dataContext != null)
 			{
-				PreviewDetails ddetails = documentService.GetPreviewDetails(dataContext);
+				SeldavioDocument.IDocumentPreviewDetails ddetails = documentService.GetPreviewDetails(dataContext);
 				if (ddetails.SchemaId?.ProviderId == "md2006")
 				{
 					return WpfMenuVisibilityEnum.Enabled;
@@ -348,7 +348,8 @@ public sealed class MigrateFromMD2006To2023 : IWpfMenuProvider<SeldavioDocument.
 				{
 					return documentService.Instance.New(
 							this.createableSchema.Value.Value.Id,
-							_);
+							_,
+							this.createableSchema.Value.Value.InitialSchemaState);
 				}).AddCallback(
 				res =>
 				{
@@ -627,7 +628,7 @@ public sealed class MigrateFromMD2006To2023 : IWpfMenuProvider<SeldavioDocument.
 
 													// in case answer has been provided in the source risk item
 
-													if (sourceQuestions.Any(x => x.AnswerState != SeldavioDocument.AnswerStateEnum.Unanswered))
+													if (sourceQuestions.Any(x => x.AnswerState != SeldavioDocument.AnswerState.NoAnswerGiven))
 													{
 														// are we dealing with a mapping where only one source question maps to the new question?
 
