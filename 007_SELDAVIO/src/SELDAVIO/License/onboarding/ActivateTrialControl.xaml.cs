@@ -128,12 +128,12 @@ namespace Seldavio
             lbErrorMessage.Content = errorContent;
             this.TrialActivationState.Product = "Website Trial download";
 
-            var trialTextBox1 = new CeTextBoxWithLabelBound("Förnamn¤".ToTranslatable(), this.translator, source: this.TrialActivationState, path: nameof(this.TrialActivationState.FirstName)) { MaxWidth = 400, Margin = new Thickness(10) };
-            var trialTextBox2 = new CeTextBoxWithLabelBound("Efternamn¤".ToTranslatable(), this.translator, source: this.TrialActivationState, path: nameof(this.TrialActivationState.LastName)) { MaxWidth = 400, Margin = new Thickness(10) };
-            var trialTextBox3 = new CeTextBoxWithLabelBound("Epost¤".ToTranslatable(), this.translator, source: this.TrialActivationState, path: nameof(this.TrialActivationState.Email)) { MaxWidth = 400, Margin = new Thickness(10) };
-            var trialTextBox4 = new CeTextBoxWithLabelBound("Företag¤".ToTranslatable(), this.translator, source: this.TrialActivationState, path: nameof(this.TrialActivationState.Company)) { MaxWidth = 400, Margin = new Thickness(10) };
-            var trialTextBox5 = new CeTextBoxWithLabelBound("Landskod¤".ToTranslatable(), this.translator, source: this.TrialActivationState, path: nameof(this.TrialActivationState.CountryCodePhone)) { MaxWidth = 400, MinWidth = 70, Margin = new Thickness(8, 10, 10, 10) };
-            var trialTextBox6 = new CeTextBoxWithLabelBound("Telefonnummer¤".ToTranslatable(), this.translator, source: this.TrialActivationState, path: nameof(this.TrialActivationState.Phone)) { MaxWidth = 400, MinWidth = 315, Margin = new Thickness(5, 10, 10, 10) };
+            var trialTextBox1 = new CeTextBoxWithLabelBound("Förnamn¤".ToTranslatable(), this.translator, false, this.TrialActivationState, nameof(this.TrialActivationState.FirstName)) { MaxWidth = 400, Margin = new Thickness(10) };
+            var trialTextBox2 = new CeTextBoxWithLabelBound("Efternamn¤".ToTranslatable(), this.translator, false, this.TrialActivationState, nameof(this.TrialActivationState.LastName)) { MaxWidth = 400, Margin = new Thickness(10) };
+            var trialTextBox3 = new CeTextBoxWithLabelBound("Epost¤".ToTranslatable(), this.translator, false, this.TrialActivationState, nameof(this.TrialActivationState.Email)) { MaxWidth = 400, Margin = new Thickness(10) };
+            var trialTextBox4 = new CeTextBoxWithLabelBound("Företag¤".ToTranslatable(), this.translator, false, this.TrialActivationState, nameof(this.TrialActivationState.Company)) { MaxWidth = 400, Margin = new Thickness(10) };
+            var trialTextBox5 = new CeTextBoxWithLabelBound("Landskod¤".ToTranslatable(), this.translator, false, this.TrialActivationState, nameof(this.TrialActivationState.CountryCodePhone)) { MaxWidth = 400, MinWidth = 70, Margin = new Thickness(8, 10, 10, 10) };
+            var trialTextBox6 = new CeTextBoxWithLabelBound("Telefonnummer¤".ToTranslatable(), this.translator, false, this.TrialActivationState, nameof(this.TrialActivationState.Phone)) { MaxWidth = 400, MinWidth = 315, Margin = new Thickness(5, 10, 10, 10) };
 
             var countryList = Countries.Select(x => new Country(x.Name, x.CountryCode)).ToList();
             var countryComboBox = new CeComboBox(countryList,
