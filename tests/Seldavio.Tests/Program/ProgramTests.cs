@@ -125,5 +125,21 @@ namespace Seldavio.Tests.Program
             Assert.Contains("DOK-17", text);
             content.Dispose();
         }
+        [Fact]
+        public void TheRiskAssessmentIsOfferedOnlyForAMachineUnderTheMachineryDirective()
+        {
+            IPrintoutProvider provider = new RiskAssessmentPrintoutProvider(new C<IPdfFactory>(null), new C<IMessageViewer>(null), new C<IUITranslator>(null),
+                new C<IWpfBinaryPrintDocumentViewerManager>(null), new C<IDispatcher>(new SameThread()), new C<IClientStatusService>(null),
+                new C<IPropertyMetadataResolverManager>(documents.Get<IPropertyMetadataResolverManager>()), new C<IRiskItemsSchemaManager>(documents.Get<IRiskItemsSchemaManager>()),
+                new C<Seldavio.Services.IUserHostVariableService>(null), new C<ITranslatorManager>(new GlobalizationContainer().Get<ITranslatorManager>()), new C<ILicenseService>(new NoLicense()));
+            var content = NewDocument();
+            Assert.Empty(provider.GetAvailablePrintouts(content));
+
+            content.Document.MachineryDirective = true;
+            content.Document.MachineryDirectiveOption = MachineryDirectiveType.NewMachinery;
+            // Its PDF draws the risk matrices with WPF, which does not run here: that it is offered is what is checked
+            Assert.Single(provider.GetAvailablePrintouts(content));
+            content.Dispose();
+        }
     }
 }

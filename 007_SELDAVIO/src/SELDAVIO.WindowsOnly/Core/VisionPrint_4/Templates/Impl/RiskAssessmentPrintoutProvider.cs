@@ -107,6 +107,7 @@ namespace Seldavio.Printing.Four.Templates
             {
                 this.IncludeRiskMatrix = IncludeRiskMatrix;
                 this.IncludeAlertFlags = IncludeAlertFlags;
+                this.IncludeOriginalMeasure = IncludeOriginalMeasure;
             }
 
             public new static readonly RiskAssessmentPrintSettings Default = new RiskAssessmentPrintSettings(
