@@ -31,7 +31,7 @@ using Xunit;
 
 namespace Seldavio.Tests.Program
 {
-    public sealed class ProgramTests : IDisposable
+    public sealed partial class ProgramTests : IDisposable
     {
         private sealed record C<T>(T Instance) : IC<T>;
 
@@ -60,11 +60,12 @@ namespace Seldavio.Tests.Program
             Directory.Delete(dir, true);
         }
 
-        private IEditorContent NewDocument()
+        private IEditorContent NewDocument(string schemaProvider = null)
         {
-            var schema = documents.Get<IRiskItemsSchemaManager>().GetCreatable().First();
+            var schemas = documents.Get<IRiskItemsSchemaManager>();
+            var schema = schemaProvider is null ? schemas.GetCreatable().First().Id : schemas.GetCurrent(schemaProvider).GetOrThrow();
             var answers = new AnswerCollection(new[] { new Answer("qid_pathForNewFile", Path.Combine(dir, "maskin.seldavio"), false) }, true);
-            var content = ((IDocumentService)documents.Get<IDocumentService>()).New(schema.Id, answers, null).GetOrThrow();
+            var content = ((IDocumentService)documents.Get<IDocumentService>()).New(schema, answers, null).GetOrThrow();
             content.Document.MachineType = "Kantpress KP-200";
             content.Document.DocumentId = "DOK-17";
             return content;
