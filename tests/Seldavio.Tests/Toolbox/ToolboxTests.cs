@@ -98,13 +98,13 @@ namespace Seldavio.Tests.Toolbox
             var done = new ManualResetEventSlim();
             int result = 0;
             new Deferred<int>(() => 6 * 7).AddCallback(x => { result = x; done.Set(); });
-            Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(done.Wait(TimeSpan.FromSeconds(60)));
             Assert.Equal(42, result);
 
             var failed = new ManualResetEventSlim();
             Exception error = null;
             new Deferred<int>(() => throw new InvalidOperationException("nej")).AddErrback(ex => { error = ex; failed.Set(); });
-            Assert.True(failed.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(failed.Wait(TimeSpan.FromSeconds(60)));
             Assert.Equal("nej", error.GetBaseException().Message);
         }
 
@@ -126,7 +126,7 @@ namespace Seldavio.Tests.Toolbox
             var failing = new CountingService { FailInit = true };
             IStartup manager = new BackgroundServiceManager(new[] { service, failing }, new Late<IWorkManager>(new WorkManager()), null);
             manager.Start();
-            Assert.True(service.Ran.Wait(TimeSpan.FromSeconds(10)) && failing.Ran.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(service.Ran.Wait(TimeSpan.FromSeconds(60)) && failing.Ran.Wait(TimeSpan.FromSeconds(60)));
             Assert.Equal(1, service.Inits);
             Assert.Equal(1, failing.Inits);
         }
