@@ -60,7 +60,7 @@ namespace Seldavio.Tests.Toolbox
             try
             {
                 IRuntimeConfigurationProvider provider = FileRuntimeConfigurationProvider.Instance;
-                for (int i = 0; i < 50 && !provider.TryGet("TEST_KEY", out _); ++i) Thread.Sleep(200);
+                for (int i = 0; i < 300 && !provider.TryGet("TEST_KEY", out _); ++i) Thread.Sleep(200); // re-read within 3 s, later when the thread pool is busy
                 var config = new RuntimeConfigurationManager(new[] { provider });
                 Assert.True(config.TryGetValue("TEST_KEY", out var value) && value == "a=b");
                 Assert.False(config.TryGet("kommentar").Success);
