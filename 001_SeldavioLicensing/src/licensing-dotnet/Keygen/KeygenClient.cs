@@ -14,9 +14,9 @@ public class KeygenClient : JsonApiBase
     private readonly Uri _baseAddress;
 
     /// <summary>
-    /// The Keygen API server; KEYGEN_API_URL in config.txt (e.g. http://127.0.0.1:5000, no trailing slash) points the client at another one.
+    /// The Keygen API server; KEYGEN_API_URL in config.txt (e.g. http://127.0.0.1:5000, no trailing slash) points the client at one on this machine (loopback only).
     /// </summary>
-    internal static string ApiAddress => RuntimeConfigurationManager.Instance.TryGetValue("KEYGEN_API_URL", out var address) ? address : "https://api.keygen.sh";
+    internal static string ApiAddress => RuntimeConfigurationManager.Instance.TryGetValue("KEYGEN_API_URL", out var address) && Uri.TryCreate(address, UriKind.Absolute, out var uri) && uri.IsLoopback ? address : "https://api.keygen.sh";
 
     public KeygenClient(AccountId accountId, IHttpClient httpClient) : base(httpClient)
     {
