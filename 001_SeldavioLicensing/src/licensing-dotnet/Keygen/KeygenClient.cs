@@ -14,9 +14,14 @@ public class KeygenClient : JsonApiBase
     private readonly Uri _baseAddress;
 
     /// <summary>
-    /// The Keygen API server; KEYGEN_API_URL in config.txt (e.g. http://127.0.0.1:5000, no trailing slash) points the client at one on this machine (loopback only).
+    /// The Keygen API server; in a Debug build (the tests) KEYGEN_API_URL in config.txt (e.g. http://127.0.0.1:5000, no trailing slash) points the client at one on this machine (loopback only).
+    /// A Release build always asks api.keygen.sh: a setting beside the program must not let a local server answer the licence check.
     /// </summary>
+#if DEBUG
     internal static string ApiAddress => RuntimeConfigurationManager.Instance.TryGetValue("KEYGEN_API_URL", out var address) && Uri.TryCreate(address, UriKind.Absolute, out var uri) && uri.IsLoopback ? address : "https://api.keygen.sh";
+#else
+    internal static string ApiAddress => "https://api.keygen.sh";
+#endif
 
     public KeygenClient(AccountId accountId, IHttpClient httpClient) : base(httpClient)
     {
