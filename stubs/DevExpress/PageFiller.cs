@@ -76,7 +76,7 @@ namespace DevExpress.XtraReports.UI
             {
                 for (var i = 0; i < rows.Count; i++)
                 {
-                    report.RowChanged(i, rows.Count);
+                    report.RowChanged(i);
                     var changed = i == 0 ? groups : groups.SkipWhile(g => g.GroupFields.All(f => Equals(Field(rows[i - 1], f), Field(rows[i], f))));
                     AddBands([.. changed, detail]);
                 }

@@ -24,10 +24,9 @@ namespace DevExpress.XtraReports.UI
         public string FieldName { get; } = fieldName;
     }
 
-    public sealed class DataSourceRowEventArgs(int currentRow, int rowCount) : EventArgs
+    public sealed class DataSourceRowEventArgs(int currentRow) : EventArgs
     {
         public int CurrentRow { get; } = currentRow;
-        public int RowCount { get; } = rowCount;
     }
 
     /// <summary>Watermarks are kept, not drawn.</summary>
@@ -116,7 +115,7 @@ namespace DevExpress.XtraReports.UI
 
         protected virtual void OnDataSourceRowChanged(DataSourceRowEventArgs e) { }
 
-        internal void RowChanged(int row, int rowCount) => OnDataSourceRowChanged(new DataSourceRowEventArgs(row, rowCount));
+        internal void RowChanged(int row) => OnDataSourceRowChanged(new DataSourceRowEventArgs(row));
 
         /// <summary>Data rows of the data source; null when the report has none.</summary>
         internal IReadOnlyList<object?>? Rows()
