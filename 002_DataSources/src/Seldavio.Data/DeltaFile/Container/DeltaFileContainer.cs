@@ -186,7 +186,7 @@ public sealed class DeltaFileContainer : IImmutableDataReaderSource, IDisposable
             }
 
             // Immutable data that is not written stays in memory
-            state.Apply(kind, payload.Split(), writable ? end - payload.Length : -1, payload);
+            state.Apply(kind, payload.Split(), writable ? end - payload.Length : -1);
         }
     }
 
@@ -252,7 +252,7 @@ public sealed class DeltaFileContainer : IImmutableDataReaderSource, IDisposable
         public readonly List<Transaction> Transactions = new();
 
         /// <param name="payloadPosition">Where the payload starts in the file, -1 when it is not in the file.</param>
-        public void Apply(BlockKind kind, IReadOnlyList<byte[]> parts, long payloadPosition, byte[]? payload = null)
+        public void Apply(BlockKind kind, IReadOnlyList<byte[]> parts, long payloadPosition)
         {
             switch (kind)
             {
