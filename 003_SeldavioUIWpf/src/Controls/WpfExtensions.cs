@@ -193,25 +193,14 @@ namespace Seldavio.UI.Wpf
         }
 
         /// <summary>
-        /// Runs the work on a background thread and hands its result (or error) to the element's UI thread.
+        /// Runs the work on a background thread (Async.Do) and hands its result (or error) to the element's UI thread.
         /// </summary>
         public static void DoAsync<T>(this DispatcherObject element, Func<T> work, Action<T> onResult, Action<Exception>? onError = null)
         {
-            System.Threading.Tasks.Task.Run(() =>
-            {
-                try
-                {
-                    var result = work();
-                    element.Dispatcher.Invoke(() => onResult(result));
-                }
-                catch (Exception ex)
-                {
-                    if (onError != null)
-                    {
-                        element.Dispatcher.Invoke(() => onError(ex));
-                    }
-                }
-            });
+            Seldavio.Toolbox.Threads.Async.Do(
+                work,
+                result => element.Dispatcher.Invoke(() => onResult(result)),
+                onError == null ? null : ex => element.Dispatcher.Invoke(() => onError(ex)));
         }
 
         public static void CommitChangesToSoure(this TextBox textBox)
