@@ -39,24 +39,20 @@ namespace Seldavio.Toolbox
 			{
 				if (!used.Contains(item))
 				{
-					var remaining =
-						result
-							.Skip(index + 1)
-							.Where(x => x.From <= item.To)
-							.EnsureList();
-
-					if (remaining.Count == 0)
+					// Follow the whole chain of overlapping ranges (ordered by From), not only those overlapping item
+					var endRange = item.To;
+					foreach (var next in result.Skip(index + 1))
 					{
-						returnRanges.Add(item);
-					}
-					else
-					{
-						var maxTo = remaining.Max(x => x.To);
-						var endRange = Math.Max(maxTo, item.To);
+						if (next.From > endRange)
+						{
+							break;
+						}
 
-						returnRanges.Add(new Range(item.From, endRange));
-						used.AddRange(result.Where(x => x.To <= endRange));
+						endRange = Math.Max(endRange, next.To);
 					}
+
+					returnRanges.Add(new Range(item.From, endRange));
+					used.AddRange(result.Where(x => x.To <= endRange));
 				}
 
 				index++;
