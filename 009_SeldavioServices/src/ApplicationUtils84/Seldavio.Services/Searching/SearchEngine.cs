@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using Seldavio.Services.ApplicationLinking;
+using Seldavio.Toolbox;
 
 namespace Seldavio.Services.Searching;
 
@@ -53,27 +54,9 @@ public sealed class SearchEngine
 
             if (found > 0 && (command.MatchType == SearchMatchType.Any || found == command.Pharses.Count))
             {
-                results.Add(new SearchResult(data.GetContext(), text, Merge(hits), data.GetTarget()));
+                results.Add(new SearchResult(data.GetContext(), text, hits.OrderAndRemoveOverlap(), data.GetTarget()));
             }
         }
-    }
-
-    private static IReadOnlyList<Toolbox.Range> Merge(List<Toolbox.Range> hits)
-    {
-        var merged = new List<Toolbox.Range>();
-        foreach (var hit in hits.OrderBy(x => x.From))
-        {
-            if (merged.Count > 0 && hit.From <= merged[merged.Count - 1].To)
-            {
-                var last = merged[merged.Count - 1];
-                merged[merged.Count - 1] = new Toolbox.Range(last.From, Math.Max(last.To, hit.To));
-            }
-            else
-            {
-                merged.Add(hit);
-            }
-        }
-        return merged;
     }
 
     private sealed record SearchResult(string Context, string HitText, IReadOnlyList<Toolbox.Range> HitTextHighlights, ApplicationLink Target) : ISearchResult;
