@@ -29,8 +29,6 @@ namespace Seldavio.Toolbox
 		public new bool Success => this.IsSuccess();
 
 		object IOperationResultWithValue.GetValue() => this._value;
-
-		bool ITryResult<T>.Success => this.IsSuccess();
 	}
 
 	public class OperationResult

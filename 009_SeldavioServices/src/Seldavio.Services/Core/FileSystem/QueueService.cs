@@ -1,5 +1,4 @@
 using Seldavio.Data.Contract;
-using Seldavio.Data.Contract;
 using Seldavio.Data.DeltaFile;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Binary;
