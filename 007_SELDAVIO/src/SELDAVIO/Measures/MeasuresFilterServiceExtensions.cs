@@ -46,7 +46,7 @@ public static class MeasuresFilterServiceExtensions
         if (measure.Type == Document.Model.SeldavioDocument.MeasureType.Comment && !f.AreAllNonCommentFiltersInActive())
             return false;
 
-        var isVerified = !string.IsNullOrWhiteSpace(measure.InspectionDate);
+        var isVerified = measure.IsVerified();
         if ((f.IsDecidedFilter.IsActive && !measure.IsDecided) || (f.IsNotDecidedFilter.IsActive && measure.IsDecided)
             || (f.IsVerifiedFilter.IsActive && !isVerified) || (f.IsNotVerifiedFilter.IsActive && isVerified))
             return false;
