@@ -54,7 +54,7 @@ namespace Seldavio
                 return;
             }
 
-            this.SignupCompleted?.Invoke(this, new SignupCompletedEventArgs(this.isLicenseKeyTrialActivation ? "trial" : "license"));
+            this.SignupCompleted?.Invoke(this, new SignupCompletedEventArgs(this.isLicenseKeyTrialActivation ? KeygenLicenseServiceV2.TRIAL : KeygenLicenseServiceV2.LICENSEKEY));
         }
     }
 
