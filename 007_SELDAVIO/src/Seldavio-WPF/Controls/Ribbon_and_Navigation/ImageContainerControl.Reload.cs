@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Seldavio.Data.Contract;
-using Seldavio.Document.Model.FileFormat;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.IOC;
@@ -17,12 +15,6 @@ namespace Seldavio
     /// </summary>
     public sealed partial class ImageContainerControl
     {
-        private sealed record Controller(IObservableCollection<IImageView> Images, IImmutableDataManager ImmutableDataManager, IImageService ImageService,
-            double? ImageMaxWidth, bool SingleImageMode, Orientation Orientation, bool ShowDropZone) : IImageBarController
-        {
-            public bool AllowLazyPopulation => false;
-        }
-
         private void ImageContainerControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e) => Reload();
 
         public void Reload()
@@ -35,7 +27,7 @@ namespace Seldavio
             if (!ShowImages || editorContent is null || !this.TryGetCollectionDataContext<IImageView>(out var images))
                 return;
 
-            imageBar = SeldavioServices.Get<IImageBarFactory>().Create(new Controller(images, editorContent.ImmutableDataManager, editorContent.ImageService,
+            imageBar = SeldavioServices.Get<IImageBarFactory>().Create(new ImageBarController(false, images, editorContent.ImmutableDataManager, editorContent.ImageService,
                 imageMaxSize, IsSingleImage, Orientation, !HideDropzone));
             imageBar.IsReadOnly = isReadonly;
             Content = imageBar.Element;

@@ -26,15 +26,6 @@ namespace Seldavio.Risks.Editor
         /// </summary>
         private sealed partial class RiskSourceBlock
         {
-            private sealed record ImageBarController(IObservableCollection<IImageView> Images, Seldavio.Data.Contract.IImmutableDataManager ImmutableDataManager,
-                Seldavio.Document.Model.FileFormat.IImageService ImageService, bool AllowLazyPopulation) : IImageBarController
-            {
-                public double? ImageMaxWidth => null;
-                public bool SingleImageMode => false;
-                public Orientation Orientation => Orientation.Horizontal;
-                public bool ShowDropZone => true;
-            }
-
             public RiskSourceBlock(
                 IRiskSourceEditorController controller,
                 IUITranslator translator,
@@ -83,8 +74,8 @@ namespace Seldavio.Risks.Editor
                 buttons.Children.Add(this.overflow);
                 buttons.Children.Add(this.overflow2);
 
-                this.imageBar = imageBarFactory.Create(new ImageBarController(this.RiskSource.Images,
-                    controller.ImmutableDataManager, controller.EditorContent.ImageService, controller.AllowLazyPopulation));
+                this.imageBar = imageBarFactory.Create(new ImageBarController(controller.AllowLazyPopulation, this.RiskSource.Images,
+                    controller.ImmutableDataManager, controller.EditorContent.ImageService, ShowDropZone: true));
                 grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                 grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                 grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
