@@ -15,10 +15,10 @@ namespace Seldavio.UserAid
 	{
 		private readonly GroupBox gbStopTime = new GroupBox();
 		private readonly TextBlock tbTime1 = new TextBlock(), tbTime2 = new TextBlock(), tbTime3 = new TextBlock(), tbTimeTotal = new TextBlock();
-		private readonly TextBox time1 = new TextBox { Text = "0" }, time2 = new TextBox { Text = "0" }, time3 = new TextBox { Text = "0" };
+		private readonly NumericalEditControl time1 = new NumericalEditControl { Text = "0" }, time2 = new NumericalEditControl { Text = "0" }, time3 = new NumericalEditControl { Text = "0" };
 		private readonly TextBlock timeTotal = new TextBlock();
 		private readonly TextBlock tbResolution = new TextBlock();
-		private readonly TextBox dValue = new TextBox { Text = "14" };
+		private readonly NumericalEditControl dValue = new NumericalEditControl { Text = "14" };
 		private readonly TextBlock lbSDesc = new TextBlock();
 		private readonly TextBlock sValue = new TextBlock { FontWeight = FontWeights.Bold };
 
