@@ -27,7 +27,7 @@ namespace Seldavio.Tests.Printing
 
         private static IPdfFactory Factory() => new PrintingContainer().Get<IPdfFactory>();
 
-        private static string Text(BinaryPrintDocument pdf)
+        internal static string Text(BinaryPrintDocument pdf)
         {
             using var document = PdfDocument.Open(pdf.Data);
             return string.Join(" ", document.GetPages().SelectMany(p => p.GetWords()).Select(w => w.Text));

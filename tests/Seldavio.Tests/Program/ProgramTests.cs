@@ -26,7 +26,6 @@ using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.ClientStatus;
-using UglyToad.PdfPig;
 using Xunit;
 
 namespace Seldavio.Tests.Program
@@ -83,17 +82,11 @@ namespace Seldavio.Tests.Program
             return pdfFactory.MergePdfs(documents).GetOrThrow();
         }
 
-        private static string Text(BinaryPrintDocument pdf)
-        {
-            using var document = PdfDocument.Open(pdf.Data);
-            return string.Join(" ", document.GetPages().SelectMany(p => p.GetWords()).Select(w => w.Text));
-        }
+        private static string Text(BinaryPrintDocument pdf) => DevExpressPdfFactoryTests.Text(pdf);
 
         [Fact]
         public void PrintoutsOfADocumentBecomeOnePdfWithTheDocumentsData()
         {
-            var pdfFactory = new PrintingContainer().Get<IPdfFactory>();
-            var translatorManager = new GlobalizationContainer().Get<ITranslatorManager>();
             var meta = documents.Get<IPropertyMetadataResolverManager>();
             var providers = new IPrintoutProvider[]
             {
@@ -132,7 +125,7 @@ namespace Seldavio.Tests.Program
             IPrintoutProvider provider = new RiskAssessmentPrintoutProvider(new C<IPdfFactory>(null), new C<IMessageViewer>(null), new C<IUITranslator>(null),
                 new C<IWpfBinaryPrintDocumentViewerManager>(null), new C<IDispatcher>(new SameThread()), new C<IClientStatusService>(null),
                 new C<IPropertyMetadataResolverManager>(documents.Get<IPropertyMetadataResolverManager>()), new C<IRiskItemsSchemaManager>(documents.Get<IRiskItemsSchemaManager>()),
-                new C<Seldavio.Services.IUserHostVariableService>(null), new C<ITranslatorManager>(new GlobalizationContainer().Get<ITranslatorManager>()), new C<ILicenseService>(new NoLicense()));
+                new C<Seldavio.Services.IUserHostVariableService>(null), new C<ITranslatorManager>(translatorManager), new C<ILicenseService>(new NoLicense()));
             var content = NewDocument();
             Assert.Empty(provider.GetAvailablePrintouts(content));
 

@@ -84,12 +84,6 @@ namespace Seldavio.Tests.UiLogic
             public IReadOnlyList<RiskItemTypeId> GetVisibleRiskItemTypes(IRiskItemsSchema schema, IEditorContent editorContent) => schema.RiskItemTypes.Select(x => x.Id).ToArray();
         }
 
-        private sealed class NoHostVariables : IUserHostVariableService
-        {
-            public ITryResult<string> Get(string key) => TryResult<string>.Fail;
-            public void Set(string key, string value) { }
-        }
-
         // The export window (WPF) takes the chosen columns' cells row by row into ExcelUtil; the test does the same.
         [Fact]
         public void MeasurePlanExportWritesEachMeasureAsARowOfTheExcelFile()
@@ -106,7 +100,7 @@ namespace Seldavio.Tests.UiLogic
             container.RegisterInstance(new UITranslatorTests.Preferences());
             container.Register(typeof(UITranslator));
             IExportProvider provider = new MeasurePlanExcelExportProvider(container.GetContainer<IDocumentService>(), container.GetContainer<IPropertyMetadataResolverManager>(),
-                container.Get<IDispatcher>(), container.Get<IUITranslator>(), new NoHostVariables());
+                container.Get<IDispatcher>(), container.Get<IUITranslator>(), container.Get<IUserHostVariableService>());
             var export = provider.GetAvailableExports(content).Single();
 
             object Call(string method, params object[] args) => typeof(ExcelExportBase).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(export, args);

@@ -1,9 +1,8 @@
 using System.Linq;
 using Seldavio.Globalization;
 using Seldavio.Globalization.Text;
+using Seldavio.Tests.Globalization;
 using Seldavio.Toolbox;
-using Seldavio.Toolbox.Configuration;
-using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf;
 using Seldavio.UI.Wpf.Globalization;
 using Xunit;
@@ -12,11 +11,6 @@ namespace Seldavio.Tests.UiLogic
 {
     public class UITranslatorTests
     {
-        private sealed class Container : ObjectContainerBase
-        {
-            public Container() : base(true, new[] { typeof(TranslatorManager).Assembly, typeof(RuntimeConfigurationManager).Assembly }) { }
-        }
-
         // Språkvalet som användaren har sparat (i programmet en inställning).
         internal sealed class Preferences : IUserLanguagePreferences
         {
@@ -32,7 +26,7 @@ namespace Seldavio.Tests.UiLogic
         [Fact]
         public void TranslatesToTheChosenLanguageAndFollowsALanguageChange()
         {
-            var container = new Container();
+            var container = new GlobalizationContainer();
             var preferences = new Preferences();
             container.RegisterInstance(preferences);
             container.Register(typeof(UITranslator));
