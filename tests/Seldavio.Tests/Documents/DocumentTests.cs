@@ -97,7 +97,7 @@ namespace Seldavio.Tests.Documents
             OperationResult result = null;
             using var done = new System.Threading.ManualResetEventSlim();
             content.Flush().AddCallback(x => { result = x; done.Set(); });
-            Assert.True(done.Wait(10000));
+            Assert.True(done.Wait(TimeSpan.FromSeconds(60))); // Flush runs on the thread pool, busy under the whole suite
             return result;
         }
 
