@@ -37,13 +37,6 @@ namespace Seldavio.Tests.Data
 
         public void Dispose() => File.Delete(path);
 
-        private sealed record C<T>(T Instance) : IC<T>;
-
-        private sealed class SameThread : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-        }
-
         private sealed class NoMeta : IDataMetaResolverManager
         {
             public IDataDeltaMetadata ResolveDelta(DataId dataid, object previous, object next) => DataDeltaMetadata.Empty;

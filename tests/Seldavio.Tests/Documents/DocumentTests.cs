@@ -28,7 +28,6 @@ namespace Seldavio.Tests.Documents
 {
     public sealed class DocumentsContainer : ObjectContainerBase
     {
-        private sealed class SameThread : IDispatcher { public void Invoke(Action action) => action(); }
         private sealed class NoWork : IWorkManager { public void Add(IWork work) { } }
         // In place of the WPF windows and the settings page: nothing is asked of a user, changes are kept at once
         private sealed class NoQuestions : Seldavio.UI.Wpf.IMessageViewer, Seldavio.Services.IQueryService, Seldavio.UI.Wpf.IUserPathService
@@ -194,8 +193,6 @@ namespace Seldavio.Tests.Documents
             AssertMachine(result.Document, result.ImmutableDataReader);
             Assert.False(new StandAloneDocumentReader().ReadDocument(new byte[] { 1, 2, 3 }, "broken.seldavio"));
         }
-
-        private sealed record C<T>(T Instance) : IC<T>;
 
         [Fact]
         public void AnOlderFileIsMigratedInMemoryWhenReadAndInTheFileWhenOpenedForEditing()

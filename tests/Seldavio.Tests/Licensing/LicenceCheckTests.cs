@@ -31,7 +31,6 @@ namespace Seldavio.Tests.Licensing
     public sealed class LicenceCheckTests : IDisposable
     {
         private const string REFUSED = "Den här funktionen är inte tillgänglig utan giltig licens. Kontakta Seldavio för att uppdatera din licensinformation.¤";
-        private sealed record C<T>(T Instance) : IC<T>;
         private sealed record SettingsFolder(string Dir) : IPathService { public string GetDirectoryName(DirectoryType directory) => Dir; }
 
         // Where RegisterWindowHandler (WPF, not run here) is told, and pushes the registration page on a missing key.

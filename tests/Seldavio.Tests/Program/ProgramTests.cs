@@ -32,10 +32,6 @@ namespace Seldavio.Tests.Program
 {
     public sealed partial class ProgramTests : IDisposable
     {
-        private sealed record C<T>(T Instance) : IC<T>;
-
-        private sealed class SameThread : IDispatcher { public void Invoke(Action action) => action(); }
-
         // Utan licensserver: ingen licenstagare i sidfoten.
         private sealed class NoLicense : ILicenseService
         {

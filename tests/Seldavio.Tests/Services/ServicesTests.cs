@@ -24,11 +24,6 @@ namespace Seldavio.Tests.Services
 {
     public class ServicesTests
     {
-        private sealed class C<T>(T instance) : IC<T>
-        {
-            public T Instance => instance;
-        }
-
         private static string TempRoot() => Path.Combine(Path.GetTempPath(), "seldavio-services-" + Guid.NewGuid().ToString("n"));
 
         private static PrintBlockContent[] Contents(PrintGroupLevel2 group) =>

@@ -124,17 +124,11 @@ namespace Seldavio.Tests.Toolbox
         {
             var service = new CountingService();
             var failing = new CountingService { FailInit = true };
-            IStartup manager = new BackgroundServiceManager(new[] { service, failing }, new Late<IWorkManager>(new WorkManager()), null);
+            IStartup manager = new BackgroundServiceManager(new[] { service, failing }, new C<IWorkManager>(new WorkManager()), null);
             manager.Start();
             Assert.True(service.Ran.Wait(TimeSpan.FromSeconds(60)) && failing.Ran.Wait(TimeSpan.FromSeconds(60)));
             Assert.Equal(1, service.Inits);
             Assert.Equal(1, failing.Inits);
-        }
-
-        private sealed class Late<T> : IC<T>
-        {
-            public Late(T instance) { Instance = instance; }
-            public T Instance { get; }
         }
 
         [Fact]

@@ -27,11 +27,6 @@ namespace Seldavio.Tests.Toolbox
             public override DataId GetFullDataPath(DataId dataId) => DataId.Join(DataId.Create("root"), dataId);
         }
 
-        private sealed class SameThread : IDispatcher
-        {
-            public void Invoke(Action action) => action();
-        }
-
         [Fact]
         public void GeneratedTypeReadsAndWritesThroughMapperAndNotifies()
         {
