@@ -64,16 +64,16 @@ public sealed class FileDataTransactionAdapterFactory : IFileDataTransctionAdapt
             return OperationResultExtensions.AsFail<IFileAdapter>("Filen [ARG0] kunde inte öppnas ([ARG1])¤".ToTranslatable(file.FullFileName, e.Message));
         }
 
-        var opened = DeltaFileContainer.Open(stream, writable);
-        if (!opened)
-        {
-            stream.Dispose();
-            return opened.As<IFileAdapter>();
-        }
-
-        var container = opened.Value;
         try
         {
+            var opened = DeltaFileContainer.Open(stream, writable);
+            if (!opened)
+            {
+                stream.Dispose();
+                return opened.As<IFileAdapter>();
+            }
+
+            var container = opened.Value;
             var migrated = Migrate(container, writable, migrationMode, answers);
             if (!migrated)
             {
@@ -86,7 +86,7 @@ public sealed class FileDataTransactionAdapterFactory : IFileDataTransctionAdapt
         catch (Exception e)
         {
             logger.Error(e);
-            container.Dispose();
+            stream.Dispose();
             return OperationResultExtensions.AsFail<IFileAdapter>("Filen [ARG0] kunde inte läsas ([ARG1])¤".ToTranslatable(file.FullFileName, e.Message));
         }
     }
