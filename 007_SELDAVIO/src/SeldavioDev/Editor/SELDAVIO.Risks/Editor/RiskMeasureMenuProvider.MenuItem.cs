@@ -10,11 +10,11 @@ namespace Seldavio.Risks.Editor
         private sealed partial class MenuItem
         {
             public MenuItem(TString text, int sortOrder, Action<IRiskMeasureMenuContext> action)
-                : this(text, sortOrder, action, default, MenuGroupId.Empty)
+                : this(text, sortOrder, action, null, MenuGroupId.Empty)
             {
             }
 
-            public MenuItem(TString text, int sortOrder, Action<IRiskMeasureMenuContext> action, MeasureType typeRequiredToBeVisible, MenuGroupId groupId)
+            public MenuItem(TString text, int sortOrder, Action<IRiskMeasureMenuContext> action, MeasureType? typeRequiredToBeVisible, MenuGroupId groupId)
                 : base(text, groupId, sortOrder, TString.Empty)
             {
                 this.action = action;

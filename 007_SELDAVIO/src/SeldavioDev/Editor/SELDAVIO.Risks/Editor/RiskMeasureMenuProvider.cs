@@ -53,7 +53,7 @@ namespace Seldavio.Risks.Editor
         private sealed partial class MenuItem : WpfMenuItemBase<IRiskMeasureMenuContext>
         {
             private Action<IRiskMeasureMenuContext> action;
-            private MeasureType typeRequiredToBeVisible;
+            private MeasureType? typeRequiredToBeVisible;
 
             public override bool IsDataContextSensitive => true;
 
@@ -68,7 +68,7 @@ namespace Seldavio.Risks.Editor
 
             public override WpfMenuVisibilityEnum GetVisibility(IRiskMeasureMenuContext dataContext)
             {
-                return dataContext == null || typeRequiredToBeVisible == dataContext.Measure.Type
+                return dataContext == null || typeRequiredToBeVisible == null || typeRequiredToBeVisible != dataContext.Measure.Type
                            ? WpfMenuVisibilityEnum.Enabled
                            : WpfMenuVisibilityEnum.Hidden;
             }
