@@ -259,10 +259,6 @@ namespace Seldavio
 		IWpfContextMenuSource<IRiskMeasureContextMenu> GetContextMenuSource(IRiskMeasureEditorController controller);
 	}
 
-	public interface ISelectableRiskMeasures
-	{
-	}
-
 	public interface IDirectiveTypeForTabFormatting
 	{
 	}
