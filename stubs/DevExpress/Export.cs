@@ -1,7 +1,8 @@
 // Stand-in for the PDF and DOCX export of DevExpress XtraReports: the pages that PageFiller made are
 // written with PDFsharp (text, boxes, borders, images, ellipses) or, as text, with DocumentFormat.OpenXml.
 // PDFsharp finds no system fonts off Windows: DejaVuFontResolver serves Debian's DejaVu fonts
-// (package fonts-dejavu-core) for every font name; names with "Mono" get DejaVu Sans Mono.
+// (package fonts-dejavu-core) for every font name; names with "Mono" get DejaVu Sans Mono. On Windows (the program's
+// platform) the same faces are Arial and Courier New from the Windows font folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +18,8 @@ namespace DevExpress.XtraReports.UI
 {
     internal sealed class DejaVuFontResolver : IFontResolver
     {
-        private const string Folder = "/usr/share/fonts/truetype/dejavu";
+        private static readonly bool OnWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+        private static readonly string Folder = OnWindows ? Environment.GetFolderPath(Environment.SpecialFolder.Fonts) : "/usr/share/fonts/truetype/dejavu";
 
         public static void Install()
         {
@@ -29,8 +31,12 @@ namespace DevExpress.XtraReports.UI
 
         public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic)
         {
-            var face = familyName.IndexOf("mono", StringComparison.OrdinalIgnoreCase) >= 0 ? "DejaVuSansMono" : "DejaVuSans";
-            return new FontResolverInfo(face + (bold && italic ? "-BoldOblique" : bold ? "-Bold" : italic ? "-Oblique" : ""));
+            var mono = familyName.IndexOf("mono", StringComparison.OrdinalIgnoreCase) >= 0;
+            if (OnWindows)
+            {
+                return new FontResolverInfo((mono ? "cour" : "arial") + (bold && italic ? "bi" : bold ? "bd" : italic ? "i" : ""));
+            }
+            return new FontResolverInfo((mono ? "DejaVuSansMono" : "DejaVuSans") + (bold && italic ? "-BoldOblique" : bold ? "-Bold" : italic ? "-Oblique" : ""));
         }
 
         public byte[] GetFont(string faceName) => File.ReadAllBytes(Path.Combine(Folder, faceName + ".ttf"));
