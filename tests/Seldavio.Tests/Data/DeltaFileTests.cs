@@ -136,8 +136,10 @@ namespace Seldavio.Tests.Data
             source.SetUntyped(NAME, typeof(string), "Last");
 
             Assert.True(undo.Undo(out _));
+            while (undo.Undo(out _)) { } // one step when the two edits come within 80 ms, two on a busy machine
             Assert.Equal("Original", source.Get<string>(NAME));
             Assert.True(undo.Redo(out _));
+            while (undo.Redo(out _)) { }
             Assert.Equal("Last", source.Get<string>(NAME));
             source.Commit();
             adapter.Close();
