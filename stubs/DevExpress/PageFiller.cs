@@ -236,6 +236,9 @@ namespace DevExpress.XtraReports.UI
         private static float PlaceTable(XRTable table, float x, float y, List<Brick> bricks)
         {
             var top = 0F;
+            var index = 0;
+            // A cell with RowSpan covers the rows it spans: the cells below it in those rows (the report's placeholders) are not drawn.
+            var spans = new List<(Brick Box, float Left, float Right, int LastRow)>();
             foreach (var row in table.Rows)
             {
                 if (!row.RaiseBeforePrint() || !row.Visible)
@@ -250,13 +253,30 @@ namespace DevExpress.XtraReports.UI
                 var boxes = new List<Brick>();
                 foreach (var cell in cells)
                 {
-                    boxes.Add(PlaceLabel(cell, x + left, y + top, cell.WidthF * scale, bricks));
-                    left += cell.WidthF * scale;
+                    var width = cell.WidthF * scale;
+                    if (!spans.Any(s => s.LastRow >= index && left + 0.01F >= s.Left && left + 0.01F < s.Right))
+                    {
+                        var box = PlaceLabel(cell, x + left, y + top, width, bricks);
+                        if (cell.RowSpan > 1)
+                        {
+                            spans.Add((box, left, left + width, index + cell.RowSpan - 1));
+                        }
+                        else
+                        {
+                            boxes.Add(box);
+                        }
+                    }
+
+                    left += width;
                 }
 
-                var rowHeight = boxes.Select(b => b.H).DefaultIfEmpty(0).Max();
+                // The last row of a span grows when the spanning cell needs more height than its rows give.
+                var ending = spans.Where(s => s.LastRow == index).ToList();
+                var rowHeight = boxes.Select(b => b.H).Concat(ending.Select(s => s.Box.Y + s.Box.H - y - top)).DefaultIfEmpty(0).Max();
                 boxes.ForEach(b => b.H = Math.Max(rowHeight, row.HeightF));
                 top += Math.Max(rowHeight, row.HeightF);
+                ending.ForEach(s => s.Box.H = y + top - s.Box.Y);
+                index++;
             }
 
             return top;
