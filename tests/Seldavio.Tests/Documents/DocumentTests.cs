@@ -15,13 +15,17 @@ using Seldavio.Document.Model.FileFormat.C4_I397;
 using Seldavio.Document.Model.MD2006;
 using Seldavio.Document.Model.Schema;
 using Seldavio.Document.Model.SeldavioDocument;
+using Seldavio.Globalization;
 using Seldavio.Services.Meta;
+using Seldavio.Services.Searching;
+using Seldavio.Tests.Globalization;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Binary;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.Compression;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
+using Seldavio.UI.Wpf.ReadModel;
 using Xunit;
 
 namespace Seldavio.Tests.Documents
@@ -183,6 +187,22 @@ namespace Seldavio.Tests.Documents
             Assert.True(content.ImmutableDataManager.TryGetReader(id).Success);
             content.ImageService.RemoveImage(images[1].view, images[1].Images);
             Assert.False(content.ImmutableDataManager.TryGetReader(id).Success);
+        }
+
+        // The risk assessment tab's search: a hit's link (binary-serialized DocumentHandle) goes back to the same document and item
+        [Fact]
+        public void ASearchHitLinksBackToTheSameDocumentAndItem()
+        {
+            using var content = New("search.seldavio", EU2023SchemaProvider.GetRiskItemsSchemaId());
+            var collection = content.Document.RiskItemCollections.First();
+            var item = collection.Items.First();
+            ISearch search = new RiskItemCollectionSearcher(content.Handle, collection,
+                new GlobalizationContainer().Get<ITranslatorManager>().GetTranslator(LanguageEnum.sv), container.Get<IPropertyMetadataResolverManager>());
+
+            var hit = search.Search(SearchCommand.Create(item.SchemaItem.Number)).First(x => x.Target.Id == RiskItemLinkHelper.ID);
+            var link = RiskItemLinkHelper.Resolve(hit.Target);
+            Assert.True(DocumentHandleComparer.Instance.Equals(content.Handle, link.Handle));
+            Assert.Equal(item.SchemaItem.Id, link.RiskItemId);
         }
 
         [Fact]

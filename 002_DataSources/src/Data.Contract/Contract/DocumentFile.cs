@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Seldavio.Data.DeltaFile;
+using Seldavio.Toolbox.Serialization;
 
 namespace Seldavio.Data.Contract;
 
@@ -12,6 +13,7 @@ public enum AccessTypeEnum
 }
 
 /// <summary>A document file: a file on disk or a file held in memory.</summary>
+[BinarySerializerImplementation(typeof(FileSystemDocumentFile))]
 public interface IDocumentFile
 {
     string FullFileName { get; }

@@ -10,9 +10,9 @@ namespace Seldavio.Data.DeltaFile
     public sealed class FileSystemDocumentFile : IDocumentFile
     {
         string fullFileName;
-        public FileSystemDocumentFile(string filename)
+        public FileSystemDocumentFile(string fullFileName)
         {
-            this.fullFileName = filename;
+            this.fullFileName = fullFileName;
         }
 
         public string FullFileName => this.fullFileName;
