@@ -205,6 +205,19 @@ namespace Seldavio.Tests.Documents
             Assert.Equal(item.SchemaItem.Id, link.RiskItemId);
         }
 
+        // List.AddRange and LINQ copy a collection into an array from an index
+        [Fact]
+        public void ADocumentCollectionIsCopiedIntoAnArrayFromTheIndex()
+        {
+            using var content = New("copy.seldavio", EU2023SchemaProvider.GetRiskItemsSchemaId());
+            var sources = content.Document.RiskItemCollections.First().Items.First().RiskSources;
+            sources.Add(sources.New());
+            sources.Add(sources.New());
+            var array = new IRiskSource[3];
+            sources.CopyTo(array, 1);
+            Assert.Equal(new[] { null, sources[0], sources[1] }, array);
+        }
+
         [Fact]
         public void TheStandAloneReaderReadsASavedFileFromItsBytes()
         {

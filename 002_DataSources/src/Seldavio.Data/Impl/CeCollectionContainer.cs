@@ -589,9 +589,8 @@ namespace Seldavio.Data.Impl
         {
             var t = collectionPropertyMapper.Items.OrderBy(x => x.Index)
                                             .Select(x => GetOrCreateItem(x))
-                                            .Skip(arrayIndex)
                                             .ToArray();
-            for (var i = 0; i < array.Length; i++) array[i] = t[i];
+            for (var i = 0; i < t.Length; i++) array[arrayIndex + i] = t[i];
         }
 
         public object Get(out bool valueExist)
