@@ -1,6 +1,8 @@
+using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Globalization.Tools;
 using Seldavio.Toolbox.IOC;
 using Seldavio.UI.Wpf;
@@ -8,7 +10,7 @@ using Seldavio.UI.Wpf;
 namespace Seldavio.UserAid
 {
 	/// <summary>
-	/// Räckvidd över skyddsanordningar (EN ISO 13857): beteckningarna a, b och c.
+	/// Räckvidd över skyddsanordningar (EN ISO 13857): a och b matas in, c räknas om vid varje ändring.
 	/// </summary>
 	public sealed class S13857ReachOverControl : UserControl
 	{
@@ -16,15 +18,20 @@ namespace Seldavio.UserAid
 		private readonly TextBlock tbA = new TextBlock { Margin = new Thickness(2) };
 		private readonly TextBlock tbB = new TextBlock { Margin = new Thickness(2) };
 		private readonly TextBlock tbC = new TextBlock { Margin = new Thickness(2) };
+		private readonly NumericalEditControl edA = new NumericalEditControl { MinValue = 0, MaxValue = 10000, Width = 60 };
+		private readonly NumericalEditControl edB = new NumericalEditControl { MinValue = 0, MaxValue = 10000, Width = 60 };
+		private readonly TextBox edC = new TextBox { IsReadOnly = true, Width = 60 };
 
 		public S13857ReachOverControl()
 		{
 			var sp = new StackPanel { Margin = new Thickness(4) };
 			sp.Children.Add(tbCaption);
-			sp.Children.Add(tbA);
-			sp.Children.Add(tbB);
-			sp.Children.Add(tbC);
+			sp.Children.Add(Row(tbA, edA));
+			sp.Children.Add(Row(tbB, edB));
+			sp.Children.Add(Row(tbC, edC));
 			Content = sp;
+			edA.TextChanged += OnTextChanged;
+			edB.TextChanged += OnTextChanged;
 
 			if (!DesignerProperties.GetIsInDesignMode(this))
 			{
@@ -40,6 +47,28 @@ namespace Seldavio.UserAid
 			tbA.Text = "a: " + translator.Translate("Höjd till riskområdet¤");
 			tbB.Text = "b: " + translator.Translate("Höjd på skyddsanordningen¤");
 			tbC.Text = "c: " + translator.Translate("Horisontellt avstånd till riskområdet¤");
+		}
+
+		private static StackPanel Row(TextBlock caption, TextBox value)
+		{
+			var row = new StackPanel { Orientation = Orientation.Horizontal };
+			row.Children.Add(caption);
+			row.Children.Add(value);
+			row.Children.Add(new TextBlock { Text = "mm", Margin = new Thickness(2) });
+			return row;
+		}
+
+		private void OnTextChanged(object sender, TextChangedEventArgs e)
+		{
+			try
+			{
+				int? c = SafetyDistances.ReachOverHighRisk(edA.Value, edB.Value);
+				edC.Text = c.HasValue ? c.Value.ToString() : "?";
+			}
+			catch (FormatException)
+			{
+				edC.Text = "";
+			}
 		}
 	}
 }
