@@ -120,6 +120,7 @@ public partial class UserDataWindow
         grpLinks.Header = translator.Translate("Länkar¤");
         tbTitle.Text = translator.Translate("Titel¤");
         tbURL.Text = translator.Translate("URL");
+        btAddLink.Content = translator.Translate("Lägg till¤");
         foreach (var b in buttonsToTranslate)
         {
             b.UpdateLanguage();
