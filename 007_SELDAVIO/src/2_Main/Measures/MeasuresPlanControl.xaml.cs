@@ -4,12 +4,16 @@ using System.Windows.Threading;
 using System.Windows.Interop;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.Schema;
+using Seldavio.Globalization.Tools;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
 using Seldavio.Toolbox.IOC;
 using Seldavio.Toolbox.Threads;
 using Seldavio.UI.Wpf;
+using Seldavio.UI.Wpf.Bindings;
 using Seldavio.UI.Wpf.Controls;
+using Seldavio.UI.Wpf.Exports;
+using Seldavio.UI.Wpf.Exports.Excel;
 using Seldavio.UI.Wpf.Globalization;
 using Seldavio;
 using Seldavio.Measures.Editor;
@@ -27,6 +31,8 @@ namespace Seldavio
 		public IRiskItemsSchema schema;
 
 		private IMeasurePlanItemEditor editor;
+
+		private IEditorContent editorContent;
 
 		private sealed record ItemEditorController
 		(
@@ -72,6 +78,7 @@ namespace Seldavio
 			IObservableCollection<IMeasurePlanItem> riskSources,
 			IEditorContent editorContent)
 		{
+			this.editorContent = editorContent;
 			var controller = new ItemEditorController(editorContent, riskSources, filterPanel.Filter, AllowLazyPopulation: true, ShowImages: true);
 			editor = SeldavioServices.Get<IMeasurePlanItemEditorFactory>().Create(controller);
 
@@ -80,6 +87,9 @@ namespace Seldavio
 
 		private void btExport_Click(object sender, RoutedEventArgs e)
 		{
+			// Samma export som Arkiv > Exportera erbjuder: åtgärdsplanen (den enda Excel-exporten) för det öppna dokumentet
+			DataBindingUtil.TriggerDataBindingUpdate(this);
+			SeldavioServices.Get<IExportManager>().GetAvailableExports(editorContent).First(x => x is ExcelExportBase).Export();
 		}
 
 
@@ -93,6 +103,7 @@ namespace Seldavio
 			filterPanel.UpdateLanguage();
 			editor?.UpdateLanguage();
 			sortOrderControl?.UpdateLanguage();
+			tbExport.Text = SeldavioServices.Get<IUITranslator>().Translate("Exportera till Excel¤");
 		}
 	}
 }
