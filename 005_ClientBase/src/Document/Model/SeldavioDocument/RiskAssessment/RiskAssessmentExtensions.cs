@@ -9,7 +9,7 @@ namespace Seldavio.Document.Model.SeldavioDocument
     {
         private const int NEG_ONE_IS_EMPTY = -1;
         private const string OTHER_MEASURE = "OM";
-        private static readonly int[,] riskFigureTabletable = new int[,]
+        public static readonly int[,] riskFigureTabletable = new int[,]
         {
             { 4, 5, 6, 7, 8 },
             { 3, 4, 5, 6, 7 },
@@ -48,27 +48,8 @@ namespace Seldavio.Document.Model.SeldavioDocument
             int? probability = riskAssessment.GetProbability();
             if (probability.HasValue && riskAssessment.Severity.HasValue)
             {
-                if (probability.Value >= 3 && probability.Value <= 4)
-                {
-                    probabilityIndex = 0;
-                }
-                else if (probability.Value >= 5 && probability.Value <= 7)
-                {
-                    probabilityIndex = 1;
-                }
-                else if (probability.Value >= 8 && probability.Value <= 10)
-                {
-                    probabilityIndex = 2;
-                }
-                else if (probability.Value >= 11 && probability.Value <= 13)
-                {
-                    probabilityIndex = 3;
-                }
-                else if (probability.Value >= 14 && probability.Value <= 15)
-                {
-                    probabilityIndex = 4;
-                }
-                else
+                probabilityIndex = GetProbabilityIndex(probability.Value);
+                if (probabilityIndex < 0)
                 {
                     return null;
                 }
@@ -78,6 +59,34 @@ namespace Seldavio.Document.Model.SeldavioDocument
             else
             {
                 return null;
+            }
+        }
+
+        public static int GetProbabilityIndex(int probability)
+        {
+            if (probability >= 3 && probability <= 4)
+            {
+                return 0;
+            }
+            else if (probability >= 5 && probability <= 7)
+            {
+                return 1;
+            }
+            else if (probability >= 8 && probability <= 10)
+            {
+                return 2;
+            }
+            else if (probability >= 11 && probability <= 13)
+            {
+                return 3;
+            }
+            else if (probability >= 14 && probability <= 15)
+            {
+                return 4;
+            }
+            else
+            {
+                return -1;
             }
         }
 

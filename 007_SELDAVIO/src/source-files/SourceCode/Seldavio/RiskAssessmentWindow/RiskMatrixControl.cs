@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Seldavio.Document.Model.SeldavioDocument;
 
 namespace Seldavio
 {
@@ -10,15 +11,6 @@ namespace Seldavio
 	/// </summary>
 	public sealed class RiskMatrixControl : Border
 	{
-		// Risktalen som RiskAssessmentExtensions.GetRiskFigure ger, rad = 4 - K, kolumn = sannolikhetsintervall
-		private static readonly int[,] riskFigures =
-		{
-			{ 4, 5, 6, 7, 8 },
-			{ 3, 4, 5, 6, 7 },
-			{ 2, 3, 4, 5, 6 },
-			{ 1, 2, 3, 4, 5 }
-		};
-
 		private static readonly string[] probabilityCaptions = { "3-4", "5-7", "8-10", "11-13", "14-15" };
 
 		private readonly Grid grid = new Grid();
@@ -54,21 +46,11 @@ namespace Seldavio
 			Refresh();
 		}
 
-		private static int ProbabilityColumn(int probability)
-		{
-			if (probability >= 3 && probability <= 4) return 0;
-			if (probability >= 5 && probability <= 7) return 1;
-			if (probability >= 8 && probability <= 10) return 2;
-			if (probability >= 11 && probability <= 13) return 3;
-			if (probability >= 14 && probability <= 15) return 4;
-			return -1;
-		}
-
 		private void Refresh()
 		{
 			grid.Children.Clear();
 			int selectedRow = k >= 1 && k <= 4 ? 4 - k : -1;
-			int selectedCol = ProbabilityColumn(s);
+			int selectedCol = RiskAssessmentExtensions.GetProbabilityIndex(s);
 
 			for (int col = 0; col < 5; col++)
 				AddCell(4, col + 1, probabilityCaptions[col], Brushes.White, false);
@@ -78,7 +60,8 @@ namespace Seldavio
 				AddCell(row, 0, (4 - row).ToString(), Brushes.White, false);
 				for (int col = 0; col < 5; col++)
 				{
-					int figure = riskFigures[row, col];
+					// Risktalen som RiskAssessmentExtensions.GetRiskFigure ger, rad = 4 - K, kolumn = sannolikhetsintervall
+					int figure = RiskAssessmentExtensions.riskFigureTabletable[row, col];
 					// Gråskala: 8-5 hög, 4 medelhög, 3-1 låg
 					Brush background = !normalRiskMatrix ? Brushes.White
 						: figure >= 5 ? Brushes.DarkGray
