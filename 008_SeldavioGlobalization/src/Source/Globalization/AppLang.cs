@@ -652,6 +652,7 @@ public static class AppLang
     public const string Licence_number = ("Licensnummer¤");
     public const string Licence_key = ("Licensnyckel¤");
     public const string Licence_key_update_failed = ("Uppdatering misslyckades¤");
+    public const string Licence_key_not_accepted = ("Licensnyckeln godkändes inte¤");
     public const string The_license_has_been_locked_Contact_SELDAVIO_support = ("Licensen har låsts. Kontakta SELDAVIO-support.¤");
     public const string Only_used_when_changing_license_e_g_change_to_nu = ("Används endast vid ändring av licens (t.ex. ändring av antal användare).¤");
     public const string Update_license_data = ("Verkställ licensförändring¤");

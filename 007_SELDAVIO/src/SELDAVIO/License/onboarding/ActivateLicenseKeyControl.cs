@@ -1,3 +1,4 @@
+using Seldavio.Globalization.Text;
 using Seldavio.Globalization.Tools;
 using Seldavio.Licenses;
 using Seldavio.Licensing.Keygen;
@@ -49,7 +50,8 @@ namespace Seldavio
             var result = this.licenseService.UpdateLicenseKey(new LicenseKey(this.tbKey.Text.Trim()));
             if (!result.Success)
             {
-                this.tbError.Text = result.Message.Translate(this.translator);
+                // Ett misslyckande utan text (nyckeln godtogs inte av licenstjänsten) får kontrollens egen text
+                this.tbError.Text = (result.Message.IsNullOrEmpty() ? AppLang.Licence_key_not_accepted.ToTranslatable() : result.Message).Translate(this.translator);
                 this.tbError.Visibility = Visibility.Visible;
                 return;
             }
