@@ -4,6 +4,7 @@ using System.Windows.Threading;
 using System.Windows.Interop;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.Schema;
+using Seldavio.Globalization.Text;
 using Seldavio.Globalization.Tools;
 using Seldavio.Toolbox;
 using Seldavio.Toolbox.Collections;
@@ -103,7 +104,7 @@ namespace Seldavio
 			filterPanel.UpdateLanguage();
 			editor?.UpdateLanguage();
 			sortOrderControl?.UpdateLanguage();
-			tbExport.Text = SeldavioServices.Get<IUITranslator>().Translate("Exportera till Excel¤");
+			tbExport.Text = SeldavioServices.Get<IUITranslator>().Translate(AppLang.Export_to_Excel);
 		}
 	}
 }
