@@ -12,8 +12,6 @@ public enum CollectionOperationEnum
 
 public interface ICollectionChangeArguments
 {
-    string PropertyName { get; }
-
     CollectionOperationEnum Operation { get; }
 
     string ElementId { get; }

@@ -137,7 +137,6 @@ namespace Seldavio.Document.Model.SeldavioDocument
     /// </summary>
     public interface IDocumentInfo : INotifyPropertyChanged
     {
-        string Type { get; set; }
         string PersonInCharge { get; set; }
         string Signature { get; set; }
         string EnclosureOrFilingPlace { get; set; }

@@ -23,7 +23,6 @@ namespace Seldavio.Document.Model.SeldavioDocument
         bool UseOfWorkEquipment { get; set; }
         UseOfWorkEquipmentLegalFrameworkType UseOfWorkEquipmentLegalFramework { get; set; }
         UseOfWorkEquipmentType UseOfWorkEquipmentType { get; set; }
-        MeasuresSortOrderType MeasuresSortOrder { get; set; }
 
         IObservableCollection<IPartRequirement> PartRequirements { get; }
         IObservableCollection<ISignatureInfo> Signatures { get; }
@@ -49,7 +48,6 @@ namespace Seldavio.Document.Model.SeldavioDocument
         string ManufacturerTitle { get; set; }
         string ManufacturerCompany { get; set; }
         string ManufacturerAddress { get; set; }
-        string ManufacturerTelephoneNo { get; set; }
         string RepresentativeCompany { get; set; }
         string RepresentativeAddress { get; set; }
         string TechdocResponsibleName { get; set; }
@@ -81,7 +79,6 @@ namespace Seldavio.Document.Model.SeldavioDocument
         string CESignColumn1 { get; set; }
         string CESignColumn2 { get; set; }
         bool DisplayOnCESign { get; set; }
-        bool DisplayOnDeclaration2AB { get; set; }
 
         bool SubstantialEU2023Modification { get; set; }
         bool LiftingMachineEU2023 { get; set; }

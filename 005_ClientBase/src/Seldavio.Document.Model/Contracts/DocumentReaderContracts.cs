@@ -1,5 +1,4 @@
 using Seldavio.Data.Contract;
-using Seldavio.Document.Model.Schema;
 using Seldavio.Toolbox;
 
 namespace Seldavio.Document.Model.SeldavioDocument
@@ -9,11 +8,7 @@ namespace Seldavio.Document.Model.SeldavioDocument
     /// </summary>
     public interface IDocumentReader
     {
-        OperationResult<IEditorContent> Import(IDocumentFile sourceFile, bool promptMigrateQuestion, IAnswerCollection answers, IDocumentFile targetFile = null);
-
         OperationResult<IEditorContent> Open(DocumentHandle handle, AccessTypeEnum accessType, IAnswerCollection answers);
-
-        OperationResult<IEditorContent> SetSchema(IEditorContent editorContent, IRiskItemsSchemaId schema, IAnswerCollection answers);
     }
 
     public interface IDocumentReaderResult

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Seldavio.Toolbox.IOC
 {
@@ -11,13 +10,7 @@ namespace Seldavio.Toolbox.IOC
 
     public interface IObjectContainer : IDisposable
     {
-        void Register(Type type);
-        void Register<T>() where T : class;
-        void RegisterInstance(object value);
-        T Get<T>() where T : class;
         IC<T> GetContainer<T>() where T : class;
-        IReadOnlyList<T> GetAll<T>() where T : class;
-        IReadOnlyList<object> GetAllServices();
     }
 
     public interface IFeedback

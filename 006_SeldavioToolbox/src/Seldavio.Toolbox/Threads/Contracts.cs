@@ -15,7 +15,6 @@ namespace Seldavio.Toolbox.Threads
 
     public interface IDeferred<T>
     {
-        bool IsCompleted { get; }
         IDeferred<T> AddCallback(Action<T> callback);
         IDeferred<T> AddErrback(Action<Exception> errback);
     }
