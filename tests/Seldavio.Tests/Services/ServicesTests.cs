@@ -24,8 +24,6 @@ namespace Seldavio.Tests.Services
 {
     public class ServicesTests
     {
-        private static string TempRoot() => Path.Combine(Path.GetTempPath(), "seldavio-services-" + Guid.NewGuid().ToString("n"));
-
         private static PrintBlockContent[] Contents(PrintGroupLevel2 group) =>
             group.GroupLevel3.SelectMany(x => x.GroupLevel4).SelectMany(x => x.GroupLevel5).SelectMany(x => x.GroupLevel6).SelectMany(x => x.Content).ToArray();
 
@@ -62,30 +60,34 @@ namespace Seldavio.Tests.Services
         [Fact]
         public void PathService_resolves_every_directory_type_under_its_root()
         {
-            var root = TempRoot();
-            IPathService paths = new PathService(folder => Path.Combine(root, folder.ToString()));
+            IPathService paths = new PathService();
+            var roots = new[] { Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolder.ApplicationData, Environment.SpecialFolder.CommonApplicationData }.Select(Environment.GetFolderPath).ToArray();
 
             var folders = EnumUtil.GetValues<DirectoryType>().Select(paths.GetDirectoryName).ToArray();
 
-            Assert.All(folders, x => Assert.True(x.StartsWith(root) && Directory.Exists(x), x));
+            Assert.All(folders, x => Assert.True(roots.Any(x.StartsWith) && Directory.Exists(x), x));
             Assert.Equal(folders.Length, folders.Distinct().Count());
         }
 
         [Fact]
         public void QueueService_dumps_a_queue_to_disk_and_gives_queues_by_access()
         {
-            var root = TempRoot();
-            IPathService paths = new PathService(folder => Path.Combine(root, folder.ToString()));
+            IPathService paths = new PathService();
             IQueueService queues = new QueueService(paths);
-            IDocumentFile document = new FileSystemDocumentFile(Path.Combine(root, "maskin.seldavio"));
+            IDocumentFile document = new FileSystemDocumentFile(Path.Combine(Path.GetTempPath(), "maskin.seldavio"));
             var queue = new InMemoryQueue<string>();
             queue.Enqueue("första");
             queue.Enqueue("andra");
+            // The dumps go to the user's own folder: only the ones made here are read, then removed
+            var dumps = FileSystemUtil.BuildFolderPath(paths.GetDirectoryName(DirectoryType.RoamingAppData), "Uncommittable queue");
+            var before = Directory.GetFiles(dumps);
 
             queues.DumpQueueToDisk(queue, document);
 
-            var dump = Directory.GetFiles(Path.Combine(paths.GetDirectoryName(DirectoryType.RoamingAppData), "Uncommittable queue"), "maskin.seldavio_*.data").Single();
-            Assert.Equal(new[] { "första", "andra" }, File.ReadAllBytes(dump).FromBytes<IReadOnlyList<string>>());
+            var made = Directory.GetFiles(dumps, "maskin.seldavio_*").Except(before).ToArray();
+            var dumped = File.ReadAllBytes(made.Single(x => x.EndsWith(".data"))).FromBytes<IReadOnlyList<string>>();
+            Array.ForEach(made, File.Delete);
+            Assert.Equal(new[] { "första", "andra" }, dumped);
             Assert.Equal(0, queue.Count);
             Assert.IsType<NopQueue<string>>(queues.GetQueue<string>(AccessTypeEnum.ReadOnly, document, TimeSpan.Zero));
             var writable = queues.GetQueue<string>(AccessTypeEnum.ReadWrite, document, TimeSpan.Zero);

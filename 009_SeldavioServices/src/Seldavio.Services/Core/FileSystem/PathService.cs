@@ -10,11 +10,7 @@ public sealed class PathService : IPathService
 {
     private readonly IReadOnlyDictionary<DirectoryType, string> directories;
 
-    public PathService() : this(Environment.GetFolderPath)
-    {
-    }
-
-    internal PathService(Func<Environment.SpecialFolder, string> getFolderPath)
+    public PathService()
     {
         string pathVersion = "version " + ApplicationConstants.APPLICATION_VERSION_FAMILY;
         directories = new Dictionary<DirectoryType, string>
@@ -23,7 +19,7 @@ public sealed class PathService : IPathService
                 DirectoryType.LocalAppData,
                 FileSystemUtil.BuildFolderPath(new[]
                 {
-                        getFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
                         ApplicationConstants.APPLICATION_NAME,
                         pathVersion
                 })
@@ -32,7 +28,7 @@ public sealed class PathService : IPathService
                 DirectoryType.RoamingAppData,
                 FileSystemUtil.BuildFolderPath(new[]
                 {
-                    getFolderPath(Environment.SpecialFolder.ApplicationData),
+                    Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion
                 })
@@ -41,7 +37,7 @@ public sealed class PathService : IPathService
                 DirectoryType.Temp,
                 FileSystemUtil.BuildFolderPath(new[]
                 {
-                    getFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                    Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion,
                     Environment.UserName,
@@ -52,7 +48,7 @@ public sealed class PathService : IPathService
                 DirectoryType.UserCache,
                 FileSystemUtil.BuildFolderPath(new []
                 {
-                    getFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                    Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion,
                     Environment.UserName,
@@ -63,7 +59,7 @@ public sealed class PathService : IPathService
                 DirectoryType.CommonCache,
                 FileSystemUtil.BuildFolderPath(new []
                 {
-                    getFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                    Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion,
                     "common cache"
@@ -73,7 +69,7 @@ public sealed class PathService : IPathService
                 DirectoryType.AppResources,
                 FileSystemUtil.BuildFolderPath(new[]
                 {
-                    getFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
                     ApplicationConstants.APPLICATION_NAME,
                     pathVersion,
                     "resources"
@@ -83,7 +79,7 @@ public sealed class PathService : IPathService
                 DirectoryType.SeldavioApplicationData,
                 FileSystemUtil.BuildFolderPath(new[]
                 {
-                    getFolderPath(Environment.SpecialFolder.ApplicationData),
+                    Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                     ApplicationConstants.APPLICATION_NAME
                 })
             }
