@@ -36,9 +36,8 @@ namespace DevExpress.Xpf.PdfViewer
         public bool HideAttachmentsViewer { get; set; }
     }
 
-    public sealed class PdfPage(int pageNumber)
+    public sealed class PdfPage
     {
-        public int PageNumber { get; } = pageNumber;
     }
 
     public sealed class PdfDocument(byte[] data)
@@ -47,7 +46,7 @@ namespace DevExpress.Xpf.PdfViewer
         public bool IsLoaded => Pages.Any();
         public IEnumerable<PdfPage> Pages { get; } = data.Length == 0 ? [] : Enumerable
             .Range(1, PdfReader.Open(new MemoryStream(data), PdfDocumentOpenMode.InformationOnly).PageCount)
-            .Select(n => new PdfPage(n)).ToArray();
+            .Select(_ => new PdfPage()).ToArray();
     }
 
     public class PdfViewerControl : ContentControl
