@@ -33,7 +33,7 @@ namespace Seldavio.Tests.Documents
     public sealed class DocumentsContainer : ObjectContainerBase
     {
         private sealed class NoWork : IWorkManager { public void Add(IWork work) { } }
-        // In place of the WPF windows and the settings page: nothing is asked of a user, changes are kept at once
+        // In place of the WPF windows and the settings page: nothing is asked of a user, changes are kept at once unless a test sets "on save"
         private sealed class NoQuestions : Seldavio.UI.Wpf.IMessageViewer, Seldavio.Services.IQueryService, Seldavio.UI.Wpf.IUserPathService
         {
             public IDeferred<ZenonEmpty> ShowMessage(TString message) => new Deferred<ZenonEmpty>(ZenonEmpty.Empty);
@@ -43,8 +43,9 @@ namespace Seldavio.Tests.Documents
         }
         private sealed class KeptAtOnce : Seldavio.IPersistenceModeSettings
         {
-            public PersistenceModeEnum GetSettings() => PersistenceModeEnum.PersistChangeImmediatly;
-            public void SaveSettings(PersistenceModeEnum value) { }
+            private PersistenceModeEnum mode = PersistenceModeEnum.PersistChangeImmediatly;
+            public PersistenceModeEnum GetSettings() => mode;
+            public void SaveSettings(PersistenceModeEnum value) => mode = value;
         }
         private sealed class NoVariables : Seldavio.Services.IUserHostVariableService
         {
@@ -216,6 +217,26 @@ namespace Seldavio.Tests.Documents
             var array = new IRiskSource[3];
             sources.CopyTo(array, 1);
             Assert.Equal(new[] { null, sources[0], sources[1] }, array);
+        }
+
+        [Fact]
+        public void SaveAsWritesTheStateWithTheUnsavedEditsIntoANewFileWithoutTheHistoryAndLeavesTheOriginal()
+        {
+            var original = SaveMachine();
+            var before = File.ReadAllBytes(original);
+            container.Get<Seldavio.IPersistenceModeSettings>().SaveSettings(PersistenceModeEnum.Manual);
+            using (var content = Open("machine.seldavio", AccessTypeEnum.ReadWrite))
+            {
+                content.Document.Participants = "Unsaved edit";
+                Provider.SaveAs(content, Answers(("saveAsFileName", Path.Combine(dir, "copy.seldavio"))), false).GetOrThrow().Dispose();
+            }
+
+            Assert.Equal(before, File.ReadAllBytes(original));
+            using var copy = Open("copy.seldavio", AccessTypeEnum.ReadOnly);
+            Assert.Equal("Unsaved edit", copy.Document.Participants);
+            AssertMachine(copy.Document, copy.ImmutableDataManager);
+            // The state as one transaction, then the edits saved with it
+            Assert.Equal(2, copy.DocumentHistory.GetLast(int.MaxValue).Count);
         }
 
         [Fact]

@@ -372,7 +372,8 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
     {
         try
         {
-            File.Copy(editorContent.Handle.FileHandle.FullFileName, fileName, true);
+            // The stored state as a new file without the history; int.MaxValue: after the last block, images added since the last transaction included
+            File.WriteAllBytes(fileName, ((IEditorContent)editorContent).DocumentHistory.ExportPointInTimeState(int.MaxValue));
         }
         catch (Exception e)
         {
@@ -381,7 +382,16 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
 
         var opened = base.OpenFile(DeltaDocumentConstants.GetHandle(fileName), accessType: AccessTypeEnum.ReadWrite, addToRecentFiles: addToRecentFiles,
             migrationMode: ContentMigrationMode.MigrateFile, answers: answers);
-        return opened ? ((EditorContent)opened.Value).AsSuccess() : opened.As<EditorContent>();
+        if (!opened)
+        {
+            return opened.As<EditorContent>();
+        }
+
+        // The edits not yet saved (persistence "on save") move to the new file and are saved there; the original file keeps its state
+        var saved = (EditorContent)opened.Value;
+        saved.dataroot.dataSource.SetUntyped(editorContent.dataroot.dataSource.DequeueAll());
+        saved.dataroot.Commit();
+        return saved.AsSuccess();
     }
 
     internal static OperationResult<string> AnswerPathForNewFile(IAnswerCollection answers, string defaultFileName)
