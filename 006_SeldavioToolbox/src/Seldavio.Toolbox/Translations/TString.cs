@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Seldavio.Toolbox.Serialization;
 
 namespace Seldavio.Toolbox
 {
@@ -8,8 +9,26 @@ namespace Seldavio.Toolbox
 	/// Översättningsbar text: originalfrasen (svenska, markerad med ¤ och ev. kommentar efter ¤)
 	/// och dess argument ([ARG0], [ARG1], ...). Översätts först när den visas, genom <see cref="ITStringPhraseLookup"/>.
 	/// </summary>
+	[BinarySerializer(typeof(Serializer))]
 	public sealed class TString
 	{
+		/// <summary>As a document stores it (a question's notes): the phrase, whether it is translated, and the arguments as TString (others by their text).</summary>
+		private sealed class Serializer : BinarySerializer.ITypeSerializer
+		{
+			byte[] BinarySerializer.ITypeSerializer.GetBytes(object? value)
+			{
+				var text = (TString)value!;
+				var args = text.args.Select(x => x as TString ?? CreateUntranslated(x?.ToString() ?? string.Empty)).ToArray();
+				return new[] { text.phrase.ToBytes(), text.translatable.ToBytes(), args.ToBytes() }.Merge();
+			}
+
+			object BinarySerializer.ITypeSerializer.GetInstance(byte[] data)
+			{
+				var parts = data.Split();
+				return new TString(parts[0].FromBytes<string>(), parts[1].FromBytes<bool>(), parts[2].FromBytes<TString[]>());
+			}
+		}
+
 		public const char SUN = '¤';
 
 		public static readonly TString Empty = new TString(string.Empty, false, new object[0]);
