@@ -37,7 +37,7 @@ namespace Seldavio.Tests.DocumentModel
             var schema = Manager(container).GetCurrentSchema(EU2023SchemaProvider.ID).GetOrThrow();
 
             var annexItem = schema.GetRiskSchemaOfType(EU2023SchemaProvider.GetRiskItemTypeId("1")).RiskItems.Single(x => x.Number == "1.2.5");
-            Assert.Equal(new[] { "1", "2", "3", "", "4", "5", "6", "7", "", "8", "9" }, annexItem.Questions.Select(x => x.Number));
+            Assert.Equal(new[] { "1.2.5.1", "1.2.5.2", "1.2.5.3", "", "1.2.5.4", "1.2.5.5", "1.2.5.6", "1.2.5.7", "", "1.2.5.8", "1.2.5.9" }, annexItem.Questions.Select(x => x.Number));
             Assert.Equal(new SchemaHeaderId("EU2023", "1.2"), annexItem.HeaderId, IdComparer<SchemaHeaderId>.Instance);
 
             var a1 = schema.GetRiskSchemaOfType(DefaultRiskItemTypes.USE_OF_WE_AFS_2023_11_A1);

@@ -96,11 +96,13 @@ namespace Seldavio.Tests.Documents
         private IEditorContent Open(string name, AccessTypeEnum access)
             => Provider.Open(DeltaDocumentConstants.GetHandle(Path.Combine(dir, name)), access, Answers()).GetOrThrow();
 
-        private static OperationResult Flush(IEditorContent content)
+        private static OperationResult Flush(IEditorContent content) => Wait(content.Flush());
+
+        private static OperationResult Wait(IDeferred<OperationResult> deferred)
         {
             OperationResult result = null;
             using var done = new System.Threading.ManualResetEventSlim();
-            content.Flush().AddCallback(x => { result = x; done.Set(); });
+            deferred.AddCallback(x => { result = x; done.Set(); });
             Assert.True(done.Wait(TimeSpan.FromSeconds(60))); // Flush runs on the thread pool, busy under the whole suite
             return result;
         }
@@ -238,6 +240,35 @@ namespace Seldavio.Tests.Documents
             // The state as one transaction, then the edits saved with it
             Assert.Equal(2, copy.DocumentHistory.GetLast(int.MaxValue).Count);
         }
+
+        [Fact]
+        public void MigrationFromMD2006To2023MapsTheAnswersByQuestionNumber()
+        {
+            using (var md2006 = New("md2006.seldavio", MD2006RiskItemsSchema.GetRiskItemsSchemaId("2021-02-04")))
+            {
+                Question(md2006, "MD 1.1.2.1 : 1.0").AnswerState = AnswerState.Yes;
+                Question(md2006, "MD 1.1.2.2 : 1.0").AnswerState = AnswerState.Yes;
+                Question(md2006, "MD 1.1.4.1 : 1.0").AnswerState = AnswerState.Yes;
+                Question(md2006, "MD 1.1.4.2 : 1.0").AnswerState = AnswerState.No;
+            }
+
+            // As the menu's migration does: a new EU 2023 document, the old one opened for export
+            var schema = container.Get<IRiskItemsSchemaManager>().GetCurrentSchema(EU2023SchemaProvider.ID).GetOrThrow();
+            using var target = ((IDocumentService)Provider).New(schema.Id, Answers(("qid_pathForNewFile", Path.Combine(dir, "eu2023.seldavio"))), schema.InitialSchemaState).GetOrThrow();
+            using var source = Open("md2006.seldavio", AccessTypeEnum.Export);
+            var translator = new Seldavio.Tests.Globalization.GlobalizationContainer().Get<Seldavio.Globalization.ITranslatorManager>().GetTranslator(Seldavio.Globalization.LanguageEnum.sv);
+            Assert.True(Wait(Seldavio.DeltaDoc.MigrateFromMD2006To2023.Migrate(translator, source, container.Get<IRiskItemTypeManager>(), target, new Seldavio.Toolbox.IOC.VeryTemporaryStartupFeedback())));
+
+            // Same meaning: the answer; another meaning (MF1.1.2.2) and the merge MD1.1.4.1 + MD1.1.4.2 -> MF1.1.4.1: the old wording and answer as notes
+            (AnswerState, int, string) Migrated(string id)
+                => (Question(target, id).AnswerState, Question(target, id).PreAnswerNotes.Count, Question(target, id).PreAnswerNotes.LastOrDefault()?.Translate(translator));
+            Assert.Equal((AnswerState.Yes, 0, null), Migrated("EU2023:1.1.2.1"));
+            Assert.Equal((AnswerState.NoAnswerGiven, 2, "Tidigare svar: Ja"), Migrated("EU2023:1.1.2.2"));
+            Assert.Equal((AnswerState.NoAnswerGiven, 4, "Tidigare svar: Nej"), Migrated("EU2023:1.1.4.1"));
+        }
+
+        private static IQuestion Question(IEditorContent content, string id)
+            => content.Document.RiskItemCollections.SelectMany(x => x.Items).SelectMany(x => x.Questions).First(x => x.Id == id);
 
         [Fact]
         public void TheStandAloneReaderReadsASavedFileFromItsBytes()

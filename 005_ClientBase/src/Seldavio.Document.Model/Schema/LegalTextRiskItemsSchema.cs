@@ -112,7 +112,7 @@ namespace Seldavio.Document.Model.Schema
                             var isHeader = entry.Kind == LegalTextKind.QuestionHeader;
                             var cut = entry.Number.LastIndexOf('.');
                             var owner = isHeader ? entry.Number : cut < 0 ? string.Empty : entry.Number.Substring(0, cut);
-                            var number = isHeader ? string.Empty : entry.Number.Substring(cut + 1);
+                            var number = isHeader ? string.Empty : entry.Number;
                             if (!questions.TryGetValue(owner, out var list))
                             {
                                 questions[owner] = list = new List<ISchemaQuestion>();

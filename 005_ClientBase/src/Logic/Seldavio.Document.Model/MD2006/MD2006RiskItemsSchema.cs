@@ -46,7 +46,7 @@ namespace Seldavio.Document.Model.MD2006
         public static RiskItemsSchemaId GetRiskItemsSchemaId(string questionsVersion) => new(ID, questionsVersion);
 
         /// <summary>
-        /// Koderna som rader: "MD 1.1.2.1 : 1.0" blir fråga 1 i avsnitt 1.1.2 av typ MD1. Av en kod i flera
+        /// Koderna som rader: "MD 1.1.2.1 : 1.0" blir fråga 1.1.2.1 (hela numret) i avsnitt 1.1.2 av typ MD1. Av en kod i flera
         /// versioner gäller den senaste; huvudrubriken för en typ ("MD 1. header") är typens namn och ingen rubrik.
         /// </summary>
         private static IEnumerable<LegalTextEntry> ReadCodes()
