@@ -230,13 +230,21 @@ namespace Seldavio.Tests.Documents
             using (var content = Open("machine.seldavio", AccessTypeEnum.ReadWrite))
             {
                 content.Document.Participants = "Unsaved edit";
-                Provider.SaveAs(content, Answers(("saveAsFileName", Path.Combine(dir, "copy.seldavio"))), false).GetOrThrow().Dispose();
+                var source = content.Document.RiskItemCollections.First().Items.First().RiskSources.New();
+                content.Document.RiskItemCollections.First().Items.First().RiskSources.Add(source);
+                source.Measures.Add(source.Measures.New());
+                source.Measures.Single().MeasureText = "Guard";
+                // The editor handed back shows what a reopen of the new file shows
+                using var saved = Provider.SaveAs(content, Answers(("saveAsFileName", Path.Combine(dir, "copy.seldavio"))), false).GetOrThrow();
+                Assert.Equal(new[] { "Two-hand control", "Guard" }, saved.Document.RiskItemCollections.First().Items.First().RiskSources.Select(x => x.Measures.Single().MeasureText));
             }
 
             Assert.Equal(before, File.ReadAllBytes(original));
             using var copy = Open("copy.seldavio", AccessTypeEnum.ReadOnly);
             Assert.Equal("Unsaved edit", copy.Document.Participants);
-            AssertMachine(copy.Document, copy.ImmutableDataManager);
+            var sources = copy.Document.RiskItemCollections.First().Items.First().RiskSources;
+            Assert.Equal(new[] { "Two-hand control", "Guard" }, sources.Select(x => x.Measures.Single().MeasureText));
+            Assert.Equal(IMAGE, copy.ImmutableDataManager.TryGetReader(sources.First().Images.Single().DataId).Value.ToByteArray());
             // The state as one transaction, then the edits saved with it
             Assert.Equal(2, copy.DocumentHistory.GetLast(int.MaxValue).Count);
         }

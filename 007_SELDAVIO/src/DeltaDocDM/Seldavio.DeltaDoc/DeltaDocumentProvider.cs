@@ -380,18 +380,23 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
             return OperationResult<EditorContent>.AsFail("Det gick inte att spara som [ARG0]: [ARG1]¤".ToTranslatable(fileName, e.Message));
         }
 
-        var opened = base.OpenFile(DeltaDocumentConstants.GetHandle(fileName), accessType: AccessTypeEnum.ReadWrite, addToRecentFiles: addToRecentFiles,
+        OperationResult<IEditorContent> Open() => base.OpenFile(DeltaDocumentConstants.GetHandle(fileName), accessType: AccessTypeEnum.ReadWrite, addToRecentFiles: addToRecentFiles,
             migrationMode: ContentMigrationMode.MigrateFile, answers: answers);
+        var opened = Open();
         if (!opened)
         {
             return opened.As<EditorContent>();
         }
 
-        // The edits not yet saved (persistence "on save") move to the new file and are saved there; the original file keeps its state
-        var saved = (EditorContent)opened.Value;
-        saved.dataroot.dataSource.SetUntyped(editorContent.dataroot.dataSource.DequeueAll());
-        saved.dataroot.Commit();
-        return saved.AsSuccess();
+        // The edits not yet saved (persistence "on save") move to the new file and are saved there; the original file keeps its state.
+        // The editor handed back is opened on the file with them, as its collections don't learn of items set here
+        using (var saved = (EditorContent)opened.Value)
+        {
+            saved.dataroot.dataSource.SetUntyped(editorContent.dataroot.dataSource.DequeueAll());
+            saved.dataroot.Commit();
+        }
+        opened = Open();
+        return opened ? ((EditorContent)opened.Value).AsSuccess() : opened.As<EditorContent>();
     }
 
     internal static OperationResult<string> AnswerPathForNewFile(IAnswerCollection answers, string defaultFileName)
