@@ -180,7 +180,7 @@ namespace Seldavio.Data.DeltaFile.Migrations
                 {
                     var bytes = ZipUtil.Decompress(xml34Reader.ToByteArray());
                     var text = Encoding.UTF8.GetString(bytes);
-                    if (text.StartsWith(utf8EncodingPrefix))
+                    if (text.StartsWith(utf8EncodingPrefix, StringComparison.Ordinal))
                     {
                         return text.Substring(utf8EncodingPrefix.Length);
                     }
