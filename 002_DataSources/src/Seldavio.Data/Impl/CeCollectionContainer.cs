@@ -149,7 +149,7 @@ namespace Seldavio.Data.Impl
 
             ICollectionItemDataMapper ICollectionDataMapper.New()
             {
-                var id = Guid.NewGuid().ToString("n").Substring(0, 3);
+                var id = Guid.NewGuid().ToString("n").Substring(0, 8);
                 while (childrenById.ContainsKey(id)) id = Guid.NewGuid().ToString("n").Substring(0, 8);
 
                 var index = childrenById.Count == 0 ? 0 : childrenById.Values.Max(x => x.Index) + 1;
@@ -575,7 +575,8 @@ namespace Seldavio.Data.Impl
         {
             var t = collectionPropertyMapper.Items.Select(x => GetOrCreateItem(x)).ToArray();
             if (t.Length > 0) collectionPropertyMapper.Clear();
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset, t.ToList()));
+            knownInstancesById.Clear();
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Count)));
         }
 
