@@ -521,8 +521,8 @@ namespace Seldavio.UI.Wpf.Wizards.UI
 
 					if (page.Content.IncludeRisk)
 					{
-						pageNote.AssessmentAfter = new RiskAssessmentGuide();
-						pageNote.AssessmentBefore = new RiskAssessmentGuide();
+						pageNote.AssessmentAfter ??= new RiskAssessmentGuide();
+						pageNote.AssessmentBefore ??= new RiskAssessmentGuide();
 
 						var after = riskAssessmentButtonFactory.Create(new RiskAssessmentButtonController(AssessmentTypeEnum.After, pageNote.AssessmentAfter, true));
 						var before = riskAssessmentButtonFactory.Create(new RiskAssessmentButtonController(AssessmentTypeEnum.Before, pageNote.AssessmentBefore, true));
