@@ -114,6 +114,10 @@ public sealed partial class NewDocumentWizardData :
         LiftingOfPersons = false;
         MinimumRequirement = NewDocumentWizard_MinimumRequirement.OptionsEnum.NotSet;
         UseOfWorkEquipment = NewDocumentWizard_UseOfWorkEquipment.OptionsEnum.NotSet;
+        AFS2023EmployersObligations = false;
+        AFS2023OrganisationalRequirements = false;
+        EC2009EmployersObligations = false;
+        EC2009UseOfWorkEquipment = false;
     }
 
     public IWizardDocumentation Documentation { get; set; }
