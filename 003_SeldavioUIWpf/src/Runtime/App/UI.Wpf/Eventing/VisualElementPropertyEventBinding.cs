@@ -23,16 +23,23 @@ public static class VisualElementPropertyEventBinding
             {
                 var callback = new Callback(control.DataContext, bindingPath, control);
                 editorContent.RegisterExternalChangeCallback(callback);
-                control.DataContextChanged += (s, e) =>
+                RoutedEventHandler onUnloaded = (s, e) =>
                 {
                     editorContent.UnregisterExternalChangeCallback(callback);
+                };
+                DependencyPropertyChangedEventHandler onDataContextChanged = null!;
+                onDataContextChanged = (s, e) =>
+                {
+                    editorContent.UnregisterExternalChangeCallback(callback);
+                    if (control.DataContext is null)
+                        return;
+                    control.DataContextChanged -= onDataContextChanged;
+                    control.Unloaded -= onUnloaded;
                     Register(editorContent, control);
                 };
+                control.DataContextChanged += onDataContextChanged;
 
-                control.Unloaded += (s, e) =>
-                {
-                    editorContent.UnregisterExternalChangeCallback(callback);
-                };
+                control.Unloaded += onUnloaded;
             }
         }
     }
