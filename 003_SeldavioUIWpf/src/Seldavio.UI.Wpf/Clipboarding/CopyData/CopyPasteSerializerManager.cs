@@ -54,7 +54,7 @@ namespace Seldavio.UI.Wpf.Clipboarding.CopyData
             {
                 Dictionary<string, System.Reflection.PropertyInfo> temp1 = new();
                 Dictionary<string, System.Reflection.PropertyInfo> temp2 = new();
-                foreach (System.Reflection.PropertyInfo _prop in typeof(T).GetProperties().Where(x => x.CanRead))
+                foreach (System.Reflection.PropertyInfo _prop in (typeof(T).IsInterface ? typeof(T).GetInterfaces().SelectMany(x => x.GetProperties()).Concat(typeof(T).GetProperties()) : typeof(T).GetProperties()).Where(x => x.CanRead))
                 {
                     if (_prop.GetCustomAttribute<DontCopyAttribute>() == null)
                     {
