@@ -178,7 +178,7 @@ namespace Seldavio.UI.Wpf
                         {
                             element.SetVisibility(field?.Visible ?? true);
                             updateText?.Invoke();
-                            element.IsEnabled = isEnabled;
+                            element.IsEnabled = isEnabled && (element is not CheckBox || field?.AccessType == AccessTypeEnum.ReadWrite);
                         }
                         else
                         {
