@@ -91,7 +91,6 @@ public sealed class ProjectsManagementStartPageProvider : IStartPageContentProvi
     void ISeldavioDocumentLifecycleListner.EditorWindowOpened(IEditorWindow editorWindow)
     {
         this.content?.RefreshList();
-        File.Delete($"{editorWindow.EditorContent.Handle.FileHandle.FullFileName}.backup.tmp");
     }
 
     IReadOnlyList<IStartPageContent> IStartPageContentProvider.GetContent()
