@@ -51,6 +51,10 @@ public sealed class StartPageContentService : IStartPageContentService, IApplica
                     {
                         item.OnHide();
                         item.Dispose();
+                        if (this.contentStack.Count > 0)
+                        {
+                            this.contentStack[this.contentStack.Keys.Max()].OnShow();
+                        }
                         this.Refresh(this.state?.Content);
                     }
                 }
@@ -143,11 +147,6 @@ public sealed class StartPageContentService : IStartPageContentService, IApplica
                     this.contentStack.Remove(kvp.Key);
                 }
             });
-        }
-
-        foreach (var item in allExitServices)
-        {
-            IgnoreAndContinue(() => item.ApplicationClosingDown(parameters));
         }
 
         Application.Current.Shutdown();
