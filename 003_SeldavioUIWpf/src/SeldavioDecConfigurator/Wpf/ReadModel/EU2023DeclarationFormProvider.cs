@@ -93,8 +93,7 @@ namespace Seldavio.UI.Wpf.ReadModel
 
                 builder
                     .AddDyanmicSection(() => "Andra standarder och specifikationer tillämpade¤".ToTranslatable(), 
-                        isVisibleFunc: () => !string.IsNullOrEmpty(document.VerifiedHarmonizedStandards) && 
-                                             !string.IsNullOrEmpty(document.VerifiedNonharmonizedStandardsAndSpecifications))
+                        isVisibleFunc: () => !string.IsNullOrEmpty(document.VerifiedNonharmonizedStandardsAndSpecifications))
                     .AppendReadonlyField(TString.Empty,
                         readFunc: () => document.VerifiedNonharmonizedStandardsAndSpecifications);
 
