@@ -43,7 +43,7 @@ namespace Seldavio.UI.Wpf.ReadModel
                     .AppendReadonlyField(TString.Empty, () => document.Declaration2ACertifyingBody, true);
                 builder.AddDyanmicSection(() => document.MachineryDirectiveOption != MachineryDirectiveType.PartOfMachinery ? "Följande harmoniserade standarder har tillämpats¤".ToTranslatable() : "Följande harmoniserade standarder har beaktats:¤".ToTranslatable(), () => true)
                     .AppendReadonlyField(TString.Empty, () => document.VerifiedHarmonizedStandards, false);
-                builder.AddDyanmicSection(() => "Följande andra standarder och specifikationer har tillämpats¤".ToTranslatable(), () => !string.IsNullOrEmpty(document.VerifiedHarmonizedStandards) && !string.IsNullOrEmpty(document.VerifiedNonharmonizedStandardsAndSpecifications))
+                builder.AddDyanmicSection(() => "Följande andra standarder och specifikationer har tillämpats¤".ToTranslatable(), () => !string.IsNullOrEmpty(document.VerifiedNonharmonizedStandardsAndSpecifications))
                     .AppendReadonlyField(TString.Empty, () => document.VerifiedNonharmonizedStandardsAndSpecifications, false);
                 builder.AddDyanmicSection(() => "Försäkrar dessutom (i tillämpliga fall) att:¤".ToTranslatable(), () => document.MachineryDirectiveOption == MachineryDirectiveType.PartOfMachinery)
                     .AppendReadonlyField(TString.Empty, () => t.Translate("Maskinen inte får tas i drift förrän de fullständiga maskiner den skall byggas in i har förklarats överensstämma med bestämmelserna i Direktiv 2006/42/EG.¤"), false);
