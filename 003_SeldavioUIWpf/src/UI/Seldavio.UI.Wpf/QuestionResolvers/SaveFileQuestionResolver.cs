@@ -135,7 +135,11 @@ public sealed class SaveFileQuestionResolver : IQuestionResolverProvider
                 {
                     if (string.Equals(e.Message, "The given path's format is not supported.", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        m_MessageViewer.Instance.ShowMessage("Incorrect file path. Path may be to long or contain invalid characters.".ToTranslatable());
+                        m_MessageViewer.Instance.ShowMessage("Incorrect file path. Path may be to long or contain invalid characters.".ToTranslatable())
+                            .AddFinal(() =>
+                            {
+                                ret.Follow(Resolve(question));
+                            });
                     }
                     else
                     {
