@@ -65,7 +65,7 @@ namespace Seldavio.UI.Wpf.StartPage
                     VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
                     Focusable = false
                 },
-                row: 0, column: 1, rowSpan: 1, columnSpan: 1);
+                row: 1, column: 0, rowSpan: 1, columnSpan: 1);
             stackPanel = new StackPanel()
             {
                 Orientation = Orientation.Vertical,
