@@ -468,6 +468,20 @@ namespace Seldavio.UI.Wpf.Imaging.ImageBar
                                     return menuItem;
                                 }
 
+                                if (isReadOnly)
+                                {
+                                    parent.ShowContextMenu(new[]
+                                    {
+                                        GetMenuItem("Kopiera¤", () =>
+                                        {
+                                            ClipboardImageHelper.SetImageToClipboard(bitmap);
+                                        })
+                                    });
+
+                                    e.Handled = true;
+                                    return;
+                                }
+
                                 parent.ShowContextMenu(new[]
                                 {
                                     GetMenuItem("Klipp ut¤", () =>
