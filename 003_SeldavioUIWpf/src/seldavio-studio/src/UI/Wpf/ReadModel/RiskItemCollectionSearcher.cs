@@ -59,7 +59,7 @@ public sealed class RiskItemCollectionSearcher : ISearch
         SearchEngine engine = new SearchEngine(command);
 
         HashSet<SchemaHeaderId> headersThatAreSections = this.riskItemCollection.Items.Select(static x => x.SchemaItem.HeaderId).ToHashSet(IdComparer<SchemaHeaderId>.Instance);
-        engine.Append(this.riskItemCollection.Headers.Where(x => !headersThatAreSections.Contains(x.SchemaHeader.Id)).Select(x => new SearchableContent(new[] { new HeaderSearchData(this.documentHandle, x, this.riskItemCollection.Type, x.SchemaHeader.Number), new HeaderSearchData(this.documentHandle, x, this.riskItemCollection.Type, x.SchemaHeader.Name.Translate(this.translator)) })));
+        engine.Append(this.riskItemCollection.Headers.Where(x => (x.SchemaHeader.ParentId.IsNullOrEmpty() || activeHeaders.ContainsKey(x.SchemaHeader.ParentId)) && !headersThatAreSections.Contains(x.SchemaHeader.Id)).Select(x => new SearchableContent(new[] { new HeaderSearchData(this.documentHandle, x, this.riskItemCollection.Type, x.SchemaHeader.Number), new HeaderSearchData(this.documentHandle, x, this.riskItemCollection.Type, x.SchemaHeader.Name.Translate(this.translator)) })));
 
         if (!engine.IsCompleted)
         {
