@@ -128,10 +128,11 @@ public sealed class SelectedRiskItemTypeHandler
     {
         lock (lockObject)
         {
-            HashSet<RiskItemTypeId> newState = GetHashset();
+            HashSet<RiskItemTypeId> newState = new HashSet<RiskItemTypeId>(GetHashset(), IdComparer<RiskItemTypeId>.Instance);
             if (newState.Add(id))
             {
                 SetArray(newState);
+                this.state = newState;
             }
         }
     }
@@ -151,10 +152,11 @@ public sealed class SelectedRiskItemTypeHandler
     {
         lock (lockObject)
         {
-            HashSet<RiskItemTypeId> hashSet = GetHashset();
+            HashSet<RiskItemTypeId> hashSet = new HashSet<RiskItemTypeId>(GetHashset(), IdComparer<RiskItemTypeId>.Instance);
             if (hashSet.Remove(id))
             {
                 SetArray(hashSet);
+                this.state = hashSet;
             }
         }
     }
