@@ -36,6 +36,7 @@ namespace Seldavio.UI.Wpf.Wizards
       private readonly T data;
       private int index;
       private IWizardProviderPage current;
+      private readonly int firstIndex;
 
       public Wizard(IReadOnlyList<IWizardPageProvider<T>> providers, T data)
       {
@@ -54,9 +55,11 @@ namespace Seldavio.UI.Wpf.Wizards
             index++;
           }
         }
+
+        firstIndex = index;
       }
 
-      bool IWizard.AllowPrevious => index > 0;
+      bool IWizard.AllowPrevious => index > firstIndex;
 
       NextWizardStep IWizard.NextStepType => current.NextStepType;
 
