@@ -101,6 +101,14 @@ public sealed class UserHostVariableService : IUserHostVariableService, IBackgro
         catch (Exception e)
         {
             logger.Error(e);
+            lock (variables)
+            {
+                foreach (var item in pending.Values)
+                {
+                    if (!pendingChanges.ContainsKey(item.Key))
+                        pendingChanges[item.Key] = item.Value;
+                }
+            }
         }
     }
 
