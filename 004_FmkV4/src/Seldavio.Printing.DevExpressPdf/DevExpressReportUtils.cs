@@ -344,7 +344,7 @@ public static class DevExpressReportUtils
             }
             else
             {
-                colWidths.AddRange(Enumerable.Range(0, sourceColumnCount).Select(x => dynamicWidth * maxWidthByCol[x] / relativeSum));
+                colWidths.AddRange(Enumerable.Range(0, sourceColumnCount).Select(x => dynamicWidth * (maxWidthByCol.TryGetValue(x, out var width) ? width : 0) / relativeSum));
             }
 
             for (int row = 0; row < rowCount; row++)
@@ -383,7 +383,7 @@ public static class DevExpressReportUtils
                         }
                         secondRow.Cells.Add(cell);
                     }
-                    else if (!rowContents.Any(x => x.Col < col && !(x.Col + x.ColSpan < col)))
+                    else if (!rowContents.Any(x => x.Col < col && !(x.Col + x.ColSpan <= col)))
                     {
                         firstRow.Cells.Add(new XRTableCell { WidthF = colWidths[col] });
                         secondRow.Cells.Add(new XRTableCell { WidthF = colWidths[col] });
