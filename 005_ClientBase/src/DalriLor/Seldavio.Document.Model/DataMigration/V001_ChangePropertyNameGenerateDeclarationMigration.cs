@@ -42,6 +42,11 @@ namespace Seldavio.Document.Model.DataMigration
                         new BinaryDataValue(NEW_PROPERTY, generateDeclaration2AData.Last().Value.Type, BinarySerializer.ToBytes<bool>(true)));
                 }
             }
+            else
+            {
+                generateDeclaration2AData = generateDeclaration2BData.Select(x => new MigrationBinaryDataValue(x.Id, new BinaryDataValue(NEW_PROPERTY, x.Value.Type, x.Value.Data))).ToArray();
+                generateDeclaration2BData = Array.Empty<MigrationBinaryDataValue>();
+            }
 
             contentDataMigrator.Remove(generateDeclaration2BData.Select(x => x.Id).ToList());
             contentDataMigrator.Update(generateDeclaration2AData);
