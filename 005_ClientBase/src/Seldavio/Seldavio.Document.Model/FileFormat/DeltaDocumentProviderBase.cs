@@ -88,10 +88,11 @@ namespace Seldavio.Document.Model.FileFormat {
 
         OperationResult<IEditorContent> IDocumentService.NewFromTemplate(string templateFilename, IAnswerCollection answers) {
             var fn = QueryFilename(answers);
+            var created = false;
 
             void deleteOnFail() {
                 try {
-                    if (File.Exists(fn.Value)) {
+                    if (created && File.Exists(fn.Value)) {
                         File.Delete(fn.Value);
                     }
                 } catch {
@@ -104,6 +105,7 @@ namespace Seldavio.Document.Model.FileFormat {
             }
             try {
                 using (var dest = new FileStream(fn.Value, FileMode.CreateNew)) {
+                    created = true;
                     using (var source = FileStreamFactory.Open(templateFilename, FileMode.Open, FileAccess.Read, FileShare.Read)) {
                         source.CopyTo(dest);
                     }
