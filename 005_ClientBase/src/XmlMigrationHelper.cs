@@ -191,7 +191,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
 			private static string GetQuestionsVersion(XmlDocument doc) {
 				// If meta/questionsVersion is missing it means that
 				// 2011-08-19 is used
-				XmlNode node = doc.SelectSingleNode("meta/questionsVersion");
+				XmlNode node = doc.SelectSingleNode("seldavioDocument/meta/questionsVersion");
 				if(node == null) {
 					return "2011-08-19";
 				}
