@@ -305,7 +305,7 @@ namespace Seldavio.Toolbox.FileSystem
             {
                 lock (this.parent.lockObject)
                 {
-                    if (this.parent.readPos == this.currentReadPos)
+                    if (!this.isDequeued && this.parent.readPos == this.currentReadPos)
                         this.dequeueAction();
                 }
 
