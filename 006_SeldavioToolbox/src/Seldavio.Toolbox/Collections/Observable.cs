@@ -185,7 +185,7 @@ namespace Seldavio.Toolbox
         }
         elements.Add( item , new ElementContainer( item ) { Index = index } );
 
-        SendEvents( new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Add , item ) , true );
+        SendEvents( new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Add , item , index ) , true );
       }
     }
     public virtual bool Remove( T item )
