@@ -124,19 +124,23 @@ namespace Seldavio.Toolbox.Logging
         private static readonly int PROCESS_ID = Process.GetCurrentProcess().Id;
         private static readonly HashSet<LogLevel> allowQueuedEvent = [LogLevel.Trace, LogLevel.Info, LogLevel.Debug];
         private static TimeSpan REMOVE_OLD_FILES_INTERVAL = TimeSpan.FromMinutes(30);
+        private readonly object flushLock = new();
         private void Flush()
         {
             try
             {
-                string[] text;
-                lock (queue)
+                lock (flushLock)
                 {
-                    text = queue.ToArray();
-                    queue.Clear();
-                }
-                if (text.Length > 0)
-                {
-                    File.AppendAllLines(GetFileName(), text);
+                    string[] text;
+                    lock (queue)
+                    {
+                        text = queue.ToArray();
+                        queue.Clear();
+                    }
+                    if (text.Length > 0)
+                    {
+                        File.AppendAllLines(GetFileName(), text);
+                    }
                 }
             }
             catch
