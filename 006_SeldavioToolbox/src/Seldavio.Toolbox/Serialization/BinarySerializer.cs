@@ -102,10 +102,13 @@ public static class BinarySerializer
                 if (typeof(IEnumerable).IsAssignableFrom(type) && type.GetGenericArguments().Length == 1)
                 {
                     Type innerType = type.GetGenericArguments()[0];
-                    serializer = new NullHandlerWrapper((ITypeSerializer)typeof(EnumerableSerializer<>)
+                    ITypeSerializer enumerableSerializer = (ITypeSerializer)typeof(EnumerableSerializer<>)
                         .MakeGenericType(innerType)
                         .GetConstructor(Type.EmptyTypes)!
-                        .Invoke(Array.Empty<object>())!);
+                        .Invoke(Array.Empty<object>())!;
+                    serializer = new NullHandlerWrapper(type.IsAbstract || type.IsAssignableFrom(innerType.MakeArrayType())
+                        ? enumerableSerializer
+                        : new CollectionConverter(type, enumerableSerializer));
                     SERIALIZABLE[type] = serializer;
                     return serializer;
                 }
@@ -340,9 +343,24 @@ public static class BinarySerializer
     private sealed class EnumSerializer<T> : ITypeSerializer where T : Enum
     {
         #region Methods
-        byte[] ITypeSerializer.GetBytes(object? value) => INTSERIALIZER.GetBytes(value);
-        object? ITypeSerializer.GetInstance(byte[] data) => (T)INTSERIALIZER.GetInstance(data);
+        byte[] ITypeSerializer.GetBytes(object? value) => INTSERIALIZER.GetBytes(Convert.ToInt32(value));
+        object? ITypeSerializer.GetInstance(byte[] data) => (T)Enum.ToObject(typeof(T), INTSERIALIZER.GetInstance(data));
         #endregion
+    }
+    #endregion
+
+    #region Nested type: CollectionConverter
+    private sealed class CollectionConverter : ITypeSerializer
+    {
+        private readonly Type type;
+        private readonly ITypeSerializer inner;
+        public CollectionConverter(Type type, ITypeSerializer inner)
+        {
+            this.type = type;
+            this.inner = inner;
+        }
+        byte[] ITypeSerializer.GetBytes(object? value) => inner.GetBytes(value);
+        object? ITypeSerializer.GetInstance(byte[] data) => Activator.CreateInstance(type, inner.GetInstance(data));
     }
     #endregion
 }
