@@ -64,7 +64,7 @@ public sealed class FileRuntimeConfigurationProvider : IRuntimeConfigurationProv
 						string[] array2 = array;
 						foreach (string text in array2)
 						{
-							string[] array3 = text.Split(new char[1] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+							string[] array3 = text.Split(new char[1] { '=' }, StringSplitOptions.None);
 							if (array3.Length > 1 && !string.IsNullOrWhiteSpace(array3[0]))
 							{
 								values[array3[0].Trim()] = string.Join("=", array3.Skip(1)).Trim();
