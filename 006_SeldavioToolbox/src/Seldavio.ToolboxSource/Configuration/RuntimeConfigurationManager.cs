@@ -104,7 +104,14 @@ public class RuntimeConfigurationManager : IRuntimeConfigurationManager, IBackgr
 		KeyValuePair<IRuntimeConfigurationAction, ActionContainer>[] array = untilInstance.pendingRegistrations.ToArray();
 		foreach (var keyValuePair in array)
 		{
-			actionContainers[keyValuePair.Key] = keyValuePair.Value;
+			ActionContainer value = keyValuePair.Value;
+			ITryResult<string> tryResult = TryGet(keyValuePair.Key.Key);
+			if (value.LastValue.Success != tryResult.Success || value.LastValue.Value != tryResult.Value)
+			{
+				value = value with { LastValue = tryResult };
+				keyValuePair.Key.Set(tryResult);
+			}
+			actionContainers[keyValuePair.Key] = value;
 		}
 		untilInstance.pendingRegistrations.Clear();
 		lastGeneration = providersInOrder.Sum((IRuntimeConfigurationProvider x) => x.Generation);
