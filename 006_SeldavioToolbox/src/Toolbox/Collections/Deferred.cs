@@ -39,7 +39,9 @@ public sealed class Deferred<T> : IDeferred<T>
 
     private static void DoWithListAndClear<TElement>(List<TElement> list, Action<TElement> action)
     {
-        foreach (var callback in list)
+        var pending = list.ToArray();
+        list.Clear();
+        foreach (var callback in pending)
         {
             try
             {
