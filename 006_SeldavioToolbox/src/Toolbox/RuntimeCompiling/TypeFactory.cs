@@ -46,7 +46,7 @@ public static class TypeFactory {
 
       // fill in compare default for missing comparision types
       if (propertyTypes.Any(x => !comparersByType.ContainsKey(x))) {
-         comparersByType = propertyTypes.ToDictionary(x => x, x => comparersByType.TryGetValue(x, out var comparer) ? comparer : DefaultComparerResolver.GetDefaultComparer(x));
+         comparersByType = propertyTypes.Distinct().ToDictionary(x => x, x => comparersByType.TryGetValue(x, out var comparer) ? comparer : DefaultComparerResolver.GetDefaultComparer(x));
       }
 
       return (T)generatedType.GetConstructor(new Type[] { interfaceType, typeof(IReadOnlyDictionary<Type, System.Collections.IEqualityComparer>), typeof(IDispatcher) })!.Invoke([innerValues, comparersByType, eventDispatcher]);
@@ -57,15 +57,15 @@ public static class TypeFactory {
 
       const string innerProperty = "inner";
       var dispatcherType = typeof(IDispatcher).FullName;
-      var newClassName = "wrapperForNotifyPropertyChanged_" + interfaceType.FullName.Replace(".", "_");
+      var newClassName = "wrapperForNotifyPropertyChanged_" + interfaceType.FullName.Replace(".", "_").Replace("+", "_");
 
       // Build list of lines of code
       List<string> code = [
-         "   public class " + newClassName + " : " + interfaceType.FullName + " {",
-         "      private readonly " + interfaceType.FullName + " " + innerProperty + ";",
+         "   public class " + newClassName + " : " + ResolveTypeName(interfaceType) + " {",
+         "      private readonly " + ResolveTypeName(interfaceType) + " " + innerProperty + ";",
          "      private readonly " + dispatcherType + " dispatcher;",
          "      private readonly System.Collections.Generic.IReadOnlyDictionary<System.Type,System.Collections.IEqualityComparer> comparers;",
-         "      public " + newClassName + "(" + interfaceType.FullName + " obj, System.Collections.Generic.IReadOnlyDictionary<System.Type,System.Collections.IEqualityComparer> comparers," + dispatcherType + " dispatcher) {",
+         "      public " + newClassName + "(" + ResolveTypeName(interfaceType) + " obj, System.Collections.Generic.IReadOnlyDictionary<System.Type,System.Collections.IEqualityComparer> comparers," + dispatcherType + " dispatcher) {",
          "         this." + innerProperty + " = obj;",
          "         this.comparers = comparers;",
          "         this.dispatcher = dispatcher;",
@@ -96,7 +96,7 @@ public static class TypeFactory {
 
       var alreadyImplementedMethods = new HashSet<string>();
       foreach (var method in ReflectionUtil.GetMethodsWithInheritance(interfaceType).Where(x => !x.IsSpecialName)) {
-         if (!alreadyImplementedMethods.Add(method.Name)) {
+         if (!alreadyImplementedMethods.Add(method.Name + "(" + string.Join(",", method.GetParameters().Select(x => x.ParameterType.ToString())) + ")")) {
             continue;
          }
 
@@ -123,7 +123,7 @@ public static class TypeFactory {
          }
 
          if (!classTypeByInterface.TryGetValue(interfaceType, out var impl)) {
-            var type = CreateClassType(ReflectionUtil.GetPropertiesWithInheritance(interfaceType).Select(x => new Property(x.Name, x.PropertyType, x.CanRead, x.CanWrite)).ToArray(), [interfaceType], "_autoImplement_" + interfaceType.FullName.Replace(".", "_"), binaryCache);
+            var type = CreateClassType(ReflectionUtil.GetPropertiesWithInheritance(interfaceType).Select(x => new Property(x.Name, x.PropertyType, x.CanRead, x.CanWrite)).ToArray(), [interfaceType], "_autoImplement_" + interfaceType.FullName.Replace(".", "_").Replace("+", "_"), binaryCache);
             impl = new ImplementationContainer(type, type.GetConstructor([typeof(IDataValueMapper), typeof(IDispatcher)])!);
             classTypeByInterface[interfaceType] = impl;
          }
@@ -160,7 +160,7 @@ public static class TypeFactory {
          neededDependencies.Add(typeof(CollectionChangeEventHandler));
       }
 
-      lines.Add("      : " + string.Join(", ", interfaces.Select(x => x.FullName)) + " {");
+      lines.Add("      : " + string.Join(", ", interfaces.Select(x => ResolveTypeName(x))) + " {");
 
       string GetCreateDataId(string propertyName) {
          return typeof(DataId).FullName + ".Create(\"" + propertyName + "\")";
@@ -292,11 +292,12 @@ public static class TypeFactory {
          return "void";
       }
 
+      var typeNamePrefix = type.IsNested ? ResolveTypeName(type.DeclaringType!) : type.Namespace;
       if (type.IsGenericType) {
-         return type.Namespace + "." + type.Name.Split('`')[0] + "<" + string.Join(", ", type.GetGenericArguments().Select(x => ResolveTypeName(x))) + ">";
+         return typeNamePrefix + "." + type.Name.Split('`')[0] + "<" + string.Join(", ", type.GetGenericArguments().Select(x => ResolveTypeName(x))) + ">";
       }
 
-      return type.Namespace + "." + type.Name;
+      return typeNamePrefix + "." + type.Name;
    }
 
    public static string FormatUsingRoslyn(string csCode) {
