@@ -26,6 +26,7 @@ namespace Seldavio.Toolbox.FileSystem
 					case FileMode.Create:
 					case FileMode.OpenOrCreate:
 					case FileMode.CreateNew:
+					case FileMode.Append:
 						return new FileStream(filename, mode, access, share);
 					default:
 						throw new FileNotFoundException("File does not exist: " + filename);
