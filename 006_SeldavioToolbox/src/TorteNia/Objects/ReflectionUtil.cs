@@ -118,7 +118,7 @@ namespace Seldavio.Toolbox.Objects
 
 		public static T CopyPropertiesFrom<T>(this T target, T source)
 		{
-			foreach (PropertyInfo property in GetPropertiesWithInheritance(typeof(T)).Where(x => x.CanRead && x.CanWrite))
+			foreach (PropertyInfo property in GetPropertiesWithInheritance(typeof(T)).Where(x => x.CanRead && x.CanWrite && x.GetIndexParameters().Length == 0))
 			{
 				object value = property.GetValue(source);
 				if (value == null || property.PropertyType.IsValueType || value is string)
