@@ -63,7 +63,8 @@ namespace Seldavio.UserAid
             {
                 try
                 {
-                    float p = float.Parse(Text);
+                    int p;
+                    if (!int.TryParse(Text, out p)) return false;
                     return p >= MinValue && p <= MaxValue;
                 }
                 catch (System.FormatException)
