@@ -96,6 +96,8 @@ namespace Seldavio
             if (this.TryGetCollectionDataContext<IPartRequirement>(out var rows) && rows.Count > 0)
             {
                 var index = rows.IndexOf(lastSelected);
+                if (index < 0)
+                    return;
                 rows.RemoveAt(index);
                 if (index > rows.Count - 1)
                     index--;
@@ -114,6 +116,8 @@ namespace Seldavio
             if (lastSelected != null && this.TryGetCollectionDataContext<IPartRequirement>(out var rows))
             {
                 var index = rows.IndexOf(lastSelected);
+                if (index < 0)
+                    return;
 
                 var newRequirement = rows.New();
                 rows.Insert(index, newRequirement);
