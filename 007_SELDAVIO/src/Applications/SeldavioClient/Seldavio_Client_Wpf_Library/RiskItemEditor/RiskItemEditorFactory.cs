@@ -237,13 +237,13 @@ namespace Seldavio.Risks.Editor
                     backgroundAndBorderBrush = colorPair.Background.ToBrush();
                     (collapsedContent as Border).Background = backgroundAndBorderBrush;
                     (collapsedContent as Border).BorderBrush = backgroundAndBorderBrush;
-                    collapsedContent
+                    var buttonBorder = collapsedContent
                         .FindVisualChildren<ExpandCollapseButton>()
                         .FirstOrDefault()
-                        .GetChildren()
+                        ?.GetChildren()
                         .OfType<Border>()
-                        .FirstOrDefault()
-                        .Background = backgroundAndBorderBrush;
+                        .FirstOrDefault();
+                    if (buttonBorder != null) buttonBorder.Background = backgroundAndBorderBrush;
                 }
                 else
                 {
@@ -252,13 +252,13 @@ namespace Seldavio.Risks.Editor
                     backgroundAndBorderBrush = colorPair.Background.ToBrush();
                     (collapsedContent as Border).Background = backgroundAndBorderBrush;
                     (collapsedContent as Border).BorderBrush = backgroundAndBorderBrush;
-                    collapsedContent
+                    var buttonBorder = collapsedContent
                         .FindVisualChildren<ExpandCollapseButton>()
                         .FirstOrDefault()
-                        .GetChildren()
+                        ?.GetChildren()
                         .OfType<Border>()
-                        .FirstOrDefault()
-                        .Background = backgroundAndBorderBrush;
+                        .FirstOrDefault();
+                    if (buttonBorder != null) buttonBorder.Background = backgroundAndBorderBrush;
                 }
             }
 
@@ -315,6 +315,7 @@ namespace Seldavio.Risks.Editor
                 private CeButtonWithContextMenu addAnotherRiskSource;
                 private readonly IReadOnlyList<ITranslatableContent> translatableContent;
                 private bool isReadonly = true;
+                private readonly HashSet<UserDataLink> observedLinks = new HashSet<UserDataLink>(InstanceComparer<UserDataLink>.Instance);
                 public ExpandedContent(IRiskItemEditorController controller, IUITranslator translator, IWpfDataToContentLookupService dataLookupService, IImageBarFactory imageBarFactory, IRiskMeasureEditorFactory riskMeasureEditorFactory, IRiskSourceEditorFactory riskSourceEditorFactory, IWpfContextMenuService<UserDataLink> wpfContextMenuService, IContextMenuLinkSourceFactory contextMenuLinkSourceFactory, IRiskItemContextItemService contextMenuService)
                 {
                     var style = WpfStylist.VisualTheme.GetStyle(CeVisualElement.MeasureTable);
@@ -848,7 +849,8 @@ namespace Seldavio.Risks.Editor
                             tb.Margin = tb.Margin.SetRight(12).SetBottom(4);
                             container.Children.Add(tb);
                         }
-                        l.PropertyChanged += (s, e) => UpdateLinkPanel(container);
+                        if (observedLinks.Add(l))
+                            l.PropertyChanged += (s, e) => UpdateLinkPanel(container);
                     }
 
                     if (ids.Count == 0)
@@ -997,6 +999,7 @@ namespace Seldavio.Risks.Editor
                             suppressNextChecked = true;
                             question.AnswerState = 0;
                             IsChecked = false;
+                            suppressNextChecked = false;
                             e.Handled = true;
                             return;
                         }
