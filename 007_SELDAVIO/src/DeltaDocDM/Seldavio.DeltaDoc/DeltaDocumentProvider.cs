@@ -688,9 +688,10 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                         catch (Exception e)
                         {
                             deferred.Error(e);
+                            return;
                         }
-                        deferred.Complete(ZenonEmpty.Empty);
                     }
+                    deferred.Complete(ZenonEmpty.Empty);
                 });
         });
         return deferred;
@@ -749,9 +750,10 @@ public sealed class DeltaDocumentProvider : DeltaDocumentProviderBase
                     catch (Exception e)
                     {
                         deferred.Error(e);
+                        return;
                     }
-                    deferred.Complete(ZenonEmpty.Empty);
                 }
+                deferred.Complete(ZenonEmpty.Empty);
             });
         });
         return deferred;
