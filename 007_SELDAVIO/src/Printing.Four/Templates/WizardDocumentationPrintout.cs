@@ -275,9 +275,9 @@ public sealed class WizardDocumentationPrintout : IWizardPrintout
 
                 var parsedListBefore = new List<SummaryPair>()
                 {
-                    new("Risktal före¤".ToTranslatable(), pageNote.Value.AssessmentBefore.GetRiskFigure()?.ToString()),
-                    new("Allvarlighet¤".ToTranslatable(), pageNote.Value.AssessmentBefore.Severity?.ToString()),
-                    new("Sannolikhet¤".ToTranslatable(), pageNote.Value.AssessmentBefore.GetProbability()?.ToString()),
+                    new("Risktal före¤".ToTranslatable(), pageNote.Value.AssessmentBefore?.GetRiskFigure()?.ToString()),
+                    new("Allvarlighet¤".ToTranslatable(), pageNote.Value.AssessmentBefore?.Severity?.ToString()),
+                    new("Sannolikhet¤".ToTranslatable(), pageNote.Value.AssessmentBefore?.GetProbability()?.ToString()),
                 };
                 cells.Add(
                 new PrintTableCell(
@@ -294,9 +294,9 @@ public sealed class WizardDocumentationPrintout : IWizardPrintout
 
                 var parsedListAfter = new List<SummaryPair>()
                 {
-                    new("Risktal efter¤".ToTranslatable(), pageNote.Value.AssessmentAfter.GetRiskFigure()?.ToString()),
-                    new("Allvarlighet¤".ToTranslatable(), pageNote.Value.AssessmentAfter.Severity?.ToString()),
-                    new("Sannolikhet¤".ToTranslatable(), pageNote.Value.AssessmentAfter.GetProbability()?.ToString()),
+                    new("Risktal efter¤".ToTranslatable(), pageNote.Value.AssessmentAfter?.GetRiskFigure()?.ToString()),
+                    new("Allvarlighet¤".ToTranslatable(), pageNote.Value.AssessmentAfter?.Severity?.ToString()),
+                    new("Sannolikhet¤".ToTranslatable(), pageNote.Value.AssessmentAfter?.GetProbability()?.ToString()),
                 };
                 cells.Add(
                 new PrintTableCell(
