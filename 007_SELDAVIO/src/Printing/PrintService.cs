@@ -162,7 +162,12 @@ public sealed class PrintService : IPrintService
                                         printout,
                                         [settings]);
 
-                                    documents.Add(result!.Value);
+                                    if (result is null)
+                                        throw new MissingMethodException(baseType.FullName, "GeneratePrintDocument");
+                                    if (result)
+                                        documents.Add(result.Value);
+                                    else
+                                        return result;
                                     break;
                                 }
                             case Type t when t == typeof(RiskAssessmentPrintoutProvider.RiskAssessmentPrintSettings):
@@ -183,7 +188,12 @@ public sealed class PrintService : IPrintService
                                     var result = (OperationResult<BinaryPrintDocument>?)generatePrintDocumentMethod?.Invoke(
                                         printout,
                                         [settings]);
-                                    documents.Add(result!.Value);
+                                    if (result is null)
+                                        throw new MissingMethodException(baseType.FullName, "GeneratePrintDocument");
+                                    if (result)
+                                        documents.Add(result.Value);
+                                    else
+                                        return result;
                                     break;
                                 }
                             case Type t when t == typeof(MeasuresPrintoutProvider.MeasurePrintSettings):
@@ -204,7 +214,12 @@ public sealed class PrintService : IPrintService
                                         printout,
                                         [settings]);
 
-                                    documents.Add(result!.Value);
+                                    if (result is null)
+                                        throw new MissingMethodException(baseType.FullName, "GeneratePrintDocument");
+                                    if (result)
+                                        documents.Add(result.Value);
+                                    else
+                                        return result;
                                     break;
                                 }
                             default:
