@@ -69,11 +69,13 @@ public sealed record RiskMeasureListController : ISelectableRiskMeasures
 	private void UpdateMeasureArray()
 	{
 		RiskMeasures = _controllers.Keys.SelectMany(x => x.Measures).ToList();
+		_riskMeasures.Clear();
+		_riskMeasures.AddRange(RiskMeasures);
 
 		if (RiskMeasures.Count == 0 && !_isSelectionMandatory)
 			SelectedRiskMeasure = null;
 		
-		else if (RiskMeasures.Count > 0 && SelectedRiskMeasure is null)
+		else if (RiskMeasures.Count > 0 && (SelectedRiskMeasure is null || !RiskMeasures.Contains(SelectedRiskMeasure)))
 			SelectedRiskMeasure = RiskMeasures[0];
 	}
 }
