@@ -30,7 +30,7 @@ public sealed class AboutStartPageContent : PageElementContentControlBase, IStar
 
     public bool HasUpdateAvailable { get; set; }
 
-    private UpdateStatus updateStatus;
+    private UpdateStatus updateStatus = UpdateStatus.NotAvailable;
     private CeTextBlock tbUpdateState;
     private StackPanel spUpdateState;
     private CeButton btUpdateSearch;
