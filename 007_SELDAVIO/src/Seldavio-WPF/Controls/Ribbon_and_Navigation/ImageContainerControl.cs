@@ -56,7 +56,11 @@ namespace Seldavio
 
         public bool ShowImages { get; set; }
 
-        public SeldavioDocument.IImageView SingleImage { get; set; }
+        public SeldavioDocument.IImageView SingleImage
+        {
+            get => (SeldavioDocument.IImageView)this.GetValue(SingleImageProperty);
+            set => this.SetValue(SingleImageProperty, value);
+        }
 
         private static void SingleImagePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
         {
