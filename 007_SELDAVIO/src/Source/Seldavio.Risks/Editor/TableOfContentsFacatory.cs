@@ -138,7 +138,7 @@ public sealed class TableOfContentsFacatory : ITableOfContentsFacatory {
 					collapseButton.Visibility = Visibility.Visible;
 				} else {
 					expandButton.Visibility = Visibility.Visible;
-					leftGrid.Visibility = Visibility.Hidden;
+					leftGrid.Visibility = Visibility.Collapsed;
 					collapseButton.Visibility = Visibility.Hidden;
 				}
 			}
