@@ -101,10 +101,13 @@ namespace Seldavio
 		{
 			public UserData Source { get; }
 
-			public UserDataReaderAndWriter(UserData source)
+			public UserDataReaderAndWriter(UserData source) : this(source, true) { }
+
+			public UserDataReaderAndWriter(UserData source, bool saveOnExit)
 			{
 				Source = source;
-				ProcessMonitor.AddOnExitAction(() => { source.SaveToXml(); }, order: 0);
+				if(saveOnExit)
+					ProcessMonitor.AddOnExitAction(() => { source.SaveToXml(); }, order: 0);
 			}
 
 			IReadOnlyList<string> ICommonUserDataReader.RiskSources => Source.CurrentUserLists?.RiskSources.EnsureList();
@@ -180,7 +183,7 @@ namespace Seldavio
 		{
 			private readonly UserDataReaderAndWriter udrw;
 
-			public Exporter(UserData userData) => udrw = new UserDataReaderAndWriter(userData);
+			public Exporter(UserData userData) => udrw = new UserDataReaderAndWriter(userData, false);
 
 			public Exporter() => udrw = new UserDataReaderAndWriter(new UserData(string.Empty, string.Empty, false));
 
