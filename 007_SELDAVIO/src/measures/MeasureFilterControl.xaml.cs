@@ -107,6 +107,7 @@ public partial class MeasureFilterControl : UserControl, SeldavioDocument.IAlert
         else if (filter is AlertFlagFilter)
         {
             alertFlagEnum = AsAlertFlagFilter!.AlertFlag;
+            btActive.IsChecked = AsAlertFlagFilter!.IsActive;
             alertFilterPanel = new StackPanel
             {
                 VerticalAlignment = VerticalAlignment.Stretch,
