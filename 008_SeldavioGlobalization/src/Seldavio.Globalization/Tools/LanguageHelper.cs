@@ -91,10 +91,12 @@ namespace Seldavio.Globalization.Tools
         private static LanguageEnum GetDefaultLang()
         {
             // Hack - Ask UICulture if it supports LanguageEnum
-            string uiCulture = CultureInfo.CurrentUICulture.Name;
+            string uiCulture = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+            if (string.Equals(uiCulture, "nb", StringComparison.OrdinalIgnoreCase) || string.Equals(uiCulture, "nn", StringComparison.OrdinalIgnoreCase))
+                uiCulture = LEGACY_LANGUAGE_CODE_NO;
             foreach (LanguageEnum lang in SupportedLanguages)
             {
-                if (uiCulture.StartsWith(lang + "-", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(uiCulture, lang.ToString(), StringComparison.OrdinalIgnoreCase))
                     return lang;
             }
 
