@@ -44,7 +44,8 @@ public static class LanguageUtil
 					ns = trimmedLine
 						.Substring("namespace ".Length).Trim()
 						.Split(' ')[0]
-						.Split('{')[0];
+						.Split('{')[0]
+						.Split(';')[0];
 				string[] codes = trimmedLine.Split(new string[] { "//" }, StringSplitOptions.None);
 				if (!string.IsNullOrWhiteSpace(codes[0]))
 				{
