@@ -64,11 +64,11 @@ namespace Seldavio.Services.Searching
             if (obj.IsNullOrEmpty())
                 return 0;
 
-            return obj.Pharses.Sum(x => x.GetHashCode()) + 
+            return unchecked(obj.Pharses.Aggregate(0, (h, x) => unchecked(h + x.GetHashCode())) + 
                     obj.MaxTime.GetHashCode() + 
                     (int)obj.Options +
                     (obj.MaxResult ?? -1) +
-                    (int)obj.MatchType;
+                    (int)obj.MatchType);
         }
     }
 }
