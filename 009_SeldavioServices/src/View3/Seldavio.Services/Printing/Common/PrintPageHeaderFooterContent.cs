@@ -90,7 +90,7 @@ public static class PrintPageHeaderFooterContentExtensions
         
         // Handle possible skipped columns
         if(missingCols.Count > 0) {
-            foreach(var missingCol in missingCols) {
+            foreach(var missingCol in missingCols.OrderByDescending(x => x)) {
                 var newSource = new List<PrintPageHeaderFooterContent>();
                 foreach(var content in source) {
                     if(content.Col + content.ColSpan - 1 < missingCol)

@@ -41,7 +41,7 @@ namespace Seldavio.Services.Printing.Templates.FlexibleDocument
 
             if (emptyRows.Count > 0)
             {
-                foreach (var emptyRowIndex in emptyRows)
+                foreach (var emptyRowIndex in emptyRows.OrderByDescending(x => x))
                 {
                     var resultCells = new List<PrintTableCell>();
 
