@@ -163,6 +163,10 @@ namespace Seldavio.Tests.Data
             Assert.True(measures.Remove(guard));
             Assert.Equal(new[] { "Sign" }, measures.Select(x => x.Text));
             Assert.Equal(new[] { "Sign" }, new CeCollectionContainer<IMeasureItem>(args).Select(x => x.Text));
+
+            measures.CollectionChanged += (s, e) => { };
+            measures.Clear();
+            Assert.Empty(new CeCollectionContainer<IMeasureItem>(args));
         }
 
         [Fact]

@@ -288,7 +288,22 @@ namespace Seldavio.Tests.Documents
         }
 
         [Fact]
-        public void AnOlderFileIsMigratedInMemoryWhenReadAndInTheFileWhenOpenedForEditing()
+        public void ANewDocumentIsMadeFromATemplateButNeverOverAnExistingFile()
+        {
+            var template = SaveMachine();
+            using (var copy = ((IDocumentService)Provider).NewFromTemplate(template, Answers(("qid_pathForNewFile", Path.Combine(dir, "copy.seldavio")))).GetOrThrow())
+                Assert.Equal("Press", copy.Document.MachineType);
+
+            var existing = Path.Combine(dir, "existing.seldavio");
+            File.WriteAllBytes(existing, IMAGE);
+            Assert.False(((IDocumentService)Provider).NewFromTemplate(template, Answers(("qid_pathForNewFile", existing))));
+            Assert.Equal(IMAGE, File.ReadAllBytes(existing));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AnOlderFileIsMigratedInMemoryWhenReadAndInTheFileWhenOpenedForEditing(bool withDeclaration2A)
         {
             // Written at content version 0 (no migration steps known): the declarations 2A/2B and the measure's old property names
             var path = Path.Combine(dir, "old.seldavio");
@@ -301,10 +316,10 @@ namespace Seldavio.Tests.Documents
             adapter.DataTransactionAdapter.Append(new[]
             {
                 Value("EU2023", "RiskItemsSchema", "ProviderId"), Value("1.0", "RiskItemsSchema", "Version"),
-                Value(false, "GenerateDeclaration2A"), Value(true, "GenerateDeclaration2B"),
+                Value(true, "GenerateDeclaration2B"),
                 Value(header, "risk", "EU2023", "EU2023", "1.1.2", "r1#"), Value(header, measure.Take(6).Append("m1#").ToArray()),
                 Value("Guard", measure.Append("DecidedMeasure").ToArray()), Value("Fence", measure.Append("CommentMeasure").ToArray()),
-            });
+            }.Concat(withDeclaration2A ? new[] { Value(false, "GenerateDeclaration2A") } : new DataValue[0]).ToArray());
             adapter.Close();
             IEnumerable<string> Stored()
             {

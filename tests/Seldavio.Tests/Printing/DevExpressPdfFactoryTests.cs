@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DevExpress.XtraReports.UI;
 using Seldavio.Printing.DevExpressPdf;
 using Seldavio.Services.Printing;
 using Seldavio.Services.Printing.Common;
@@ -91,6 +92,15 @@ namespace Seldavio.Tests.Printing
             using var secondDocument = PdfDocument.Open(second.Data);
             Assert.True(secondDocument.NumberOfPages > 1);
             Assert.Equal(1 + secondDocument.NumberOfPages, document.NumberOfPages);
+        }
+
+        [Fact]
+        public void AHeaderCellSpansItsColumnsAndAnEmptyColumnAfterACellKeepsItsPlace()
+        {
+            var header = new PrintPageHeaderFooter(PrintImage.Empty, new[] { new PrintPageHeaderFooterContent("Dok. id.", "DOK-17", 0, 0, 2, 40), new PrintPageHeaderFooterContent("Rev.", "A", 1, 0, 1, 10) }, false);
+            var table = (XRTable)header.GetHeaderFooterControl(500, new ImageLookup(new PrintImageData[0]), new DevExpressTheme(1f), PrintImageColorType.Color)!;
+
+            Assert.Equal(new[] { 1, 1, 2, 2 }, table.Rows.Select(x => x.Cells.Count));
         }
 
         [Fact]

@@ -33,6 +33,7 @@ namespace Seldavio.Tests.Toolbox
             var back = BinarySerializer.FromBytes<Sample[]>(BinarySerializer.ToBytes(value));
             Assert.Equal(value, back);
             Assert.Equal(new[] { "a", "b" }, BinarySerializer.FromBytes<IReadOnlyList<string>>(BinarySerializer.ToBytes<IReadOnlyList<string>>(new[] { "a", "b" })));
+            Assert.Equal(new HashSet<string> { "a", "b" }, BinarySerializer.FromBytes<HashSet<string>>(BinarySerializer.ToBytes(new HashSet<string> { "a", "b" })));
         }
 
         [Fact]
@@ -57,6 +58,14 @@ namespace Seldavio.Tests.Toolbox
 
             var reopened = new PersistentQueue<string>(file);
             Assert.Equal(new[] { "second" }, ((IQueue<string>)reopened).DequeueAll());
+
+            // An item dequeued through its peek stays dequeued when the emptied queue takes a new one
+            ((IQueue<string>)reopened).Enqueue("third");
+            Assert.True(((IQueue<string>)reopened).TryPeek(out var peeked));
+            peeked.Dequeue();
+            ((IQueue<string>)reopened).Enqueue("fourth");
+            peeked.Dequeue();
+            Assert.Equal(new[] { "fourth" }, ((IQueue<string>)reopened).DequeueAll());
             ((IDisposable)reopened).Dispose();
         }
 
@@ -106,6 +115,12 @@ namespace Seldavio.Tests.Toolbox
             new Deferred<int>(() => throw new InvalidOperationException("nej")).AddErrback(ex => { error = ex; failed.Set(); });
             Assert.True(failed.Wait(TimeSpan.FromSeconds(60)));
             Assert.Equal("nej", error.GetBaseException().Message);
+
+            var completed = new Deferred<int>();
+            var calls = new List<string>();
+            completed.AddCallback(x => { calls.Add("first"); if (calls.Count == 1) completed.AddCallback(y => calls.Add("second")); });
+            completed.Complete(1);
+            Assert.Equal(new[] { "first", "second" }, calls);
         }
 
         private sealed class CountingService : IBackgroundService

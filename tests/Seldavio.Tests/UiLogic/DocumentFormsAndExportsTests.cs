@@ -63,12 +63,14 @@ namespace Seldavio.Tests.UiLogic
             document.MachineryDirective = true;
             document.MachineryDirectiveOption = MachineryDirectiveType.PartOfMachinery;
             document.ManufacturerCompany = "Verkstad AB";
+            document.VerifiedNonharmonizedStandardsAndSpecifications = "ISO 13849-1";
             IDeclarationFormProvider provider = new MD2006DeclarationFormProvider(container.GetContainer<ITranslator>());
 
             var form = provider.GetDeclarationForm(document).Value;
             Assert.Equal("FÖRSÄKRAN FÖR INBYGGNAD AV EN DELVIS FULLBORDAD MASKIN", form.Title.Translate(null));
             Assert.Equal("Verkstad AB", Field(form, "Företag").Value);
             Assert.False(Field(form, "Representant").Visible);
+            Assert.True(form.Sections.Single(x => x.Title?.Translate(null) == "Följande andra standarder och specifikationer har tillämpats").Visible);
             var parts = Field(form, "Tillämpliga delar");
             Assert.True(parts.Visible);
             parts.Value = "1.1.2, 1.3";

@@ -157,6 +157,9 @@ namespace Seldavio.Tests.UiLogic
             Assert.Equal(new[] { DefaultRiskItemTypes.USE_OF_WE_DIR_1, DefaultRiskItemTypes.USE_OF_WE_DIR_ARTICLES }.Select(x => "2009/104/EG – " + TypeName(x)),
                 data.GetSummary().Translate(null).Split(new[] { Environment.NewLine }, StringSplitOptions.None));
             Assert.Throws<Exception>(() => wizard.Next());
+
+            while (wizard.AllowPrevious) wizard.Previous();
+            Assert.False(data.EC2009EmployersObligations);
         }
     }
 }
