@@ -53,7 +53,7 @@ public sealed class FileRuntimeConfigurationProvider : IRuntimeConfigurationProv
 			{
 				if (File.Exists(filename))
 				{
-					string[] array = (from x in File.ReadAllLines(filename)
+					string[] lines = (from x in File.ReadAllLines(filename)
 									  select x.Trim() into x
 									  where !x.StartsWith("\\")
 									  where x.Contains("=")
@@ -61,13 +61,12 @@ public sealed class FileRuntimeConfigurationProvider : IRuntimeConfigurationProv
 					lock (values)
 					{
 						values.Clear();
-						string[] array2 = array;
-						foreach (string text in array2)
+						foreach (string line in lines)
 						{
-							string[] array3 = text.Split(new char[1] { '=' }, StringSplitOptions.None);
-							if (array3.Length > 1 && !string.IsNullOrWhiteSpace(array3[0]))
+							string[] keyAndValue = line.Split(new char[1] { '=' }, StringSplitOptions.None);
+							if (keyAndValue.Length > 1 && !string.IsNullOrWhiteSpace(keyAndValue[0]))
 							{
-								values[array3[0].Trim()] = string.Join("=", array3.Skip(1)).Trim();
+								values[keyAndValue[0].Trim()] = string.Join("=", keyAndValue.Skip(1)).Trim();
 							}
 						}
 					}
@@ -79,8 +78,7 @@ public sealed class FileRuntimeConfigurationProvider : IRuntimeConfigurationProv
 						values.Clear();
 					}
 				}
-				int num = generation + 1;
-				generation = num;
+				generation++;
 			}
 			catch (Exception exception)
 			{
@@ -96,10 +94,10 @@ public sealed class FileRuntimeConfigurationProvider : IRuntimeConfigurationProv
 				{
 					try
 					{
-						FileInfo obj = (File.Exists(filename) ? new FileInfo(filename) : null);
-						if (!comparer.Equals(obj, fi))
+						FileInfo current = (File.Exists(filename) ? new FileInfo(filename) : null);
+						if (!comparer.Equals(current, fi))
 						{
-							fi = obj;
+							fi = current;
 							readFile();
 						}
 					}

@@ -74,17 +74,16 @@ public class RuntimeConfigurationManager : IRuntimeConfigurationManager, IBackgr
 
 	void IBackgroundService.ExecuteBackgroundService()
 	{
-		int arg = providersInOrder.Sum((IRuntimeConfigurationProvider x) => x.Generation);
-		if (lastGeneration != arg)
+		int generation = providersInOrder.Sum((IRuntimeConfigurationProvider x) => x.Generation);
+		if (lastGeneration != generation)
 		{
-			lastGeneration = arg;
-			ActionContainer[] array;
+			lastGeneration = generation;
+			ActionContainer[] containers;
 			lock (actionContainers)
 			{
-				array = actionContainers.Values.ToArray();
+				containers = actionContainers.Values.ToArray();
 			}
-			ActionContainer[] array2 = array;
-			foreach (ActionContainer actionContainer in array2)
+			foreach (ActionContainer actionContainer in containers)
 			{
 				ITryResult<string> tryResult = TryGet(actionContainer.Action.Key);
 				if (actionContainer.LastValue.Success != tryResult.Success || actionContainer.LastValue.Value != tryResult.Value)
@@ -101,8 +100,7 @@ public class RuntimeConfigurationManager : IRuntimeConfigurationManager, IBackgr
 
 	void IBackgroundService.InitBackgroundService()
 	{
-		KeyValuePair<IRuntimeConfigurationAction, ActionContainer>[] array = untilInstance.pendingRegistrations.ToArray();
-		foreach (var keyValuePair in array)
+		foreach (var keyValuePair in untilInstance.pendingRegistrations.ToArray())
 		{
 			ActionContainer value = keyValuePair.Value;
 			ITryResult<string> tryResult = TryGet(keyValuePair.Key.Key);
@@ -119,8 +117,7 @@ public class RuntimeConfigurationManager : IRuntimeConfigurationManager, IBackgr
 
 	public ITryResult<string> TryGet(string key)
 	{
-		IRuntimeConfigurationProvider[] array = providersInOrder;
-		foreach (IRuntimeConfigurationProvider runtimeConfigurationProvider in array)
+		foreach (IRuntimeConfigurationProvider runtimeConfigurationProvider in providersInOrder)
 		{
 			if (runtimeConfigurationProvider.TryGet(key, out var value))
 			{

@@ -54,36 +54,36 @@ namespace Seldavio.Printing.Four.Templates
         {
             FlexiblePrintDocumentBuilder flexiblePrintDocumentBuilder = new FlexiblePrintDocumentBuilder();
             flexiblePrintDocumentBuilder.GetRootSection(PrintHeader.Empty).Append(new PrintParagraph(form.SubTitle.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, ParagraphOptions.None, null));
-            foreach (IFormSection item in ((IEnumerable<IFormSection>)(from x in form.Sections
-                                                                       where x.Visible
-                                                                       select x)).ToArray())
+            foreach (IFormSection section in (from x in form.Sections
+                                              where x.Visible
+                                              select x).ToArray())
             {
-                IPrintDocumentBuilderSection printDocumentBuilderSection = flexiblePrintDocumentBuilder.GetRootSection(new PrintHeader(item.Title.Translate(t), PrintTextHorizontalAlignment.Left, 5, PrintAlertFlag.None));
-                List<PrintTableCell> list = new List<PrintTableCell>();
-                int num = 0;
-                IFormField[] array = ((IEnumerable<IFormField>)from x in item.Fields
-                                                                where x.Visible
-                                                                select x).ToArray();
-                for (int i = 0; i < array.Length; num++, i++)
+                IPrintDocumentBuilderSection printDocumentBuilderSection = flexiblePrintDocumentBuilder.GetRootSection(new PrintHeader(section.Title.Translate(t), PrintTextHorizontalAlignment.Left, 5, PrintAlertFlag.None));
+                List<PrintTableCell> cells = new List<PrintTableCell>();
+                int row = 0;
+                IFormField[] fields = (from x in section.Fields
+                                       where x.Visible
+                                       select x).ToArray();
+                for (int i = 0; i < fields.Length; row++, i++)
                 {
-                    IFormField val = array[i];
-                    switch (val.FieldType)
+                    IFormField field = fields[i];
+                    switch (field.FieldType)
                     {
                         case FormFieldType.Paragraph:
-                            list.Add(new PrintTableCell(0, num, new PrintParagraph(val.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Text, 2, 1, null, null, PrintBorderSide.None));
+                            cells.Add(new PrintTableCell(0, row, new PrintParagraph(field.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, field.ParagraphOptions, null), PrintTableCellType.Text, 2, 1, null, null, PrintBorderSide.None));
                             break;
 
                         case FormFieldType.DropDown:
                         case FormFieldType.Textbox:
                         case FormFieldType.Checkbox:
-                            if (val.Title.IsNullOrEmpty())
+                            if (field.Title.IsNullOrEmpty())
                             {
-                                list.Add(new PrintTableCell(0, num, new PrintParagraph(val.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Text, 2, 1, null, null, PrintBorderSide.None));
+                                cells.Add(new PrintTableCell(0, row, new PrintParagraph(field.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, field.ParagraphOptions, null), PrintTableCellType.Text, 2, 1, null, null, PrintBorderSide.None));
                             }
                             else
                             {
-                                list.Add(new PrintTableCell(0, num, new PrintParagraph(val.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.RowCaption, 1, 1, null, null, PrintBorderSide.None));
-                                list.Add(new PrintTableCell(1, num, new PrintParagraph(val.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, val.ParagraphOptions, null), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
+                                cells.Add(new PrintTableCell(0, row, new PrintParagraph(field.Title.Translate(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, field.ParagraphOptions, null), PrintTableCellType.RowCaption, 1, 1, null, null, PrintBorderSide.None));
+                                cells.Add(new PrintTableCell(1, row, new PrintParagraph(field.GetTextFromValue(t), PrintTextHorizontalAlignment.Left, PrintTextVerticalAlignment.Top, field.ParagraphOptions, null), PrintTableCellType.Text, 1, 1, null, null, PrintBorderSide.None));
                             }
                             break;
                     }
@@ -92,18 +92,18 @@ namespace Seldavio.Printing.Four.Templates
                 {
             new PrintColumn(10f),
             new PrintColumn(40f)
-                }, list));
+                }, cells));
             }
-            string value = form.Title.Translate(t);
-            List<PrintImageData> list2 = new List<PrintImageData>();
-            if (headerAndFooter != null && !CollectionUtil.IsNullOrEmpty((IEnumerable<PrintImageData>)headerAndFooter.Images))
+            string title = form.Title.Translate(t);
+            List<PrintImageData> images = new List<PrintImageData>();
+            if (headerAndFooter != null && !CollectionUtil.IsNullOrEmpty(headerAndFooter.Images))
             {
-                list2.AddRange((IEnumerable<PrintImageData>)headerAndFooter.Images);
+                images.AddRange(headerAndFooter.Images);
             }
 
             return new FlexiblePrintDocumentModel(settings, headerAndFooter?.PageHeader, null,
-                new PrintHeader(value, PrintTextHorizontalAlignment.Left, null, PrintAlertFlag.None),
-                flexiblePrintDocumentBuilder.Build(), list2).AsSuccess();
+                new PrintHeader(title, PrintTextHorizontalAlignment.Left, null, PrintAlertFlag.None),
+                flexiblePrintDocumentBuilder.Build(), images).AsSuccess();
         }
 
         protected override IDeferred<ITryResult<FlexiblePrintDocumentSettings>> GetSettings()
