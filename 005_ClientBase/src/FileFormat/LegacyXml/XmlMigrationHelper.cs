@@ -51,13 +51,11 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
       {
         byte[] buffer = new byte[256];
         stream.Read(buffer, 0, buffer.Length);
-        string str = System.Text.Encoding.UTF8.GetString(buffer);
-        if (!str.Contains("<seldavioDocument formatVersion="))
+        string start = System.Text.Encoding.UTF8.GetString(buffer);
+        if (!start.Contains("<seldavioDocument formatVersion="))
         {
-          ILogger logger = XmlMigrationHelper.logger;
-          string str1 = "Attempt to open file '" + (object) file + "' failed. The file content starts with: " + str;
-          logger.Error(str1);
-          return TStringExtensions.ToTranslatable("Kan inte öppna \"[ARG0]\". Okänt filformat.¤", (object) file.FullFileName).AsFail();
+          logger.Error("Attempt to open file '" + file + "' failed. The file content starts with: " + start);
+          return TStringExtensions.ToTranslatable("Kan inte öppna \"[ARG0]\". Okänt filformat.¤", file.FullFileName).AsFail();
         }
       }
       return OperationResult.Success;
@@ -70,13 +68,13 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
       IDocumentFile targetFile,
       IAnswerCollection answers)
     {
-      OperationResult operationResult1 = this.CheckIsPossibleToMigrate(sourceFile);
-      if (!(bool) operationResult1)
-        return operationResult1;
-      Dictionary<ImmutableDataId, byte[]> dictionary = new Dictionary<ImmutableDataId, byte[]>((IEqualityComparer<ImmutableDataId>) ImmutableDataIdComparer.Instance);
-      OperationResult<ISeldavioDocument> operationResult2 = this.Open(sourceFile, answers, (IDictionary<ImmutableDataId, byte[]>) dictionary);
-      if (!(bool) (OperationResult) operationResult2)
-        return (OperationResult) operationResult2;
+      OperationResult possible = this.CheckIsPossibleToMigrate(sourceFile);
+      if (!possible)
+        return possible;
+      Dictionary<ImmutableDataId, byte[]> images = new Dictionary<ImmutableDataId, byte[]>(ImmutableDataIdComparer.Instance);
+      OperationResult<ISeldavioDocument> document = this.Open(sourceFile, answers, images);
+      if (!document)
+        return document;
       byte[] source;
       using (IStream stream = sourceFile.GetStream(AccessTypeEnum.ReadOnly, FileMode.Open, FileShare.Read))
         source = stream.ReadAllBytes();
@@ -84,34 +82,34 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
       if (sourceFile.IsRealFile && targetFile == null)
       {
         FileInfo fileInfo = new FileInfo(sourceFile.FullFileName);
-        string str1 = fileInfo.Name.Substring(0, fileInfo.Name.Length - fileInfo.Extension.Length);
+        string name = fileInfo.Name.Substring(0, fileInfo.Name.Length - fileInfo.Extension.Length);
         string directoryName = fileInfo.DirectoryName;
-        targetFile = (IDocumentFile) new FileSystemDocumentFile(System.IO.Path.Combine(directoryName, str1 + ".seldavio"));
+        targetFile = new FileSystemDocumentFile(System.IO.Path.Combine(directoryName, name + ".seldavio"));
         int index = 1;
         while (targetFile.Exists)
         {
-          targetFile = (IDocumentFile) new FileSystemDocumentFile(System.IO.Path.Combine(directoryName, str1 + " (" + index++.ToString() + ").seldavio"));
+          targetFile = new FileSystemDocumentFile(System.IO.Path.Combine(directoryName, name + " (" + index++.ToString() + ").seldavio"));
           if (index > 1000)
             throw new Exception("Could not resolve new unique filename");
         }
       }
       ImmutableDataId id = ImmutableDataId.GetId(bytes);
-      OperationResult<IFileAdapter> operationResult3 = this.fileAdapterFactory.Create(targetFile, fileType, (IReadOnlyList<FileMetaItem>) customFileMetaData.Concat<FileMetaItem>((IEnumerable<FileMetaItem>) new FileMetaItem[5]
+      OperationResult<IFileAdapter> adapter = this.fileAdapterFactory.Create(targetFile, fileType, customFileMetaData.Concat(new FileMetaItem[5]
       {
         new FileMetaItem(FILE_META_KEY_MIGRATED_FILENAME, sourceFile.FullFileName),
         new FileMetaItem(FILE_META_KEY_MIGRATION_SOURCE_DATA_ID, id.Id),
         new FileMetaItem(FILE_META_KEY_MIGRATED_IN_VERSION, typeof (XmlMigrationHelper).Assembly.GetName().Version.ToString()),
         new FileMetaItem(FILE_META_KEY_MIGRATION_HOST, Environment.MachineName),
         new FileMetaItem(FILE_META_KEY_MIGRATION_USERNAME, Environment.UserName)
-      }).ToArray<FileMetaItem>(), AccessTypeEnum.ReadWrite);
-      if (!(bool) (OperationResult) operationResult3)
-        return (OperationResult) operationResult3;
-      operationResult3.Value.ImmutableDataProvider.Add(id, (IImmutableDataReader) new ByteArrayImmutableDataReader(bytes));
-      Dictionary<string, DataValue> state = XmlMigrationHelper.GetState(operationResult2.Value);
-      foreach (KeyValuePair<ImmutableDataId, byte[]> keyValuePair in dictionary)
-        operationResult3.Value.ImmutableDataProvider.Add(keyValuePair.Key, (IImmutableDataReader) new ByteArrayImmutableDataReader(keyValuePair.Value));
-      operationResult3.Value.DataTransactionAdapter.Append(CollectionUtil.EnsureList<DataValue>((IEnumerable<DataValue>) state.Values));
-      operationResult3.Value.Close();
+      }).ToArray(), AccessTypeEnum.ReadWrite);
+      if (!adapter)
+        return adapter;
+      adapter.Value.ImmutableDataProvider.Add(id, new ByteArrayImmutableDataReader(bytes));
+      Dictionary<string, DataValue> state = XmlMigrationHelper.GetState(document.Value);
+      foreach (KeyValuePair<ImmutableDataId, byte[]> keyValuePair in images)
+        adapter.Value.ImmutableDataProvider.Add(keyValuePair.Key, new ByteArrayImmutableDataReader(keyValuePair.Value));
+      adapter.Value.DataTransactionAdapter.Append(CollectionUtil.EnsureList(state.Values));
+      adapter.Value.Close();
       return OperationResult.Success;
     }
 
@@ -131,38 +129,16 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
           {
             try
             {
-              xmlDocument.Load((Stream) memoryStream);
+              xmlDocument.Load(memoryStream);
             }
             catch (XmlException ex)
             {
-              ILogger logger = XmlMigrationHelper.logger;
-              string[] strArray = new string[6]
-              {
-                "Exception when parsing file ",
-                file?.ToString(),
-                " - ",
-                ex.Message,
-                ": ",
-                ex.StackTrace
-              };
-              string message = string.Concat(strArray);
-              logger.Error(message);
+              logger.Error("Exception when parsing file " + file?.ToString() + " - " + ex.Message + ": " + ex.StackTrace);
               return "Filen är skadad eller har oglitigt filformat.¤".ToTranslatable().AsFail<ISeldavioDocument>();
             }
             catch (Exception ex)
             {
-              ILogger logger = XmlMigrationHelper.logger;
-              string[] strArray = new string[6]
-              {
-                "Exception when opening file ",
-                file?.ToString(),
-                " - ",
-                ex.Message,
-                ": ",
-                ex.StackTrace
-              };
-              string message = string.Concat(strArray);
-              logger.Error(message);
+              logger.Error("Exception when opening file " + file?.ToString() + " - " + ex.Message + ": " + ex.StackTrace);
               return ("Unexpected error when opening file - " + ex.Message).DontTranslate().AsFail<ISeldavioDocument>();
             }
           }
@@ -176,10 +152,10 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
       {
         return "Filen kunden inte öppnas. Används den av någon annan?¤".AsFail<ISeldavioDocument>();
       }
-      string attribute = xmlDocument.DocumentElement.GetAttribute("formatVersion");
-      if (attribute == "")
-        attribute = "0.0.0";
-      if (XmlMigrationHelper.DocumentVersionMigrator.VersionToNum(attribute) > XmlMigrationHelper.DocumentVersionMigrator.VersionToNum(XmlMigrationHelper.SeldavioDocument.LATEST_FORMAT_VERSION))
+      string formatVersion = xmlDocument.DocumentElement.GetAttribute("formatVersion");
+      if (formatVersion == "")
+        formatVersion = "0.0.0";
+      if (XmlMigrationHelper.DocumentVersionMigrator.VersionToNum(formatVersion) > XmlMigrationHelper.DocumentVersionMigrator.VersionToNum(XmlMigrationHelper.SeldavioDocument.LATEST_FORMAT_VERSION))
         return "Det här dokumentet har skapats med en nyare version av Seldavio. Du behöver uppdatera din Seldavio-installation för att kunna öppna den.¤".ToTranslatable().AsFail<ISeldavioDocument>();
       XmlMigrationHelper.DocumentVersionMigrator.Upgrade(xmlDocument, this.schemaManager);
       document.FromXml((XmlElement) xmlDocument.SelectSingleNode("seldavioDocument"), imageTarget);
@@ -190,7 +166,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
     {
       Dictionary<string, DataValue> values = new Dictionary<string, DataValue>();
       List<string> riskItemTypes = new List<string>();
-      XmlMigrationHelper.Append(values, typeof (ISeldavioDocument), (object) source, DataId.Empty, riskItemTypes, (IRiskItemsSchemaId) source.RiskItemsSchema);
+      XmlMigrationHelper.Append(values, typeof (ISeldavioDocument), source, DataId.Empty, riskItemTypes, source.RiskItemsSchema);
       return values;
     }
 
@@ -200,12 +176,12 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
       IRiskItemsSchemaId schemaId)
     {
       IReadOnlyList<PropertyInfo> withInheritance = ReflectionUtil.GetPropertiesWithInheritance(typeof (IRiskSource));
-      foreach (IRiskItemCollection riskItemCollection in (IEnumerable<IRiskItemCollection>) risks)
+      foreach (IRiskItemCollection riskItemCollection in risks)
       {
         foreach (IRiskItem riskItem in riskItemCollection.Items)
         {
           int num = 0;
-          foreach (IRiskSource riskSource in (IEnumerable<IRiskSource>) riskItem.RiskSources)
+          foreach (IRiskSource riskSource in riskItem.RiskSources)
           {
             DataId key1 = DataId.Create(new string[5]
             {
@@ -224,24 +200,23 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
               ".e_" + num.ToString() + "#"
             });
             values[dataId.GetPath()] = new DataValue(dataId, typeof (string), CollectionItemHeaderProperty.ToStringValue(new CollectionItemHeaderProperty(num)));
-            foreach (PropertyInfo propertyInfo in (IEnumerable<PropertyInfo>) withInheritance)
+            foreach (PropertyInfo propertyInfo in withInheritance)
             {
-              object obj1 = propertyInfo.GetValue((object) riskSource);
+              object value = propertyInfo.GetValue(riskSource);
               if (propertyInfo.CanWrite)
               {
-                if (obj1 != null && !obj1.Equals(Seldavio.Toolbox.DefaultValueResolver.GetDefaultValue(propertyInfo.PropertyType)))
+                if (value != null && !value.Equals(Seldavio.Toolbox.DefaultValueResolver.GetDefaultValue(propertyInfo.PropertyType)))
                 {
                   DataId key2 = DataId.Join(key1, DataId.Create(propertyInfo.Name));
-                  values[key2.GetPath()] = new DataValue(key2, propertyInfo.PropertyType, obj1);
+                  values[key2.GetPath()] = new DataValue(key2, propertyInfo.PropertyType, value);
                 }
               }
               else
               {
-                object obj2 = obj1;
-                if (obj2 is IObservableCollection<IImageView>)
+                if (value is IObservableCollection<IImageView> imageViews)
                 {
                   int anImageIndex = 0;
-                  foreach (IImageView imageView in (IEnumerable<IImageView>) (IObservableCollection<IImageView>) obj2)
+                  foreach (IImageView imageView in imageViews)
                   {
                     DataId docFileImageId = DataId.Join(key1, DataId.Create(new string[2]
                     {
@@ -255,16 +230,16 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
                     }));
                     values[key3.GetPath()] = new DataValue(key3, typeof (string), CollectionItemHeaderProperty.ToStringValue(new CollectionItemHeaderProperty(anImageIndex)));
                     DataId key4 = DataId.Join(docFileImageId, DataId.Create("DataId"));
-                    values[key4.GetPath()] = new DataValue(key4, typeof (ImmutableDataId), (object) imageView.DataId);
+                    values[key4.GetPath()] = new DataValue(key4, typeof (ImmutableDataId), imageView.DataId);
                     DataId key5 = DataId.Join(docFileImageId, DataId.Create("Rotation"));
-                    values[key5.GetPath()] = new DataValue(key5, typeof (ImageRotationEnum), (object) imageView.Rotation);
+                    values[key5.GetPath()] = new DataValue(key5, typeof (ImageRotationEnum), imageView.Rotation);
                     ++anImageIndex;
                   }
                 }
-                else if (obj2 is IObservableCollection<IMeasure>)
+                else if (value is IObservableCollection<IMeasure> measures)
                 {
                   int anMeasureIndex = 0;
-                  foreach (IMeasure measure in (IEnumerable<IMeasure>) (IObservableCollection<IMeasure>) obj2)
+                  foreach (IMeasure measure in measures)
                   {
                     DataId dataId1 = DataId.Join(key1, DataId.Create(new string[2]
                     {
@@ -279,28 +254,28 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
                     values[key6.GetPath()] = new DataValue(key6, typeof (string), CollectionItemHeaderProperty.ToStringValue(new CollectionItemHeaderProperty(anMeasureIndex)));
                     foreach (PropertyInfo propertyInfo1 in ReflectionUtil.GetPropertiesWithInheritance(typeof (IMeasure)))
                     {
-                      object obj3 = propertyInfo1.GetValue((object) measure);
-                      if (obj3 != null && !obj3.Equals(Seldavio.Toolbox.DefaultValueResolver.GetDefaultValue(propertyInfo1.PropertyType)))
+                      object measureValue = propertyInfo1.GetValue(measure);
+                      if (measureValue != null && !measureValue.Equals(Seldavio.Toolbox.DefaultValueResolver.GetDefaultValue(propertyInfo1.PropertyType)))
                       {
                         DataId key7 = DataId.Join(dataId1, DataId.Create(propertyInfo1.Name));
-                        values[key7.GetPath()] = new DataValue(key7, propertyInfo1.PropertyType, obj3);
+                        values[key7.GetPath()] = new DataValue(key7, propertyInfo1.PropertyType, measureValue);
                       }
                     }
                     ++anMeasureIndex;
                   }
                 }
-                else if (obj2 is IRiskAssessment)
+                else if (value is IRiskAssessment)
                 {
                   foreach (PropertyInfo assessmentProperty in ReflectionUtil.GetPropertiesWithInheritance(typeof (IRiskAssessment)))
                   {
                     if (assessmentProperty.CanRead && assessmentProperty.CanWrite)
                     {
-                      object obj4 = assessmentProperty.GetValue(obj2);
-                      if (obj4 != null && !obj4.Equals(Seldavio.Toolbox.DefaultValueResolver.GetDefaultValue(assessmentProperty.PropertyType)))
+                      object assessmentValue = assessmentProperty.GetValue(value);
+                      if (assessmentValue != null && !assessmentValue.Equals(Seldavio.Toolbox.DefaultValueResolver.GetDefaultValue(assessmentProperty.PropertyType)))
                       {
                         DataId path = DataId.Join(key1, DataId.Create(propertyInfo.Name));
                         path = DataId.Join(path, DataId.Create(assessmentProperty.Name));
-                        values[path.GetPath()] = new DataValue(path, assessmentProperty.PropertyType, obj4);
+                        values[path.GetPath()] = new DataValue(path, assessmentProperty.PropertyType, assessmentValue);
                       }
                     }
                   }
@@ -309,7 +284,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
             }
             ++num;
           }
-          foreach (IQuestion question in riskItem.Questions.Where<IQuestion>((Func<IQuestion, bool>) (x => !x.IsHeader)))
+          foreach (IQuestion question in riskItem.Questions.Where(x => !x.IsHeader))
           {
             if (question.AnswerState != AnswerState.NoAnswerGiven)
             {
@@ -319,7 +294,7 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
                 schemaId.ProviderId,
                 question.Id
               });
-              values[path.GetPath()] = new DataValue(path, typeof (AnswerState), (object) question.AnswerState);
+              values[path.GetPath()] = new DataValue(path, typeof (AnswerState), question.AnswerState);
             }
           }
         }
@@ -345,14 +320,14 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
         if (type.GetGenericArguments().Length != 0 && instance is System.Collections.IEnumerable enumerable)
         {
           int num = 0;
-          Type type1 = type.GetGenericArguments()[0];
-          foreach (object instance1 in enumerable)
+          Type itemType = type.GetGenericArguments()[0];
+          foreach (object item in enumerable)
           {
             string key = "e_" + num.ToString();
-            DataId path1 = DataId.Join(path, DataId.Create(key));
+            DataId itemPath = DataId.Join(path, DataId.Create(key));
             DataId dataId = DataId.Join(path, DataId.Create(key + "#"));
             values[dataId.GetPath()] = new DataValue(dataId, typeof (string), CollectionItemHeaderProperty.ToStringValue(new CollectionItemHeaderProperty(num)));
-            XmlMigrationHelper.Append(values, type1, instance1, path1, riskItemTypes, schemaId);
+            XmlMigrationHelper.Append(values, itemType, item, itemPath, riskItemTypes, schemaId);
             ++num;
           }
           return;
@@ -363,11 +338,11 @@ namespace Seldavio.Document.Model.FileFormat.LegacyXml
         }
         else
         {
-          Dictionary<string, PropertyInfo> dictionary = ((IEnumerable<PropertyInfo>) instance.GetType().GetProperties()).ToDictionary<PropertyInfo, string, PropertyInfo>((Func<PropertyInfo, string>) (x => x.Name), (Func<PropertyInfo, PropertyInfo>) (x => x));
-          foreach (PropertyInfo withInheritance in ReflectionUtil.GetPropertiesWithInheritance(type))
+          Dictionary<string, PropertyInfo> instanceProperties = instance.GetType().GetProperties().ToDictionary(x => x.Name, x => x);
+          foreach (PropertyInfo property in ReflectionUtil.GetPropertiesWithInheritance(type))
           {
-            DataId path2 = DataId.Join(path, DataId.Create(withInheritance.Name));
-            XmlMigrationHelper.Append(values, withInheritance.PropertyType, dictionary[withInheritance.Name].GetValue(instance), path2, riskItemTypes, schemaId);
+            DataId propertyPath = DataId.Join(path, DataId.Create(property.Name));
+            XmlMigrationHelper.Append(values, property.PropertyType, instanceProperties[property.Name].GetValue(instance), propertyPath, riskItemTypes, schemaId);
           }
         }
       }
