@@ -45,7 +45,7 @@ namespace Seldavio
         IUITranslator service = SeldavioServices.Get<IUITranslator>();
         this.chkShowLogo = this.dasGrid.AddElement<CheckBox>(new CheckBox()
         {
-          Content = (object) service.Translate("Visa logotyp¤"),
+          Content = service.Translate("Visa logotyp¤"),
           VerticalContentAlignment = VerticalAlignment.Center,
           Margin = new Thickness(0.0, 12.0, 0.0, 0.0)
         }, 0, 1, 1, 1);
@@ -97,7 +97,7 @@ namespace Seldavio
       CheckBox chkShowLogo = this.chkShowLogo;
       if (chkShowLogo == null)
         return;
-      chkShowLogo.Content = (object) service.Translate("Visa logotyp¤");
+      chkShowLogo.Content = service.Translate("Visa logotyp¤");
     }
   }
 }

@@ -11,33 +11,33 @@ namespace Seldavio
       this.InitializeComponent();
     }
 
-    public static readonly DependencyProperty SProperty = DependencyProperty.Register(nameof (S), typeof (int), typeof (CategoryControl), new PropertyMetadata((object) 0, new PropertyChangedCallback(CategoryControl.OnSPropertyChanged)));
-    public static readonly DependencyProperty FProperty = DependencyProperty.Register(nameof (F), typeof (int), typeof (CategoryControl), new PropertyMetadata((object) 0, new PropertyChangedCallback(CategoryControl.OnFPropertyChanged)));
-    public static readonly DependencyProperty PProperty = DependencyProperty.Register(nameof (P), typeof (int), typeof (CategoryControl), new PropertyMetadata((object) 0, new PropertyChangedCallback(CategoryControl.OnPPropertyChanged)));
-    public static readonly DependencyProperty CategoryProperty = DependencyProperty.Register(nameof (Category), typeof (string), typeof (CategoryControl), new PropertyMetadata((object) "-", new PropertyChangedCallback(CategoryControl.OnCategoryPropertyChanged)));
+    public static readonly DependencyProperty SProperty = DependencyProperty.Register(nameof (S), typeof (int), typeof (CategoryControl), new PropertyMetadata(0, new PropertyChangedCallback(CategoryControl.OnSPropertyChanged)));
+    public static readonly DependencyProperty FProperty = DependencyProperty.Register(nameof (F), typeof (int), typeof (CategoryControl), new PropertyMetadata(0, new PropertyChangedCallback(CategoryControl.OnFPropertyChanged)));
+    public static readonly DependencyProperty PProperty = DependencyProperty.Register(nameof (P), typeof (int), typeof (CategoryControl), new PropertyMetadata(0, new PropertyChangedCallback(CategoryControl.OnPPropertyChanged)));
+    public static readonly DependencyProperty CategoryProperty = DependencyProperty.Register(nameof (Category), typeof (string), typeof (CategoryControl), new PropertyMetadata("-", new PropertyChangedCallback(CategoryControl.OnCategoryPropertyChanged)));
 
     public int S
     {
       get => (int) this.GetValue(CategoryControl.SProperty);
-      set => this.SetValue(CategoryControl.SProperty, (object) value);
+      set => this.SetValue(CategoryControl.SProperty, value);
     }
 
     public int F
     {
       get => (int) this.GetValue(CategoryControl.FProperty);
-      set => this.SetValue(CategoryControl.FProperty, (object) value);
+      set => this.SetValue(CategoryControl.FProperty, value);
     }
 
     public int P
     {
       get => (int) this.GetValue(CategoryControl.PProperty);
-      set => this.SetValue(CategoryControl.PProperty, (object) value);
+      set => this.SetValue(CategoryControl.PProperty, value);
     }
 
     public string Category
     {
       get => (string) this.GetValue(CategoryControl.CategoryProperty);
-      set => this.SetValue(CategoryControl.CategoryProperty, (object) value);
+      set => this.SetValue(CategoryControl.CategoryProperty, value);
     }
 
     private static void OnSPropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)

@@ -98,7 +98,7 @@ namespace Seldavio
       PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
       if (propertyChanged == null)
         return;
-      propertyChanged((object) this, new PropertyChangedEventArgs(info));
+      propertyChanged(this, new PropertyChangedEventArgs(info));
     }
   }
 }
