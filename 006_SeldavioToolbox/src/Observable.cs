@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 namespace Seldavio.Toolbox
 {
   public abstract class ObservableCollectionBase< T > : IObservableCollection< T >
@@ -93,14 +94,30 @@ namespace Seldavio.Toolbox
     {
       if ( ( null != CollectionChanged ) || ( null != PropertyChanged ) )
       {
-        dispatcher.Invoke( ( ) => 
+        // Låset släpps medan händelserna skickas: en hanterare på dispatcherns tråd som läser samlingen väntar annars på låset, medan denna tråd väntar på dispatchern
+        var held = 0;
+        for ( ; Monitor.IsEntered( lockObject ) ; ++held )
         {
-          CollectionChanged?.Invoke( this , args );
-          if ( countChanged )
+          Monitor.Exit( lockObject );
+        }
+        try
+        {
+          dispatcher.Invoke( ( ) => 
           {
-            PropertyChanged?.Invoke( this , new PropertyChangedEventArgs( nameof( Count ) ) );
+            CollectionChanged?.Invoke( this , args );
+            if ( countChanged )
+            {
+              PropertyChanged?.Invoke( this , new PropertyChangedEventArgs( nameof( Count ) ) );
+            }
+          } );
+        }
+        finally
+        {
+          for ( ; held > 0 ; --held )
+          {
+            Monitor.Enter( lockObject );
           }
-        } );
+        }
       }
     }
     public int Count
