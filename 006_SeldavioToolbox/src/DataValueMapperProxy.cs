@@ -32,7 +32,7 @@ namespace Seldavio.Toolbox
     [FixLater( "Should we throw if no handler is found?" )]
     protected override void SetValue( IReadOnlyList<DataValue> values )
     {
-      var r = new List<IDataValueDelta>();
+      // Händelsen för ändringarna skickas av SetUntyped i basklassen
       foreach( var d in values )
       {
         if( subsetByDataid.TryGetValue( d.Id , out var s ) )
@@ -41,14 +41,9 @@ namespace Seldavio.Toolbox
           var oldValue = s.Get( d.Id , d.Type );
           if ( false == comparer.Equals( oldValue , d.Value ) )
           {
-            r.Add( new DataValueDelta( d.Id , d.Type , oldValue , d.Value ) );
             s.Set( d.Id , d.Type , d.Value );
           }
         }
-      }
-      if ( r.Count > 0 )
-      {
-        SendEvent( new DataChangeArgument( r , String.Empty , ChangeSourceEnum.Internal ) );
       }
     }
     [FixLater( "Should we throw if no handler is found?" )]

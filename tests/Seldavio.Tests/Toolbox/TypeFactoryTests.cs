@@ -27,6 +27,15 @@ namespace Seldavio.Tests.Toolbox
             public override DataId GetFullDataPath(DataId dataId) => DataId.Join(DataId.Create("root"), dataId);
         }
 
+        private sealed class NameSubset : DataValueMapperSubsetBase
+        {
+            public object Name;
+            public override IReadOnlyList<DataId> HandledData => new[] { DataId.Create("Name") };
+            public override object Get(DataId dataId, Type type) => Name;
+            public override void Set(DataId dataId, Type type, object value) => Name = value;
+            public override DataId GetFullPropertyPath(DataId dataId) => dataId;
+        }
+
         [Fact]
         public void GeneratedTypeReadsAndWritesThroughMapperAndNotifies()
         {
@@ -42,6 +51,15 @@ namespace Seldavio.Tests.Toolbox
             Assert.Equal(1200, machine.Weight);
             Assert.Equal(new[] { "Name", "Weight" }, changed);
             Assert.Equal(DataId.Create("root", "Name"), ((IPropertyToDataIdMapper)machine).GetDataId("Name"));
+
+            // Through a proxy over subsets, as an older file's objects are read, a change is told once
+            var subset = new NameSubset();
+            var proxied = TypeFactory.GetPropertyAccessInstance<IMachineData>(new DataValueMapperProxy(new[] { subset }), new SameThread(), null);
+            var proxiedChanged = new List<string>();
+            ((INotifyPropertyChanged)proxied).PropertyChanged += (s, e) => proxiedChanged.Add(e.PropertyName);
+            proxied.Name = "Press";
+            Assert.Equal("Press", subset.Name);
+            Assert.Equal(new[] { "Name" }, proxiedChanged);
         }
 
         [Fact]
