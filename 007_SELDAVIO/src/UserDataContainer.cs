@@ -79,6 +79,7 @@ namespace Seldavio
 					win.SaveAll();
 
 				win = null;
+				deferred.Complete(TryResult<ZenonEmpty>.GetSuccess(ZenonEmpty.Empty));
 			});
 			return deferred;
 		}
