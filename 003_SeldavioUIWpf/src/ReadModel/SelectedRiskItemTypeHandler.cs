@@ -1,9 +1,9 @@
 #region
 
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using Seldavio.Document.Model.SeldavioDocument;
 using Seldavio.Document.Model.Schema;
 using Seldavio.Toolbox;
@@ -18,7 +18,8 @@ namespace Seldavio.UI.Wpf.ReadModel;
 
 public sealed class SelectedRiskItemTypeHandler
 {
-    private static readonly ConcurrentDictionary<ISeldavioDocument, SelectedRiskItemTypeHandler> knownHandlers = new ConcurrentDictionary<ISeldavioDocument, SelectedRiskItemTypeHandler>(InstanceComparer<ISeldavioDocument>.Instance);
+    // Svag nyckel: ett stängt dokument och dess hanterare släpps tillsammans
+    private static readonly ConditionalWeakTable<ISeldavioDocument, SelectedRiskItemTypeHandler> knownHandlers = new ConditionalWeakTable<ISeldavioDocument, SelectedRiskItemTypeHandler>();
 
     private readonly ISeldavioDocument document;
 
@@ -28,7 +29,7 @@ public sealed class SelectedRiskItemTypeHandler
 
     public static SelectedRiskItemTypeHandler Get(ISeldavioDocument document)
     {
-        return knownHandlers.GetOrAdd(document, (ISeldavioDocument d) => new SelectedRiskItemTypeHandler(d));
+        return knownHandlers.GetValue(document, (ISeldavioDocument d) => new SelectedRiskItemTypeHandler(d));
     }
 
     private readonly object lockObject = new object();
