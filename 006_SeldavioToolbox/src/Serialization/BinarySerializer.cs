@@ -145,7 +145,9 @@ public static class BinarySerializer
                         throw new Exception($"The type {implementationType.FullName} has more than one constructor but none (or several) tagged with the BinarySerializerConstructorAttribute attribute");
                     constructor = tagged[0];
                 }
-                PropertyInfo[] usedProperties = constructor.GetParameters().Where(x => props.TryGetValue(x.Name!, out PropertyInfo? info) && info.PropertyType == x.ParameterType).Select(x => props[x.Name!]).ToArray();
+                PropertyInfo[] usedProperties = constructor.GetParameters().Select(x => props.TryGetValue(x.Name!, out PropertyInfo? info) && info.PropertyType == x.ParameterType
+                    ? info
+                    : throw new Exception($"The constructor parameter {x.Name} of {implementationType.FullName} has no property of the same name and type to be serialized from")).ToArray();
 
                 serializer = new NullHandlerWrapper(new ConstructorSerializer(constructor, usedProperties));
                 SERIALIZABLE[type] = serializer;

@@ -17,6 +17,12 @@ namespace Seldavio.Tests.Toolbox
 {
     public sealed record Sample(string Name, int Count, DateTime When);
 
+    public sealed class Weighed
+    {
+        public Weighed(string name, int weight) => Name = name;
+        public string Name { get; }
+    }
+
     public class ToolboxTests
     {
         internal static string TempFolder()
@@ -34,6 +40,32 @@ namespace Seldavio.Tests.Toolbox
             Assert.Equal(value, back);
             Assert.Equal(new[] { "a", "b" }, BinarySerializer.FromBytes<IReadOnlyList<string>>(BinarySerializer.ToBytes<IReadOnlyList<string>>(new[] { "a", "b" })));
             Assert.Equal(new HashSet<string> { "a", "b" }, BinarySerializer.FromBytes<HashSet<string>>(BinarySerializer.ToBytes(new HashSet<string> { "a", "b" })));
+            // A constructor parameter with no property to write it from is refused when written, not when the bytes are read back
+            Assert.ThrowsAny<Exception>(() => BinarySerializer.ToBytes(new Weighed("Lyft", 2)));
+        }
+
+        private sealed class Names : ObservableCollectionBase<string>
+        {
+            public Names(IDispatcher dispatcher) : base(dispatcher, null) { }
+            public override string New() => string.Empty;
+        }
+
+        /// <summary>Waits for the work on another thread, as the UI thread's dispatcher does for a worker.</summary>
+        private sealed class OtherThread : IDispatcher
+        {
+            public void Invoke(Action action) { var ui = new Thread(() => action()); ui.Start(); ui.Join(); }
+        }
+
+        [Fact]
+        public void ObservableCollectionChangedFromAWorkerCanBeReadByItsHandlers()
+        {
+            var names = new Names(new OtherThread());
+            var counts = new List<int>();
+            names.CollectionChanged += (s, e) => counts.Add(names.Count);
+            var worker = System.Threading.Tasks.Task.Run(() => { names.Add("a"); names.Add("b"); names.RemoveAt(0); });
+            Assert.True(worker.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal(new[] { 1, 2, 1 }, counts);
+            Assert.Equal("b", names[0]);
         }
 
         [Fact]
